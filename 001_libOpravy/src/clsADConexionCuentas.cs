@@ -8,7 +8,7 @@ namespace libOpravy
     class clsADConexionCuentas : DbContext
     {
         string cadenaConexion { get; }
-        string nombreProyecto { get; }
+        internal string nombreProyecto { get; }
 
         public clsADConexionCuentas(string cadenaConexion, string nombreProyecto)
         {
@@ -28,6 +28,7 @@ namespace libOpravy
                 optionsBuilder.UseSqlServer(cadenaConexion);
             else
                 optionsBuilder.UseSqlite(cadenaConexion);
+            optionsBuilder.ReplaceService<Microsoft.EntityFrameworkCore.Infrastructure.IModelCacheKeyFactory, clsADLlaveModelo>();
         }
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {

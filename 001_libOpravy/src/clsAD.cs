@@ -1,0 +1,110 @@
+using System;
+using System.Data;
+using System.Data.Common;
+
+namespace libOpravy
+{
+    /// <summary>
+    /// Acceso a datos sobre una cadena de conexion. Cada llamada usa su propio contexto, asi que un
+    /// mismo objeto puede agregarse de nuevo despues de cambiarle el Id.
+    /// </summary>
+    public class clsAD<T> where T : efEntidad
+    {
+        private readonly string cadenaConexion;
+        private readonly modSesion sesion;
+        private readonly string nombreTabla;
+
+        public clsAD(string cadenaConexion, modSesion sesion) : this(cadenaConexion, sesion, true)
+        {
+        }
+        /// <summary>
+        /// Las dos formas del constructor leen y escriben la misma base; el tercer argumento se
+        /// conserva por la forma de las llamadas.
+        /// </summary>
+        public clsAD(string cadenaConexion, modSesion sesion, bool _baseSucursal) : this(cadenaConexion, sesion, clsADConexion.tablaDeEntidad(typeof(T)))
+        {
+        }
+        internal clsAD(string cadenaConexion, modSesion sesion, string nombreTabla)
+        {
+            this.cadenaConexion = cadenaConexion;
+            this.sesion = sesion;
+            this.nombreTabla = nombreTabla;
+        }
+
+        #region Entidades
+        private clsADContexto<T> abrirContexto(DbConnection conexion)
+        {
+            return new clsADContexto<T>(conexion, nombreTabla);
+        }
+        /// <summary>
+        /// El registro con ese Id, o null si no existe.
+        /// </summary>
+        public T consultar(string id)
+        {
+            using (DbConnection conexion = clsADConexion.abrirConexion(cadenaConexion))
+            using (clsADContexto<T> bd = abrirContexto(conexion))
+                return bd.Set<T>().Find(id);
+        }
+        /// <summary>
+        /// Inserta el registro; falla si su Id ya existe.
+        /// </summary>
+        public void agregar(T entidad)
+        {
+            using (DbConnection conexion = clsADConexion.abrirConexion(cadenaConexion))
+            using (clsADContexto<T> bd = abrirContexto(conexion))
+            {
+                bd.Set<T>().Add(entidad);
+                bd.SaveChanges();
+            }
+        }
+        /// <summary>
+        /// Inserta el registro solo cuando su Id no existe; nunca actualiza el guardado.
+        /// </summary>
+        public void agregarSiNoExiste(T entidad)
+        {
+            using (DbConnection conexion = clsADConexion.abrirConexion(cadenaConexion))
+            using (clsADContexto<T> bd = abrirContexto(conexion))
+            {
+                if (bd.Set<T>().Find(entidad.Id) != null) return;
+                bd.Set<T>().Add(entidad);
+                bd.SaveChanges();
+            }
+        }
+        public void editar(T entidad, bool _sincronizar)
+        {
+            using (DbConnection conexion = clsADConexion.abrirConexion(cadenaConexion))
+            using (clsADContexto<T> bd = abrirContexto(conexion))
+            {
+                bd.Set<T>().Update(entidad);
+                bd.SaveChanges();
+            }
+        }
+        #endregion
+
+        #region SQL
+        public void escritura(string instruccionSql)
+        {
+            using (DbConnection conexion = clsADConexion.abrirConexion(cadenaConexion))
+            using (DbCommand comando = clsADConexion.crearComando(conexion, instruccionSql))
+                comando.ExecuteNonQuery();
+        }
+        /// <summary>
+        /// Lector abierto; al cerrarlo se cierra su conexion.
+        /// </summary>
+        public DbDataReader lectura(string instruccionSql)
+        {
+            DbConnection conexion = clsADConexion.abrirConexion(cadenaConexion);
+            DbCommand comando = clsADConexion.crearComando(conexion, instruccionSql);
+            return comando.ExecuteReader(CommandBehavior.CloseConnection);
+        }
+        /// <summary>
+        /// El valor de la columna campo en el primer renglon, como texto ("" sin renglones).
+        /// </summary>
+        public string lectura(string instruccionSql, string campo)
+        {
+            using (DbDataReader lector = lectura(instruccionSql))
+                return lector.Read() ? Convert.ToString(lector[campo]) : "";
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Concurrent;
+using System.Data.Common;
+using Microsoft.Data.SqlClient;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Storage;
+
+namespace libOpravy
+{
+    /// <summary>
+    /// Contexto de corta vida para una sola tabla: la entidad T guardada en nombreTabla. En SQL Server
+    /// las tablas de la sucursal viven en el esquema Tabla.
+    /// </summary>
+    internal class clsADContexto<T> : DbContext where T : class
+    {
+        private static readonly ConcurrentDictionary<string, bool> tablasVerificadas = new ConcurrentDictionary<string, bool>();
+        /// <summary>
+        /// Tablas de la base de cuentas: en SQL Server no llevan el esquema Tabla.
+        /// </summary>
+        private static readonly string[] tablasCuentas = { "empresas", "usuarios", "licencias", "catalogossat", "catalogoscartaporte", "terminales" };
+        private readonly DbConnection conexion;
+        internal string nombreTabla { get; }
+
+        public clsADContexto(DbConnection conexion, string nombreTabla)
+        {
+            this.conexion = conexion;
+            this.nombreTabla = nombreTabla;
+            crearTablaSiNoExiste();
+        }
+
+        protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
+        {
+            if (conexion is SqlConnection) optionsBuilder.UseSqlServer(conexion);
+            else optionsBuilder.UseSqlite(conexion);
+            optionsBuilder.ReplaceService<IModelCacheKeyFactory, clsADLlaveModelo>();
+        }
+        protected override void OnModelCreating(ModelBuilder modelBuilder)
+        {
+            string esquema = conexion is SqlConnection && Array.IndexOf(tablasCuentas, nombreTabla) < 0 ? "Tabla" : null;
+            modelBuilder.Entity<T>().ToTable(nombreTabla, esquema).HasKey("Id");
+        }
+        /// <summary>
+        /// Crea la tabla de la entidad cuando falta; cada tabla se revisa una vez por base.
+        /// </summary>
+        private void crearTablaSiNoExiste()
+        {
+            string llave = conexion.ConnectionString + "|" + nombreTabla + "|" + typeof(T).FullName;
+            if (tablasVerificadas.ContainsKey(llave)) return;
+            using (DbCommand comando = conexion.CreateCommand())
+            {
+                comando.CommandText = conexion is SqlConnection
+                    ? "SELECT COUNT(*) FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = @tabla"
+                    : "SELECT COUNT(*) FROM sqlite_master WHERE type = 'table' AND name = @tabla COLLATE NOCASE";
+                DbParameter parametro = comando.CreateParameter();
+                parametro.ParameterName = "@tabla";
+                parametro.Value = nombreTabla;
+                comando.Parameters.Add(parametro);
+                if (Convert.ToInt32(comando.ExecuteScalar()) == 0)
+                    this.GetService<IRelationalDatabaseCreator>().CreateTables();
+            }
+            tablasVerificadas[llave] = true;
+        }
+    }
+    /// <summary>
+    /// El modelo depende de la tabla (o del proyecto de la base de cuentas) y del proveedor, no
+    /// solo del tipo del contexto.
+    /// </summary>
+    internal class clsADLlaveModelo : IModelCacheKeyFactory
+    {
+        public object Create(DbContext context, bool designTime)
+        {
+            object variante = context is clsADConexionCuentas cuentas ? cuentas.nombreProyecto
+                : context.GetType().GetProperty("nombreTabla", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(context);
+            return (context.GetType(), variante, context.Database.ProviderName, designTime);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace libOpravy
+{
+    public class efDesgloseCompra : efDesglose
+    {
+        public string CodigosProveedor { get; set; }
+    }
+}

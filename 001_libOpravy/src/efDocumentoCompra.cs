@@ -1,0 +1,7 @@
+namespace libOpravy
+{
+    public class efDocumentoCompra : efDocumento
+    {
+        public string IdFactura { get; set; }
+    }
+}

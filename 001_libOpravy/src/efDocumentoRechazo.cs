@@ -1,0 +1,7 @@
+namespace libOpravy
+{
+    public class efDocumentoRechazo : efDocumento
+    {
+        public string IdFactura { get; set; }
+    }
+}

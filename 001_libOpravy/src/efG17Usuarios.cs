@@ -1,0 +1,6 @@
+namespace libOpravy.G17
+{
+    public class efG17Usuarios : efEntidad
+    {
+    }
+}

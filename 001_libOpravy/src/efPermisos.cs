@@ -1,0 +1,77 @@
+namespace libOpravy
+{
+    public class efPermisos : efEntidad
+    {
+        public bool ArticulosConsultar { get; set; }
+        public bool ArticulosCrear { get; set; }
+        public bool ArticulosEliminar { get; set; }
+        public bool ArticulosModificar { get; set; }
+        public bool ClientesConsultar { get; set; }
+        public bool ClientesCrear { get; set; }
+        public bool ClientesEliminar { get; set; }
+        public bool ClientesModificar { get; set; }
+        public bool CobrosConsultar { get; set; }
+        public bool CobrosCrear { get; set; }
+        public bool ComprasConsultar { get; set; }
+        public bool ComprasCrear { get; set; }
+        public bool ComprasEliminar { get; set; }
+        public bool ComprasModificar { get; set; }
+        public bool ConfiguracionesAvanzadas { get; set; }
+        public bool ConfiguracionesBasicas { get; set; }
+        public bool CortesCajaConsultar { get; set; }
+        public bool CortesCajaCrear { get; set; }
+        public bool CortesCajaModificar { get; set; }
+        public bool CotizacionesConsultar { get; set; }
+        public bool CotizacionesCrear { get; set; }
+        public bool CotizacionesDescargar { get; set; }
+        public bool CotizacionesModificar { get; set; }
+        public bool CreditosConsultar { get; set; }
+        public bool CreditosCrear { get; set; }
+        public bool DescuentoDocumentoModificar { get; set; }
+        public bool DevolucionesConsultar { get; set; }
+        public bool DevolucionesCrear { get; set; }
+        public bool DevolucionesEliminar { get; set; }
+        public bool EntradasConsultar { get; set; }
+        public bool EntradasCrear { get; set; }
+        public bool EntradasDescargar { get; set; }
+        public bool EntradasModificar { get; set; }
+        public bool FacturasConsultar { get; set; }
+        public bool FacturasCrear { get; set; }
+        public bool InventariosConsultar { get; set; }
+        public bool InventariosCrear { get; set; }
+        public bool InventariosDescargar { get; set; }
+        public bool InventariosValidacion { get; set; }
+        public bool PagosConsultar { get; set; }
+        public bool PagosCrear { get; set; }
+        public bool PagosEliminar { get; set; }
+        public bool PrecioDocumentoModificar { get; set; }
+        public bool PromocionesCrear { get; set; }
+        public bool PromocionesModificar { get; set; }
+        public bool ProveedoresConsultar { get; set; }
+        public bool ProveedoresCrear { get; set; }
+        public bool ProveedoresEliminar { get; set; }
+        public bool ProveedoresModificar { get; set; }
+        public bool RechazosConsultar { get; set; }
+        public bool RechazosCrear { get; set; }
+        public bool ReportesConsultar { get; set; }
+        public bool ReportesEliminar { get; set; }
+        public bool ReportesModificar { get; set; }
+        public bool RequisicionesCrear { get; set; }
+        public bool RequisicionesModificar { get; set; }
+        public bool SalidasConsultar { get; set; }
+        public bool SalidasCrear { get; set; }
+        public bool SalidasDescargar { get; set; }
+        public bool SalidasModificar { get; set; }
+        public bool SucursalesConsultar { get; set; }
+        public bool SucursalesCrear { get; set; }
+        public bool SucursalesModificar { get; set; }
+        public string Usuario { get; set; }
+        public bool UsuariosConsultar { get; set; }
+        public bool UsuariosCrear { get; set; }
+        public bool UsuariosEliminar { get; set; }
+        public bool UsuariosModificar { get; set; }
+        public bool VentasConsultar { get; set; }
+        public bool VentasCrear { get; set; }
+        public bool VentasEliminar { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace libOpravy
+{
+    public class efPromociones : efEntidad
+    {
+        public DayOfWeek DiaSemana { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace libOpravy
+{
+    public class efProveedoresFinanzas : efEntidad
+    {
+    }
+}
