@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.EntityFrameworkCore;
 using System.Data;
 using System.Data.Common;
 
@@ -78,6 +81,27 @@ namespace libOpravy
                 bd.Set<T>().Update(entidad);
                 bd.SaveChanges();
             }
+        }
+        public void eliminar(string id)
+        {
+            using (DbConnection conexion = clsADConexion.abrirConexion(cadenaConexion))
+            using (clsADContexto<T> bd = abrirContexto(conexion))
+            {
+                T entidad = bd.Set<T>().Find(id);
+                if (entidad == null) return;
+                bd.Set<T>().Remove(entidad);
+                bd.SaveChanges();
+            }
+        }
+        /// <summary>
+        /// Los registros que regresa una consulta SQL sobre la tabla de T.
+        /// </summary>
+        internal List<T> consultarSql(string instruccionSql)
+        {
+            using (DbConnection conexion = clsADConexion.abrirConexion(cadenaConexion))
+            using (clsADContexto<T> bd = abrirContexto(conexion))
+            using (DbCommand comando = clsADConexion.crearComando(conexion, instruccionSql))
+                return bd.Set<T>().FromSqlRaw(comando.CommandText).AsNoTracking().ToList();
         }
         #endregion
 
