@@ -383,7 +383,7 @@ namespace WPF_TorlaVex
                 clsCatalogos<efArticulos> helper = new clsCatalogos<efArticulos>(App.SessionConexiones, App.SessionModeloSesion);
                 // An empty result means no local article rows exist yet, so this is treated as a
                 // first sync.
-                string existentes = helper.consultar("Id", "articulos", "Id NOT LIKE '0'");
+                string existentes = helper.consultar("Id", "articulos", "Id NOT LIKE '0'","");
                 // The check is taken before downloading, because after the download the table is
                 // no longer empty and the first-sync case could not be detected.
                 if (existentes == "") descargarUltimos = true;
@@ -603,7 +603,7 @@ namespace WPF_TorlaVex
             {
                 clsCatalogos<efPermisos> helper = new clsCatalogos<efPermisos>(App.SessionConexiones, App.SessionModeloSesion);
                 string condicion = string.Format("Usuario ='{0}'", usuario.ToLower().Replace("'", "''"));
-                idPermiso = helper.consultar("id", "permisos", condicion);
+                idPermiso = helper.consultar("id", "permisos", condicion,"");
             }
             catch (Exception)
             {
@@ -624,8 +624,8 @@ namespace WPF_TorlaVex
                 clsCatalogos<efPermisos> helper = new clsCatalogos<efPermisos>(App.SessionConexiones, App.SessionModeloSesion);
                 // LIKE is used, so % or _ in the user name act as wildcards when matching.
                 string condicion = string.Format("Usuario LIKE '{0}'", App.SessionUsuarioActual?.Replace("'", "''"), StringComparison.OrdinalIgnoreCase);
-                idSucursal = helper.consultar("idSucursal", "permisos", condicion);
-                string idPermiso = helper.consultar("id", "permisos", condicion);
+                idSucursal = helper.consultar("idSucursal", "permisos", condicion,"");
+                string idPermiso = helper.consultar("id", "permisos", condicion,"");
                 App.SessionPermisosUsuarioActual = helper.consultar(idPermiso);
                 // A user with no permission row gets an empty permission object, so later
                 // permission checks read defaults instead of failing on null.
@@ -651,7 +651,7 @@ namespace WPF_TorlaVex
             {
                 clsCatalogos<efTerminales> helper = new clsCatalogos<efTerminales>(App.SessionConexiones, App.SessionModeloSesion);
                 string condicion = string.Format("MacAdress = '{0}'", App.SessionDireccionMac?.Replace("'", "''"));
-                idterminal = helper.consultar("id", "terminales", condicion);
+                idterminal = helper.consultar("id", "terminales", condicion,"");
             }
             catch (Exception)
             {

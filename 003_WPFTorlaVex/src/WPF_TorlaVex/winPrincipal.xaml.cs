@@ -406,10 +406,10 @@ namespace WPF_TorlaVex
                 // Because the operator is LIKE, any % or _ in the name still acts as a wildcard.
                 // string.Format ignores the extra StringComparison argument.
                 string condiciones = string.Format("Usuario LIKE '{0}'", Convert.ToString(App.SessionUsuarioActual)?.Replace("'", "''"), StringComparison.OrdinalIgnoreCase);
-                idSucursal = bd.consultar("idSucursal", "permisos", condiciones);
+                idSucursal = bd.consultar("idSucursal", "permisos", condiciones,"");
 
                 //Obtengo los permisos del usuario
-                string idUsuario = bd.consultar("id", "permisos", condiciones);
+                string idUsuario = bd.consultar("id", "permisos", condiciones,"");
                 efPermisos usuario = bd.consultar(idUsuario);
 
                 // The permissions are replaced only when the user record was found.
