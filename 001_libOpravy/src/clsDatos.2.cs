@@ -105,9 +105,9 @@ namespace libOpravy
         {
             return consultarConfiguracion(nombre, convertirValor(valorPredeterminado, default(X)), porUsuario);
         }
-        public bool consultarConfiguracion(string nombre, bool convertir, bool porUsuario = false)
+        public bool consultarConfiguracion(string nombre, bool convertir, bool porUsuario = false, string usuario = null)
         {
-            return consultarConfiguracion<bool>(nombre, convertir, porUsuario);
+            return consultarConfiguracion<bool>(nombre, convertir, porUsuario, usuario);
         }
         /// <summary>
         /// El registro guardado con el Id de configuracion; si no existe se guarda con el valor

@@ -104,11 +104,13 @@ namespace libOpravy
             datos<T>().escritura(instruccionSql);
         }
         /// <summary>
-        /// El mayor Id numerico de la tabla mas uno, con seis digitos.
+        /// El mayor Id numerico de la tabla mas uno, con seis digitos (la consulta por Id crea la
+        /// tabla cuando falta).
         /// </summary>
         protected string siguienteId()
         {
             long mayor = 0;
+            datos<T>().consultar("");
             using (DbDataReader lector = datos<T>().lectura("SELECT Id FROM Tabla." + clsADConexion.tablaDeEntidad(typeof(T))))
                 while (lector.Read())
                     if (long.TryParse(Convert.ToString(lector[0]), out long numero) && numero > mayor) mayor = numero;
