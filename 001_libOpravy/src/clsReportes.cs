@@ -16,7 +16,7 @@ namespace libOpravy
     /// </summary>
     public class clsReportes<T> : clsDatos<T> where T : efEntidad
     {
-        private const string inicioDetalle = "[INICIODETALLE]", finDetalle = "[FINDETALLE]";
+        private const string inicioDesglose = "[INICIODESGLOSE]", finDesglose = "[FINDESGLOSE]";
         private static readonly Regex marcador = new Regex(@"\[(\w+)\]");
         private static readonly Regex nombreSimple = new Regex(@"^[A-Za-z0-9_]*$");
 
@@ -265,7 +265,7 @@ namespace libOpravy
         }
         /// <summary>
         /// FormatoImpresion con los valores: cada [Columna] toma el valor del primer renglon, y lo
-        /// que va entre [INICIODETALLE] y [FINDETALLE] se repite por renglon (de datosDetalle
+        /// que va entre [INICIODESGLOSE] y [FINDESGLOSE] se repite por renglon (de datosDetalle
         /// cuando se da; un renglon con columna Copias se repite esas veces). Sin formato, o con
         /// tipoFormato tabla, los datos van como tabla. datos se usa en lugar de correr el reporte.
         /// </summary>
@@ -279,17 +279,17 @@ namespace libOpravy
             if (string.IsNullOrWhiteSpace(formato) || tipoFormato == enumFormatosImpresionDocumentos.tabla)
                 return estilo + clsHelpers.tablaHtml(tabla);
             DataRow primero = tabla.Rows.Count > 0 ? tabla.Rows[0] : null;
-            int inicio = formato.IndexOf(inicioDetalle, StringComparison.Ordinal);
-            int fin = inicio < 0 ? -1 : formato.IndexOf(finDetalle, inicio, StringComparison.Ordinal);
+            int inicio = formato.IndexOf(inicioDesglose, StringComparison.Ordinal);
+            int fin = inicio < 0 ? -1 : formato.IndexOf(finDesglose, inicio, StringComparison.Ordinal);
             if (fin < 0) return estilo + llenarMarcadores(formato, primero);
-            string bloque = formato.Substring(inicio + inicioDetalle.Length, fin - inicio - inicioDetalle.Length);
+            string bloque = formato.Substring(inicio + inicioDesglose.Length, fin - inicio - inicioDesglose.Length);
             StringBuilder renglones = new StringBuilder();
             foreach (DataRow renglon in detalle.Rows)
             {
                 int copias = renglon.Table.Columns.Contains("Copias") ? (int)clsHelpers.convertirDecimal(renglon["Copias"]) : 1;
                 for (int copia = 0; copia < copias; copia++) renglones.Append(llenarMarcadores(bloque, renglon));
             }
-            return estilo + llenarMarcadores(formato.Substring(0, inicio), primero) + renglones + llenarMarcadores(formato.Substring(fin + finDetalle.Length), primero);
+            return estilo + llenarMarcadores(formato.Substring(0, inicio), primero) + renglones + llenarMarcadores(formato.Substring(fin + finDesglose.Length), primero);
         }
         private static string llenarMarcadores(string texto, DataRow renglon)
         {

@@ -27,7 +27,7 @@ namespace TorlaVex.Tests
                 Id = "ListadoArticulosPrueba",
                 Nombre = "Listado de articulos",
                 Categoria = "Listados",
-                FormatoImpresion = "<h1>[Descripcion]</h1><ul>[INICIODETALLE]<li>[Codigo] [Descripcion]</li>[FINDETALLE]</ul>",
+                FormatoImpresion = "<h1>[Descripcion]</h1><ul>[INICIODESGLOSE]<li>[Codigo] [Descripcion]</li>[FINDESGLOSE]</ul>",
                 InstruccionSql = "SELECT [CAMPOAGRUPAR] Id,Codigo,Descripcion,Precio1 FROM Tabla.articulos WHERE Estatus=1 [AND] [CONDICIONESUSUARIO] [ORDEN] [PAGINACION]"
             });
             reportes.agregarSiNoExiste(new efReportes { Id = "DesglosePrueba", Nombre = "Desglose", Categoria = "Listados", FormatoImpresion = "", InstruccionSql = "SELECT Id, [COPIAS] Copias FROM Tabla.[NOMBRETABLA] WHERE [CONDICIONESUSUARIO]" });
@@ -111,7 +111,7 @@ namespace TorlaVex.Tests
             Assert.Contains("<td>O&#39;Brien salsa</td>", bd.formatoImpresionHtml(reporte, condiciones, enumFormatosImpresionDocumentos.tabla));
 
             efReportes etiquetas = bd.consultar("DesglosePrueba");
-            etiquetas.FormatoImpresion = "[INICIODETALLE]<p>[Id]</p>[FINDETALLE]";
+            etiquetas.FormatoImpresion = "[INICIODESGLOSE]<p>[Id]</p>[FINDESGLOSE]";
             modCondicionesReporte condicionesEtiquetas = bd.condicionesEtiquetas("000002", etiquetas.Id, "3");
             condicionesEtiquetas.variables["[NOMBRETABLA]"] = "articulos";
             Assert.Equal("<p>000002</p><p>000002</p><p>000002</p>", bd.formatoImpresionHtml(etiquetas, condicionesEtiquetas, enumFormatosImpresionDocumentos.Etiqueta));
