@@ -330,7 +330,10 @@ namespace libOpravy
                     break;
                 case enumExtensionesArchivo.XML:
                 case enumExtensionesArchivo.XML_AGENDA:
-                    tabla.WriteXml(archivo = ruta + ".xml");
+                    DataTable textos = new DataTable(tabla.TableName);
+                    foreach (DataColumn columna in tabla.Columns) textos.Columns.Add(columna.ColumnName, typeof(string));
+                    foreach (DataRow renglon in tabla.Rows) textos.Rows.Add(renglon.ItemArray.Select(clsHelpers.textoCelda).ToArray());
+                    textos.WriteXml(archivo = ruta + ".xml");
                     break;
                 case enumExtensionesArchivo.Dbase3:
                 case enumExtensionesArchivo.Dbase4:

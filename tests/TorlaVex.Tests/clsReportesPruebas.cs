@@ -89,6 +89,22 @@ namespace TorlaVex.Tests
         }
 
         [Fact]
+        public void reporteDelUsuarioAntesQueElGeneral()
+        {
+            new clsAD<efReportes>(empresa, sesion).agregar(new efReportes { Id = "ListadoArticulosPruebaana", Nombre = "Mis articulos", InstruccionSql = "SELECT 1" });
+            Assert.Equal("Mis articulos", bd.consultarReportePorUsuario("ListadoArticulosPrueba").Nombre);
+            Assert.Equal("Listado de articulos", bd.consultarReportePorUsuario("ListadoArticulosPrueba", "beto").Nombre);
+            Assert.Null(bd.consultarReportePorUsuario("NoExiste"));
+        }
+
+        [Fact]
+        public void articulosSeleccionadosComoTextoDeDocumento()
+        {
+            Assert.Equal("IdArticulo\tCodigoArticulo\tDescripcion\tCantidadCapturada\r\n000002\tC1\tTostada\t1\r\n000005\tC4\tTotopo\t1",
+                bd.ejecutarReporteTexto(new List<string> { "000002", "000005" }, enumDocumento.Inventario));
+        }
+
+        [Fact]
         public void variablesEnNombreYComoParametro()
         {
             efReportes reporte = bd.consultar("DesglosePrueba");
