@@ -8,7 +8,7 @@ namespace libOpravy
     /// </summary>
     public class efEntidad
     {
-        public string Id { get; set; }
+        public string Id { get; set; } = "";
         public int Estatus { get; set; } = 1;
         public DateTime FechaCreacion { get; set; }
         public DateTime FechaModificacion { get; set; }
