@@ -30,7 +30,7 @@ namespace WPF_TorlaVex
 
         public void ocultarVentanaCarga()
         {
-            popUpCarga.Close();
+            popUpCarga.Hide();
         }
 
         public void mostrarVentanaCarga()
