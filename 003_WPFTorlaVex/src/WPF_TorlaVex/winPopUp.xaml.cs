@@ -201,7 +201,7 @@ namespace WPF_TorlaVex
 
         public void btnAceptar_Click(object sender, RoutedEventArgs e)
         {
-            if (tituloVentanaActual == "vistaImpresion" || tituloVentanaActual == "Cliente nuevo" || tituloVentanaActual == "Editar\u00A0Cliente" || tituloVentanaActual == "Datos fiscales" )
+            if (tituloVentanaActual == "vistaImpresion" || tituloVentanaActual == "Cliente nuevo" || tituloVentanaActual == "Editar Cliente" || tituloVentanaActual == "Datos fiscales" )
             {
                 // Close runs before the flag is set, so handlers that react while the window
                 // closes still see aceptado as false; the caller reads it only after Close
