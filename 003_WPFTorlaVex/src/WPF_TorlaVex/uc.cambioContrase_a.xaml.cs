@@ -45,8 +45,9 @@ namespace WPF_TorlaVex
          clsClienteApi<efUsuarios> api = new clsClienteApi<efUsuarios>(App.SessionRutasApi);
          clsRegistro registro = new clsRegistro();
          string token = registro.obtenerUltimoToken("", "");
+         string anterior = txtContraseñaAnterior.Password, nueva = txtContraseñaNueva.Password;
          await Task.Run(() => {
-            api.cambiarContrasena(token, txtContraseñaAnterior.Password.ToString(), txtContraseñaNueva.Password.ToString());
+            api.cambiarContrasena(token, anterior, nueva);
          });
          clsRegistro clregistro = new clsRegistro();
          await Task.Run(() => {

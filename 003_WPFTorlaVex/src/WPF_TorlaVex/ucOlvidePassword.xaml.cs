@@ -38,10 +38,11 @@ namespace WPF_TorlaVex
             string resultado= string.Empty;
             clsRegistro registro = new clsRegistro();
             string token = registro.obtenerUltimoToken(string.Empty,string.Empty);
+            string contrasena = txtPassword.Password;
 
             await Task.Run(async () =>
             {
-                resultado=api.forzarCambioContrasena(token,idUsuario,txtPassword.Password);
+                resultado=api.forzarCambioContrasena(token,idUsuario,contrasena);
             });
 
             // Local user records are refreshed only when the server returns exactly "true". Any
