@@ -499,7 +499,7 @@ namespace WPF_TorlaVex
         /// <summary>
         /// The result is read from the global session fields filled in by the authentication
         /// dialog, not from a return value. Only "1" counts as authorised, and pressing "Cancelar"
-        /// overrides it. The globals are cleared only when access is denied.
+        /// overrides it. The result is cleared before the dialog, so closing it with Esc denies.
         /// </summary>
         public async Task<bool> verificarPermiso(string nombrePermiso)
         {
@@ -509,6 +509,7 @@ namespace WPF_TorlaVex
             winPopUp.btnAceptar.Visibility = Visibility.Collapsed;
             ucUsuarioAutenticacion popUp = new ucUsuarioAutenticacion(nombrePermiso, nombrePermiso + " permiso necesario", winPopUp);
             winPopUp.crearVentana(nombrePermiso + " permiso necesario", popUp);
+            App.SessionResultadoDialogo = "";
             winPopUp.ShowDialog();
             if (App.SessionResultadoDialogo != "1" || App.SessionBotonDialogo == "Cancelar")
             {
@@ -640,7 +641,7 @@ namespace WPF_TorlaVex
             }
 
             //Menu Facturar Ventas
-            if (nombreOpcion.Contains("menuFacturarVentas", StringComparison.OrdinalIgnoreCase))
+            if (nombreOpcion.Equals("menuFacturarVentas", StringComparison.OrdinalIgnoreCase))
             {
                 if (App.SessionPermisosUsuarioActual.FacturasCrear == false)
                 {
@@ -675,9 +676,9 @@ namespace WPF_TorlaVex
             }
 
             #region Menu de clientes
-            // The blocks are not else-if. Substring matches such as "menuCobrarVentas" inside
-            // "menuCobrarVentasFinanzas", or "menuPagarCompras" inside "menuPagarComprasCompras",
-            // let more than one block run for a single click.
+            // The blocks are not else-if. Tests whose name is part of a longer menu name
+            // ("menuCobrarVentas" in "menuCobrarVentasFinanzas") use Equals, so one click runs one
+            // block.
             if (nombreOpcion.Contains("menuClientesConsultar", StringComparison.OrdinalIgnoreCase))
             {
                 if (App.SessionPermisosUsuarioActual.ClientesConsultar == false)
@@ -762,7 +763,7 @@ namespace WPF_TorlaVex
                     crearVentana("Listado de Ventas", new ucListados(this, "ListadoVentas", null, enumDocumento.Ventas, "", true, true, true, false));
             }
 
-            if (nombreOpcion.Contains("menuCobrarVentas", StringComparison.OrdinalIgnoreCase))
+            if (nombreOpcion.Equals("menuCobrarVentas", StringComparison.OrdinalIgnoreCase))
             {
                 if (App.SessionPermisosUsuarioActual.CobrosCrear == false)
                 {
@@ -773,9 +774,7 @@ namespace WPF_TorlaVex
                     crearVentana("Listado de Ventas Por Cobrar", new ucListados(this, "ListadoPagarVentas", null, enumDocumento.Ventas, "", true, false, false, true));
             }
 
-            // Also matches "menuConsultarDevolucionProveedor", so that option opens both return
-            // listings. The supplier listing is the one left on display.
-            if (nombreOpcion.Contains("menuConsultarDevolucion", StringComparison.OrdinalIgnoreCase))
+            if (nombreOpcion.Equals("menuConsultarDevolucion", StringComparison.OrdinalIgnoreCase))
             {
                 if (App.SessionPermisosUsuarioActual.DevolucionesConsultar == false)
                 {
@@ -1068,17 +1067,6 @@ namespace WPF_TorlaVex
                 }
                 if (existeVentana("Listado Salidas") == false)
                     crearVentana("Listado Salidas", new ucListados(this, "ListadoSalidas", null, enumDocumento.Salidas, "", true, false, false, false));
-            }
-
-            if (nombreOpcion.Contains("menuConsultarInventarios", StringComparison.OrdinalIgnoreCase))
-            {
-                if (App.SessionPermisosUsuarioActual.InventariosConsultar == false)
-                {
-                    bool autorizado = await verificarPermiso("InventariosConsultar");
-                    if (!autorizado) return;
-                }
-                if (existeVentana("Listado Inventarios") == false)
-                    crearVentana("Listado Inventarios", new ucListados(this, "ListadoInventarios", null, enumDocumento.Inventarios, "", true, false, false, false));
             }
 
             if (nombreOpcion.Contains("menuListadoFaltantes", StringComparison.OrdinalIgnoreCase))
