@@ -68,10 +68,7 @@ namespace ucMDI
                 }
             }
 
-            // Other-method amount is re-read from the text here, so an empty or "." box throws at
-            // this point even though the TextChanged handler treated them as zero.
-            abono5 = Convert.ToDecimal(txtOtrosCobros.Text);
-            string descripcionOtrosCobros = ((ComboBoxItem)comboBoxOtrosCobros.SelectedItem).Tag.ToString();
+            string descripcionOtrosCobros = abono5 > 0 ? ((ComboBoxItem)comboBoxOtrosCobros.SelectedItem).Tag.ToString() : "";
             decimal totalRecibido = abono1 + abono2 + abono3 + abono4 + abono5;
             // The short-payment check applies only when IdEmpresa is "000000"; for any other value
             // a partial payment is accepted.
@@ -141,7 +138,7 @@ namespace ucMDI
             this.modDocumentoActualCobro = modDocumentoActualCobro;
             winPadre.btnAceptar.Click += BtnAceptar_Click;
             DataContext = modDocumentoActualCobro;
-            
+            actualizarSaldo();
         }
 
         private void txtOtrosCobros_TextChanged(object sender, TextChangedEventArgs e)
