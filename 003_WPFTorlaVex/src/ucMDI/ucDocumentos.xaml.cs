@@ -50,7 +50,7 @@ namespace ucMDI
             // Cells are never edited in place; every change goes through the detail screens.
             this.dataGridDocumentos.BeginningEdit += (s, ss) => ss.Cancel = true;
             this.winPadre = winPadre;
-            this.tituloVentana = nombreDocumento.ToString() + idDocumento;
+            this.tituloVentana = tituloVentana;
             txtTituloVentana.Text = this.tituloVentana;
             this.esFacturaLocal = esFacturaLocal;
             this.seFacturoDesdeVenta = seFacturoDesdeVenta;
