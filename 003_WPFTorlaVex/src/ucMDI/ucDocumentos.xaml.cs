@@ -1200,7 +1200,7 @@ namespace ucMDI
 
             modoCaptura = bd.consultarConfiguracion<libSelvenix.enumModoCapturaDocumento>("ModoCaptura" + tipoDocumento.ToString(), libSelvenix.enumModoCapturaDocumento.Rapido, true);
             tipoFormatoImpresion = bd.consultarConfiguracion<libSelvenix.enumFormatosImpresionDocumentos>("tipoFormatoImpresion", libSelvenix.enumFormatosImpresionDocumentos.carta, true);
-            impresionDirecta = bd.consultarConfiguracion("ConfiguracionImprimirDocumentoDirecto", true, true);
+            impresionDirecta = bd.consultarConfiguracion("ConfiguracionImprimirDocumentoDirecto" + WPF_TorlaVex.App.SessionUsuarioActual.ToLower(), true, true);
             tipoDesglose = bd.consultarConfiguracion<libSelvenix.enumTipoDesglose>("DesglosarPrecio", libSelvenix.enumTipoDesglose.Precio1, false);
 
             string NombreImpresoraPredeterminada = dirLibrerias.clsHelpersWpf.nombreImpresoraPredeterminada();
