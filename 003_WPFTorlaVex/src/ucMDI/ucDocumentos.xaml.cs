@@ -144,10 +144,10 @@ namespace ucMDI
 
         /// <summary>
         /// Stamps the current invoice unless its validation name already contains "Timbrado", then
-        /// prints or previews it. Errors are logged and shown in a dialog instead of being
-        /// rethrown.
+        /// prints or previews it when imprimir is set. Errors are logged and shown in a dialog
+        /// instead of being rethrown.
         /// </summary>
-        private async Task Btn_Timbrado()
+        private async Task Btn_Timbrado(bool imprimir = true)
         {
             libSelvenix.clsCuentasUsuarioEmpresas<libSelvenix.efSucursales> bd = new libSelvenix.clsCuentasUsuarioEmpresas<libSelvenix.efSucursales>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
             libSelvenix.efSucursales sucursal = bd.consultar(WPF_TorlaVex.App.SessionModeloSesion.IdSucursal);
@@ -196,7 +196,7 @@ namespace ucMDI
                 // is reported on its own and does not look like a stamping error.
                 try
                 {
-                    await prepararImpresion(false);
+                    if (imprimir) await prepararImpresion(false);
                 }
                 catch (Exception ex)
                 {
@@ -629,7 +629,7 @@ namespace ucMDI
 
             if (tipoDocumento == libSelvenix.enumDocumento.facturaventa)
             {
-                await Btn_Timbrado();
+                await Btn_Timbrado(false);
                 await guardarDocumento(false);
                 return;
             }
