@@ -1231,7 +1231,7 @@ namespace ucMDI
 
         /// <summary>
         /// Converts the just-charged sale (idActual) into an invoice after a permission check, then
-        /// opens the new invoice with seFacturoDesdeVenta set.
+        /// opens the new invoice with seFacturoDesdeVenta and esFacturaLocal set.
         /// </summary>
         private async Task facturarVenta()
         {
@@ -1249,7 +1249,7 @@ namespace ucMDI
             _WinpopUp.ShowDialog();
             if (!contenido.aceptado) return;
 
-            ucDocumentos contenido2 = new ucDocumentos(libSelvenix.enumDocumento.facturaventa, winPadre, libSelvenix.enumDocumento.facturaventa.ToString(),contenido.idsDocumentos[0],true);
+            ucDocumentos contenido2 = new ucDocumentos(libSelvenix.enumDocumento.facturaventa, winPadre, libSelvenix.enumDocumento.facturaventa.ToString(),contenido.idsDocumentos[0],true,true);
 
             if (!winPadre.existeVentana(libSelvenix.enumDocumento.facturaventa.ToString())) winPadre.crearVentana(libSelvenix.enumDocumento.facturaventa.ToString(), contenido2);
             else winPadre.actualizarVentana(libSelvenix.enumDocumento.facturaventa.ToString(), contenido2);
