@@ -109,7 +109,7 @@ namespace WPF_TorlaVex
             }
         }
         /// <summary>
-        /// Only loads the line item into a local variable. Nothing here deletes or changes it.
+        /// Loads the line item and deletes it.
         /// </summary>
         public async void eliminarArticulo(string idDesglose, string nombreTabla) {
             try
@@ -119,6 +119,7 @@ namespace WPF_TorlaVex
                 des.Id = idDesglose;
                 des.NombreTabla = nombreTabla;
                 des = bd.consultar(des);
+                bd.eliminar(des, App.SessionUsuario);
             }
             catch (Exception ex)
             {
