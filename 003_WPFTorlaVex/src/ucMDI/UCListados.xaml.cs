@@ -1238,7 +1238,7 @@ namespace ucMDI
                 if (lista.Count == 0)
                     return;
                 await facturarVentas(lista);
-                inicializarValores(reporteActual.Id);
+                await consultarDatos();
             }
             if (nombreDocumentoConsultado == enumDocumento.Cita && !crearDocumento)
                 await convertirDocumento(enumDocumento.Cita, enumDocumento.Entrada);
