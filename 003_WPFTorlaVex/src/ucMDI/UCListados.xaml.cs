@@ -870,7 +870,7 @@ namespace ucMDI
                     }
                     else
                     {
-                        if (!WPF_TorlaVex.App.SessionPermisosUsuarioActual.RequisicionesCrear)
+                        if (!WPF_TorlaVex.App.SessionPermisosUsuarioActual.ReportesModificar)
                             if (!await verificarPermiso("reportescrear"))
                                 return;
                     }
