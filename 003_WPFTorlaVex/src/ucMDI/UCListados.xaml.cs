@@ -1397,7 +1397,7 @@ namespace ucMDI
             }
             catch (Exception ex)
             {
-                winPadre.manejoError(ex, sender, (RoutedEventArgs)e);
+                winPadre.mostrarSnackBar(ex.Message);
             }
         }
         private void btnEliminar_Loaded(object sender, RoutedEventArgs e)
