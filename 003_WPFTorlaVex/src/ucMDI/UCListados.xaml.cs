@@ -618,6 +618,8 @@ namespace ucMDI
                 bd.editarConfiguracion(nombreConfiguracion + reporteActual.Id, separadorColumnas, false);
             if (nombreConfiguracion == "ExportarEncabezados")
                 bd.editarConfiguracion(nombreConfiguracion + reporteActual.Id, exportarEncabezados, false);
+            if (nombreConfiguracion == "NumeroColumnasListado")
+                bd.editarConfiguracion(nombreConfiguracion + idReporte, numeroColumnasListado);
         }
         private async Task consultarDatos(bool cargarGridListado = true)
         {
