@@ -196,7 +196,7 @@ namespace ucMDI
             {
                 if (contenidoValidacion.validacion.Id != "")
                     documento.documento.NombreValidacion = contenidoValidacion.validacion.Id;
-
+                bd.editar(documento.documento);
 
             }
             return true;
