@@ -276,9 +276,6 @@ namespace ucPopups
             else if (nombreTarea == enumTareaAsincrona.descargarDesglosesFacturar)
                 await Task.Run(() =>
                 {
-                    // Overwrites the branch on the shared session before any documents are built.
-                    // The change stays in effect after this job ends.
-                    App.SessionModeloSesion.IdSucursal = "000001";
                     clsDocumentos<efDocumento> clsDocumentos = new(App.SessionConexiones, App.SessionModeloSesion);
                     string token = "";
 
