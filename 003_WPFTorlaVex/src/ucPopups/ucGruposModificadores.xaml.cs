@@ -43,8 +43,7 @@ namespace ucPopups
             #region "Guardar información"
             var op = new clsCatalogos<efGruposModificadoresProductos>(App.SessionConexiones, App.SessionModeloSesion);
             // The bound DataContext is read back, so edits typed into bound fields are included;
-            // for a new record this is whatever DataContext was set, since inicializarValores only
-            // binds when an id was given.
+            // for a new record it is the empty group bound by inicializarValores.
             efModificador = (efGruposModificadoresProductos)this.DataContext;
             if (efModificador.DescripcionGrupo == "") { throw new Exception("No indicaste el campo de Descripcion"); }
 
@@ -65,15 +64,15 @@ namespace ucPopups
         }
         private void inicializarValores()
         {
-            // With no id there is nothing to load, so the fields keep their defaults.
+            // With no id there is nothing to load, so the empty group is bound with its defaults.
             if (idConsultado != "")
             {
                 var op = new clsCatalogos<efGruposModificadoresProductos>(App.SessionConexiones, App.SessionModeloSesion);
                 efModificador = op.consultar(idConsultado);
-                this.DataContext = efModificador;
                 //para obligatorios
                 if (efModificador.CapturaObligatoria == false) { cmbCapturaObligatoria.SelectedIndex = 0; } else { cmbCapturaObligatoria.SelectedIndex = 1; }
             }
+            this.DataContext = efModificador;
             txtIdArticulo.Text = idArticulo;
         }
         #endregion
