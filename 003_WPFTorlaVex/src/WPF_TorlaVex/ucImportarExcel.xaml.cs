@@ -527,7 +527,7 @@ namespace WPF_TorlaVex
                 var ventanaActualDocumento = new ucMDI.ucDocumentos((enumDocumento)nombreDocumentoConsultado, winPadre,
                     nombreCatalogoConsultado.ToString(), id);
 
-                if (!winPadre.existeVentana(nombreDocumentoConsultado.ToString()))
+                if (winPadre.existeVentana(nombreDocumentoConsultado.ToString()))
                     winPadre.actualizarVentana(nombreDocumentoConsultado.ToString(), ventanaActualDocumento);
                 else
                     winPadre.crearVentana(nombreDocumentoConsultado.ToString(), ventanaActualDocumento);
