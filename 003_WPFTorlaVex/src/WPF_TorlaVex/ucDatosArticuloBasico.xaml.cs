@@ -220,11 +220,10 @@ namespace WPF_TorlaVex
         {
             var popUp = new ucBusquedas("BusquedaClavesProductosServicios", txtClaveProductoServicio.Text, "", true);
             await DialogHost.Show(popUp, "ucDialogo");
-            // The selected key is read from index 1, so the search is expected to return at least
-            // two values per selection.
+            // The key of the first selected row is used.
             if (popUp.aceptado)
                 if (popUp.elementosSeleccionados.Count > 0)
-                    txtClaveProductoServicio.Text = popUp.elementosSeleccionados[1];
+                    txtClaveProductoServicio.Text = popUp.elementosSeleccionados[0];
         }
 
         void guardarConfiguracion(string nombreConfiguracion, bool valorConfiguracion = false)
