@@ -234,6 +234,7 @@ namespace ucPopups
                         }
                     }
                     txtResultado.Text = resultado.ToString();
+                    cantidad = txtResultado.Text;
                     // This tells the dialog's caller that the dialog closed through acceptance.
                     App.SessionBotonDialogo = "Aceptar";
                     btnCerrar.Command.Execute(null);
@@ -435,8 +436,8 @@ namespace ucPopups
         }
 
         /// <summary>
-        /// As the button's own handler, this runs before the grid's bubbling handler has computed
-        /// the result.
+        /// As the button's own handler, this runs before the grid's bubbling handler, which then
+        /// stores the computed result in cantidad.
         /// </summary>
         private void btnIgual_Click(object sender, RoutedEventArgs e)
         {
