@@ -41,8 +41,8 @@ namespace ucPopups
             InitializeComponent();
             this.winPadre = winPadre;
 
-            // This handler receives every keystroke typed in the parent popup, inside this control
-            // or not, so the control itself does not hook PreviewTextInput.
+            // This handler also receives keystrokes typed while focus is elsewhere in the parent
+            // popup.
             this.winPadre.PreviewTextInput += WinPadre_PreviewTextInput;
         }
 
