@@ -41,8 +41,8 @@ namespace ucPopups
             InitializeComponent();
             this.winPadre = winPadre;
 
-            // This handler also receives keystrokes typed while focus is elsewhere in the parent
-            // popup.
+            // This handler takes keystrokes typed while focus is elsewhere in the parent popup;
+            // with focus inside, Calculadora_PreviewTextInput takes them.
             this.winPadre.PreviewTextInput += WinPadre_PreviewTextInput;
         }
 
@@ -52,6 +52,7 @@ namespace ucPopups
         /// </summary>
         private void WinPadre_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
+            if (IsKeyboardFocusWithin) return;
             string digito = e.Text;
 
             switch (digito)
