@@ -118,15 +118,15 @@ namespace ucPopups
         }
 
         /// <summary>
-        /// The setting key carries the current user, so each user has their own scale port. A null
-        /// Valor means no scale has been chosen.
+        /// The setting key carries the terminal id, as in clsDocumento, so each terminal has its own
+        /// scale port. A null Valor means no scale has been chosen.
         /// </summary>
         private string obtenerPuertoBascula()
         {
             clsCatalogos<efConfiguraciones> cataConfiguraciones = new clsCatalogos<efConfiguraciones>(App.SessionConexiones, App.SessionModeloSesion);
             efConfiguraciones configuracion = new efConfiguraciones();
 
-            configuracion.Id = "ConfiguracionPuertoBascula" + App.SessionUsuarioActual;
+            configuracion.Id = "ConfiguracionPuertoBascula" + App.SessionModeloSesion.IdTerminal;
             configuracion = cataConfiguraciones.consultarConfiguracion(configuracion);
             return configuracion.Valor;
         }
