@@ -197,7 +197,7 @@ namespace WPF_TorlaVex.ucPopups
             clsReportes<efReportes> bd = new clsReportes<efReportes>(App.SessionConexiones, App.SessionModeloSesion);
             efReportes reporte = bd.consultar(idReporte);
             if (reporte.FormatoImpresion == "")
-                clsHelpers.cargarHtmEmbebido($"htmformato{reporte.Categoria}");
+                reporte.FormatoImpresion = clsHelpers.cargarHtmEmbebido($"htmformato{reporte.Categoria}");
             return reporte;
         }
 
