@@ -50,7 +50,7 @@ namespace WPF_TorlaVex.ucPopups
             winPadre.btnAceptar.Click += BtnAceptar_Click;
             ids = _ids;
             idReporte = _idReporte;
-            reporte = cargarReporte(idReporte);
+            reporte = cargarReporte(formatoImpresionEtiquetaListado);
             reporte2 = cargarReporte(formatoImpresionEtiquetaListado2);
             nombreDocumento = _nombreDocumento;
             peso = _peso;
@@ -244,7 +244,7 @@ namespace WPF_TorlaVex.ucPopups
         {
             try
             {
-                await imprimir(idReporte);
+                await imprimir(formatoImpresionEtiquetaListado);
             }
             catch (Exception ex)
             {
