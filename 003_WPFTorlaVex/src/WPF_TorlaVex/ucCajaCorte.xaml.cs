@@ -50,14 +50,11 @@ namespace WPF_TorlaVex
         {
             winPadre.btnAceptar.Visibility = Visibility.Visible;
 
-            // The parent window keeps its Aceptar and Cancelar buttons across steps. The handlers
-            // are attached only the first time this step's window is created, so returning to it
-            // does not subscribe them twice.
-            if (!winPadre.existeVentana("Corte de caja"))
-            {
-                winPadre.btnAceptar.Click += BtnAceptar_Click;
-                winPadre.btnCancelar.Click += btnRegresar_Click;
-            }
+            // The parent window keeps its Aceptar and Cancelar buttons across steps. Each summary
+            // attaches its handlers and btnRegresar_Click detaches them, so only the summary on
+            // screen answers.
+            winPadre.btnAceptar.Click += BtnAceptar_Click;
+            winPadre.btnCancelar.Click += btnRegresar_Click;
 
             clsDocumentos<efCorteCaja> bd = new clsDocumentos<efCorteCaja>(App.SessionConexiones, App.SessionModeloSesion);
             // The cash box starts as the value bd computes from the counts, so the cashier sees
@@ -221,6 +218,8 @@ namespace WPF_TorlaVex
             // When the counting step is already current, Cancelar does nothing here.
             if (winPadre.tituloVentanaActual != "Tabulador de dinero en efectivo")
             {
+                winPadre.btnAceptar.Click -= BtnAceptar_Click;
+                winPadre.btnCancelar.Click -= btnRegresar_Click;
                 tituloVentana = "";
                 ucCajaTabulador ucFormaPago = new ucCajaTabulador(winPadre, corte);
                 if (winPadre.existeVentana("Tabulador de dinero en efectivo"))
