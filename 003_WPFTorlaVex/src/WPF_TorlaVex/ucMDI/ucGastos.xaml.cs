@@ -95,7 +95,7 @@ namespace WPF_TorlaVex.ucMDI
             clsDocumento objDocumento = new clsDocumento();
             // The register check runs before any payment is created, so a failure here leaves no
             // payment recorded. Observaciones has already been written to the document in memory.
-            objDocumento.verificarCajaActiva();
+            if (objDocumento.verificarCajaActiva() == "") throw new Exception("Selecciona 'Abrir Caja' en Menu Lateral");
             if (!esCaptura)modDocumentoActualCobro.documento.TotalRecibido = abonoTotal;
             // cambio is added to, never reset, so a second Accept on the same control counts the
             // change again. It is only sent when abono1 is positive; with a zero amount nothing is
