@@ -84,6 +84,7 @@ namespace WPF_TorlaVex
                 // rather than the empty instance from the field initializer.
                 promocion = catalogo.consultar(id);
                 this.DataContext = promocion;
+                cmbDiaSemana.SelectedIndex = (int)promocion.DiaSemana;
             }
         }
 
