@@ -196,7 +196,7 @@ namespace ucMDI
             {
                 if (contenidoValidacion.validacion.Id != "")
                     documento.documento.NombreValidacion = contenidoValidacion.validacion.Id;
-
+                bd.editar(documento.documento);
 
             }
             return true;
@@ -618,6 +618,8 @@ namespace ucMDI
                 bd.editarConfiguracion(nombreConfiguracion + reporteActual.Id, separadorColumnas, false);
             if (nombreConfiguracion == "ExportarEncabezados")
                 bd.editarConfiguracion(nombreConfiguracion + reporteActual.Id, exportarEncabezados, false);
+            if (nombreConfiguracion == "NumeroColumnasListado")
+                bd.editarConfiguracion(nombreConfiguracion + idReporte, numeroColumnasListado);
         }
         private async Task consultarDatos(bool cargarGridListado = true)
         {
@@ -870,7 +872,7 @@ namespace ucMDI
                     }
                     else
                     {
-                        if (!WPF_TorlaVex.App.SessionPermisosUsuarioActual.RequisicionesCrear)
+                        if (!WPF_TorlaVex.App.SessionPermisosUsuarioActual.ReportesModificar)
                             if (!await verificarPermiso("reportescrear"))
                                 return;
                     }
@@ -1238,7 +1240,7 @@ namespace ucMDI
                 if (lista.Count == 0)
                     return;
                 await facturarVentas(lista);
-                inicializarValores(reporteActual.Id);
+                await consultarDatos();
             }
             if (nombreDocumentoConsultado == enumDocumento.Cita && !crearDocumento)
                 await convertirDocumento(enumDocumento.Cita, enumDocumento.Entrada);
@@ -1397,7 +1399,7 @@ namespace ucMDI
             }
             catch (Exception ex)
             {
-                winPadre.manejoError(ex, sender, (RoutedEventArgs)e);
+                winPadre.mostrarSnackBar(ex.Message);
             }
         }
         private void btnEliminar_Loaded(object sender, RoutedEventArgs e)
