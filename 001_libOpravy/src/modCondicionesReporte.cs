@@ -11,12 +11,12 @@ namespace libOpravy
         public DateTime FechaInicio { get; set; }
         public DateTime FechaFin { get; set; }
         /// <summary>Campo de fecha al que se aplican FechaInicio y FechaFin.</summary>
-        public efReportesCampos CondicionFecha { get; set; } = new efReportesCampos { Id = "" };
-        public efReportesCampos Condicion1 { get; set; } = new efReportesCampos { Id = "" };
+        public efReportesCampos CondicionFecha { get; set; } = new efReportesCampos();
+        public efReportesCampos Condicion1 { get; set; } = new efReportesCampos();
         /// <summary>Operador (=, LIKE...) o nombre de enumCriterioReporte.</summary>
         public string Criterio1 { get; set; } = "";
         public string Valor1 { get; set; } = "";
-        public efReportesCampos Condicion2 { get; set; } = new efReportesCampos { Id = "" };
+        public efReportesCampos Condicion2 { get; set; } = new efReportesCampos();
         public string Criterio2 { get; set; } = "";
         public string Valor2 { get; set; } = "";
         /// <summary>Id (o nombre) del campo por el que se agrupa.</summary>
@@ -26,7 +26,7 @@ namespace libOpravy
         /// <summary>ASC o DESC.</summary>
         public string FormaOrdenar { get; set; } = "";
         /// <summary>Campo de la seccion Valor cuyo CodigoCampo se llena con ValorVariable1.</summary>
-        public efReportesCampos Variable1 { get; set; } = new efReportesCampos { Id = "" };
+        public efReportesCampos Variable1 { get; set; } = new efReportesCampos();
         public string ValorVariable1 { get; set; } = "";
         public int NumeroPagina { get; set; } = 1;
         /// <summary>0: todos los renglones en una pagina.</summary>
