@@ -19,6 +19,12 @@ namespace libOpravy
         private const string inicioDesglose = "[INICIODESGLOSE]", finDesglose = "[FINDESGLOSE]";
         private static readonly Regex marcador = new Regex(@"\[(\w+)\]");
         private static readonly Regex nombreSimple = new Regex(@"^[A-Za-z0-9_]*$");
+        /// <summary>
+        /// [AND] une las condiciones del usuario con un WHERE anterior de la misma consulta; sin
+        /// el, las empieza.
+        /// </summary>
+        private static readonly Regex unirCondiciones = new Regex(@"\[AND\]");
+        private static readonly Regex ultimoWhere = new Regex(@"\bWHERE\b(?!.*\bSELECT\b)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 
         public clsReportes(List<modConexiones> conexionesEncriptadas, modSesion sesion) : base(conexionesEncriptadas, sesion)
         {
@@ -157,9 +163,9 @@ namespace libOpravy
             string agrupar = campoDelReporte(campos, condiciones.AgruparPor), ordenar = campoDelReporte(campos, condiciones.OrdenarPor);
             string grupo = agrupar == "" ? "" : "GROUP BY " + agrupar;
             string orden = ordenar == "" ? "" : "ORDER BY " + ordenar + (string.Equals(condiciones.FormaOrdenar, "DESC", StringComparison.OrdinalIgnoreCase) ? " DESC" : " ASC");
-            instruccionSql = instruccionSql.Replace("[CAMPOAGRUPAR]", agrupar == "" ? "" : agrupar + " Grupo,")
-                .Replace("[AND]", "AND")
-                .Replace("[CONDICIONESUSUARIO]", filtros.Count == 0 ? "1=1" : string.Join(" AND ", filtros));
+            instruccionSql = unirCondiciones.Replace(instruccionSql, m => ultimoWhere.IsMatch(instruccionSql.Substring(0, m.Index)) ? " AND " : " WHERE ")
+                .Replace("[CAMPOAGRUPAR]", agrupar == "" ? " " : " " + agrupar + " Grupo, ")
+                .Replace("[CONDICIONESUSUARIO]", " " + (filtros.Count == 0 ? "1=1" : string.Join(" AND ", filtros)) + " ");
 
             condiciones.TotalPaginas = 1;
             string paginacion = "";
@@ -173,10 +179,10 @@ namespace libOpravy
                 condiciones.NumeroPagina = Math.Clamp(condiciones.NumeroPagina, 1, condiciones.TotalPaginas);
                 int desde = (condiciones.NumeroPagina - 1) * condiciones.RegistrosPorPagina;
                 paginacion = clsADConexion.esSqlServer(cadena)
-                    ? (orden == "" ? "ORDER BY (SELECT NULL) " : "") + "OFFSET " + desde + " ROWS FETCH NEXT " + condiciones.RegistrosPorPagina + " ROWS ONLY"
+                    ? (orden == "" && instruccionSql.IndexOf("ORDER BY", StringComparison.OrdinalIgnoreCase) < 0 ? "ORDER BY (SELECT NULL) " : "") + "OFFSET " + desde + " ROWS FETCH NEXT " + condiciones.RegistrosPorPagina + " ROWS ONLY"
                     : "LIMIT " + condiciones.RegistrosPorPagina + " OFFSET " + desde;
             }
-            return instruccionSql.Replace("[ORDEN]", (grupo + " " + orden).Trim()).Replace("[PAGINACION]", paginacion);
+            return instruccionSql.Replace("[ORDEN]", " " + grupo + " " + orden + " ").Replace("[PAGINACION]", " " + paginacion + " ");
         }
         /// <summary>
         /// Pone el valor de una variable donde aparece su codigo: pegado a un nombre (como

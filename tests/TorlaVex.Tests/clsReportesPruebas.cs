@@ -86,6 +86,9 @@ namespace TorlaVex.Tests
             Assert.Equal(new[] { "Totopo" }, columna(bd.ejecutarReporte(reporte, condiciones), "Descripcion"));
             Assert.Equal(3, condiciones.NumeroPagina);
             Assert.Equal(new[] { "C3" }, columna(bd.ejecutarReporte(reporte, "Brien", "", false), "Codigo"));
+
+            reporte.InstruccionSql = "SELECT Codigo FROM Tabla.articulos[AND][CONDICIONESUSUARIO]ORDER BY Codigo";
+            Assert.Equal(new[] { "C0", "C1" }, columna(bd.ejecutarReporte(reporte, bd.configurarCondiciones("T", reporte.Id, "", "a")), "Codigo"));
         }
 
         [Fact]
