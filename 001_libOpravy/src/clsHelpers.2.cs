@@ -5,9 +5,11 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using ClosedXML.Excel;
+using SkiaSharp;
 
 namespace libOpravy
 {
@@ -248,6 +250,99 @@ namespace libOpravy
             File.WriteAllText(ruta, html, Encoding.UTF8);
             return ruta;
         }
+        /// <summary>
+        /// Carpeta "ImagenesHtml" del directorio de datos, donde se ponen las imagenes de los
+        /// formatos: junto a cada una queda un .html con su etiqueta img en Base64, lista para
+        /// copiarse al formato.
+        /// </summary>
+        public static string directorioArchivoHtmlImagenB64(string directorioDatos)
+        {
+            string carpeta = Directory.CreateDirectory(Path.Combine(directorioDatos, "ImagenesHtml")).FullName;
+            foreach (string imagen in Directory.GetFiles(carpeta))
+            {
+                string extension = Path.GetExtension(imagen).TrimStart('.').ToLowerInvariant();
+                if (!new[] { "png", "jpg", "jpeg", "gif", "bmp" }.Contains(extension)) continue;
+                File.WriteAllText(Path.ChangeExtension(imagen, ".html"), "<img src=\"data:image/" + extension + ";base64," + Convert.ToBase64String(File.ReadAllBytes(imagen)) + "\">");
+            }
+            return carpeta;
+        }
+        /// <summary>
+        /// La imagen reducida para caber en ancho por alto (sin agrandarla), en su mismo formato
+        /// cuando es JPEG o WebP y si no en PNG.
+        /// </summary>
+        public static byte[] redimensionarImagen(byte[] imagen, int ancho, int alto)
+        {
+            using (SKCodec codec = SKCodec.Create(new MemoryStream(imagen)))
+            using (SKBitmap original = SKBitmap.Decode(codec))
+            {
+                float escala = Math.Min(1f, Math.Min((float)ancho / original.Width, (float)alto / original.Height));
+                SKEncodedImageFormat formato = codec.EncodedFormat == SKEncodedImageFormat.Jpeg || codec.EncodedFormat == SKEncodedImageFormat.Webp ? codec.EncodedFormat : SKEncodedImageFormat.Png;
+                using (SKBitmap reducida = original.Resize(new SKImageInfo(Math.Max(1, (int)(original.Width * escala)), Math.Max(1, (int)(original.Height * escala))), new SKSamplingOptions(SKFilterMode.Linear)))
+                using (SKData datos = reducida.Encode(formato, 90))
+                    return datos.ToArray();
+            }
+        }
+        #endregion
+
+        #region Mensajes
+        /// <summary>
+        /// El mensaje de error para mostrarse: su primera linea, sin el detalle tecnico que sigue.
+        /// </summary>
+        public static string errorPersonalizado(string mensaje)
+        {
+            string linea = (mensaje ?? "").Split('\n')[0].Trim();
+            return linea == "" ? "Ocurrio un error" : linea;
+        }
+        #endregion
+
+        #region Cajon de dinero
+        /// <summary>
+        /// Manda a la impresora del cajon el codigo de apertura (bytes en decimal separados por
+        /// comas, como "27,112,0,25,250"). Una ruta (dispositivo o impresora compartida) se escribe
+        /// directo; en Windows un nombre de impresora recibe los bytes en crudo por su cola.
+        /// </summary>
+        public static void posAbrirCajon(string impresora, string codigo)
+        {
+            byte[] datos = codigo.Split(new[] { ',', ' ', ';' }, StringSplitOptions.RemoveEmptyEntries).Select(b => byte.Parse(b, CultureInfo.InvariantCulture)).ToArray();
+            if (!OperatingSystem.IsWindows() || impresora.StartsWith("\\\\") || Path.IsPathRooted(impresora))
+            {
+                using (FileStream salida = new FileStream(impresora, FileMode.Open, FileAccess.Write))
+                    salida.Write(datos, 0, datos.Length);
+                return;
+            }
+            if (!OpenPrinter(impresora, out IntPtr cola, IntPtr.Zero)) throw new IOException("No se encontro la impresora " + impresora);
+            try
+            {
+                documentoCrudo documento = new documentoCrudo { nombre = "Cajon", tipo = "RAW" };
+                if (StartDocPrinter(cola, 1, ref documento) == 0 || !StartPagePrinter(cola) || !WritePrinter(cola, datos, datos.Length, out _) || !EndPagePrinter(cola) || !EndDocPrinter(cola))
+                    throw new IOException("No se pudo enviar el codigo a la impresora " + impresora);
+            }
+            finally
+            {
+                ClosePrinter(cola);
+            }
+        }
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+        private struct documentoCrudo
+        {
+            public string nombre;
+            public string archivoSalida;
+            public string tipo;
+        }
+        [DllImport("winspool.drv", CharSet = CharSet.Unicode, SetLastError = true)]
+        private static extern bool OpenPrinter(string nombre, out IntPtr cola, IntPtr predeterminados);
+        [DllImport("winspool.drv", SetLastError = true)]
+        private static extern bool ClosePrinter(IntPtr cola);
+        [DllImport("winspool.drv", CharSet = CharSet.Unicode, SetLastError = true)]
+        private static extern int StartDocPrinter(IntPtr cola, int nivel, ref documentoCrudo documento);
+        [DllImport("winspool.drv", SetLastError = true)]
+        private static extern bool StartPagePrinter(IntPtr cola);
+        [DllImport("winspool.drv", SetLastError = true)]
+        private static extern bool EndPagePrinter(IntPtr cola);
+        [DllImport("winspool.drv", SetLastError = true)]
+        private static extern bool EndDocPrinter(IntPtr cola);
+        [DllImport("winspool.drv", SetLastError = true)]
+        private static extern bool WritePrinter(IntPtr cola, byte[] datos, int largo, out int escritos);
         #endregion
     }
 }
