@@ -61,6 +61,17 @@ namespace TorlaVex.Tests
         }
 
         [Fact]
+        public void exportarModeloDeReportesConSusCampos()
+        {
+            clsCatalogos<efReportes> bd = new clsCatalogos<efReportes>(conexiones, sesionPrueba.sesion());
+            bd.agregar(new efReportes { Id = "ListadoX", Nombre = "Listado X", InstruccionSql = "SELECT 1" });
+            new clsCatalogos<efReportesCampos>(conexiones, sesionPrueba.sesion()).agregar(new efReportesCampos { Id = "LX01", IdReporte = "ListadoX", NombreCampo = "Nombre" });
+            System.Xml.Linq.XDocument xml = System.Xml.Linq.XDocument.Parse(bd.exportarModelo(new List<string> { "ListadoX", "NoExiste" }, new modReporte(), enumExtensionesArchivo.XML_AGENDA));
+            Assert.Equal(new[] { "ListadoX" }, xml.Descendants("reporte").Select(r => r.Element("Id").Value));
+            Assert.Equal("LX01", xml.Descendants("efReportesCampos").Single().Element("Id").Value);
+        }
+
+        [Fact]
         public void configuracionesDeCadaTipoYSuValorPredeterminado()
         {
             clsCatalogos<efConfiguraciones> bd = new clsCatalogos<efConfiguraciones>(conexiones, sesionPrueba.sesion());
