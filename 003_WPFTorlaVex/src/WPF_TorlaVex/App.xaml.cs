@@ -5,7 +5,7 @@ using System.Windows;
 using NLog;
 using System.Xml.Serialization;
 using System.Xml.Schema;
-using libSelvenix;
+using libOpravy;
 using System.Security;
 using Microsoft.Win32;
 using System.Management;

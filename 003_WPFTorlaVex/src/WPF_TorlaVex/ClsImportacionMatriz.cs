@@ -2,7 +2,6 @@ using System;
 using libOpravy;
 using Newtonsoft.Json;
 using NLog;
-using NLog.Fluent;
 using System.Windows.Controls;
 using System.Windows;
 namespace WPF_TorlaVex

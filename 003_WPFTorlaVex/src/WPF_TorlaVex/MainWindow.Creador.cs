@@ -8,7 +8,7 @@ using System.Windows.Controls;
 using System.Windows.Media.TextFormatting;
 using System.Windows.Threading;
 using libOpravy;
-using libTimbradoOpravy;
+using libTimbradoSelvenix;
 using MaterialDesignThemes.Wpf;
 
 namespace WPF_TorlaVex

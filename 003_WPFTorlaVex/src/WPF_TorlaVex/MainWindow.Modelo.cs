@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Automation;
 using System.Windows.Controls;
 using libOpravy;
-using libTimbradoOpravy;
+using libTimbradoSelvenix;
 using MaterialDesignThemes.Wpf;
 using WPF_TorlaVex.ucPopups;
 

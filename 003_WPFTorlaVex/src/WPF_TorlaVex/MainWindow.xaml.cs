@@ -12,7 +12,7 @@ using System.Windows.Threading;
 using Control = System.Windows.Controls.Control;
 using ListBox = System.Windows.Controls.ListBox;
 using libOpravy;
-using libTimbradoOpravy;
+using libTimbradoSelvenix;
 using MaterialDesignThemes.Wpf;
 using WPF_TorlaVex.ucPopups;
 using System.Runtime;

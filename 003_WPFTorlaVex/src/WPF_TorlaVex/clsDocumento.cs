@@ -11,7 +11,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using libOpravy;
-using libTimbradoOpravy;
+using libTimbradoSelvenix;
 using Newtonsoft.Json.Linq;
 
 namespace WPF_TorlaVex

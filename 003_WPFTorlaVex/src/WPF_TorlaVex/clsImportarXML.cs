@@ -6,7 +6,7 @@ using Newtonsoft.Json.Linq;
 using System.Dynamic;
 using System.Web;
 using System.Data.Common;
-using libTimbradoOpravy;
+using libTimbradoSelvenix;
 using WPF_TorlaVex;
 using System.Windows.Documents;
 using System.Windows.Controls;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using libSelvenix;
+using libOpravy;
 using NLog;
 
 namespace WPF_TorlaVex

@@ -1,4 +1,4 @@
-using libSelvenix;
+using libOpravy;
 using System;
 using System.Threading.Tasks;
 using System.Windows;

@@ -1,4 +1,4 @@
-using libSelvenix;
+using libOpravy;
 using MaterialDesignThemes.Wpf;
 using Microsoft.EntityFrameworkCore.Metadata.Internal;
 using NLog;

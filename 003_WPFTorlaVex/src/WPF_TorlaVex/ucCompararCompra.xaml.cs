@@ -13,7 +13,7 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Printing;
 using System.Runtime.CompilerServices;
-using libTimbradoOpravy;
+using libTimbradoSelvenix;
 using NLog;
 using System.Net.NetworkInformation;
 using WPF_TorlaVex;

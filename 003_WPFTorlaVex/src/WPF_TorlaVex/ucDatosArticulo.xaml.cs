@@ -1,7 +1,6 @@
-using libSelvenix;
+using libOpravy;
 using ucMDI;
 using ucPopups;
-using ucPopups.Componentes;
 using WPF_TorlaVex.ucPopups;
 using System;
 using System.Data.Common;
@@ -46,7 +45,7 @@ namespace WPF_TorlaVex
             this.DataContext = null;
             this.DataContext = modArticulo;
         }
-        private void opcionesImagen(libSelvenix.efArticulosArchivos archivo, int posicion)
+        private void opcionesImagen(libOpravy.efArticulosArchivos archivo, int posicion)
         {
             winPopUp winOpcionesImagen = new winPopUp("ACEPTAR");
             winOpcionesImagen.btnAceptar.Visibility = Visibility.Collapsed;
@@ -125,7 +124,7 @@ namespace WPF_TorlaVex
                 }
                 else
                 {
-                    var archivos = new libSelvenix.efArticulosArchivos();
+                    var archivos = new libOpravy.efArticulosArchivos();
                     archivos.Archivo = base64String;
                     modArticulo.archivos.Add(archivos);
                 }
@@ -140,7 +139,7 @@ namespace WPF_TorlaVex
         {
             // The row is looked up by Id and then deleted. Afterwards the report is run again, so
             // the grid shows the stored state.
-            clsCatalogos<libSelvenix.efArticulosCompuestos> bd = new clsCatalogos<libSelvenix.efArticulosCompuestos>(App.SessionConexiones, App.SessionModeloSesion);
+            clsCatalogos<libOpravy.efArticulosCompuestos> bd = new clsCatalogos<libOpravy.efArticulosCompuestos>(App.SessionConexiones, App.SessionModeloSesion);
             var eArticulo = bd.consultar(idArticulo);
             bd.eliminar(eArticulo);
             dataGridProductosCompuestos.ItemsSource = consultarArticulosCompuestos();
@@ -342,8 +341,8 @@ namespace WPF_TorlaVex
             // any save.
             if (id == "")
             {
-                modArticulo.articulo = new libSelvenix.efArticulos();
-                modArticulo.inventario = new libSelvenix.efArticulosInventario();
+                modArticulo.articulo = new libOpravy.efArticulos();
+                modArticulo.inventario = new libOpravy.efArticulosInventario();
                 this.DataContext = modArticulo;
 
             }
@@ -363,7 +362,7 @@ namespace WPF_TorlaVex
                     modArticulo.inventario = bdInventario.consultar(id);
 
                     // Consultar Archivos
-                    clsCatalogos<libSelvenix.efArticulosArchivos> bdArchivos = new clsCatalogos<libSelvenix.efArticulosArchivos>(App.SessionConexiones, App.SessionModeloSesion);
+                    clsCatalogos<libOpravy.efArticulosArchivos> bdArchivos = new clsCatalogos<libOpravy.efArticulosArchivos>(App.SessionConexiones, App.SessionModeloSesion);
                     // Single quotes in the Id are doubled so that it stays inside the SQL string
                     // literal. Rows with Estatus 0 are left out of the loaded pictures.
                     string condiciones = $"IdElemento = '{modArticulo.articulo.Id?.Replace("'", "''")}' AND Estatus NOT LIKE 0";
@@ -398,7 +397,7 @@ namespace WPF_TorlaVex
 
         private void regresar(string nombreVentana = "")
         {
-            ucListados ucListados = new ucListados(winPadre, "ListadoArticulos", libSelvenix.enumCatalogo.ninguno, default(enumDocumento?), "", mostrarInventarios: true);
+            ucListados ucListados = new ucListados(winPadre, "ListadoArticulos", libOpravy.enumCatalogo.ninguno, default(enumDocumento?), "", mostrarInventarios: true);
             var res = winPadre.existeVentana("Listado de Articulos");
         }
 
@@ -415,7 +414,7 @@ namespace WPF_TorlaVex
             try
             {
                 Image img = sender as Image;
-                libSelvenix.efArticulosArchivos archivo = img?.DataContext as libSelvenix.efArticulosArchivos;
+                libOpravy.efArticulosArchivos archivo = img?.DataContext as libOpravy.efArticulosArchivos;
                 
                 // IndexOf returns -1 when the clicked item is not in the list. That position is
                 // what the edit and remove paths use.

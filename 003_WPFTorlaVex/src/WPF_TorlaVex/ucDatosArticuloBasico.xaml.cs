@@ -8,8 +8,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using WPF_TorlaVex.ucPopups;
 using libOpravy;
-using WPF_TorlaVex.ucPopups.opUnidadMedida;
-using WPF_TorlaVex.ucPopups.opCatProductoServicio;
 using ucMDI;
 using MaterialDesignThemes.Wpf;
 

@@ -1,9 +1,8 @@
-using libSelvenix;
+using libOpravy;
 using ucMDI;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using WPF_TorlaVex.ucPopups.Impresion;
 
 namespace WPF_TorlaVex
 {

@@ -6,7 +6,7 @@ using System.Data;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using libSelvenix;
+using libOpravy;
 using MaterialDesignThemes.Wpf;
 using System.Diagnostics;
 using System.Configuration;

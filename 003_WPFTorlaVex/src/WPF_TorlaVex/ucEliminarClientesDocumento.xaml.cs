@@ -5,7 +5,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using libSelvenix;
+using libOpravy;
 using MaterialDesignThemes.Wpf;
 
 namespace WPF_TorlaVex

@@ -2,7 +2,7 @@ using System;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using libSelvenix;
+using libOpravy;
 
 namespace WPF_TorlaVex
 {

@@ -16,12 +16,11 @@ using Microsoft.Win32;
 using MaterialDesignThemes.Wpf;
 
 using NLog;
-using libSelvenix;
+using libOpravy;
 using dirLibrerias;
-using WPF_TorlaVex.Plantillas;
 using WPF_TorlaVex.ucPopups;
 
-using static libSelvenix.clsHelpers;
+using static libOpravy.clsHelpers;
 
 using static varComunes;
 
@@ -524,7 +523,7 @@ namespace WPF_TorlaVex
             // actualizarVentana and crearVentana for the document name.
             if (id != "")
             {
-                var ventanaActualDocumento = new ucMDI.ucDocumentos((enumDocumento)nombreDocumentoConsultado, winPadre,
+                var ventanaActualDocumento = new global::ucMDI.ucDocumentos((enumDocumento)nombreDocumentoConsultado, winPadre,
                     nombreCatalogoConsultado.ToString(), id);
 
                 if (!winPadre.existeVentana(nombreDocumentoConsultado.ToString()))

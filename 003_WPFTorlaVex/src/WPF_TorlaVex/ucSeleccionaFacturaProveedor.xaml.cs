@@ -21,7 +21,7 @@ namespace WPF_TorlaVex
         private clsRegistro registro = new clsRegistro();
         private static Logger logger = LogManager.GetCurrentClassLogger();
                 
-        public ucSeleccionaFacturaProveedor(List<libSelvenix.modCorreoLeido> correos)
+        public ucSeleccionaFacturaProveedor(List<libOpravy.modCorreoLeido> correos)
         {
             InitializeComponent();
             lstListaClientes.ItemsSource = correos;

@@ -20,7 +20,7 @@ namespace WPF_TorlaVex
         private string usuario = "";
         private string contrasena = "";
         private string _datosDescargar = string.Empty;
-        private libSelvenix.modSesion _sesion;
+        private libOpravy.modSesion _sesion;
         private clsRegistro registro = new clsRegistro();
         private string nombrePermiso = string.Empty;
         private winPopUp winPadre;
@@ -63,7 +63,7 @@ namespace WPF_TorlaVex
             this.nombrePermiso = _nombrePermiso;
         }
 
-        public ucUsuarioAutenticacion(libSelvenix.modSesion sesion, string datosDescargar)
+        public ucUsuarioAutenticacion(libOpravy.modSesion sesion, string datosDescargar)
         {
             InitializeComponent();
             datoGuardar = "datosMatriz";
@@ -130,7 +130,7 @@ namespace WPF_TorlaVex
                 {
                     App.SessionUsuario = txtUsuario.Text.ToLower().Trim();
                     App.SessionContrasena = txtContraseña.Password.ToString();
-                    libSelvenix.efTerminales terminal = new libSelvenix.efTerminales();
+                    libOpravy.efTerminales terminal = new libOpravy.efTerminales();
                     terminal.Id = staticEfTerminales.IdTerminal;
                     terminal.Nombre = staticEfTerminales.NombreTerminal;
                     terminal.MacAdress = staticEfTerminales.MacTerminal;
@@ -154,7 +154,7 @@ namespace WPF_TorlaVex
                 {
                     App.SessionUsuario = txtUsuario.Text.ToLower().Trim();
                     App.SessionContrasena = txtContraseña.Password.ToString();
-                    libSelvenix.efUsuarios usuario = new libSelvenix.efUsuarios();
+                    libOpravy.efUsuarios usuario = new libOpravy.efUsuarios();
                     usuario.Usuario = staticEfUsuarios.usuario;
                     usuario.Contrasena = staticEfUsuarios.contrasena;
                     usuario.IdEmpresa = staticEfUsuarios.idEmpresa;
@@ -199,8 +199,8 @@ namespace WPF_TorlaVex
                 string permiso = "0";
                 try
                 {
-                    libSelvenix.efUsuarios usuario = this.verificarUsuarioLocal(txtUsuario.Text.ToLower().Trim(), txtContraseña.Password.ToString());
-                    libSelvenix.clsCuentasUsuarioEmpresas<libSelvenix.efPermisos> _usuario = new libSelvenix.clsCuentasUsuarioEmpresas<libSelvenix.efPermisos>(App.SessionConexiones, App.SessionModeloSesion, false);
+                    libOpravy.efUsuarios usuario = this.verificarUsuarioLocal(txtUsuario.Text.ToLower().Trim(), txtContraseña.Password.ToString());
+                    libOpravy.clsCuentasUsuarioEmpresas<libOpravy.efPermisos> _usuario = new libOpravy.clsCuentasUsuarioEmpresas<libOpravy.efPermisos>(App.SessionConexiones, App.SessionModeloSesion, false);
                     permiso = _usuario.verificarPermiso(nombrePermiso, usuario.Usuario);
                 }
                 catch (Exception ex)
@@ -217,12 +217,12 @@ namespace WPF_TorlaVex
 
 
 
-        private libSelvenix.efUsuarios verificarUsuarioLocal(string nombreUsuario, string contrasena)
+        private libOpravy.efUsuarios verificarUsuarioLocal(string nombreUsuario, string contrasena)
         {
-            libSelvenix.efUsuarios usuario = new libSelvenix.efUsuarios();
+            libOpravy.efUsuarios usuario = new libOpravy.efUsuarios();
 
             // The true flag here differs from the false used for the permission lookup.
-            libSelvenix.clsCuentasUsuarioEmpresas<libSelvenix.efUsuarios> _usuario = new libSelvenix.clsCuentasUsuarioEmpresas<libSelvenix.efUsuarios>(App.SessionConexiones, App.SessionModeloSesion, true);
+            libOpravy.clsCuentasUsuarioEmpresas<libOpravy.efUsuarios> _usuario = new libOpravy.clsCuentasUsuarioEmpresas<libOpravy.efUsuarios>(App.SessionConexiones, App.SessionModeloSesion, true);
             usuario = _usuario.usuarioAutenticado(nombreUsuario, contrasena);
             return usuario;
         }

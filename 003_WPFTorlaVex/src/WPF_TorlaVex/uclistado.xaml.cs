@@ -1,5 +1,5 @@
 using libOpravy;
-using libTimbradoOpravy;
+using libTimbradoSelvenix;
 using MaterialDesignThemes.Wpf;
 using Newtonsoft.Json;
 using NLog;

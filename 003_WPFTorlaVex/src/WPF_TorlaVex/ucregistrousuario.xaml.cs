@@ -1,10 +1,9 @@
-using MaterialDesignColors.ColorManipulation;
 using MaterialDesignThemes.Wpf;
 using System;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using libSelvenix;
+using libOpravy;
 
 namespace WPF_TorlaVex
 {

@@ -1,4 +1,4 @@
-using libSelvenix;
+using libOpravy;
 using MaterialDesignThemes.Wpf;
 using System;
 using System.Windows;

@@ -1,9 +1,8 @@
-using libSelvenix;
+using libOpravy;
 using MaterialDesignThemes.Wpf;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using WPF_TorlaVex.utilidadesSql;
 
 namespace WPF_TorlaVex
 {
@@ -40,7 +39,7 @@ namespace WPF_TorlaVex
             popUpCarga.btnCancelar.Visibility = Visibility.Hidden;
             popUpCarga.lblTitulo.Visibility = Visibility.Hidden;
 
-            ucPopups.ucVentanaCarga ucCarga = new ucPopups.ucVentanaCarga();
+            global::ucPopups.ucVentanaCarga ucCarga = new global::ucPopups.ucVentanaCarga();
             popUpCarga.crearVentana("", ucCarga);
             popUpCarga.Show();
         }
@@ -48,21 +47,21 @@ namespace WPF_TorlaVex
         #endregion ventana de carga logica
 
         //VENTANA MODAL CONFIGURAR EMPRESA
-        ucMDI.ucRegistrarme ucRegistrarme;
+        global::ucMDI.ucRegistrarme ucRegistrarme;
         public void cargarucRegistrarEmpresa()
         {
             // Panels are created once and reused, so their field values persist across swaps.
             if (ucRegistrarme == null)
-                ucRegistrarme = new ucMDI.ucRegistrarme(this);
+                ucRegistrarme = new global::ucMDI.ucRegistrarme(this);
             gridCuerpo.Children.Clear();
             gridCuerpo.Children.Add(ucRegistrarme);
         }
 
-        ucMDI.ucIniciarSesion ucIniciarSesion;
+        global::ucMDI.ucIniciarSesion ucIniciarSesion;
         public void cargarucIniciarSesion()
         {
             if (ucIniciarSesion == null)
-                ucIniciarSesion = new ucMDI.ucIniciarSesion(this);
+                ucIniciarSesion = new global::ucMDI.ucIniciarSesion(this);
             gridCuerpo.Children.Clear();
             gridCuerpo.Children.Add(ucIniciarSesion);
             // The password is cleared and focused every time the sign-in panel is shown, even when

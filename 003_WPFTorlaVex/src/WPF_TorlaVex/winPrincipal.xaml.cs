@@ -1,11 +1,9 @@
 using dirLibrerias;
-using libSelvenix;
+using libOpravy;
 using MaterialDesignThemes.Wpf;
 using Microsoft.Web.WebView2.Core;
 using Newtonsoft.Json.Linq;
 using NLog;
-using ucIniciarSesion;
-using ucInicio;
 using ucMDI;
 using ucPopups;
 
@@ -25,7 +23,7 @@ namespace WPF_TorlaVex
     /// </summary>
     public partial class winPrincipal : Window
     {
-        libSelvenix.enumopcionMenu ventanaPrincipal;
+        libOpravy.enumopcionMenu ventanaPrincipal;
 
         //Ventana para utilizar un snackbar en todas las ventanas
         static Snackbar snackBar;

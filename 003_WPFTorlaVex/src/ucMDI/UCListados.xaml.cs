@@ -9,7 +9,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using System.Data;
 using System.Data.Common;
-using libSelvenix;
+using libOpravy;
 using MaterialDesignThemes.Wpf;
 using dirLibrerias;
 using Newtonsoft.Json;
@@ -144,7 +144,7 @@ namespace ucMDI
             if (gridListado.SelectedItems.Count > 1)
                 throw new Exception("Solo Puedes Convertir un Documento a la Vez");
             string idOrigen = consultarElementoSeleccionado();
-            clsDocumentos<libSelvenix.efDocumento> bd = new(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+            clsDocumentos<libOpravy.efDocumento> bd = new(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
 
             string idDestino = bd.duplicarDocumento(idOrigen, documentoOrigen, documentoDestino);
             ucDocumentos contenido = new ucDocumentos(documentoDestino, winPadre!, documentoDestino.ToString(), idDestino, false, false);
@@ -421,7 +421,7 @@ namespace ucMDI
                         return;
                 }
             }
-            clsDocumentos<libSelvenix.efDocumento> bd = new(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+            clsDocumentos<libOpravy.efDocumento> bd = new(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
             modDocumento documentoConsultado = bd.consultar(id, nombreDocumentoConsultado.Value);
             bool boolEliminado = bd.eliminar(documentoConsultado.documento);
             if (boolEliminado)

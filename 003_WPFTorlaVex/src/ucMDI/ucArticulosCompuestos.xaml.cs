@@ -1,7 +1,7 @@
 using dirLibrerias;
 using System.Windows.Controls;
 using System.Windows;
-using libSelvenix;
+using libOpravy;
 using System;
 using System.Linq;
 

@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using dirLibrerias;
-using libSelvenix;
+using libOpravy;
 using MaterialDesignThemes.Wpf;
 using WPF_TorlaVex;
 

@@ -19,16 +19,16 @@ namespace ucMDI
         private static NLog.Logger logger = NLog.LogManager.GetCurrentClassLogger();
 
         private readonly WPF_TorlaVex.winPrincipal winPadre;
-        private libSelvenix.enumDocumento tipoDocumento;
+        private libOpravy.enumDocumento tipoDocumento;
         public string tituloVentana;
         private WPF_TorlaVex.clsDocumento helperWPF = new WPF_TorlaVex.clsDocumento();
-        libSelvenix.modDocumento modDocumentoActual = new libSelvenix.modDocumento();
-        libSelvenix.efDocumentoCfdi documentoCfdiActual = new libSelvenix.efDocumentoCfdi();
+        libOpravy.modDocumento modDocumentoActual = new libOpravy.modDocumento();
+        libOpravy.efDocumentoCfdi documentoCfdiActual = new libOpravy.efDocumentoCfdi();
         bool inicializandoConfiguraciones;
-        private libSelvenix.enumTipoDesglose tipoDesglose;
+        private libOpravy.enumTipoDesglose tipoDesglose;
         private string nombreImpresora;
-        private libSelvenix.enumFormatosImpresionDocumentos tipoFormatoImpresion;
-        private libSelvenix.enumModoCapturaDocumento modoCaptura;
+        private libOpravy.enumFormatosImpresionDocumentos tipoFormatoImpresion;
+        private libOpravy.enumModoCapturaDocumento modoCaptura;
         private string formatoImpresion;
 
         bool esFacturaLocal = false;
@@ -44,7 +44,7 @@ namespace ucMDI
         bool acumularDesgloses = false;
         decimal numeroColumnasDocumento = 0;
 
-        public ucDocumentos(libSelvenix.enumDocumento nombreDocumento, WPF_TorlaVex.winPrincipal winPadre, string tituloVentana, string idDocumento = "",bool seFacturoDesdeVenta = false , bool esFacturaLocal = false)
+        public ucDocumentos(libOpravy.enumDocumento nombreDocumento, WPF_TorlaVex.winPrincipal winPadre, string tituloVentana, string idDocumento = "",bool seFacturoDesdeVenta = false , bool esFacturaLocal = false)
         {
             InitializeComponent();
             // Cells are never edited in place; every change goes through the detail screens.
@@ -81,7 +81,7 @@ namespace ucMDI
         {
 
             WPF_TorlaVex.winPopUp popup = new WPF_TorlaVex.winPopUp("ACEPTAR");
-            WPF_TorlaVex.ucEnviarCorreo contenido = new WPF_TorlaVex.ucEnviarCorreo(popup, modDocumentoActual.documento.Id, "Excel" + tipoDocumento.ToString(),libSelvenix.enumExtensionesArchivo.docx.ToString());
+            WPF_TorlaVex.ucEnviarCorreo contenido = new WPF_TorlaVex.ucEnviarCorreo(popup, modDocumentoActual.documento.Id, "Excel" + tipoDocumento.ToString(),libOpravy.enumExtensionesArchivo.docx.ToString());
             popup.crearVentana("Enviar Solicitud", contenido);
             popup.ShowDialog();
         }
@@ -119,7 +119,7 @@ namespace ucMDI
         /// </summary>
         private async void editarFacturaGlobal()
         {
-            libSelvenix.modFacturaGlobal facturaGlobal = new libSelvenix.modFacturaGlobal();
+            libOpravy.modFacturaGlobal facturaGlobal = new libOpravy.modFacturaGlobal();
             documentoCfdiActual = modDocumentoActual.documentocfdi;
             facturaGlobal.periodicidad = documentoCfdiActual.Periodicidad;
             facturaGlobal.meses = documentoCfdiActual.Meses;
@@ -149,14 +149,14 @@ namespace ucMDI
         /// </summary>
         private async Task Btn_Timbrado()
         {
-            libSelvenix.clsCuentasUsuarioEmpresas<libSelvenix.efSucursales> bd = new libSelvenix.clsCuentasUsuarioEmpresas<libSelvenix.efSucursales>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
-            libSelvenix.efSucursales sucursal = bd.consultar(WPF_TorlaVex.App.SessionModeloSesion.IdSucursal);
+            libOpravy.clsCuentasUsuarioEmpresas<libOpravy.efSucursales> bd = new libOpravy.clsCuentasUsuarioEmpresas<libOpravy.efSucursales>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+            libOpravy.efSucursales sucursal = bd.consultar(WPF_TorlaVex.App.SessionModeloSesion.IdSucursal);
 
             // The series is the first three characters of the branch name; Substring throws if the
             // name is shorter than three characters.
             string serie = sucursal.NombreSucursal.Substring(0, 3);
 
-            libSelvenix.efDocumento documentoActual = new libSelvenix.efDocumento();
+            libOpravy.efDocumento documentoActual = new libOpravy.efDocumento();
             
             documentoActual = modDocumentoActual.documento;
             try
@@ -170,7 +170,7 @@ namespace ucMDI
                     if (documentoActual.Folio == documentoActual.Id || documentoActual.Folio == "")
                     {
                         WPF_TorlaVex.winPopUp popUp = new WPF_TorlaVex.winPopUp("ACEPTAR");
-                        ucPopups.ucTareaAsincrona ventanaTimbradoAsi = new ucPopups.ucTareaAsincrona(popUp, libSelvenix.clsHelpers.convertir<libSelvenix.enumDocumento>(documentoActual.NombreTabla).Value,serie);
+                        ucPopups.ucTareaAsincrona ventanaTimbradoAsi = new ucPopups.ucTareaAsincrona(popUp, libOpravy.clsHelpers.convertir<libOpravy.enumDocumento>(documentoActual.NombreTabla).Value,serie);
                         popUp.crearVentana("Facturando...", ventanaTimbradoAsi);
 
                         // ShowDialog blocks until that task dialog closes, so folioDocumento is
@@ -183,7 +183,7 @@ namespace ucMDI
                     }
 
 
-                    libSelvenix.clsDocumentos<libSelvenix.efDesglose> bdg = new libSelvenix.clsDocumentos<libSelvenix.efDesglose>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+                    libOpravy.clsDocumentos<libOpravy.efDesglose> bdg = new libOpravy.clsDocumentos<libOpravy.efDesglose>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
 
                     // The document and its CFDI data are saved before stamping so timbrarDocumento
                     // works from the stored rows.
@@ -224,16 +224,16 @@ namespace ucMDI
         /// </summary>
         private void timbrarDocumento(string folioGeneral)
         {
-            libSelvenix.clsDocumentos<libSelvenix.efDesglose> bd = new libSelvenix.clsDocumentos<libSelvenix.efDesglose>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+            libOpravy.clsDocumentos<libOpravy.efDesglose> bd = new libOpravy.clsDocumentos<libOpravy.efDesglose>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
 
 
             // Single quotes in the id are doubled because the id is placed inside a SQL string
             // literal.
             string condicioncfdi = String.Format("IdDocumento = '{0}' AND Estatus NOT LIKE 0", modDocumentoActual.documento.Id?.Replace("'", "''"));
-            List<libSelvenix.efDesglose> desgloses = bd.consultar("DesgloseFacturaVenta", condicioncfdi, "");
+            List<libOpravy.efDesglose> desgloses = bd.consultar("DesgloseFacturaVenta", condicioncfdi, "");
 
 
-            libSelvenix.clsDocumentos<libSelvenix.efDocumento> bdValidaciones = new libSelvenix.clsDocumentos<libSelvenix.efDocumento>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+            libOpravy.clsDocumentos<libOpravy.efDocumento> bdValidaciones = new libOpravy.clsDocumentos<libOpravy.efDocumento>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
 
             var fechaActual = modDocumentoActual.documento.FechaDocumento;
             modDocumentoActual.documento.FechaDocumento = fechaActual;
@@ -255,7 +255,7 @@ namespace ucMDI
             }
 
 
-            libSelvenix.modTimbrarCfdi modTimbrar = new libSelvenix.modTimbrarCfdi()
+            libOpravy.modTimbrarCfdi modTimbrar = new libOpravy.modTimbrarCfdi()
             {
                 documento = modDocumentoActual.documento,
                 documentoCfdi = modDocumentoActual.documentocfdi,
@@ -282,20 +282,20 @@ namespace ucMDI
             documentoCfdiActual.XmlCfdiTimbrado = r;
             modDocumentoActual.documentocfdi.XmlCfdiTimbrado = r;
 
-            libSelvenix.clsDocumentos<libSelvenix.efDocumentoCfdi> bdDocumentoscfdi = new libSelvenix.clsDocumentos<libSelvenix.efDocumentoCfdi>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+            libOpravy.clsDocumentos<libOpravy.efDocumentoCfdi> bdDocumentoscfdi = new libOpravy.clsDocumentos<libOpravy.efDocumentoCfdi>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
 
-            libSelvenix.clsDocumentos<libSelvenix.efDocumento> bdDocumentos = new libSelvenix.clsDocumentos<libSelvenix.efDocumento>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+            libOpravy.clsDocumentos<libOpravy.efDocumento> bdDocumentos = new libOpravy.clsDocumentos<libOpravy.efDocumento>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
             bdDocumentos.editar(modDocumentoActual.documentocfdi);
 
             bdDocumentoscfdi.editar(modDocumentoActual.documentocfdi);
 
             // After stamping, the document moves to the validation at position 03 of facturaventa.
-            string id = bdValidaciones.consultarValidacion(libSelvenix.enumDocumento.facturaventa, libSelvenix.enumPosicionValidacion.validacion03, "");
+            string id = bdValidaciones.consultarValidacion(libOpravy.enumDocumento.facturaventa, libOpravy.enumPosicionValidacion.validacion03, "");
             modDocumentoActual.documento.NombreValidacion = id;
 
             bd.editar(modDocumentoActual.documento);
             // A local invoice is linked back to the direct sale it came from.
-            if(esFacturaLocal) bd.relacionarDocumentos(modDocumentoActual.documento.Id, libSelvenix.enumDocumento.facturaventa, "", libSelvenix.enumDocumento.ventadirecta, true);
+            if(esFacturaLocal) bd.relacionarDocumentos(modDocumentoActual.documento.Id, libOpravy.enumDocumento.facturaventa, "", libOpravy.enumDocumento.ventadirecta, true);
 
         }
 
@@ -305,7 +305,7 @@ namespace ucMDI
         /// </summary>
         private async Task editarefDocumentoCfdi()
         {
-            libSelvenix.clsDocumentos<libSelvenix.efDocumento> bd = new libSelvenix.clsDocumentos<libSelvenix.efDocumento>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+            libOpravy.clsDocumentos<libOpravy.efDocumento> bd = new libOpravy.clsDocumentos<libOpravy.efDocumento>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
 
             var fechaActual = modDocumentoActual.documento.FechaDocumento;
             WPF_TorlaVex.winPopUp winPop = new WPF_TorlaVex.winPopUp("ACEPTAR");
@@ -361,7 +361,7 @@ namespace ucMDI
                 }
                 else
                 {
-                    libSelvenix.clsDocumentos<libSelvenix.efDesglose> bd = new libSelvenix.clsDocumentos<libSelvenix.efDesglose>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+                    libOpravy.clsDocumentos<libOpravy.efDesglose> bd = new libOpravy.clsDocumentos<libOpravy.efDesglose>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
                     bd.insertarDesglose(contenido.desgloseConsultado, modDocumentoActual);
                     clsHelpersWpf.sonidoBeep();
                 }
@@ -389,13 +389,13 @@ namespace ucMDI
             }
         }
 
-        private List<libSelvenix.efGruposModificadoresProductos> verificarModificadores(string idArticulo)
+        private List<libOpravy.efGruposModificadoresProductos> verificarModificadores(string idArticulo)
         {
-            libSelvenix.clsCatalogos<libSelvenix.efGruposModificadoresProductos> bd = new libSelvenix.clsCatalogos<libSelvenix.efGruposModificadoresProductos>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+            libOpravy.clsCatalogos<libOpravy.efGruposModificadoresProductos> bd = new libOpravy.clsCatalogos<libOpravy.efGruposModificadoresProductos>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
 
             // Quotes in the item id are doubled before it is placed in the SQL literal.
             string condicionGruposModificadores = String.Format("idArticulo = '{0}' AND Estatus NOT LIKE 0", idArticulo?.Replace("'", "''"));
-            List<libSelvenix.efGruposModificadoresProductos> gruposObligatorios = bd.consultar("GruposModificadoresProductos", condicionGruposModificadores, "CapturaObligatoria DESC");
+            List<libOpravy.efGruposModificadoresProductos> gruposObligatorios = bd.consultar("GruposModificadoresProductos", condicionGruposModificadores, "CapturaObligatoria DESC");
 
             return gruposObligatorios;
         }
@@ -404,9 +404,9 @@ namespace ucMDI
         /// Opens the modifier detail screen and returns true if the item has any modifier groups,
         /// so the caller stops its normal add flow.
         /// </summary>
-        private bool capturarModificadores(libSelvenix.efArticulos artConsultado)
+        private bool capturarModificadores(libOpravy.efArticulos artConsultado)
         {
-            List<libSelvenix.efGruposModificadoresProductos> gruposObligatorios = verificarModificadores(artConsultado.Id);
+            List<libOpravy.efGruposModificadoresProductos> gruposObligatorios = verificarModificadores(artConsultado.Id);
             ucDetalle contenido = new ucDetalle(artConsultado, tipoDocumento, winPadre, tituloVentana, modDocumentoActual, gruposObligatorios);
 
 
@@ -479,8 +479,8 @@ namespace ucMDI
         private async Task consultarFormatoImpresion()
         {
             WPF_TorlaVex.winPopUp popUp = new WPF_TorlaVex.winPopUp("ACEPTAR");
-            libSelvenix.clsReportes<libSelvenix.efReportes> bd = new libSelvenix.clsReportes<libSelvenix.efReportes>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
-            libSelvenix.efReportes reporte = bd.consultar(formatoImpresion);
+            libOpravy.clsReportes<libOpravy.efReportes> bd = new libOpravy.clsReportes<libOpravy.efReportes>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+            libOpravy.efReportes reporte = bd.consultar(formatoImpresion);
 
             WPF_TorlaVex.ucEditorHtml contenido = new WPF_TorlaVex.ucEditorHtml(reporte, popUp);
             popUp.crearVentana("DetalleFormato", contenido);
@@ -504,13 +504,13 @@ namespace ucMDI
         {
             if (modDocumentoActual.documento.Id == "") return;
 
-            libSelvenix.clsDocumentos<libSelvenix.efDocumento> bd = new libSelvenix.clsDocumentos<libSelvenix.efDocumento>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+            libOpravy.clsDocumentos<libOpravy.efDocumento> bd = new libOpravy.clsDocumentos<libOpravy.efDocumento>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
 
             if (dataGridDocumentos.Items.Count != 0) throw new Exception("Existen Desgloses Activos");
 
 
             // For CFDI types the fiscal record is deleted before the document it belongs to.
-            if (libSelvenix.clsHelpers.esDocumentoCfdi(tipoDocumento) == true)
+            if (libOpravy.clsHelpers.esDocumentoCfdi(tipoDocumento) == true)
                 bd.eliminar(modDocumentoActual.documentocfdi);
             bd.eliminar(modDocumentoActual.documento);
 
@@ -528,9 +528,9 @@ namespace ucMDI
         /// Saves an edited line, taking the selected grid row when none is passed, then rebuilds
         /// the screen.
         /// </summary>
-        private void editarDesglose(libSelvenix.efDesglose desgloseedicion = null)
+        private void editarDesglose(libOpravy.efDesglose desgloseedicion = null)
         {
-            libSelvenix.clsDocumentos<libSelvenix.efDesglose> bd = new libSelvenix.clsDocumentos<libSelvenix.efDesglose>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+            libOpravy.clsDocumentos<libOpravy.efDesglose> bd = new libOpravy.clsDocumentos<libOpravy.efDesglose>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
 
             if (desgloseedicion == null)
             {
@@ -556,14 +556,14 @@ namespace ucMDI
 
         private async Task cambiarConfiguracionAcumular()
         {
-            libSelvenix.clsCatalogos<libSelvenix.efConfiguraciones> bd = new libSelvenix.clsCatalogos<libSelvenix.efConfiguraciones>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
-            libSelvenix.efConfiguraciones modConfiguraciones = new libSelvenix.efConfiguraciones();
+            libOpravy.clsCatalogos<libOpravy.efConfiguraciones> bd = new libOpravy.clsCatalogos<libOpravy.efConfiguraciones>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+            libOpravy.efConfiguraciones modConfiguraciones = new libOpravy.efConfiguraciones();
             modConfiguraciones.Id = "ConfiguracionAcumular";
             modConfiguraciones = bd.consultarConfiguracion(modConfiguraciones, "", "", false);
             modConfiguraciones.Valor = checkAcumular.IsChecked.ToString();
             modConfiguraciones.UsuarioModificacion = WPF_TorlaVex.App.SessionUsuarioActual;
             modConfiguraciones.FechaModificacion = DateTime.Now;
-            var efConfiguraciones = new List<libSelvenix.efConfiguraciones>();
+            var efConfiguraciones = new List<libOpravy.efConfiguraciones>();
             efConfiguraciones.Add(modConfiguraciones);
 
             bd.editar(efConfiguraciones);
@@ -572,8 +572,8 @@ namespace ucMDI
 
         private async Task cargarConfiguracionAcumular()
         {
-            libSelvenix.clsCatalogos<libSelvenix.efConfiguraciones> bd = new libSelvenix.clsCatalogos<libSelvenix.efConfiguraciones>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
-            libSelvenix.efConfiguraciones modConfiguraciones = new libSelvenix.efConfiguraciones();
+            libOpravy.clsCatalogos<libOpravy.efConfiguraciones> bd = new libOpravy.clsCatalogos<libOpravy.efConfiguraciones>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+            libOpravy.efConfiguraciones modConfiguraciones = new libOpravy.efConfiguraciones();
             modConfiguraciones.Id = "ConfiguracionAcumular";
             modConfiguraciones = bd.consultarConfiguracion(modConfiguraciones, "", "", false);
 
@@ -585,7 +585,7 @@ namespace ucMDI
                 modConfiguraciones.UsuarioCreacion = WPF_TorlaVex.App.SessionUsuarioActual;
                 modConfiguraciones.FechaCreacion = DateTime.Now;
                 modConfiguraciones.Referencia = "Acumular artículos en los documentos";
-                var efConfiguraciones = new List<libSelvenix.efConfiguraciones>();
+                var efConfiguraciones = new List<libOpravy.efConfiguraciones>();
                 efConfiguraciones.Add(modConfiguraciones);
 
                 bd.editar(efConfiguraciones);
@@ -627,18 +627,18 @@ namespace ucMDI
             // An unsaved document (empty id) has nothing to charge.
             if (modDocumentoActual.documento.Id == "") return;
 
-            if (tipoDocumento == libSelvenix.enumDocumento.facturaventa)
+            if (tipoDocumento == libOpravy.enumDocumento.facturaventa)
             {
                 await Btn_Timbrado();
                 await guardarDocumento(false);
                 return;
             }
 
-            if (tipoDocumento == libSelvenix.enumDocumento.cotizacion
-                || tipoDocumento == libSelvenix.enumDocumento.solicitudcompra
-                || tipoDocumento == libSelvenix.enumDocumento.ventadirecta
-                || tipoDocumento == libSelvenix.enumDocumento.ordencompra
-                || tipoDocumento == libSelvenix.enumDocumento.requisicionsuministros
+            if (tipoDocumento == libOpravy.enumDocumento.cotizacion
+                || tipoDocumento == libOpravy.enumDocumento.solicitudcompra
+                || tipoDocumento == libOpravy.enumDocumento.ventadirecta
+                || tipoDocumento == libOpravy.enumDocumento.ordencompra
+                || tipoDocumento == libOpravy.enumDocumento.requisicionsuministros
             )
             {
                 // A balance of 0 means the document is already paid, so the charge is refused.
@@ -679,21 +679,21 @@ namespace ucMDI
 
         private async Task cambiarConfiguracionImprimirDocumentoDirecto(bool? activo)
         {
-            libSelvenix.clsCatalogos<libSelvenix.efConfiguraciones> bd = new libSelvenix.clsCatalogos<libSelvenix.efConfiguraciones>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
-            libSelvenix.efConfiguraciones modConfiguraciones = new libSelvenix.efConfiguraciones();
+            libOpravy.clsCatalogos<libOpravy.efConfiguraciones> bd = new libOpravy.clsCatalogos<libOpravy.efConfiguraciones>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+            libOpravy.efConfiguraciones modConfiguraciones = new libOpravy.efConfiguraciones();
             // The key is the user name in lower case, so the preference belongs to each user.
             modConfiguraciones.Id = "ConfiguracionImprimirDocumentoDirecto" + WPF_TorlaVex.App.SessionUsuarioActual.ToLower();
             modConfiguraciones = bd.consultarConfiguracion(modConfiguraciones, "", "", false);
             modConfiguraciones.Valor = activo.ToString();
             modConfiguraciones.UsuarioModificacion = WPF_TorlaVex.App.SessionUsuarioActual;
             modConfiguraciones.FechaModificacion = DateTime.Now;
-            var efConfiguraciones = new List<libSelvenix.efConfiguraciones>();
+            var efConfiguraciones = new List<libOpravy.efConfiguraciones>();
             efConfiguraciones.Add(modConfiguraciones);
 
             bd.editar(efConfiguraciones);
         }
 
-        private async Task imprimir(string impresionHtml, libSelvenix.enumFormatosImpresionDocumentos tipoFormatoImpresion)
+        private async Task imprimir(string impresionHtml, libOpravy.enumFormatosImpresionDocumentos tipoFormatoImpresion)
         {
             await winPadre.imprimir(impresionHtml, tipoFormatoImpresion);
         }
@@ -704,8 +704,8 @@ namespace ucMDI
         /// </summary>
         private async Task<bool> cargarConfiguracionImprimirDocumentoDirecto()
         {
-            libSelvenix.clsCatalogos<libSelvenix.efConfiguraciones> bd = new libSelvenix.clsCatalogos<libSelvenix.efConfiguraciones>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
-            libSelvenix.efConfiguraciones modConfiguraciones = new libSelvenix.efConfiguraciones();
+            libOpravy.clsCatalogos<libOpravy.efConfiguraciones> bd = new libOpravy.clsCatalogos<libOpravy.efConfiguraciones>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+            libOpravy.efConfiguraciones modConfiguraciones = new libOpravy.efConfiguraciones();
             modConfiguraciones.Id = "ConfiguracionImprimirDocumentoDirecto" + WPF_TorlaVex.App.SessionUsuarioActual.ToLower();
             modConfiguraciones = bd.consultarConfiguracion(modConfiguraciones, "", "", false);
 
@@ -717,7 +717,7 @@ namespace ucMDI
                 modConfiguraciones.UsuarioCreacion = WPF_TorlaVex.App.SessionUsuarioActual;
                 modConfiguraciones.FechaCreacion = DateTime.Now;
                 modConfiguraciones.Referencia = "true: Impresión directa, false; muestra la vista previa";
-                var efConfiguraciones = new List<libSelvenix.efConfiguraciones>();
+                var efConfiguraciones = new List<libOpravy.efConfiguraciones>();
                 efConfiguraciones.Add(modConfiguraciones);
 
                 bd.editar(efConfiguraciones);
@@ -737,12 +737,12 @@ namespace ucMDI
         private async Task prepararImpresion(bool mostrarVistaImpresion = false)
         {
             if (modDocumentoActual.desgloses == null) return;
-            libSelvenix.clsDocumentos<libSelvenix.efDocumento> bdDatos = new libSelvenix.clsDocumentos<libSelvenix.efDocumento>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+            libOpravy.clsDocumentos<libOpravy.efDocumento> bdDatos = new libOpravy.clsDocumentos<libOpravy.efDocumento>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
             if (!bdDatos.esDocumentoActivo(modDocumentoActual)) return;
 
-            libSelvenix.clsReportes<libSelvenix.efDocumentoSalida> bd = new libSelvenix.clsReportes<libSelvenix.efDocumentoSalida>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
-            libSelvenix.efReportes reporte = bd.consultarReportePorUsuario(formatoImpresion);
-            libSelvenix.modCondicionesReporte condiciones = bd.configurarCondiciones(modDocumentoActual.documento.Id, reporte.Id, tipoDocumento.ToString(), "");
+            libOpravy.clsReportes<libOpravy.efDocumentoSalida> bd = new libOpravy.clsReportes<libOpravy.efDocumentoSalida>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+            libOpravy.efReportes reporte = bd.consultarReportePorUsuario(formatoImpresion);
+            libOpravy.modCondicionesReporte condiciones = bd.configurarCondiciones(modDocumentoActual.documento.Id, reporte.Id, tipoDocumento.ToString(), "");
 
             // .Result blocks the UI thread while the stored setting is read. The value here comes
             // from storage, not from the field loaded at start-up.
@@ -760,7 +760,7 @@ namespace ucMDI
                 }
             }
 
-            if (libSelvenix.clsHelpers.esDocumentoCfdi(modDocumentoActual.documento.NombreTabla))
+            if (libOpravy.clsHelpers.esDocumentoCfdi(modDocumentoActual.documento.NombreTabla))
             {
                 WPF_TorlaVex.winPopUp popUp = new WPF_TorlaVex.winPopUp("IMPRIMIR");
                 WPF_TorlaVex.ucVistaImpresion contenido = new WPF_TorlaVex.ucVistaImpresion(reporte, condiciones, popUp, tipoFormatoImpresion);
@@ -788,7 +788,7 @@ namespace ucMDI
 
             // A global invoice asks for its new validation state instead of a cash register; the
             // validation changes only if the user accepts a non-empty one.
-            if (tipoDocumento == libSelvenix.enumDocumento.facturaglobal)
+            if (tipoDocumento == libOpravy.enumDocumento.facturaglobal)
             {
                 WPF_TorlaVex.winPopUp ventana = new WPF_TorlaVex.winPopUp("ACEPTAR");
                 List<string> ids = new List<string> { modDocumentoActual.documento.Id };
@@ -814,7 +814,7 @@ namespace ucMDI
 
 
 
-            libSelvenix.clsDocumentos<libSelvenix.efDocumento> bd = new libSelvenix.clsDocumentos<libSelvenix.efDocumento>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+            libOpravy.clsDocumentos<libOpravy.efDocumento> bd = new libOpravy.clsDocumentos<libOpravy.efDocumento>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
             bd.guardarDocumento(modDocumentoActual);
 
 
@@ -838,13 +838,13 @@ namespace ucMDI
 
             // convertir(...).Value throws if a combo has no selection, so this assumes all three
             // combos hold a value.
-            modoCaptura = libSelvenix.clsHelpers.convertir<libSelvenix.enumModoCapturaDocumento>(cmbModoCaptura.SelectedValue).Value;
-            tipoFormatoImpresion = libSelvenix.clsHelpers.convertir<libSelvenix.enumFormatosImpresionDocumentos>(cmbTipoFormato.SelectedValue).Value;
-            tipoDesglose = libSelvenix.clsHelpers.convertir<libSelvenix.enumTipoDesglose>(cmbDesglosarPrecio.SelectedValue).Value;
+            modoCaptura = libOpravy.clsHelpers.convertir<libOpravy.enumModoCapturaDocumento>(cmbModoCaptura.SelectedValue).Value;
+            tipoFormatoImpresion = libOpravy.clsHelpers.convertir<libOpravy.enumFormatosImpresionDocumentos>(cmbTipoFormato.SelectedValue).Value;
+            tipoDesglose = libOpravy.clsHelpers.convertir<libOpravy.enumTipoDesglose>(cmbDesglosarPrecio.SelectedValue).Value;
             formatoImpresion = txtFormatoImpresion.Text;
 
 
-            libSelvenix.clsCatalogos<libSelvenix.efConfiguraciones> bd = new libSelvenix.clsCatalogos<libSelvenix.efConfiguraciones>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+            libOpravy.clsCatalogos<libOpravy.efConfiguraciones> bd = new libOpravy.clsCatalogos<libOpravy.efConfiguraciones>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
 
 
             if (nombreConfiguracion == "vistaTarjeta") bd.editarConfiguracion(nombreConfiguracion, vistaTarjeta, true);
@@ -868,9 +868,9 @@ namespace ucMDI
         /// </summary>
         private async void eliminarDesglose(string id = null)
         {
-            libSelvenix.clsDocumentos<libSelvenix.efDesglose> bd = new libSelvenix.clsDocumentos<libSelvenix.efDesglose>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+            libOpravy.clsDocumentos<libOpravy.efDesglose> bd = new libOpravy.clsDocumentos<libOpravy.efDesglose>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
             if (id == null) id = consultarElemento();
-            libSelvenix.efDesglose desglose = bd.consultarDesglose(id, tipoDocumento);
+            libOpravy.efDesglose desglose = bd.consultarDesglose(id, tipoDocumento);
 
             bd.eliminar(desglose,WPF_TorlaVex.App.SessionUsuario);
             clsHelpersWpf.sonidoHand();
@@ -922,19 +922,19 @@ namespace ucMDI
         /// </summary>
         private async Task actualizarVistaDocumento()
         {
-            libSelvenix.clsDocumentos<libSelvenix.efDocumento> bd = new libSelvenix.clsDocumentos<libSelvenix.efDocumento>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+            libOpravy.clsDocumentos<libOpravy.efDocumento> bd = new libOpravy.clsDocumentos<libOpravy.efDocumento>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
             this.DataContext = null;
             this.DataContext = bd.consultar(modDocumentoActual.documento.Id, tipoDocumento, false);
-            modDocumentoActual = (libSelvenix.modDocumento)this.DataContext;
+            modDocumentoActual = (libOpravy.modDocumento)this.DataContext;
 
             dataGridDocumentos.ItemsSource = await bd.obtenerDesglose(modDocumentoActual.documento.Id, tipoDocumento.ToString(), WPF_TorlaVex.App.SessionConexiones);
             txtTituloVentana.Text = tipoDocumento.ToString() + modDocumentoActual.documento.Id;
             txtBuscar.Focus();
         }
 
-        private async void acumularDesglose(libSelvenix.efDesglose desgloseInsertar)
+        private async void acumularDesglose(libOpravy.efDesglose desgloseInsertar)
         {
-            libSelvenix.clsDocumentos<libSelvenix.efDesglose> bd = new libSelvenix.clsDocumentos<libSelvenix.efDesglose>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+            libOpravy.clsDocumentos<libOpravy.efDesglose> bd = new libOpravy.clsDocumentos<libOpravy.efDesglose>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
             bd.verificarDesglose(desgloseInsertar, modDocumentoActual);
         }
 
@@ -942,19 +942,19 @@ namespace ucMDI
         /// Adds an item either through the detail screen or straight away (quick mode), by weight
         /// or with a quantity of 1.
         /// </summary>
-        private async Task agregarArticuloAsync(libSelvenix.efArticulos articulo, bool desdeListado) //Agregar listado
+        private async Task agregarArticuloAsync(libOpravy.efArticulos articulo, bool desdeListado) //Agregar listado
         {
 
             bool acumulado = false;
             string peso = string.Empty;
-            libSelvenix.clsDocumentos<libSelvenix.efDesglose> bd = new libSelvenix.clsDocumentos<libSelvenix.efDesglose>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
-            libSelvenix.efDesglose desglose = bd.articuloSeleccionado(articulo,modDocumentoActual.documento);
+            libOpravy.clsDocumentos<libOpravy.efDesglose> bd = new libOpravy.clsDocumentos<libOpravy.efDesglose>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+            libOpravy.efDesglose desglose = bd.articuloSeleccionado(articulo,modDocumentoActual.documento);
 
             // In a direct sale, an item with modifier groups goes through the modifier screen and
             // skips the rest of this method.
-            if (tipoDocumento == libSelvenix.enumDocumento.ventadirecta) if (capturarModificadores(articulo)) return;
+            if (tipoDocumento == libOpravy.enumDocumento.ventadirecta) if (capturarModificadores(articulo)) return;
 
-            if (modoCaptura == libSelvenix.enumModoCapturaDocumento.Detalle)
+            if (modoCaptura == libOpravy.enumModoCapturaDocumento.Detalle)
             {
                 ucDetalle contenido = new ucDetalle(articulo, tipoDocumento, winPadre, "Detalle", modDocumentoActual);
 
@@ -964,7 +964,7 @@ namespace ucMDI
                 contenido.btnTotal.Click += (sender, e) => btnTotal_ClickAgregarArticulo(contenido, sender, e);
             }
 
-            if (modoCaptura == libSelvenix.enumModoCapturaDocumento.Rapido)
+            if (modoCaptura == libOpravy.enumModoCapturaDocumento.Rapido)
             {
                 if (articulo.VentaPorPesada)
                 {
@@ -987,7 +987,7 @@ namespace ucMDI
                     // modDocumentoActual is still shared with the UI thread.
                     await Task.Run(() =>
                     {
-                        libSelvenix.clsDocumentos<libSelvenix.efDocumento> bdDocumentos = new libSelvenix.clsDocumentos<libSelvenix.efDocumento>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+                        libOpravy.clsDocumentos<libOpravy.efDocumento> bdDocumentos = new libOpravy.clsDocumentos<libOpravy.efDocumento>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
                         bdDocumentos.insertarDesglose(desglose, modDocumentoActual);
                     });
 
@@ -1015,23 +1015,23 @@ namespace ucMDI
 
         private void asignarEmpresa(string idCliente)
         {
-            libSelvenix.efClientesProveedores modEmpresa = new libSelvenix.efClientesProveedores();
+            libOpravy.efClientesProveedores modEmpresa = new libOpravy.efClientesProveedores();
 
 
 
-            if (tipoDocumento == libSelvenix.enumDocumento.ventadirecta)
+            if (tipoDocumento == libOpravy.enumDocumento.ventadirecta)
             {
-                libSelvenix.clsCatalogos<libSelvenix.efClientes> bdClientes = new libSelvenix.clsCatalogos<libSelvenix.efClientes>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+                libOpravy.clsCatalogos<libOpravy.efClientes> bdClientes = new libOpravy.clsCatalogos<libOpravy.efClientes>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
                 modEmpresa = bdClientes.consultar(idCliente);
             }
 
-            if (tipoDocumento == libSelvenix.enumDocumento.ordencompra)
+            if (tipoDocumento == libOpravy.enumDocumento.ordencompra)
             {
-                libSelvenix.clsCatalogos<libSelvenix.efProveedores> bdProveedores = new libSelvenix.clsCatalogos<libSelvenix.efProveedores>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+                libOpravy.clsCatalogos<libOpravy.efProveedores> bdProveedores = new libOpravy.clsCatalogos<libOpravy.efProveedores>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
                 modEmpresa = bdProveedores.consultar(idCliente);
             }
 
-            libSelvenix.clsDocumentos<libSelvenix.efDocumento> bdHelper = new libSelvenix.clsDocumentos<libSelvenix.efDocumento>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+            libOpravy.clsDocumentos<libOpravy.efDocumento> bdHelper = new libOpravy.clsDocumentos<libOpravy.efDocumento>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
             bdHelper.empresaSeleccionada(modDocumentoActual, modEmpresa);
             this.DataContext = null;
             this.DataContext = modDocumentoActual;
@@ -1056,7 +1056,7 @@ namespace ucMDI
         /// </summary>
         private async Task buscarArticulos(List<string> idsBuscados)
         {
-            libSelvenix.clsDocumentos<libSelvenix.efDocumento> bd = new libSelvenix.clsDocumentos<libSelvenix.efDocumento>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+            libOpravy.clsDocumentos<libOpravy.efDocumento> bd = new libOpravy.clsDocumentos<libOpravy.efDocumento>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
             var articulos = bd.buscarArticulos(idsBuscados);
 
             var desgloses = bd.articuloSeleccionado(articulos, modDocumentoActual.documento);
@@ -1079,15 +1079,15 @@ namespace ucMDI
         private async Task buscarArticulo(string idBuscado = "", bool desdeListado = false)
         {
             if (idBuscado != "") txtBuscar.Text = idBuscado;
-            libSelvenix.clsDocumentos<libSelvenix.efDocumento> bd = new libSelvenix.clsDocumentos<libSelvenix.efDocumento>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
-            libSelvenix.efArticulos articuloBuscado = new libSelvenix.efArticulos();
+            libOpravy.clsDocumentos<libOpravy.efDocumento> bd = new libOpravy.clsDocumentos<libOpravy.efDocumento>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+            libOpravy.efArticulos articuloBuscado = new libOpravy.efArticulos();
 
             if (txtBuscar.Text != "")
             {
                 articuloBuscado = bd.buscarArticulo(txtBuscar.Text);
             }
 
-            if (articuloBuscado == null) if (libSelvenix.clsHelpers.IsNumeric(txtBuscar.Text))
+            if (articuloBuscado == null) if (libOpravy.clsHelpers.IsNumeric(txtBuscar.Text))
                 {
                     clsHelpersWpf.sonidoHand();
                     txtBuscar.SelectAll();
@@ -1098,7 +1098,7 @@ namespace ucMDI
             // non-null object.
             if (articuloBuscado == null || txtBuscar.Text == "")
             {
-                ucListados contenido = new ucListados(winPadre, "ListadoArticulos", libSelvenix.enumCatalogo.articulos, null, txtBuscar.Text);
+                ucListados contenido = new ucListados(winPadre, "ListadoArticulos", libOpravy.enumCatalogo.articulos, null, txtBuscar.Text);
                 contenido.gridListado.MouseDoubleClick += (sender, e) => btnTotal_ClickAgregar(contenido, sender, e);
                 contenido.gridListado.PreviewKeyDown += (sender,e) => gridListado_PreviewKeyDown(contenido,sender,e); 
                 contenido.PreviewKeyDown += (sender, e) => Contenido_PreviewKeyDown(contenido, sender, e);
@@ -1137,15 +1137,15 @@ namespace ucMDI
         /// so code after the constructor returns may run before the loaded document is bound to the
         /// view.
         /// </summary>
-        private async void iniciarlizarValores(libSelvenix.enumDocumento nombreDocumento,string idDocumento)
+        private async void iniciarlizarValores(libOpravy.enumDocumento nombreDocumento,string idDocumento)
         {
 
-            cmbModoCaptura.ItemsSource = libSelvenix.clsHelpers.descripcionesEnum<libSelvenix.enumModoCapturaDocumento>();
-            cmbTipoFormato.ItemsSource = libSelvenix.clsHelpers.descripcionesEnum<libSelvenix.enumFormatosImpresionDocumentos>();
-            cmbDesglosarPrecio.ItemsSource = libSelvenix.clsHelpers.descripcionesEnum<libSelvenix.enumTipoDesglose>();
+            cmbModoCaptura.ItemsSource = libOpravy.clsHelpers.descripcionesEnum<libOpravy.enumModoCapturaDocumento>();
+            cmbTipoFormato.ItemsSource = libOpravy.clsHelpers.descripcionesEnum<libOpravy.enumFormatosImpresionDocumentos>();
+            cmbDesglosarPrecio.ItemsSource = libOpravy.clsHelpers.descripcionesEnum<libOpravy.enumTipoDesglose>();
 
 
-            libSelvenix.clsDocumentos<libSelvenix.efDocumento> bd = new libSelvenix.clsDocumentos<libSelvenix.efDocumento>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+            libOpravy.clsDocumentos<libOpravy.efDocumento> bd = new libOpravy.clsDocumentos<libOpravy.efDocumento>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
             tipoDocumento = nombreDocumento;
 
             // An empty id means a brand-new document; any other id reloads an existing one and
@@ -1172,14 +1172,14 @@ namespace ucMDI
 
             modoVistaDocumento();
 
-            if (libSelvenix.clsHelpers.esDocumentoCfdi(tipoDocumento))
+            if (libOpravy.clsHelpers.esDocumentoCfdi(tipoDocumento))
             {
                 BoxOpcionesFactura.Visibility = Visibility.Visible;
                 btnGuardarDocumento.Visibility = Visibility.Collapsed;
             }
 
             // Only an invoice opened from a sale jumps straight to client and fiscal data capture.
-            if(tipoDocumento == libSelvenix.enumDocumento.facturaventa && seFacturoDesdeVenta) ventaFacturada();
+            if(tipoDocumento == libOpravy.enumDocumento.facturaventa && seFacturoDesdeVenta) ventaFacturada();
         }
 
         /// <summary>
@@ -1190,18 +1190,18 @@ namespace ucMDI
         private void inicializarConfiguraciones()
         {
             inicializandoConfiguraciones = true;
-            libSelvenix.clsCatalogos<libSelvenix.efConfiguraciones> bd = new libSelvenix.clsCatalogos<libSelvenix.efConfiguraciones>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+            libOpravy.clsCatalogos<libOpravy.efConfiguraciones> bd = new libOpravy.clsCatalogos<libOpravy.efConfiguraciones>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
             vistaTarjeta = bd.consultarConfiguracion("vistaTarjeta", false, true);
-            modoCaptura = libSelvenix.enumModoCapturaDocumento.Rapido;
+            modoCaptura = libOpravy.enumModoCapturaDocumento.Rapido;
             formatoImpresion = bd.consultarConfiguracion("FormatoImpresion" + tipoDocumento.ToString(), "Impresion" + tipoDocumento.ToString(), true);
             txtFormatoImpresion.Text = formatoImpresion;
 
             acumularDesgloses = bd.consultarConfiguracion("ConfiguracionAcumular", false, true); ;
 
-            modoCaptura = bd.consultarConfiguracion<libSelvenix.enumModoCapturaDocumento>("ModoCaptura" + tipoDocumento.ToString(), libSelvenix.enumModoCapturaDocumento.Rapido, true);
-            tipoFormatoImpresion = bd.consultarConfiguracion<libSelvenix.enumFormatosImpresionDocumentos>("tipoFormatoImpresion", libSelvenix.enumFormatosImpresionDocumentos.carta, true);
+            modoCaptura = bd.consultarConfiguracion<libOpravy.enumModoCapturaDocumento>("ModoCaptura" + tipoDocumento.ToString(), libOpravy.enumModoCapturaDocumento.Rapido, true);
+            tipoFormatoImpresion = bd.consultarConfiguracion<libOpravy.enumFormatosImpresionDocumentos>("tipoFormatoImpresion", libOpravy.enumFormatosImpresionDocumentos.carta, true);
             impresionDirecta = bd.consultarConfiguracion("ConfiguracionImprimirDocumentoDirecto", true, true);
-            tipoDesglose = bd.consultarConfiguracion<libSelvenix.enumTipoDesglose>("DesglosarPrecio", libSelvenix.enumTipoDesglose.Precio1, false);
+            tipoDesglose = bd.consultarConfiguracion<libOpravy.enumTipoDesglose>("DesglosarPrecio", libOpravy.enumTipoDesglose.Precio1, false);
 
             string NombreImpresoraPredeterminada = dirLibrerias.clsHelpersWpf.nombreImpresoraPredeterminada();
 
@@ -1243,16 +1243,16 @@ namespace ucMDI
                 if (!autorizado) return;
             }
             WPF_TorlaVex.winPopUp _WinpopUp = new WPF_TorlaVex.winPopUp("ACEPTAR");
-            ucPopups.ucTareaAsincrona contenido = new ucPopups.ucTareaAsincrona(_WinpopUp, ids, libSelvenix.enumTablaDesglose.ventadirecta,true);
+            ucPopups.ucTareaAsincrona contenido = new ucPopups.ucTareaAsincrona(_WinpopUp, ids, libOpravy.enumTablaDesglose.ventadirecta,true);
             _WinpopUp.crearVentana("Facturando...", contenido);
 
             _WinpopUp.ShowDialog();
             if (!contenido.aceptado) return;
 
-            ucDocumentos contenido2 = new ucDocumentos(libSelvenix.enumDocumento.facturaventa, winPadre, libSelvenix.enumDocumento.facturaventa.ToString(),contenido.idsDocumentos[0],true);
+            ucDocumentos contenido2 = new ucDocumentos(libOpravy.enumDocumento.facturaventa, winPadre, libOpravy.enumDocumento.facturaventa.ToString(),contenido.idsDocumentos[0],true);
 
-            if (!winPadre.existeVentana(libSelvenix.enumDocumento.facturaventa.ToString())) winPadre.crearVentana(libSelvenix.enumDocumento.facturaventa.ToString(), contenido2);
-            else winPadre.actualizarVentana(libSelvenix.enumDocumento.facturaventa.ToString(), contenido2);
+            if (!winPadre.existeVentana(libOpravy.enumDocumento.facturaventa.ToString())) winPadre.crearVentana(libOpravy.enumDocumento.facturaventa.ToString(), contenido2);
+            else winPadre.actualizarVentana(libOpravy.enumDocumento.facturaventa.ToString(), contenido2);
         }
 
         
@@ -1577,7 +1577,7 @@ namespace ucMDI
                 }
                 else
                 {
-                    libSelvenix.clsDocumentos<libSelvenix.efDesglose> bd = new libSelvenix.clsDocumentos<libSelvenix.efDesglose>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
+                    libOpravy.clsDocumentos<libOpravy.efDesglose> bd = new libOpravy.clsDocumentos<libOpravy.efDesglose>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
                     bd.insertarDesglose(contenido.desgloseConsultado, modDocumentoActual);
                     clsHelpersWpf.sonidoBeep();
                 }
@@ -1808,7 +1808,7 @@ namespace ucMDI
         /// </summary>
         private async Task inicializarFacturaLocal()
         {
-            tipoDocumento = libSelvenix.enumDocumento.facturaventa;
+            tipoDocumento = libOpravy.enumDocumento.facturaventa;
             await buscarCliente();
             await editarefDocumentoCfdi();
             txtBuscar.Focus();

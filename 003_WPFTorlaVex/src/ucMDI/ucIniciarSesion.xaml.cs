@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
-using libSelvenix;
+using libOpravy;
 using dirLibrerias;
 
 namespace ucMDI

@@ -6,10 +6,9 @@ using System.Windows.Controls;
 using System.Security.RightsManagement;
 using static System.Formats.Asn1.AsnWriter;
 using Microsoft.Web.WebView2.Core;
-using MaterialDesignColors;
 using System.Text.Json;
 using System.Drawing.Printing;
-using libSelvenix;
+using libOpravy;
 using WPF_TorlaVex;
 
 

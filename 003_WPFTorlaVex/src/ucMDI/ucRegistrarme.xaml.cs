@@ -1,5 +1,5 @@
 using dirLibrerias;
-using libSelvenix;
+using libOpravy;
 using MaterialDesignThemes.Wpf;
 using NLog;
 using System;

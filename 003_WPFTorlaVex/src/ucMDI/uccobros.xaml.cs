@@ -3,9 +3,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using dirLibrerias;
-using enumSistemaOpravy;
 using libOpravy;
-using libTimbradoOpravy;
+using libTimbradoSelvenix;
 using WPF_TorlaVex;
 
 namespace ucMDI

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using dirLibrerias;
-using enumSistemaOpravy;
 using libOpravy;
 using WPF_TorlaVex;
 

@@ -1,4 +1,4 @@
-using libSelvenix;
+using libOpravy;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,4 +1,4 @@
-using libSelvenix;
+using libOpravy;
 using System.Windows;
 using System.Windows.Controls;
 using WPF_TorlaVex;
@@ -18,7 +18,7 @@ namespace ucPopups
 
         private void inicializarValores()
         {
-            cmbNombreVersion.ItemsSource = libSelvenix.clsHelpers.descripcionesEnum<enumVersionesMandarina>();
+            cmbNombreVersion.ItemsSource = libOpravy.clsHelpers.descripcionesEnum<enumVersionesMandarina>();
             var op = new clsCatalogos<efConfiguraciones>(App.SessionConexiones, App.SessionModeloSesion);
             // "PV" is passed as the fallback when no stored setting exists.
             string versionAuxiliar = op.consultarConfiguracion("VersionSistema", "PV");

@@ -10,7 +10,6 @@ using System.Windows;
 
 using System.Windows.Controls;
 
-using WPF_TorlaVex.Properties;
 
 
 

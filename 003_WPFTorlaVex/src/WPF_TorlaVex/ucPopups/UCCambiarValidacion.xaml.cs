@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 
-using libSelvenix;
+using libOpravy;
 
 namespace WPF_TorlaVex.ucPopups
 {
