@@ -105,6 +105,7 @@ namespace WPF_TorlaVex.ucPopups
                     popUp.crearVentana("Cliente nuevo", ucDatosClienteFacturacion);
 
                     popUp.ShowDialog();
+                    if (!popUp.aceptado) return;
 
                     efClientes cliente = new efClientes();
                     cliente = ucDatosClienteFacturacion.cliente;
