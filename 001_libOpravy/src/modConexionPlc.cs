@@ -1,20 +1,13 @@
 namespace libOpravy
 {
     /// <summary>
-    /// Conexion al PLC de la terminal que dispara la impresion de etiquetas.
+    /// Conexion al PLC que dispara la impresion de etiquetas: direccion, ruta y tiempo de espera.
+    /// Sin direccion no hay PLC configurado.
     /// </summary>
     public class modConexionPlc
     {
-        public string Ip { get; set; } = "";
-        public string Path { get; set; } = "";
+        public string Ip { get; set; } = string.Empty;
+        public string Path { get; set; } = string.Empty;
         public int TimeOut { get; set; }
-    }
-    /// <summary>
-    /// Etiqueta (variable) del PLC que se lee y se compara.
-    /// </summary>
-    public class modEtiquetaPlc
-    {
-        public string Nombre { get; set; } = "";
-        public string Tipo { get; set; } = "";
     }
 }

@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 
-using libSelvenix;
+using libOpravy;
 using ucMDI;
 
 namespace WPF_TorlaVex.ucPopups
@@ -105,6 +105,7 @@ namespace WPF_TorlaVex.ucPopups
                     popUp.crearVentana("Cliente nuevo", ucDatosClienteFacturacion);
 
                     popUp.ShowDialog();
+                    if (!popUp.aceptado) return;
 
                     efClientes cliente = new efClientes();
                     cliente = ucDatosClienteFacturacion.cliente;
