@@ -1,4 +1,3 @@
-using Google;
 using libOpravy;
 using Microsoft.EntityFrameworkCore;
 using System.ComponentModel.Design;
