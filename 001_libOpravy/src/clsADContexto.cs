@@ -39,6 +39,11 @@ namespace libOpravy
         {
             string esquema = conexion is SqlConnection && Array.IndexOf(tablasCuentas, nombreTabla) < 0 ? "Tabla" : null;
             modelBuilder.Entity<T>().ToTable(nombreTabla, esquema).HasKey("Id");
+            // En SQLite los importes se guardan con afinidad numerica para que el SQL guardado los
+            // compare y sume como numeros.
+            if (!(conexion is SqlConnection))
+                foreach (var propiedad in modelBuilder.Entity<T>().Metadata.GetProperties())
+                    if (propiedad.ClrType == typeof(decimal) || propiedad.ClrType == typeof(decimal?)) propiedad.SetColumnType("NUMERIC");
         }
         /// <summary>
         /// Crea la tabla de la entidad cuando falta; cada tabla se revisa una vez por base.

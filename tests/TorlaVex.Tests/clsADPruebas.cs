@@ -44,6 +44,8 @@ namespace TorlaVex.Tests
             ad.editar(leido, false);
             Assert.Equal("Tortilla de maiz", new clsAD<efArticulos>(cadena, sesion).consultar("000010").Descripcion);
             Assert.Null(ad.consultar("999999"));
+            ad.agregar(new efArticulos { Id = "000011", Precio1 = 9m });
+            Assert.Equal("000010", ad.lectura("SELECT Id FROM Tabla.articulos WHERE Precio1 > 10", "Id"));
         }
 
         [Fact]

@@ -142,7 +142,7 @@ namespace TorlaVex.Tests
             efReportes reporte = bd.consultar("ListadoArticulosPrueba");
             string ruta = Path.Combine(Path.GetDirectoryName(empresa.Substring(12, empresa.IndexOf(';') - 12)), "exportados", "articulos");
             string excel = bd.exportar(enumExtensionesArchivo.XLS, reporte.Id, bd.ejecutarReporte(reporte, bd.configurarCondiciones("Tos", reporte.Id)), ruta, 9, true);
-            Assert.Equal("Id\tCodigo\tDescripcion\tPrecio1\r\n000002\tC1\tTostada\t20.0", clsHelpers.leerArchivo(excel, CancellationToken.None, "", 1, 1));
+            Assert.Equal("Id\tCodigo\tDescripcion\tPrecio1\r\n000002\tC1\tTostada\t20", clsHelpers.leerArchivo(excel, CancellationToken.None, "", 1, 1));
             string dbase = bd.exportar(enumExtensionesArchivo.Dbase3, reporte.Id, bd.ejecutarReporte(reporte, bd.configurarCondiciones("Brien", reporte.Id)), ruta, 9, true);
             Assert.Equal("ID\tCODIGO\tDESCRIPCIO\tPRECIO1\r\n000004\tC3\tO'Brien salsa\t40.0", clsHelpers.leerArchivo(dbase, CancellationToken.None, "", 1, 1));
             Assert.Equal("Clave\tNombre\tPrecio\r\nC3\tO'Brien salsa\t40.0", clsHelpers.leerArchivo(dbase, CancellationToken.None, "Clave\tNombre\tPrecio", 1, 2));
