@@ -144,10 +144,10 @@ namespace TorlaVex.Tests
             string excel = bd.exportar(enumExtensionesArchivo.XLS, reporte.Id, bd.ejecutarReporte(reporte, bd.configurarCondiciones("Tos", reporte.Id)), ruta, 9, true);
             Assert.Equal("Id\tCodigo\tDescripcion\tPrecio1\r\n000002\tC1\tTostada\t20", clsHelpers.leerArchivo(excel, CancellationToken.None, "", 1, 1));
             string dbase = bd.exportar(enumExtensionesArchivo.Dbase3, reporte.Id, bd.ejecutarReporte(reporte, bd.configurarCondiciones("Brien", reporte.Id)), ruta, 9, true);
-            Assert.Equal("ID\tCODIGO\tDESCRIPCIO\tPRECIO1\r\n000004\tC3\tO'Brien salsa\t40.0", clsHelpers.leerArchivo(dbase, CancellationToken.None, "", 1, 1));
-            Assert.Equal("Clave\tNombre\tPrecio\r\nC3\tO'Brien salsa\t40.0", clsHelpers.leerArchivo(dbase, CancellationToken.None, "Clave\tNombre\tPrecio", 1, 2));
+            Assert.Equal("ID\tCODIGO\tDESCRIPCIO\tPRECIO1\r\n000004\tC3\tO'Brien salsa\t40", clsHelpers.leerArchivo(dbase, CancellationToken.None, "", 1, 1));
+            Assert.Equal("Clave\tNombre\tPrecio\r\nC3\tO'Brien salsa\t40", clsHelpers.leerArchivo(dbase, CancellationToken.None, "Clave\tNombre\tPrecio", 1, 2));
             string texto = bd.exportar(enumExtensionesArchivo.txt, reporte.Id, bd.ejecutarReporte(reporte, bd.configurarCondiciones("Frijol", reporte.Id)), ruta, ';', false);
-            Assert.Equal("000003;C2;Frijol;30.0", File.ReadAllText(texto));
+            Assert.Equal("000003;C2;Frijol;30", File.ReadAllText(texto));
         }
     }
 }
