@@ -34,23 +34,15 @@ namespace libOpravy
         {
             switch (catalogo)
             {
-                case enumCatalogo.Articulo:
                 case enumCatalogo.Articulos:
                 case enumCatalogo.articulos:
                 case enumCatalogo.ArticulosDBF: return enumTablaCatalogo.articulos;
-                case enumCatalogo.Cliente:
                 case enumCatalogo.Clientes: return enumTablaCatalogo.clientes;
-                case enumCatalogo.Proovedor:
                 case enumCatalogo.Proveedores: return enumTablaCatalogo.proveedores;
-                case enumCatalogo.Reporte:
                 case enumCatalogo.Reportes: return enumTablaCatalogo.reportes;
-                case enumCatalogo.Usuario:
                 case enumCatalogo.Permisos: return enumTablaCatalogo.permisos;
-                case enumCatalogo.CorteCaja:
                 case enumCatalogo.Cajas: return enumTablaCatalogo.cortecaja;
-                case enumCatalogo.Promocion:
                 case enumCatalogo.Promociones: return enumTablaCatalogo.promociones;
-                case enumCatalogo.Sucursal:
                 case enumCatalogo.Sucursales: return enumTablaCatalogo.sucursales;
                 case enumCatalogo.Validaciones: return enumTablaCatalogo.validaciones;
                 case enumCatalogo.Configuraciones: return enumTablaCatalogo.configuraciones;

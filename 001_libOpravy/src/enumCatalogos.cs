@@ -3,29 +3,31 @@ using System.ComponentModel;
 namespace libOpravy
 {
     /// <summary>
-    /// Catalogos que abren los listados, las importaciones y los editores.
+    /// Catalogos que abren los listados, las importaciones y los editores. El menu los nombra en
+    /// plural y los listados en singular: cada par es un solo valor (el primero es su nombre).
+    /// articulos (la busqueda de articulos de un documento) queda aparte, sin editor.
     /// </summary>
     public enum enumCatalogo
     {
         ninguno,
         Articulo,
-        Articulos,
+        Articulos = Articulo,
         articulos,
         ArticulosDBF,
         Cliente,
-        Clientes,
-        Proovedor,
+        Clientes = Cliente,
         Proveedores,
+        Proovedor = Proveedores,
         Reporte,
-        Reportes,
-        Usuario,
+        Reportes = Reporte,
         Permisos,
+        Usuario = Permisos,
         CorteCaja,
-        Cajas,
+        Cajas = CorteCaja,
         Promocion,
-        Promociones,
+        Promociones = Promocion,
         Sucursal,
-        Sucursales,
+        Sucursales = Sucursal,
         Validaciones,
         Configuraciones
     }

@@ -164,7 +164,7 @@ namespace WPF_TorlaVex
         {
             //===>
             clsReportes<efReportes> bd = new clsReportes<efReportes>(App.SessionConexiones, App.SessionModeloSesion);
-            efReportes reporteImprimir = bd.consultarReportePorUsuario("ImpresionCortesCaja");
+            efReportes reporteImprimir = bd.consultarReportePorUsuario("Impresioncortecaja");
             modCondicionesReporte condicionesImprimir = bd.configurarCondiciones(idCorteCaja, reporteImprimir.Id);
             //===>
             ucVistaImpresion popUp = new ucVistaImpresion(reporteImprimir, condicionesImprimir, null, libOpravy.enumFormatosImpresionDocumentos.PDF, true);
@@ -174,7 +174,7 @@ namespace WPF_TorlaVex
         private async Task prepararImpresion()
         {
             clsReportes<efReportes> bd = new clsReportes<efReportes>(App.SessionConexiones, App.SessionModeloSesion);
-            efReportes reporte = bd.consultarReportePorUsuario("ImpresionCortesCaja");
+            efReportes reporte = bd.consultarReportePorUsuario("Impresioncortecaja");
             modCondicionesReporte condiciones = bd.configurarCondiciones(corte.Id, reporte.Id);
             winPopUp popUp = new winPopUp("ACEPTAR");
             ucVistaImpresion contenido = new ucVistaImpresion(reporte, condiciones, popUp, libOpravy.enumFormatosImpresionDocumentos.Impresión);

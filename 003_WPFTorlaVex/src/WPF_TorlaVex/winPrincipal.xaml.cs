@@ -866,7 +866,7 @@ namespace WPF_TorlaVex
                     if (!autorizado) return;
                 }
                 if (existeVentana("Listado Devoluciones Proveedor") == false)
-                    crearVentana("Listado Devoluciones Proveedor", new ucListados(this, "ListadoDevolucionesProveedor", null, enumDocumento.Rechazos, "", true, true, true, false));
+                    crearVentana("Listado Devoluciones Proveedor", new ucListados(this, "ListadoRechazos", null, enumDocumento.Rechazos, "", true, true, true, false));
             }
             #endregion
 

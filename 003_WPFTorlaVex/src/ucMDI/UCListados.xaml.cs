@@ -232,7 +232,7 @@ namespace ucMDI
         {
 
             clsReportes<efReportes> bd = new(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
-            efReportes reporte = bd.consultarReportePorUsuario("ImpresionCortesCaja");
+            efReportes reporte = bd.consultarReportePorUsuario("Impresioncortecaja");
             modCondicionesReporte condiciones = bd.configurarCondiciones(id, reporte.Id);
             WPF_TorlaVex.winPopUp popUp = new("ACEPTAR");
             var contenido = new WPF_TorlaVex.ucVistaImpresion(reporte, condiciones, popUp);

@@ -104,7 +104,7 @@ namespace ucMDI
             impresoraCajon = BD.consultarConfiguracion("ImpresoraCajon" + App.SessionModeloSesion.IdTerminal, "");
             codigoAperturaCajon = BD.consultarConfiguracion("CodigoAperturaCajon" + App.SessionModeloSesion.IdTerminal, "");
             puertoBascula = BD.consultarConfiguracion("ConfiguracionPuertoBascula" + App.SessionModeloSesion.IdTerminal, "");
-            formatoImpresionCorteCaja = BD.consultarConfiguracion("FormatoImpresionCorteCaja", "ImpresionCortesCaja",true);
+            formatoImpresionCorteCaja = BD.consultarConfiguracion("FormatoImpresionCorteCaja", "Impresioncortecaja",true);
             cortarPapel = BD.consultarConfiguracion("CortarPapel" + App.SessionModeloSesion.IdTerminal,false);
 
             cmbTiempoSincronizacion.ItemsSource = clsHelpers.descripcionesEnum<enumIntervaloSincronizacion>();
