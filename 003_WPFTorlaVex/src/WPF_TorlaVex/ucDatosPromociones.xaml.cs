@@ -17,6 +17,7 @@ namespace WPF_TorlaVex
         private readonly winPrincipal winPadre;
         public bool cancelado { get; set; } = false;
         private String listado = "";
+        private efPromociones promocion = new efPromociones();
         public ucDatosPromociones(winPrincipal winPadre, String _listado, String id = "")
         {
 
@@ -26,6 +27,26 @@ namespace WPF_TorlaVex
             listado = _listado;
 
             llenarValoresPromociones();
+            consultarRegistro(id);
+        }
+
+        /// <summary>
+        /// Carga la promocion (una nueva si no hay id) como DataContext; cmbDiaSemana empieza en
+        /// lunes, y DayOfWeek en domingo.
+        /// </summary>
+        private void consultarRegistro(string id)
+        {
+            if (id != "") promocion = new clsCatalogos<efPromociones>(App.SessionConexiones, App.SessionModeloSesion).consultar(id);
+            cmbDiaSemana.SelectedIndex = ((int)promocion.DiaSemana + 6) % 7;
+            DataContext = promocion;
+        }
+
+        private void aceptar()
+        {
+            promocion.DiaSemana = (DayOfWeek)((cmbDiaSemana.SelectedIndex + 1) % 7);
+            clsCatalogos<efPromociones> catalogo = new clsCatalogos<efPromociones>(App.SessionConexiones, App.SessionModeloSesion);
+            if (promocion.Id == "") catalogo.agregar(promocion); else catalogo.editar(promocion);
+            regresar("");
         }
 
         public void llenarValoresPromociones()
@@ -72,6 +93,18 @@ namespace WPF_TorlaVex
             bool existe = winPadre.existeVentana("Listado Promociones");
         }
 
+
+        private void btnAceptar_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                aceptar();
+            }
+            catch (Exception ex)
+            {
+                winPadre.manejoError(ex, sender, e);
+            }
+        }
 
         private void btnCancelar_Click(object sender, RoutedEventArgs e)
         {
