@@ -5,66 +5,123 @@ namespace libOpravy
         public bool ArticulosConsultar { get; set; }
         public bool ArticulosCrear { get; set; }
         public bool ArticulosEliminar { get; set; }
+        public bool ArticulosEnviarSincronizacion { get; set; }
         public bool ArticulosModificar { get; set; }
+        public bool ArticulosRecibirSincronizacion { get; set; }
         public bool ClientesConsultar { get; set; }
         public bool ClientesCrear { get; set; }
         public bool ClientesEliminar { get; set; }
+        public bool ClientesEnviarSincronizacion { get; set; }
         public bool ClientesModificar { get; set; }
+        public bool ClientesRecibirSincronizacion { get; set; }
         public bool CobrosConsultar { get; set; }
         public bool CobrosCrear { get; set; }
+        public bool CobrosEliminar { get; set; }
+        public bool CobrosModificar { get; set; }
+        public bool CobrosValidacion { get; set; }
         public bool ComprasConsultar { get; set; }
         public bool ComprasCrear { get; set; }
         public bool ComprasEliminar { get; set; }
         public bool ComprasModificar { get; set; }
+        public bool ComprasValidacion { get; set; }
         public bool ConfiguracionesAvanzadas { get; set; }
         public bool ConfiguracionesBasicas { get; set; }
+        public string Correo { get; set; }
         public bool CortesCajaConsultar { get; set; }
         public bool CortesCajaCrear { get; set; }
+        public bool CortesCajaEliminar { get; set; }
         public bool CortesCajaModificar { get; set; }
         public bool CotizacionesConsultar { get; set; }
         public bool CotizacionesCrear { get; set; }
         public bool CotizacionesDescargar { get; set; }
+        public bool CotizacionesEliminar { get; set; }
         public bool CotizacionesModificar { get; set; }
+        public bool CotizacionesValidacion { get; set; }
         public bool CreditosConsultar { get; set; }
         public bool CreditosCrear { get; set; }
+        public bool CreditosEliminar { get; set; }
+        public bool CreditosModificar { get; set; }
+        public bool CreditosValidacion { get; set; }
         public bool DescuentoDocumentoModificar { get; set; }
         public bool DevolucionesConsultar { get; set; }
         public bool DevolucionesCrear { get; set; }
         public bool DevolucionesEliminar { get; set; }
+        public bool DevolucionesModificar { get; set; }
+        public bool DevolucionesValidacion { get; set; }
+        public bool DiasCreditoDocumentoModificar { get; set; }
         public bool EntradasConsultar { get; set; }
         public bool EntradasCrear { get; set; }
         public bool EntradasDescargar { get; set; }
+        public bool EntradasEliminar { get; set; }
+        public bool EntradasEnviarSincronizacion { get; set; }
         public bool EntradasModificar { get; set; }
+        public bool EntradasRecibirSincronizacion { get; set; }
         public bool FacturasConsultar { get; set; }
         public bool FacturasCrear { get; set; }
+        public bool FacturasEliminar { get; set; }
+        public bool FacturasModificar { get; set; }
+        public bool FacturasValidacion { get; set; }
+        public bool FechaDocumentoModificar { get; set; }
+        public string IdSucursal { get; set; }
         public bool InventariosConsultar { get; set; }
         public bool InventariosCrear { get; set; }
         public bool InventariosDescargar { get; set; }
+        public bool InventariosEliminar { get; set; }
+        public bool InventariosModificar { get; set; }
         public bool InventariosValidacion { get; set; }
+        public bool LimiteCredito { get; set; }
+        public bool MonedaDocumentoModificar { get; set; }
+        public bool MostrarCostos { get; set; }
+        public string Nombre { get; set; }
+        public bool NotaPendiente { get; set; }
+        public bool NotaVencida { get; set; }
         public bool PagosConsultar { get; set; }
         public bool PagosCrear { get; set; }
         public bool PagosEliminar { get; set; }
+        public bool PagosModificar { get; set; }
+        public bool PagosValidacion { get; set; }
         public bool PrecioDocumentoModificar { get; set; }
+        public int PrecioInferior { get; set; }
+        public int PrecioSuperior { get; set; }
+        public bool PromocionesConsultar { get; set; }
         public bool PromocionesCrear { get; set; }
+        public bool PromocionesEliminar { get; set; }
+        public bool PromocionesEnviarSincronizacion { get; set; }
         public bool PromocionesModificar { get; set; }
+        public bool PromocionesRecibirSincronizacion { get; set; }
         public bool ProveedoresConsultar { get; set; }
         public bool ProveedoresCrear { get; set; }
         public bool ProveedoresEliminar { get; set; }
+        public bool ProveedoresEnviarSincronizacion { get; set; }
         public bool ProveedoresModificar { get; set; }
+        public bool ProveedoresRecibirSincronizacion { get; set; }
         public bool RechazosConsultar { get; set; }
         public bool RechazosCrear { get; set; }
+        public bool RechazosEliminar { get; set; }
+        public bool RechazosModificar { get; set; }
+        public bool RechazosValidacion { get; set; }
         public bool ReportesConsultar { get; set; }
         public bool ReportesEliminar { get; set; }
+        public bool ReportesEnviarSincronizacion { get; set; }
         public bool ReportesModificar { get; set; }
+        public bool ReportesRecibirSincronizacion { get; set; }
+        public bool RequisicionesConsultar { get; set; }
         public bool RequisicionesCrear { get; set; }
+        public bool RequisicionesEliminar { get; set; }
         public bool RequisicionesModificar { get; set; }
+        public bool RequisicionesValidacion { get; set; }
         public bool SalidasConsultar { get; set; }
         public bool SalidasCrear { get; set; }
         public bool SalidasDescargar { get; set; }
+        public bool SalidasEliminar { get; set; }
+        public bool SalidasEnviarSincronizacion { get; set; }
         public bool SalidasModificar { get; set; }
+        public bool SalidasRecibirSincronizacion { get; set; }
         public bool SucursalesConsultar { get; set; }
         public bool SucursalesCrear { get; set; }
+        public bool SucursalesEliminar { get; set; }
         public bool SucursalesModificar { get; set; }
+        public string Telefono { get; set; }
         public string Usuario { get; set; }
         public bool UsuariosConsultar { get; set; }
         public bool UsuariosCrear { get; set; }
@@ -73,5 +130,7 @@ namespace libOpravy
         public bool VentasConsultar { get; set; }
         public bool VentasCrear { get; set; }
         public bool VentasEliminar { get; set; }
+        public bool VentasModificar { get; set; }
+        public bool VentasValidacion { get; set; }
     }
 }
