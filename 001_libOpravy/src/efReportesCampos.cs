@@ -6,7 +6,10 @@ namespace libOpravy
         public string Etiqueta { get; set; }
         public string IdReporte { get; set; }
         public string NombreCampo { get; set; }
+        public string Prefijo { get; set; }
         public string SeccionReporte { get; set; }
+        public string Sufijo { get; set; }
         public string TipoCampo { get; set; }
+        public string ValorPredeterminado { get; set; }
     }
 }
