@@ -183,6 +183,8 @@ namespace WPF_TorlaVex.ucPopups
             // This displays the customer or supplier already on the document, without reassigning
             // it.
             this.llenarDatosCliente(this.modConsultado.documento.IdEmpresa, false);
+            // Aceptar writes the box back to the document, so it starts with its observations.
+            this.TxtObservaciones.Text = this.modConsultado.documento.Observaciones;
             this.llenarCombos();
             if (this.tipoDocumento == enumDocumento.Factura)
             {
