@@ -167,8 +167,10 @@ namespace WPF_TorlaVex
             efReportes reporteImprimir = bd.consultarReportePorUsuario("Impresioncortecaja");
             modCondicionesReporte condicionesImprimir = bd.configurarCondiciones(idCorteCaja, reporteImprimir.Id);
             //===>
-            ucVistaImpresion popUp = new ucVistaImpresion(reporteImprimir, condicionesImprimir, null, libOpravy.enumFormatosImpresionDocumentos.PDF, true);
-            await DialogHostEx.ShowDialog(this, popUp);
+            winPopUp ventana = new winPopUp("ACEPTAR");
+            ucVistaImpresion popUp = new ucVistaImpresion(reporteImprimir, condicionesImprimir, ventana, libOpravy.enumFormatosImpresionDocumentos.PDF, true);
+            ventana.crearVentana("vistaImpresion", popUp);
+            ventana.ShowDialog();
         }
         //=================================================================================================================
         private async Task prepararImpresion()
