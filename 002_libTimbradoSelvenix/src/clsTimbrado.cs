@@ -9,7 +9,7 @@ using SW.Services.Authentication;
 using SW.Services.Stamp;
 using System.Threading;
 using SW.Services.Cancelation;
-using libSelvenix;
+using libOpravy;
 
 namespace libTimbradoSelvenix
 {
