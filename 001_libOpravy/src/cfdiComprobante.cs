@@ -107,8 +107,12 @@ namespace libOpravy
         public ComprobanteConceptoImpuestosRetencion[] Retenciones { get; set; }
     }
 
-    [XmlType(AnonymousType = true, Namespace = Comprobante.cfdi)]
-    public class ComprobanteConceptoImpuestosTraslado
+    /// <summary>
+    /// Atributos que comparten los traslados y retenciones de un concepto y los traslados del
+    /// resumen, en el orden del esquema.
+    /// </summary>
+    [XmlType(Namespace = Comprobante.cfdi)]
+    public class ComprobanteImpuestoDetalle
     {
         [XmlAttribute] public decimal Base { get; set; }
         [XmlAttribute] public string Impuesto { get; set; }
@@ -118,13 +122,13 @@ namespace libOpravy
     }
 
     [XmlType(AnonymousType = true, Namespace = Comprobante.cfdi)]
-    public class ComprobanteConceptoImpuestosRetencion
+    public class ComprobanteConceptoImpuestosTraslado : ComprobanteImpuestoDetalle
     {
-        [XmlAttribute] public decimal Base { get; set; }
-        [XmlAttribute] public string Impuesto { get; set; }
-        [XmlAttribute] public string TipoFactor { get; set; }
-        [XmlAttribute] public decimal TasaOCuota { get; set; }
-        [XmlAttribute] public decimal Importe { get; set; }
+    }
+
+    [XmlType(AnonymousType = true, Namespace = Comprobante.cfdi)]
+    public class ComprobanteConceptoImpuestosRetencion : ComprobanteImpuestoDetalle
+    {
     }
 
     [XmlType(AnonymousType = true, Namespace = Comprobante.cfdi)]
@@ -152,13 +156,8 @@ namespace libOpravy
     }
 
     [XmlType(AnonymousType = true, Namespace = Comprobante.cfdi)]
-    public class ComprobanteImpuestosTraslado
+    public class ComprobanteImpuestosTraslado : ComprobanteImpuestoDetalle
     {
-        [XmlAttribute] public decimal Base { get; set; }
-        [XmlAttribute] public string Impuesto { get; set; }
-        [XmlAttribute] public string TipoFactor { get; set; }
-        [XmlAttribute] public decimal TasaOCuota { get; set; }
-        [XmlAttribute] public decimal Importe { get; set; }
     }
 
     /// <summary>
