@@ -50,7 +50,7 @@ namespace ucMDI
             // Cells are never edited in place; every change goes through the detail screens.
             this.dataGridDocumentos.BeginningEdit += (s, ss) => ss.Cancel = true;
             this.winPadre = winPadre;
-            this.tituloVentana = nombreDocumento.ToString() + idDocumento;
+            this.tituloVentana = tituloVentana;
             txtTituloVentana.Text = this.tituloVentana;
             this.esFacturaLocal = esFacturaLocal;
             this.seFacturoDesdeVenta = seFacturoDesdeVenta;
@@ -144,10 +144,10 @@ namespace ucMDI
 
         /// <summary>
         /// Stamps the current invoice unless its validation name already contains "Timbrado", then
-        /// prints or previews it. Errors are logged and shown in a dialog instead of being
-        /// rethrown.
+        /// prints or previews it when imprimir is set. Errors are logged and shown in a dialog
+        /// instead of being rethrown.
         /// </summary>
-        private async Task Btn_Timbrado()
+        private async Task Btn_Timbrado(bool imprimir = true)
         {
             libSelvenix.clsCuentasUsuarioEmpresas<libSelvenix.efSucursales> bd = new libSelvenix.clsCuentasUsuarioEmpresas<libSelvenix.efSucursales>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
             libSelvenix.efSucursales sucursal = bd.consultar(WPF_TorlaVex.App.SessionModeloSesion.IdSucursal);
@@ -196,7 +196,7 @@ namespace ucMDI
                 // is reported on its own and does not look like a stamping error.
                 try
                 {
-                    await prepararImpresion(false);
+                    if (imprimir) await prepararImpresion(false);
                 }
                 catch (Exception ex)
                 {
@@ -629,7 +629,7 @@ namespace ucMDI
 
             if (tipoDocumento == libSelvenix.enumDocumento.facturaventa)
             {
-                await Btn_Timbrado();
+                await Btn_Timbrado(false);
                 await guardarDocumento(false);
                 return;
             }
@@ -1200,7 +1200,7 @@ namespace ucMDI
 
             modoCaptura = bd.consultarConfiguracion<libSelvenix.enumModoCapturaDocumento>("ModoCaptura" + tipoDocumento.ToString(), libSelvenix.enumModoCapturaDocumento.Rapido, true);
             tipoFormatoImpresion = bd.consultarConfiguracion<libSelvenix.enumFormatosImpresionDocumentos>("tipoFormatoImpresion", libSelvenix.enumFormatosImpresionDocumentos.carta, true);
-            impresionDirecta = bd.consultarConfiguracion("ConfiguracionImprimirDocumentoDirecto", true, true);
+            impresionDirecta = bd.consultarConfiguracion("ConfiguracionImprimirDocumentoDirecto" + WPF_TorlaVex.App.SessionUsuarioActual.ToLower(), true, true);
             tipoDesglose = bd.consultarConfiguracion<libSelvenix.enumTipoDesglose>("DesglosarPrecio", libSelvenix.enumTipoDesglose.Precio1, false);
 
             string NombreImpresoraPredeterminada = dirLibrerias.clsHelpersWpf.nombreImpresoraPredeterminada();
@@ -1231,7 +1231,7 @@ namespace ucMDI
 
         /// <summary>
         /// Converts the just-charged sale (idActual) into an invoice after a permission check, then
-        /// opens the new invoice with seFacturoDesdeVenta set.
+        /// opens the new invoice with seFacturoDesdeVenta and esFacturaLocal set.
         /// </summary>
         private async Task facturarVenta()
         {
@@ -1249,7 +1249,7 @@ namespace ucMDI
             _WinpopUp.ShowDialog();
             if (!contenido.aceptado) return;
 
-            ucDocumentos contenido2 = new ucDocumentos(libSelvenix.enumDocumento.facturaventa, winPadre, libSelvenix.enumDocumento.facturaventa.ToString(),contenido.idsDocumentos[0],true);
+            ucDocumentos contenido2 = new ucDocumentos(libSelvenix.enumDocumento.facturaventa, winPadre, libSelvenix.enumDocumento.facturaventa.ToString(),contenido.idsDocumentos[0],true,true);
 
             if (!winPadre.existeVentana(libSelvenix.enumDocumento.facturaventa.ToString())) winPadre.crearVentana(libSelvenix.enumDocumento.facturaventa.ToString(), contenido2);
             else winPadre.actualizarVentana(libSelvenix.enumDocumento.facturaventa.ToString(), contenido2);
