@@ -2,6 +2,5 @@ namespace libOpravy
 {
     public class efDesgloseCompra : efDesglose
     {
-        public string CodigosProveedor { get; set; }
     }
 }

@@ -2,6 +2,5 @@ namespace libOpravy
 {
     public class efDocumentoCompra : efDocumento
     {
-        public string IdFactura { get; set; }
     }
 }

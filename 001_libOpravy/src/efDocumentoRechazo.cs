@@ -2,6 +2,5 @@ namespace libOpravy
 {
     public class efDocumentoRechazo : efDocumento
     {
-        public string IdFactura { get; set; }
     }
 }
