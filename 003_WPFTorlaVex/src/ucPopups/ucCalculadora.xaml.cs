@@ -41,8 +41,8 @@ namespace ucPopups
             InitializeComponent();
             this.winPadre = winPadre;
 
-            // This handler also receives keystrokes typed while focus is elsewhere in the parent
-            // popup.
+            // This handler takes keystrokes typed while focus is elsewhere in the parent popup;
+            // with focus inside, Calculadora_PreviewTextInput takes them.
             this.winPadre.PreviewTextInput += WinPadre_PreviewTextInput;
         }
 
@@ -52,6 +52,7 @@ namespace ucPopups
         /// </summary>
         private void WinPadre_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
+            if (IsKeyboardFocusWithin) return;
             string digito = e.Text;
 
             switch (digito)
@@ -117,15 +118,15 @@ namespace ucPopups
         }
 
         /// <summary>
-        /// The setting key carries the current user, so each user has their own scale port. A null
-        /// Valor means no scale has been chosen.
+        /// The setting key carries the terminal id, as in clsDocumento, so each terminal has its own
+        /// scale port. A null Valor means no scale has been chosen.
         /// </summary>
         private string obtenerPuertoBascula()
         {
             clsCatalogos<efConfiguraciones> cataConfiguraciones = new clsCatalogos<efConfiguraciones>(App.SessionConexiones, App.SessionModeloSesion);
             efConfiguraciones configuracion = new efConfiguraciones();
 
-            configuracion.Id = "ConfiguracionPuertoBascula" + App.SessionUsuarioActual;
+            configuracion.Id = "ConfiguracionPuertoBascula" + App.SessionModeloSesion.IdTerminal;
             configuracion = cataConfiguraciones.consultarConfiguracion(configuracion);
             return configuracion.Valor;
         }
@@ -234,6 +235,7 @@ namespace ucPopups
                         }
                     }
                     txtResultado.Text = resultado.ToString();
+                    cantidad = txtResultado.Text;
                     // This tells the dialog's caller that the dialog closed through acceptance.
                     App.SessionBotonDialogo = "Aceptar";
                     btnCerrar.Command.Execute(null);
@@ -435,8 +437,8 @@ namespace ucPopups
         }
 
         /// <summary>
-        /// As the button's own handler, this runs before the grid's bubbling handler has computed
-        /// the result.
+        /// As the button's own handler, this runs before the grid's bubbling handler, which then
+        /// stores the computed result in cantidad.
         /// </summary>
         private void btnIgual_Click(object sender, RoutedEventArgs e)
         {
