@@ -156,7 +156,7 @@ namespace libOpravy
             {
                 Type entidad = tipoDeTabla(nombre) ?? throw new Exception("No se puede importar a " + tabla);
                 return (List<string>)GetType().GetMethod(nameof(importarRegistros), BindingFlags.NonPublic | BindingFlags.Instance).MakeGenericMethod(entidad)
-                    .Invoke(this, new object[] { nombre, columnas, filas, modo.Contains("agregar") });
+                    .Invoke(this, new object[] { clsADConexion.tablaDeEntidad(entidad), columnas, filas, modo.Contains("agregar") });
             }
             string tipo = clsHelpers.tipoDocumento(nombre.Substring("desglose".Length));
             modDocumento destino = new modDocumento { documento = documento(tipo, idDocumento) ?? throw new Exception("No existe el documento " + idDocumento) };
@@ -231,14 +231,20 @@ namespace libOpravy
             }
         }
         /// <summary>
-        /// La entidad que guarda una tabla: la de documentos, desgloses o datos CFDI por su prefijo,
-        /// o la clase cuyo nombre da esa tabla.
+        /// La entidad que guarda una tabla: la de documentos, desgloses o datos CFDI por su prefijo;
+        /// si no, la clase cuya tabla es ese nombre, en plural ("Cliente") o al inicio del nombre
+        /// ("ArticulosDBF"), la mas larga.
         /// </summary>
         private static Type tipoDeTabla(string nombre)
         {
             nombre = nombre.ToLower();
-            return nombre.StartsWith("documentocfdi") ? typeof(efDocumentoCfdi) : nombre.StartsWith("documento") ? typeof(efDocumento) : nombre.StartsWith("desglose") ? typeof(efDesglose)
-                : typeof(efEntidad).Assembly.GetTypes().FirstOrDefault(t => typeof(efEntidad).IsAssignableFrom(t) && clsADConexion.tablaDeEntidad(t) == nombre);
+            if (nombre.StartsWith("documentocfdi")) return typeof(efDocumentoCfdi);
+            if (nombre.StartsWith("documento")) return typeof(efDocumento);
+            if (nombre.StartsWith("desglose")) return typeof(efDesglose);
+            return typeof(efEntidad).Assembly.GetTypes().Where(t => typeof(efEntidad).IsAssignableFrom(t) && t.Namespace == typeof(efEntidad).Namespace)
+                .Select(t => (tipo: t, tabla: clsADConexion.tablaDeEntidad(t)))
+                .Where(t => t.tabla == nombre + "s" || t.tabla == nombre + "es" || nombre.StartsWith(t.tabla))
+                .OrderByDescending(t => t.tabla.Length).Select(t => t.tipo).FirstOrDefault();
         }
         /// <summary>
         /// Los renglones activos de esos documentos como texto para importarTexto (columnas

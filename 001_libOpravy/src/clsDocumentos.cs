@@ -77,7 +77,7 @@ namespace libOpravy
         private void asegurarTabla(string nombre)
         {
             Type tipo = tipoDeTabla(nombre);
-            if (tipo == null) return;
+            if (tipo == null || (tipo != typeof(efDocumento) && tipo != typeof(efDesglose) && tipo != typeof(efDocumentoCfdi) && clsADConexion.tablaDeEntidad(tipo) != nombre.ToLower())) return;
             using (DbConnection conexion = clsADConexion.abrirConexion(cadenaConexion))
                 ((IDisposable)Activator.CreateInstance(typeof(clsADContexto<>).MakeGenericType(tipo), conexion, nombre.ToLower())).Dispose();
         }

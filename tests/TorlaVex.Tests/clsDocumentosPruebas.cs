@@ -236,7 +236,7 @@ namespace TorlaVex.Tests
             datos.importarTexto("Id\tDescripcion\tPrecio1\r\n000001\tAceite 1L\t120\r\n000009\tCafe\t80.5", "Articulos", "", "Solo agregar nuevos registros", "", true, "");
             clsAD<efArticulos> articulos = new clsAD<efArticulos>(cadena, sesion);
             Assert.Equal(("Aceite", "Cafe", 80.5m), (articulos.consultar("000001").Descripcion, articulos.consultar("000009").Descripcion, articulos.consultar("000009").Precio1));
-            datos.importarTexto("Id\tDescripcion\r\n000001\tAceite 1L", "articulos", "", "reemplazar", "", true, "");
+            datos.importarTexto("Id\tDescripcion\r\n000001\tAceite 1L", "Articulo", "", "reemplazar", "", true, "");
             Assert.Equal(("Aceite 1L", 116m), (articulos.consultar("000001").Descripcion, articulos.consultar("000001").Precio1));
         }
 
