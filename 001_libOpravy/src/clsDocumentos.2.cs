@@ -337,18 +337,11 @@ namespace libOpravy
                 string nombre = "desglose" + clsHelpers.tipoDocumento(nombreDocumento);
                 asegurarTabla(nombre);
                 List<DbDataRecord> registros = new List<DbDataRecord>();
-                using (DbConnection conexion = clsADConexion.abrirConexion(cadenaEmpresa(clsHelpers.desencriptarConexiones(conexionesEncriptadas)[0], sesion.IdEmpresa)))
-                using (DbCommand comando = clsADConexion.crearComando(conexion, "SELECT Id, CodigoBarras, Descripcion, CantidadCapturada, PrecioCapturado, DescuentoCapturado, Total FROM Tabla." + nombre + " WHERE IdDocumento = @id AND Estatus <> 0 ORDER BY Id"))
+                using (DbDataReader lector = lectura(cadenaEmpresa(clsHelpers.desencriptarConexiones(conexionesEncriptadas)[0], sesion.IdEmpresa),
+                    "SELECT Id, CodigoBarras, Descripcion, CantidadCapturada, PrecioCapturado, DescuentoCapturado, Total FROM Tabla." + nombre + " WHERE IdDocumento = @p0 AND Estatus <> 0 ORDER BY Id", new object[] { idDocumento ?? "" }))
                 {
-                    DbParameter parametro = comando.CreateParameter();
-                    parametro.ParameterName = "@id";
-                    parametro.Value = idDocumento ?? "";
-                    comando.Parameters.Add(parametro);
-                    using (DbDataReader lector = comando.ExecuteReader())
-                    {
-                        DbEnumerator renglon = new DbEnumerator(lector);
-                        while (renglon.MoveNext()) registros.Add((DbDataRecord)renglon.Current);
-                    }
+                    DbEnumerator renglon = new DbEnumerator(lector);
+                    while (renglon.MoveNext()) registros.Add((DbDataRecord)renglon.Current);
                 }
                 return registros;
             });
@@ -360,7 +353,7 @@ namespace libOpravy
         /// </summary>
         public string obtenerPeso()
         {
-            string puerto = datos<efConfiguraciones>().consultar("ConfiguracionPuertoBascula" + sesion.IdTerminal)?.Valor;
+            string puerto = consultarConfiguracion("ConfiguracionPuertoBascula" + sesion.IdTerminal);
             string respuesta = string.IsNullOrEmpty(puerto) ? null : clsBascula.pesar(puerto);
             if (respuesta == null) return "";
             foreach (string parte in respuesta.Replace("kg", "").Replace("+", "").Replace("\r", "").Split('='))

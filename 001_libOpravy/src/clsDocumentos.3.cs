@@ -7,7 +7,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Mail;
 using System.Reflection;
-using ClosedXML.Excel;
 
 namespace libOpravy
 {
@@ -281,29 +280,25 @@ namespace libOpravy
         {
             string nombre = nombreListado.Replace("Excel", "");
             modDocumento documento = consultar(id, Enum.Parse<enumDocumento>(nombre, true));
-            DataTable tabla = new DataTable(nombre);
+            DataTable tabla = new DataTable();
             string[] columnas = { "Folio", "FechaDocumento", "NombreEmpresa", "CodigoArticulo", "Descripcion", "CantidadCapturada", "PrecioCapturado", "DescuentoCapturado", "Importe", "Iva", "Ieps", "Total" };
             foreach (string columna in columnas) tabla.Columns.Add(columna, columna.StartsWith("Fecha") ? typeof(DateTime) : Array.IndexOf(columnas, columna) < 5 ? typeof(string) : typeof(decimal));
             foreach (efDesglose renglon in documento.desgloses)
                 tabla.Rows.Add(documento.documento.Folio, documento.documento.FechaDocumento, documento.documento.NombreEmpresa, renglon.CodigoArticulo, renglon.Descripcion,
                     renglon.CantidadCapturada, renglon.PrecioCapturado, renglon.DescuentoCapturado, renglon.Importe, renglon.Iva, renglon.Ieps, renglon.Total);
             string ruta = Path.Combine(string.IsNullOrEmpty(directorioDatos) ? Path.GetTempPath() : directorioDatos, nombre + id + ".xlsx");
-            using (XLWorkbook libro = new XLWorkbook())
-            {
-                libro.AddWorksheet(tabla);
-                libro.SaveAs(ruta);
-            }
+            clsHelpers.escribirExcel(tabla, ruta, true);
 
-            string servidor = configuracion("CorreoServidorSmtp");
+            string servidor = consultarConfiguracion("CorreoServidorSmtp");
             if (servidor == "") throw new Exception("Falta configurar el servidor de correo (CorreoServidorSmtp)");
-            string usuario = configuracion("CorreoUsuario");
-            string remitente = configuracion("CorreoRemitente");
-            using (SmtpClient cliente = new SmtpClient(servidor, int.TryParse(configuracion("CorreoPuertoSmtp"), out int puerto) ? puerto : 587))
+            string usuario = consultarConfiguracion("CorreoUsuario");
+            string remitente = consultarConfiguracion("CorreoRemitente");
+            using (SmtpClient cliente = new SmtpClient(servidor, consultarConfiguracion("CorreoPuertoSmtp", 587)))
             using (MailMessage mensaje = new MailMessage { From = new MailAddress(remitente == "" ? usuario : remitente), Subject = correo.Asunto ?? "", Body = correo.Cuerpo ?? "" })
             using (Attachment adjunto = new Attachment(ruta))
             {
-                cliente.EnableSsl = configuracion("CorreoSsl").Equals("true", StringComparison.OrdinalIgnoreCase);
-                if (usuario != "") cliente.Credentials = new NetworkCredential(usuario, clsHelpers.desEncriptarAES(configuracion("CorreoContrasena")));
+                cliente.EnableSsl = consultarConfiguracion("CorreoSsl", false);
+                if (usuario != "") cliente.Credentials = new NetworkCredential(usuario, clsHelpers.desEncriptarAES(consultarConfiguracion("CorreoContrasena")));
                 foreach (string para in (correo.Para ?? "").Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)) mensaje.To.Add(para);
                 mensaje.Attachments.Add(adjunto);
                 cliente.Send(mensaje);

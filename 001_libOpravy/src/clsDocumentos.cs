@@ -184,17 +184,13 @@ namespace libOpravy
         }
         /// <summary>
         /// El valor de campo en el primer renglon de la tabla; la tabla puede nombrarse con
-        /// enumTablaDocumento ("Ventas" es documentoventa).
+        /// enumTablaDocumento ("Ventas" es documentoventa) y se crea si falta.
         /// </summary>
-        public string consultar(string campo, string tabla, string condicion, string orden)
+        public new string consultar(string campo, string tabla, string condicion, string orden)
         {
             if (Enum.TryParse(tabla, true, out enumTablaDocumento tablaDocumento)) tabla = clsHelpers.descripcionListadoEnum(tablaDocumento);
             asegurarTabla(tabla);
-            string instruccionSql = "SELECT " + campo + " FROM Tabla." + tabla
-                + (string.IsNullOrWhiteSpace(condicion) ? "" : " WHERE " + condicion)
-                + (string.IsNullOrWhiteSpace(orden) ? "" : " ORDER BY " + orden);
-            using (DbDataReader lector = datos<T>().lectura(instruccionSql))
-                return lector.Read() ? Convert.ToString(lector[0], System.Globalization.CultureInfo.InvariantCulture) : "";
+            return base.consultar(campo, tabla, condicion, orden);
         }
         /// <summary>
         /// Escribe el registro y aplica su efecto: un renglon mueve existencias si su documento las
