@@ -217,8 +217,8 @@ namespace libOpravy
             if (actual is efDocumento documentoActual)
             {
                 efDocumento documentoAnterior = anterior as efDocumento;
-                bool antes = afecta(documentoAnterior, v => v.AfectaInventario), ahora = afecta(documentoActual, v => v.AfectaInventario);
-                if (antes != ahora) moverExistencias(documentoActual, ahora ? 1 : -1);
+                bool antes = afecta(documentoAnterior, v => v.AfectaInventario), despues = afecta(documentoActual, v => v.AfectaInventario);
+                if (antes != despues) moverExistencias(documentoActual, despues ? 1 : -1);
                 recalcularSaldoPagado(documentoAnterior);
                 recalcularSaldoPagado(documentoActual);
             }
