@@ -163,6 +163,15 @@ namespace libOpravy
                 foreach (efDesglose renglon in renglones(tipo, idDocumento)) eliminar(renglon);
             return importarRenglones(destino, columnas, filas);
         }
+        /// <summary>
+        /// Importa la plantilla con cada celda [ETIQUETA,Tipo] cambiada por el valor que el PLC
+        /// tiene en esa etiqueta (vacia si no se lee).
+        /// </summary>
+        public List<string> importarTexto(string texto, string tabla, string modo, modConexionPlc plc)
+        {
+            string conValores = System.Text.RegularExpressions.Regex.Replace(texto ?? "", @"\[([^,\]]+),[^\]]*\]", m => clsPlc.leerEtiqueta(plc, m.Groups[1].Value.Trim()) ?? "");
+            return importarTexto(conValores, tabla, "", modo, "", true, "");
+        }
         private static List<string[]> filasDeTexto(string texto)
         {
             return (texto ?? "").Split('\n').Select(l => l.TrimEnd('\r')).Where(l => l.Trim() != "").Select(l => l.Split('\t')).ToList();

@@ -241,6 +241,18 @@ namespace TorlaVex.Tests
         }
 
         [Fact]
+        public void articuloImportadoConLasEtiquetasDelPlc()
+        {
+            string carpeta = Path.GetDirectoryName(cadena.Split('=', ';')[1]);
+            File.WriteAllText(Path.Combine(carpeta, "ETISELLO.txt"), "S-77\n");
+            File.WriteAllText(Path.Combine(carpeta, "ETIPRODUCTO.txt"), "Harina");
+            clsDocumentos<efArticulos> datos = bd<efArticulos>();
+            datos.importarTexto("Id\tCodigo\tDescripcion\tInventarioGeneral\tEsquemaCodigoSeries\r\n\t[ETISELLO,String]\t[ETIPRODUCTO,String]\t[ETIPESO,Int8]\t5-6;1-4;0-0", "articulos", "Solo agregar nuevos registros", new modConexionPlc { Path = carpeta });
+            efArticulos ultimo = datos.consultarUltimo("articulos");
+            Assert.Equal(("000003", "S-77", "Harina", "5-6;1-4;0-0"), (ultimo.Id, ultimo.Codigo, ultimo.Descripcion, ultimo.EsquemaCodigoSeries));
+        }
+
+        [Fact]
         public void documentoEnCapturaSeRetomaHastaGuardarse()
         {
             modDocumento venta = documento(enumDocumento.Ventas, ("A", 1));
