@@ -23,12 +23,27 @@ namespace TorlaVex.Tests
             return (certificado.RawData, rsa.ExportEncryptedPkcs8PrivateKey(contrasena, new PbeParameters(PbeEncryptionAlgorithm.Aes256Cbc, HashAlgorithmName.SHA256, 1000)));
         }
 
-        /// <summary>Empresa con una sucursal que guarda el certificado y la llave dados; regresa el timbrado de prueba.</summary>
-        private static clsTimbrado timbrado(byte[] cer, byte[] key)
+        private readonly string cadena = baseTemporal.nueva();
+        private readonly List<modConexiones> conexiones;
+        private readonly modSesion sesion = new modSesion { Usuario = "Ana", IdSucursal = "000001" };
+
+        /// <summary>Empresa con un cliente con sus datos fiscales y dos articulos de 116 con IVA 16.</summary>
+        public clsTimbradoPruebas()
         {
-            string cadena = baseTemporal.nueva();
-            List<modConexiones> conexiones = new List<modConexiones> { new modConexiones { Usuario = clsHelpers.encriptarAES(cadena), IdEmpresa = "" } };
-            modSesion sesion = new modSesion { IdSucursal = "000001" };
+            conexiones = new List<modConexiones> { new modConexiones { Usuario = clsHelpers.encriptarAES(cadena) } };
+            new clsAD<efClientes>(cadena, sesion).agregar(new efClientes
+            {
+                Id = "000001", NombreEmpresa = "YADIRA MAGANA FLORES", Rfc = "MOFY900516NL1", RegimenFiscal = "612-Personas Fisicas con Actividades Empresariales y Profesionales",
+                UsoCfdi = "G03-Gastos en general", FormaPago = "01-Efectivo", MetodoPago = "PUE-Pago en una sola exhibicion", CodigoPostal = "64000"
+            });
+            clsAD<efArticulos> articulos = new clsAD<efArticulos>(cadena, sesion);
+            articulos.agregar(new efArticulos { Id = "000001", Codigo = "A", Descripcion = "Bolillo", Precio1 = 116, Iva = 16, ClaveProductosServicios = "50181900-Pan", UnidadMedida = "H87-Pieza" });
+            articulos.agregar(new efArticulos { Id = "000002", Codigo = "B", Descripcion = "Concha", Precio1 = 116, Iva = 16, ClaveProductosServicios = "50181900-Pan", UnidadMedida = "H87-Pieza" });
+        }
+
+        /// <summary>Sucursal de la sesion con el certificado y la llave dados; regresa el timbrado de prueba.</summary>
+        private clsTimbrado timbrado(byte[] cer, byte[] key)
+        {
             new clsAD<efSucursales>(cadena, sesion).agregar(new efSucursales
             {
                 Id = "000001", Rfc = "EKU9003173C9", RazonSocial = "TIENDA DE PRUEBA", RegimenFiscal = "601-General de Ley Personas Morales", CodigoPostal = "06000",
@@ -37,28 +52,23 @@ namespace TorlaVex.Tests
             return new clsTimbrado(conexiones, sesion);
         }
 
-        private static efDesglose renglon(string descripcion, decimal cantidad, decimal precio)
+        /// <summary>Factura del cliente con dos renglones (A x 2 y B x 1), armada para timbrar como lo hace ucDocumentos.</summary>
+        private modTimbrarCfdi venta()
         {
-            decimal importe = cantidad * precio;
-            return new efDesglose
+            clsDocumentos<efDocumento> datos = new clsDocumentos<efDocumento>(conexiones, sesion);
+            modDocumento factura = datos.inicializarDocumento(enumDocumento.facturaventa);
+            datos.empresaSeleccionada(factura, "000001");
+            foreach ((string codigo, decimal cantidad) in new[] { ("A", 2m), ("B", 1m) })
             {
-                ClaveProductosServicios = "50181900-Pan", CodigoBarras = "750100", Cantidad = cantidad, UnidadMedida = "H87-Pieza", Descripcion = descripcion,
-                PrecioUnitario = precio, Importe = importe, ObjetoImpuesto = "02-Si objeto de impuesto", Iva = importe * 0.16m, ValorIva = 16, BaseIva = importe
-            };
-        }
-
-        private static modTimbrarCfdi venta()
-        {
-            return new modTimbrarCfdi
-            {
-                documento = new efDocumento { Folio = "F-15", FechaDocumento = DateTime.Now.AddMinutes(-5), FormaPago = "01-Efectivo", CondicionPago = "30D", Importe = 300, CodigoMoneda = "MXN", Total = 348, CodigoPostal = "64000" },
-                documentoCfdi = new efDocumentoCfdi
-                {
-                    NombreComplemento = "", TipoComprobante = "I", MetodoPago = "PUE-Pago en una sola exhibicion", Periodicidad = "", Rfc = "MOFY900516NL1", RazonSocial = "YADIRA MAGANA FLORES",
-                    RegimenFiscal = "612-Personas Fisicas con Actividades Empresariales y Profesionales", UsoCfdi = "G03-Gastos en general", XmlComplemento = ""
-                },
-                desglose = new List<efDesglose> { renglon("Bolillo", 2, 100), renglon("Concha", 1, 100) }
-            };
+                efDesglose renglon = datos.articuloSeleccionado(datos.buscarArticulo(codigo), factura.documento);
+                renglon.CantidadCapturada = cantidad;
+                datos.insertarDesglose(renglon, factura);
+            }
+            List<efDesglose> desgloses = new clsDocumentos<efDesglose>(conexiones, sesion).consultar("DesgloseFacturaVenta", "IdDocumento = '" + factura.documento.Id + "' AND Estatus NOT LIKE 0", "");
+            factura.documento.Folio = "F-15";
+            factura.documento.CondicionPago = "30D";
+            factura.documentocfdi.TipoComprobante = "I";
+            return new modTimbrarCfdi { documento = factura.documento, documentoCfdi = factura.documentocfdi, desglose = desgloses };
         }
 
         [Fact]
@@ -110,7 +120,7 @@ namespace TorlaVex.Tests
             modTimbrarCfdi datos = venta();
             Exception error = Assert.ThrowsAny<Exception>(() => timbrado(cer, otraLlave).timbrar(datos));
             Assert.StartsWith("El sello del comprobante no es valido.", error.Message);
-            Assert.Null(datos.documentoCfdi.Uuid);
+            Assert.Equal("", datos.documentoCfdi.Uuid);
         }
 
         [Fact]
