@@ -18,7 +18,7 @@ namespace libOpravy
         /// <summary>
         /// Tablas de la base de cuentas: en SQL Server no llevan el esquema Tabla.
         /// </summary>
-        private static readonly string[] tablasCuentas = { "empresas", "usuarios", "licencias", "catalogossat", "catalogoscartaporte", "terminales" };
+        internal static readonly string[] tablasCuentas = { "empresas", "usuarios", "licencias", "catalogossat", "catalogoscartaporte", "terminales" };
         private readonly DbConnection conexion;
         internal string nombreTabla { get; }
 

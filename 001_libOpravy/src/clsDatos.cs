@@ -40,16 +40,16 @@ namespace libOpravy
             if (string.IsNullOrEmpty(idEmpresa)) idEmpresa = conexion.IdEmpresa;
             if (string.IsNullOrEmpty(idEmpresa) || string.IsNullOrEmpty(conexion.Admin) || conexion.Admin == conexion.Usuario)
                 return conexion.Usuario;
-            efEmpresas empresa = new clsAD<efEmpresas>(conexion.Admin, null).consultar(idEmpresa);
+            efEmpresas empresa = new clsAD<efEmpresas>(abrirCuentas(conexion.Admin), null).consultar(idEmpresa);
             return string.IsNullOrEmpty(empresa?.ConexionBD) ? conexion.Usuario : clsHelpers.desEncriptarAES(empresa.ConexionBD);
         }
         protected clsAD<X> datos<X>() where X : efEntidad
         {
-            return new clsAD<X>(cadenaConexion, sesion, false);
+            return new clsAD<X>(cadenaDeTabla(clsADConexion.tablaDeEntidad(typeof(X))), sesion, false);
         }
         protected clsAD<T> datos(string nombreTabla)
         {
-            return new clsAD<T>(cadenaConexion, sesion, nombreTabla);
+            return new clsAD<T>(cadenaDeTabla(nombreTabla), sesion, nombreTabla);
         }
         #endregion
 

@@ -1,0 +1,269 @@
+using System;
+using System.Collections.Generic;
+using System.Data.Common;
+using System.Linq;
+using System.Linq.Expressions;
+using System.Reflection;
+using System.Text.Json;
+using System.Text.RegularExpressions;
+using Microsoft.EntityFrameworkCore;
+
+namespace libOpravy
+{
+    /// <summary>
+    /// Subida y descarga de renglones con el servidor web. Un renglon esta pendiente de subir
+    /// cuando su FechaModificacion es mayor que su FechaSincronizacion; al subirlo o descargarlo
+    /// las dos quedan iguales. FechaActualizacion es la hora del servidor en que el renglon llego a
+    /// el, y la descarga pide solo lo que cambio despues de la mayor que hay en la tabla local.
+    /// </summary>
+    public partial class clsDatos<T>
+    {
+        #region Base de cuentas
+        private static readonly HashSet<string> cuentasAbiertas = new HashSet<string>();
+
+        /// <summary>
+        /// La base donde vive la tabla, con la regla de esquemas de clsADContexto: las tablas de
+        /// cuentas en la base Admin, las demas en la de la empresa.
+        /// </summary>
+        protected string cadenaDeTabla(string tabla)
+        {
+            string admin = conexiones[0].Admin;
+            if (string.IsNullOrEmpty(admin) || Array.IndexOf(clsADContexto<efEntidad>.tablasCuentas, tabla.ToLower()) < 0) return cadenaConexion;
+            return abrirCuentas(admin);
+        }
+        /// <summary>
+        /// La primera vez que el proceso abre una base de cuentas crea sus tablas y la pone al dia.
+        /// </summary>
+        internal static string abrirCuentas(string cadena)
+        {
+            lock (cuentasAbiertas)
+            {
+                if (cuentasAbiertas.Contains(cadena)) return cadena;
+                using (clsADConexionCuentas bd = new clsADConexionCuentas(cadena, "TorlaVex")) { }
+                cuentasAbiertas.Add(cadena);
+            }
+            return cadena;
+        }
+        #endregion
+
+        #region Tablas
+        private static readonly JsonSerializerOptions opcionesJson = new JsonSerializerOptions { PropertyNameCaseInsensitive = true };
+        private static readonly Dictionary<string, Type> entidades = typeof(efEntidad).Assembly.GetTypes()
+            .Where(tipo => tipo.IsSubclassOf(typeof(efEntidad)) && tipo.Namespace == typeof(efEntidad).Namespace)
+            .ToDictionary(clsADConexion.tablaDeEntidad);
+        private static readonly string[] tiposDocumento = { "requisicion", "cotizacion", "compra", "venta", "solicitudentrada", "entrada", "solicitudsalida", "salida", "inventario", "facturacompra", "facturaventa", "rechazo", "devolucion", "pago", "cobro" };
+        private static readonly string[] tablasDocumentos = tiposDocumento.Select(tipo => "documento" + tipo).ToArray();
+        private static readonly string[] tablasDesgloses = tiposDocumento.Select(tipo => "desglose" + tipo).ToArray();
+        private static readonly string[] tablasCatalogos = { "configuraciones", "articulos", "clientes", "proveedores", "reportes", "reportescampos", "promociones", "validaciones" };
+
+        /// <summary>
+        /// La entidad de una tabla: la de su nombre, o el documento o desglose base para los tipos
+        /// de documento que no tienen clase propia.
+        /// </summary>
+        private static Type entidadDeTabla(string tabla)
+        {
+            tabla = tabla.ToLower();
+            if (entidades.TryGetValue(tabla, out Type tipo)) return tipo;
+            if (tabla.StartsWith("documento")) return typeof(efDocumento);
+            if (tabla.StartsWith("desglose")) return typeof(efDesglose);
+            return typeof(T);
+        }
+        /// <summary>
+        /// Las tablas que sincronizan los miembros sin tabla: las de documentos para las clases de
+        /// documentos y las de catalogos para las demas.
+        /// </summary>
+        protected virtual string[] tablasSincronizadas()
+        {
+            return typeof(efDocumento).IsAssignableFrom(typeof(T)) || typeof(efDesglose).IsAssignableFrom(typeof(T))
+                ? tablasDocumentos.Concat(tablasDesgloses).ToArray() : tablasCatalogos;
+        }
+        /// <summary>
+        /// Los renglones de la tabla que cumplen la condicion, con la consulta parametrizada de EF.
+        /// </summary>
+        protected List<X> consultarDonde<X>(string tabla, Expression<Func<X, bool>> condicion) where X : efEntidad
+        {
+            using (DbConnection conexion = clsADConexion.abrirConexion(cadenaDeTabla(tabla)))
+            using (clsADContexto<X> bd = new clsADContexto<X>(conexion, tabla))
+                return bd.Set<X>().AsNoTracking().Where(condicion).ToList();
+        }
+        #endregion
+
+        #region Token
+        /// <summary>
+        /// Pide al servidor un token con el usuario, la contrasena y la licencia de la sesion.
+        /// </summary>
+        public string obtenerUltimoToken(List<string> rutas)
+        {
+            return new clsClienteApi<efUsuarios>(rutas).obtenerToken(sesion.Usuario, sesion.Contrasena, sesion.NumeroLicencia);
+        }
+        #endregion
+
+        #region Subir y descargar
+        public void descargar(string tabla, string token, List<string> rutas)
+        {
+            porTipo(nameof(descargarTabla), tabla, token, rutas, null, null);
+        }
+        public void subir<X>(X _entidad, string token, List<string> rutas) where X : efEntidad
+        {
+            subirTabla<X>(clsADConexion.tablaDeEntidad(typeof(X)), token, rutas, null, null);
+        }
+        /// <summary>
+        /// Descarga del servidor los renglones de los documentos dados (por Id, o por Folio con
+        /// porFolio) y sus desgloses.
+        /// </summary>
+        public void descargar(List<string> ids, Enum documento, List<string> rutas, bool porFolio, bool _opcion)
+        {
+            string token = obtenerUltimoToken(rutas);
+            string tipo = documento.ToString().ToLower();
+            List<string> idsDocumentos = new List<string>();
+            porTipo(nameof(descargarTabla), "documento" + tipo, token, rutas, null,
+                (Func<efEntidad, bool>)(renglon => (porFolio ? ids.Contains(((efDocumento)renglon).Folio) : ids.Contains(renglon.Id)) && agregarId(idsDocumentos, renglon.Id)));
+            porTipo(nameof(descargarTabla), "desglose" + tipo, token, rutas, null,
+                (Func<efEntidad, bool>)(renglon => idsDocumentos.Contains(((efDesglose)renglon).IdDocumento)));
+        }
+        private static bool agregarId(List<string> ids, string id)
+        {
+            ids.Add(id);
+            return true;
+        }
+        /// <summary>
+        /// Sube el documento y sus desgloses (los pendientes de cada tabla que le pertenecen).
+        /// </summary>
+        public void subirDocumentoIndividual(string id, Enum documento, Enum desglose, List<string> rutas, string token)
+        {
+            string tablaDocumento = "documento" + documento.ToString().ToLower();
+            porTipo(nameof(subirTabla), tablaDocumento, token, rutas, null, (Func<efEntidad, bool>)(renglon => renglon.Id == id));
+            porTipo(nameof(subirTabla), "desglose" + desglose.ToString().ToLower(), token, rutas, null, (Func<efEntidad, bool>)(renglon => ((efDesglose)renglon).IdDocumento == id));
+        }
+        /// <summary>
+        /// Sube los documentos dados y sus desgloses, cada uno a las tablas de su NombreTabla.
+        /// </summary>
+        public void subirDocumentoPrueba(List<efDocumento> documentos, List<T> desgloses, string token, List<string> rutas)
+        {
+            clsClienteApi<efDocumento> api = new clsClienteApi<efDocumento>(rutas);
+            foreach (efDocumento documento in documentos)
+            {
+                string tipo = documento.NombreTabla.ToLower();
+                api.subir(token, "documento" + tipo, new List<efDocumento> { documento });
+                api.subir(token, "desglose" + tipo, desgloses.Where(renglon => (renglon as efDesglose)?.IdDocumento == documento.Id).ToList());
+                marcarSincronizados("documento" + tipo, new List<efDocumento> { documento });
+                marcarSincronizados("desglose" + tipo, desgloses.Where(renglon => (renglon as efDesglose)?.IdDocumento == documento.Id).ToList());
+            }
+        }
+        public void descargarUltimosDocumentos(string token, List<string> rutas)
+        {
+            foreach (string tabla in tablasDocumentos) descargar(tabla, token, rutas);
+        }
+        public void descargarUltimosDesgloses(string token, List<string> rutas)
+        {
+            foreach (string tabla in tablasDesgloses) descargar(tabla, token, rutas);
+        }
+        #endregion
+
+        #region Sincronizar
+        /// <summary>
+        /// Sube lo pendiente y descarga lo nuevo de cada tabla de la clase. Los errores del
+        /// servidor se informan por el progreso y no detienen las demas tablas.
+        /// </summary>
+        public void sincronizar(List<string> rutas, IProgress<string> progreso)
+        {
+            transferir(rutas, progreso, true, true);
+        }
+        public void sincronizarSubir(List<string> rutas, IProgress<string> progreso)
+        {
+            transferir(rutas, progreso, true, false);
+        }
+        /// <summary>
+        /// Descarga las tablas de la clase; regresa false si el servidor fallo en alguna.
+        /// </summary>
+        public bool descargaInicial(List<string> rutas, IProgress<string> progreso)
+        {
+            return transferir(rutas, progreso, false, true);
+        }
+        private bool transferir(List<string> rutas, IProgress<string> progreso, bool subir, bool descargar)
+        {
+            string token;
+            try
+            {
+                token = obtenerUltimoToken(rutas);
+            }
+            catch (Exception ex)
+            {
+                progreso?.Report("No se pudo obtener el token del servidor: " + ex.Message);
+                return false;
+            }
+            bool completo = true;
+            foreach (string tabla in tablasSincronizadas())
+            {
+                try
+                {
+                    progreso?.Report("Sincronizando " + tabla);
+                    if (subir) porTipo(nameof(subirTabla), tabla, token, rutas, null, null);
+                    if (descargar) porTipo(nameof(descargarTabla), tabla, token, rutas, null, null);
+                }
+                catch (Exception ex)
+                {
+                    completo = false;
+                    progreso?.Report("Error al sincronizar " + tabla + ": " + ex.Message);
+                }
+            }
+            return completo;
+        }
+        #endregion
+
+        #region Transferencia por tabla
+        /// <summary>
+        /// Llama a descargarTabla o subirTabla con la entidad de la tabla.
+        /// </summary>
+        private void porTipo(string metodo, string tabla, string token, List<string> rutas, string busqueda, Func<efEntidad, bool> filtro)
+        {
+            tabla = tabla.ToLower();
+            GetType().GetMethod(metodo, BindingFlags.Instance | BindingFlags.NonPublic).MakeGenericMethod(entidadDeTabla(tabla))
+                .Invoke(this, BindingFlags.DoNotWrapExceptions, null, new object[] { tabla, token, rutas, busqueda, filtro }, null);
+        }
+        /// <summary>
+        /// Guarda los renglones nuevos o cambiados del servidor (todos los que coinciden cuando hay
+        /// busqueda); un renglon local pendiente de subir no se reemplaza.
+        /// </summary>
+        private void descargarTabla<X>(string tabla, string token, List<string> rutas, string busqueda, Func<efEntidad, bool> filtro) where X : efEntidad
+        {
+            string cadena = cadenaDeTabla(tabla);
+            DateTime? desde = null;
+            if (busqueda == null && filtro == null)
+                using (DbConnection conexion = clsADConexion.abrirConexion(cadena))
+                using (clsADContexto<X> bd = new clsADContexto<X>(conexion, tabla))
+                    desde = bd.Set<X>().Max(renglon => (DateTime?)renglon.FechaActualizacion);
+            List<X> renglones = JsonSerializer.Deserialize<List<X>>(new clsClienteApi<X>(rutas).descargar(token, tabla, desde, busqueda), opcionesJson);
+            clsAD<X> datosTabla = new clsAD<X>(cadena, sesion, tabla);
+            foreach (X renglon in renglones.Where(renglon => filtro == null || filtro(renglon)))
+            {
+                X local = datosTabla.consultar(renglon.Id);
+                if (local != null && local.FechaModificacion > local.FechaSincronizacion) continue;
+                renglon.FechaSincronizacion = renglon.FechaModificacion;
+                if (local == null) datosTabla.agregar(renglon);
+                else datosTabla.editar(renglon, false);
+            }
+        }
+        /// <summary>
+        /// Sube los renglones pendientes de la tabla y los marca como sincronizados.
+        /// </summary>
+        private void subirTabla<X>(string tabla, string token, List<string> rutas, string _busqueda, Func<efEntidad, bool> filtro) where X : efEntidad
+        {
+            List<X> pendientes = consultarDonde<X>(tabla, renglon => renglon.FechaModificacion > renglon.FechaSincronizacion)
+                .Where(renglon => filtro == null || filtro(renglon)).ToList();
+            if (pendientes.Count == 0) return;
+            new clsClienteApi<X>(rutas).subir(token, tabla, pendientes);
+            marcarSincronizados(tabla, pendientes);
+        }
+        private void marcarSincronizados<X>(string tabla, List<X> renglones) where X : efEntidad
+        {
+            clsAD<X> datosTabla = new clsAD<X>(cadenaDeTabla(tabla), sesion, tabla);
+            foreach (X renglon in renglones)
+            {
+                renglon.FechaSincronizacion = renglon.FechaModificacion;
+                datosTabla.editar(renglon, false);
+            }
+        }
+        #endregion
+    }
+}
