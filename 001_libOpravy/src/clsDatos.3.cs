@@ -98,10 +98,28 @@ namespace libOpravy
         }
         #endregion
 
+        #region Usuarios
+        /// <summary>
+        /// El usuario activo con ese nombre (sin importar mayusculas ni espacios) y esa contrasena,
+        /// de la empresa de la sesion cuando deLaEmpresa; null si no hay.
+        /// </summary>
+        protected efUsuarios usuarioLocal(string usuario, string contrasena, bool deLaEmpresa)
+        {
+            string nombre = (usuario ?? "").Trim().ToLower();
+            string idEmpresa = deLaEmpresa ? sesion.IdEmpresa ?? "" : "";
+            return consultarDonde<efUsuarios>("usuarios", renglon => renglon.Usuario.ToLower() == nombre && renglon.Contrasena == contrasena && renglon.Estatus == 1
+                && (idEmpresa == "" || renglon.IdEmpresa == idEmpresa)).FirstOrDefault();
+        }
+        #endregion
+
         #region Subir y descargar
         public void descargar(string tabla, string token, List<string> rutas)
         {
             porTipo(nameof(descargarTabla), tabla, token, rutas, null, null);
+        }
+        protected void descargarBusqueda(string tabla, string token, List<string> rutas, string busqueda)
+        {
+            porTipo(nameof(descargarTabla), tabla, token, rutas, busqueda ?? "", null);
         }
         public void subir<X>(X _entidad, string token, List<string> rutas) where X : efEntidad
         {

@@ -109,6 +109,8 @@ namespace libOpravy
         protected string siguienteId()
         {
             long mayor = 0;
+            // Abrir la tabla por EF la crea si aun no existe.
+            datos<T>().consultar("");
             using (DbDataReader lector = datos<T>().lectura("SELECT Id FROM Tabla." + clsADConexion.tablaDeEntidad(typeof(T))))
                 while (lector.Read())
                     if (long.TryParse(Convert.ToString(lector[0]), out long numero) && numero > mayor) mayor = numero;
