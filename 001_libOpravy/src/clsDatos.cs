@@ -104,12 +104,12 @@ namespace libOpravy
             datos<T>().escritura(instruccionSql);
         }
         /// <summary>
-        /// El mayor Id numerico de la tabla mas uno, con seis digitos.
+        /// El mayor Id numerico de la tabla mas uno, con seis digitos (la consulta por Id crea la
+        /// tabla cuando falta).
         /// </summary>
         protected string siguienteId()
         {
             long mayor = 0;
-            // Abrir la tabla por EF la crea si aun no existe.
             datos<T>().consultar("");
             using (DbDataReader lector = datos<T>().lectura("SELECT Id FROM Tabla." + clsADConexion.tablaDeEntidad(typeof(T))))
                 while (lector.Read())
