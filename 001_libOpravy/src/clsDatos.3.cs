@@ -19,8 +19,6 @@ namespace libOpravy
     public partial class clsDatos<T>
     {
         #region Base de cuentas
-        private static readonly HashSet<string> cuentasAbiertas = new HashSet<string>();
-
         /// <summary>
         /// La base donde vive la tabla, con la regla de esquemas de clsADContexto: las tablas de
         /// cuentas en la base Admin, las demas en la de la empresa.
@@ -29,20 +27,7 @@ namespace libOpravy
         {
             string admin = conexiones[0].Admin;
             if (string.IsNullOrEmpty(admin) || Array.IndexOf(clsADContexto<efEntidad>.tablasCuentas, tabla.ToLower()) < 0) return cadenaConexion;
-            return abrirCuentas(admin);
-        }
-        /// <summary>
-        /// La primera vez que el proceso abre una base de cuentas crea sus tablas y la pone al dia.
-        /// </summary>
-        internal static string abrirCuentas(string cadena)
-        {
-            lock (cuentasAbiertas)
-            {
-                if (cuentasAbiertas.Contains(cadena)) return cadena;
-                using (clsADConexionCuentas bd = new clsADConexionCuentas(cadena, "TorlaVex")) { }
-                cuentasAbiertas.Add(cadena);
-            }
-            return cadena;
+            return clsADCuentas.abrir(admin);
         }
         #endregion
 
@@ -283,5 +268,27 @@ namespace libOpravy
             }
         }
         #endregion
+    }
+
+    /// <summary>
+    /// Bases de cuentas ya abiertas por este proceso.
+    /// </summary>
+    internal static class clsADCuentas
+    {
+        private static readonly HashSet<string> abiertas = new HashSet<string>();
+
+        /// <summary>
+        /// La primera vez que el proceso abre una base de cuentas crea sus tablas y la pone al dia.
+        /// </summary>
+        internal static string abrir(string cadena)
+        {
+            lock (abiertas)
+            {
+                if (abiertas.Contains(cadena)) return cadena;
+                using (clsADConexionCuentas bd = new clsADConexionCuentas(cadena, "TorlaVex")) { }
+                abiertas.Add(cadena);
+            }
+            return cadena;
+        }
     }
 }

@@ -40,7 +40,7 @@ namespace libOpravy
             if (string.IsNullOrEmpty(idEmpresa)) idEmpresa = conexion.IdEmpresa;
             if (string.IsNullOrEmpty(idEmpresa) || string.IsNullOrEmpty(conexion.Admin) || conexion.Admin == conexion.Usuario)
                 return conexion.Usuario;
-            efEmpresas empresa = new clsAD<efEmpresas>(abrirCuentas(conexion.Admin), null).consultar(idEmpresa);
+            efEmpresas empresa = new clsAD<efEmpresas>(clsADCuentas.abrir(conexion.Admin), null).consultar(idEmpresa);
             return string.IsNullOrEmpty(empresa?.ConexionBD) ? conexion.Usuario : clsHelpers.desEncriptarAES(empresa.ConexionBD);
         }
         protected clsAD<X> datos<X>() where X : efEntidad
