@@ -123,15 +123,15 @@ namespace libOpravy
         #endregion
 
         #region Facturas
-        public string descargarFolioFactura(string token, Enum documento, string serie)
+        public string descargarFolioFactura(string token, enumDocumento documento, string serie)
         {
             return enviar(HttpMethod.Post, "folios/" + segmento(documento.ToString()) + "/" + segmento(serie), token, null);
         }
-        public string regresarFolioFactura(string token, Enum documento, string serie, string folio)
+        public string regresarFolioFactura(string token, enumDocumento documento, string serie, string folio)
         {
             return enviar(HttpMethod.Delete, "folios/" + segmento(documento.ToString()) + "/" + segmento(serie) + "/" + segmento(folio), token, null);
         }
-        public string cancelarDocumento(string token, List<string> ids, Enum documento, modCancelarCfdi cancelacion)
+        public string cancelarDocumento(string token, List<string> ids, enumDocumento documento, modCancelarCfdi cancelacion)
         {
             return enviar(HttpMethod.Post, "documentos/" + segmento(documento.ToString()) + "/cancelacion", token, new { Ids = ids, Cancelacion = cancelacion });
         }

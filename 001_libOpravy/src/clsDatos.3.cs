@@ -114,7 +114,7 @@ namespace libOpravy
         /// Descarga del servidor los renglones de los documentos dados (por Id, o por Folio con
         /// porFolio) y sus desgloses.
         /// </summary>
-        public void descargar(List<string> ids, Enum documento, List<string> rutas, bool porFolio, bool _opcion)
+        public void descargar(List<string> ids, enumDocumento documento, List<string> rutas, bool porFolio, bool _opcion)
         {
             string token = obtenerUltimoToken(rutas);
             string tipo = documento.ToString().ToLower();
@@ -132,7 +132,7 @@ namespace libOpravy
         /// <summary>
         /// Sube el documento y sus desgloses (los pendientes de cada tabla que le pertenecen).
         /// </summary>
-        public void subirDocumentoIndividual(string id, Enum documento, Enum desglose, List<string> rutas, string token)
+        public void subirDocumentoIndividual(string id, enumDocumento documento, enumDocumento desglose, List<string> rutas, string token)
         {
             string tablaDocumento = "documento" + documento.ToString().ToLower();
             porTipo(nameof(subirTabla), tablaDocumento, token, rutas, null, (Func<efEntidad, bool>)(renglon => renglon.Id == id));
@@ -221,7 +221,7 @@ namespace libOpravy
         private void porTipo(string metodo, string tabla, string token, List<string> rutas, string busqueda, Func<efEntidad, bool> filtro)
         {
             tabla = tabla.ToLower();
-            GetType().GetMethod(metodo, BindingFlags.Instance | BindingFlags.NonPublic).MakeGenericMethod(entidadDeTabla(tabla))
+            typeof(clsDatos<T>).GetMethod(metodo, BindingFlags.Instance | BindingFlags.NonPublic).MakeGenericMethod(entidadDeTabla(tabla))
                 .Invoke(this, BindingFlags.DoNotWrapExceptions, null, new object[] { tabla, token, rutas, busqueda, filtro }, null);
         }
         /// <summary>

@@ -24,8 +24,6 @@ namespace TorlaVex.Tests
             new List<modConexiones> { new modConexiones { Admin = clsHelpers.encriptarAES(cuentas ?? baseTemporal.nueva("cuentas.db")), Usuario = clsHelpers.encriptarAES(empresa) } };
     }
 
-    public enum enumPrueba { salida }
-
     public class clsClienteApiPruebas : IClassFixture<servidorPrueba>
     {
         private readonly servidorPrueba servidor;
@@ -37,15 +35,15 @@ namespace TorlaVex.Tests
             string token = "token-prueba-" + Guid.NewGuid().ToString("N");
             modSesion sesion = new modSesion();
             List<modConexiones> origen = servidorPrueba.conexiones(baseTemporal.nueva());
-            new clsDatos<efArticulos>(origen, sesion).agregar(new efArticulos { Id = "000001", Codigo = "A1", Descripcion = "Tortilla", Precio1 = 23.5m });
+            new clsCatalogos<efArticulos>(origen, sesion).agregar(new efArticulos { Id = "000001", Codigo = "A1", Descripcion = "Tortilla", Precio1 = 23.5m });
             new clsDatos<efDocumentoSalida>(origen, sesion).agregar(new efDocumentoSalida { Id = "000001", Folio = "S-1", Total = 47m });
             new clsDatos<efDesgloseSalida>(origen, sesion).agregar(new efDesgloseSalida { Id = "000001", IdDocumento = "000001", Cantidad = 2m });
             clsDatos<efDocumento> documentosOrigen = new clsDatos<efDocumento>(origen, sesion);
             documentosOrigen.subir(new efArticulos(), token, servidor.rutas);
-            documentosOrigen.subirDocumentoIndividual("000001", enumPrueba.salida, enumPrueba.salida, servidor.rutas, token);
+            documentosOrigen.subirDocumentoIndividual("000001", enumDocumento.Salida, enumDocumento.Salida, servidor.rutas, token);
 
             List<modConexiones> destino = servidorPrueba.conexiones(baseTemporal.nueva());
-            clsDatos<efArticulos> articulos = new clsDatos<efArticulos>(destino, sesion);
+            clsCatalogos<efArticulos> articulos = new clsCatalogos<efArticulos>(destino, sesion);
             articulos.descargar("articulos", token, servidor.rutas);
             articulos.descargar("documentosalida", token, servidor.rutas);
             articulos.descargar("desglosesalida", token, servidor.rutas);
@@ -57,7 +55,7 @@ namespace TorlaVex.Tests
             efArticulos local = articulos.consultar("000001");
             local.Precio1 = 30m;
             articulos.editar(local);
-            new clsDatos<efArticulos>(origen, sesion).editar(new clsDatos<efArticulos>(origen, sesion).consultar("000001"));
+            new clsCatalogos<efArticulos>(origen, sesion).editar(new clsCatalogos<efArticulos>(origen, sesion).consultar("000001"));
             documentosOrigen.subir(new efArticulos(), token, servidor.rutas);
             articulos.descargar("articulos", token, servidor.rutas);
             Assert.Equal(30m, articulos.consultar("000001").Precio1);
