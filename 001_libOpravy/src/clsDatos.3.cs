@@ -286,6 +286,7 @@ namespace libOpravy
             {
                 if (abiertas.Contains(cadena)) return cadena;
                 using (clsADConexionCuentas bd = new clsADConexionCuentas(cadena, "TorlaVex")) { }
+                new clsADActualizaciones(cadena, new modSesion()).ejecutarActualizacionCuentas();
                 abiertas.Add(cadena);
             }
             return cadena;

@@ -45,6 +45,8 @@ namespace TorlaVex.Tests
             Assert.Equal("", terminales.consultarIdTerminalRegistrada("FF-FF-FF"));
             Assert.Contains("terminales", baseTemporal.tablas(cuentas));
             Assert.DoesNotContain("terminales", baseTemporal.tablas(empresa));
+            // Al abrirla la primera vez, la base de cuentas se puso al dia.
+            Assert.Equal("2022-06-22", new clsAD<efConfiguraciones>(cuentas, null).consultar("UltimaActualizacion").Valor);
         }
 
         [Fact]
