@@ -42,16 +42,16 @@ namespace libOpravy
         private static readonly string[] tablasCatalogos = { "configuraciones", "articulos", "clientes", "proveedores", "reportes", "reportescampos", "promociones", "validaciones" };
 
         /// <summary>
-        /// La entidad de una tabla: la de su nombre, o el documento o desglose base para los tipos
-        /// de documento que no tienen clase propia.
+        /// La entidad de una tabla: las de documentos, datos CFDI y desgloses se leen con su clase
+        /// base (como las guarda clsDocumentos); las demas con la clase de su nombre.
         /// </summary>
         private static Type entidadDeTabla(string tabla)
         {
             tabla = tabla.ToLower();
-            if (entidades.TryGetValue(tabla, out Type tipo)) return tipo;
+            if (tabla.StartsWith("documentocfdi")) return typeof(efDocumentoCfdi);
             if (tabla.StartsWith("documento")) return typeof(efDocumento);
             if (tabla.StartsWith("desglose")) return typeof(efDesglose);
-            return typeof(T);
+            return entidades.TryGetValue(tabla, out Type tipo) ? tipo : typeof(T);
         }
         /// <summary>
         /// Las tablas que sincronizan los miembros sin tabla: las de documentos para las clases de
