@@ -5,7 +5,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
 using System.Text.Json;
-using System.Text.RegularExpressions;
 using Microsoft.EntityFrameworkCore;
 
 namespace libOpravy
@@ -118,25 +117,22 @@ namespace libOpravy
         {
             string token = obtenerUltimoToken(rutas);
             string tipo = documento.ToString().ToLower();
-            List<string> idsDocumentos = new List<string>();
-            porTipo(nameof(descargarTabla), "documento" + tipo, token, rutas, null,
-                (Func<efEntidad, bool>)(renglon => (porFolio ? ids.Contains(((efDocumento)renglon).Folio) : ids.Contains(renglon.Id)) && agregarId(idsDocumentos, renglon.Id)));
-            porTipo(nameof(descargarTabla), "desglose" + tipo, token, rutas, null,
-                (Func<efEntidad, bool>)(renglon => idsDocumentos.Contains(((efDesglose)renglon).IdDocumento)));
-        }
-        private static bool agregarId(List<string> ids, string id)
-        {
-            ids.Add(id);
-            return true;
+            HashSet<string> idsDocumentos = new HashSet<string>();
+            porTipo(nameof(descargarTabla), "documento" + tipo, token, rutas, null, renglon =>
+            {
+                bool pedido = porFolio ? ids.Contains(((efDocumento)renglon).Folio) : ids.Contains(renglon.Id);
+                if (pedido) idsDocumentos.Add(renglon.Id);
+                return pedido;
+            });
+            porTipo(nameof(descargarTabla), "desglose" + tipo, token, rutas, null, renglon => idsDocumentos.Contains(((efDesglose)renglon).IdDocumento));
         }
         /// <summary>
         /// Sube el documento y sus desgloses (los pendientes de cada tabla que le pertenecen).
         /// </summary>
         public void subirDocumentoIndividual(string id, enumDocumento documento, enumDocumento desglose, List<string> rutas, string token)
         {
-            string tablaDocumento = "documento" + documento.ToString().ToLower();
-            porTipo(nameof(subirTabla), tablaDocumento, token, rutas, null, (Func<efEntidad, bool>)(renglon => renglon.Id == id));
-            porTipo(nameof(subirTabla), "desglose" + desglose.ToString().ToLower(), token, rutas, null, (Func<efEntidad, bool>)(renglon => ((efDesglose)renglon).IdDocumento == id));
+            porTipo(nameof(subirTabla), "documento" + documento.ToString().ToLower(), token, rutas, null, renglon => renglon.Id == id);
+            porTipo(nameof(subirTabla), "desglose" + desglose.ToString().ToLower(), token, rutas, null, renglon => ((efDesglose)renglon).IdDocumento == id);
         }
         /// <summary>
         /// Sube los documentos dados y sus desgloses, cada uno a las tablas de su NombreTabla.
@@ -147,10 +143,12 @@ namespace libOpravy
             foreach (efDocumento documento in documentos)
             {
                 string tipo = documento.NombreTabla.ToLower();
-                api.subir(token, "documento" + tipo, new List<efDocumento> { documento });
-                api.subir(token, "desglose" + tipo, desgloses.Where(renglon => (renglon as efDesglose)?.IdDocumento == documento.Id).ToList());
-                marcarSincronizados("documento" + tipo, new List<efDocumento> { documento });
-                marcarSincronizados("desglose" + tipo, desgloses.Where(renglon => (renglon as efDesglose)?.IdDocumento == documento.Id).ToList());
+                List<efDocumento> encabezado = new List<efDocumento> { documento };
+                List<T> renglones = desgloses.Where(renglon => (renglon as efDesglose)?.IdDocumento == documento.Id).ToList();
+                api.subir(token, "documento" + tipo, encabezado);
+                api.subir(token, "desglose" + tipo, renglones);
+                marcarSincronizados("documento" + tipo, encabezado);
+                marcarSincronizados("desglose" + tipo, renglones);
             }
         }
         public void descargarUltimosDocumentos(string token, List<string> rutas)
