@@ -125,15 +125,15 @@ namespace libOpravy
         #region Facturas
         public string descargarFolioFactura(string token, enumDocumento documento, string serie)
         {
-            return enviar(HttpMethod.Post, "folios/" + segmento(documento.ToString()) + "/" + segmento(serie), token, null);
+            return enviar(HttpMethod.Post, "folios/" + segmento(clsHelpers.tipoDocumento(documento)) + "/" + segmento(serie), token, null);
         }
         public string regresarFolioFactura(string token, enumDocumento documento, string serie, string folio)
         {
-            return enviar(HttpMethod.Delete, "folios/" + segmento(documento.ToString()) + "/" + segmento(serie) + "/" + segmento(folio), token, null);
+            return enviar(HttpMethod.Delete, "folios/" + segmento(clsHelpers.tipoDocumento(documento)) + "/" + segmento(serie) + "/" + segmento(folio), token, null);
         }
         public string cancelarDocumento(string token, List<string> ids, enumDocumento documento, modCancelarCfdi cancelacion)
         {
-            return enviar(HttpMethod.Post, "documentos/" + segmento(documento.ToString()) + "/cancelacion", token, new { Ids = ids, Cancelacion = cancelacion });
+            return enviar(HttpMethod.Post, "documentos/" + segmento(clsHelpers.tipoDocumento(documento)) + "/cancelacion", token, new { Ids = ids, Cancelacion = cancelacion });
         }
         #endregion
     }

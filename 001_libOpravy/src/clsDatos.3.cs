@@ -36,7 +36,8 @@ namespace libOpravy
             .Where(tipo => tipo.IsSubclassOf(typeof(efEntidad)) && tipo.Namespace == typeof(efEntidad).Namespace)
             .ToDictionary(clsADConexion.tablaDeEntidad);
         private static readonly string[] tiposDocumento = { "requisicion", "cotizacion", "compra", "venta", "solicitudentrada", "entrada", "solicitudsalida", "salida", "inventario", "facturacompra", "facturaventa", "rechazo", "devolucion", "pago", "cobro" };
-        private static readonly string[] tablasDocumentos = tiposDocumento.Select(tipo => "documento" + tipo).ToArray();
+        private static readonly string[] tablasDocumentos = tiposDocumento.Select(tipo => "documento" + tipo)
+            .Concat(new[] { "facturaventa", "facturacompra", "rechazo", "cobro" }.Select(tipo => "documentocfdi" + tipo)).ToArray();
         private static readonly string[] tablasDesgloses = tiposDocumento.Select(tipo => "desglose" + tipo).ToArray();
         private static readonly string[] tablasCatalogos = { "configuraciones", "articulos", "clientes", "proveedores", "reportes", "reportescampos", "promociones", "validaciones" };
 
@@ -116,7 +117,7 @@ namespace libOpravy
         public void descargar(List<string> ids, enumDocumento documento, List<string> rutas, bool porFolio, bool _opcion)
         {
             string token = obtenerUltimoToken(rutas);
-            string tipo = documento.ToString().ToLower();
+            string tipo = clsHelpers.tipoDocumento(documento);
             HashSet<string> idsDocumentos = new HashSet<string>();
             porTipo(nameof(descargarTabla), "documento" + tipo, token, rutas, null, renglon =>
             {
@@ -131,8 +132,8 @@ namespace libOpravy
         /// </summary>
         public void subirDocumentoIndividual(string id, enumDocumento documento, enumDocumento desglose, List<string> rutas, string token)
         {
-            porTipo(nameof(subirTabla), "documento" + documento.ToString().ToLower(), token, rutas, null, renglon => renglon.Id == id);
-            porTipo(nameof(subirTabla), "desglose" + desglose.ToString().ToLower(), token, rutas, null, renglon => ((efDesglose)renglon).IdDocumento == id);
+            porTipo(nameof(subirTabla), "documento" + clsHelpers.tipoDocumento(documento), token, rutas, null, renglon => renglon.Id == id);
+            porTipo(nameof(subirTabla), "desglose" + clsHelpers.tipoDocumento(desglose), token, rutas, null, renglon => ((efDesglose)renglon).IdDocumento == id);
         }
         /// <summary>
         /// Sube los documentos dados y sus desgloses, cada uno a las tablas de su NombreTabla.

@@ -38,15 +38,15 @@ namespace TorlaVex.Tests
             new clsCatalogos<efArticulos>(origen, sesion).agregar(new efArticulos { Id = "000001", Codigo = "A1", Descripcion = "Tortilla", Precio1 = 23.5m });
             new clsDatos<efDocumentoSalida>(origen, sesion).agregar(new efDocumentoSalida { Id = "000001", Folio = "S-1", Total = 47m });
             new clsDatos<efDesgloseSalida>(origen, sesion).agregar(new efDesgloseSalida { Id = "000001", IdDocumento = "000001", Cantidad = 2m });
-            clsDatos<efDocumento> documentosOrigen = new clsDatos<efDocumento>(origen, sesion);
+            clsDocumentos<efDocumento> documentosOrigen = new clsDocumentos<efDocumento>(origen, sesion);
             documentosOrigen.subir(new efArticulos(), token, servidor.rutas);
             documentosOrigen.subirDocumentoIndividual("000001", enumDocumento.Salida, enumDocumento.Salida, servidor.rutas, token);
 
             List<modConexiones> destino = servidorPrueba.conexiones(baseTemporal.nueva());
             clsCatalogos<efArticulos> articulos = new clsCatalogos<efArticulos>(destino, sesion);
             articulos.descargar("articulos", token, servidor.rutas);
-            articulos.descargar("documentosalida", token, servidor.rutas);
-            articulos.descargar("desglosesalida", token, servidor.rutas);
+            new clsDocumentos<efDocumentoSalida>(destino, sesion).descargar("documentosalida", token, servidor.rutas);
+            new clsDocumentos<efDesgloseSalida>(destino, sesion).descargar("desglosesalida", token, servidor.rutas);
             Assert.Equal(23.5m, articulos.consultar("000001").Precio1);
             Assert.Equal(47m, new clsDatos<efDocumentoSalida>(destino, sesion).consultar("000001").Total);
             Assert.Equal(2m, new clsDatos<efDesgloseSalida>(destino, sesion).consultar("000001").Cantidad);
