@@ -102,6 +102,10 @@ namespace libOpravy
         {
             porTipo(nameof(descargarTabla), tabla, token, rutas, null, null);
         }
+        protected void descargarRenglones(string tabla, string token, List<string> rutas, Func<efEntidad, bool> filtro)
+        {
+            porTipo(nameof(descargarTabla), tabla, token, rutas, null, filtro);
+        }
         protected void descargarBusqueda(string tabla, string token, List<string> rutas, string busqueda)
         {
             porTipo(nameof(descargarTabla), tabla, token, rutas, busqueda ?? "", null);
@@ -119,13 +123,13 @@ namespace libOpravy
             string token = obtenerUltimoToken(rutas);
             string tipo = clsHelpers.tipoDocumento(documento);
             HashSet<string> idsDocumentos = new HashSet<string>();
-            porTipo(nameof(descargarTabla), "documento" + tipo, token, rutas, null, renglon =>
+            descargarRenglones("documento" + tipo, token, rutas, renglon =>
             {
                 bool pedido = porFolio ? ids.Contains(((efDocumento)renglon).Folio) : ids.Contains(renglon.Id);
                 if (pedido) idsDocumentos.Add(renglon.Id);
                 return pedido;
             });
-            porTipo(nameof(descargarTabla), "desglose" + tipo, token, rutas, null, renglon => idsDocumentos.Contains(((efDesglose)renglon).IdDocumento));
+            descargarRenglones("desglose" + tipo, token, rutas, renglon => idsDocumentos.Contains(((efDesglose)renglon).IdDocumento));
         }
         /// <summary>
         /// Sube el documento y sus desgloses (los pendientes de cada tabla que le pertenecen).
