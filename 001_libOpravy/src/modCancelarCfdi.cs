@@ -1,8 +1,7 @@
 namespace libOpravy
 {
     /// <summary>
-    /// Solicitud de cancelacion de un CFDI que se envia al servidor con los documentos; ningun
-    /// llamador lee ni asigna miembros suyos.
+    /// Solicitud de cancelacion de CFDI que se envia al servidor web junto con los documentos.
     /// </summary>
     public class modCancelarCfdi
     {
