@@ -6,7 +6,9 @@ namespace libOpravy
     /// Documentos que nombran los menus, listados y tareas. La descripcion de cada valor es el tipo
     /// de documento que guarda: las tablas documento&lt;tipo&gt; y desglose&lt;tipo&gt;, y el
     /// NombreDocumento de sus validaciones. Los primeros valores son los tipos mismos, para que
-    /// NombreTabla se lea de vuelta como enumDocumento.
+    /// NombreTabla se lea de vuelta como enumDocumento; los nombres que los menus, listados y
+    /// pantallas dan a un mismo tipo son ese mismo valor (y su nombre es el del tipo).
+    /// facturaglobal queda aparte: la pantalla del documento la trata distinto.
     /// </summary>
     public enum enumDocumento
     {
@@ -25,36 +27,36 @@ namespace libOpravy
         [Description("devolucion")] devolucion,
         [Description("pago")] pago,
         [Description("cobro")] cobro,
-        [Description("venta")] Ventas,
-        [Description("venta")] Venta,
-        [Description("venta")] ventadirecta,
+        [Description("venta")] Ventas = venta,
+        [Description("venta")] Venta = venta,
+        [Description("venta")] ventadirecta = venta,
         /// <summary>Ventas que se facturan (se revisa que ya esten sincronizadas).</summary>
-        [Description("venta")] acvidv,
-        [Description("compra")] Compras,
-        [Description("compra")] Compra,
-        [Description("compra")] ordencompra,
-        [Description("requisicion")] solicitudcompra,
-        [Description("requisicion")] requisicionsuministros,
-        [Description("devolucion")] Devoluciones,
-        [Description("devolucion")] Devolucion,
-        [Description("entrada")] Entradas,
-        [Description("entrada")] Entrada,
-        [Description("solicitudentrada")] SolicitudEntradas,
+        [Description("venta")] acvidv = venta,
+        [Description("compra")] Compras = compra,
+        [Description("compra")] Compra = compra,
+        [Description("compra")] ordencompra = compra,
+        [Description("requisicion")] solicitudcompra = requisicion,
+        [Description("requisicion")] requisicionsuministros = requisicion,
+        [Description("devolucion")] Devoluciones = devolucion,
+        [Description("devolucion")] Devolucion = devolucion,
+        [Description("entrada")] Entradas = entrada,
+        [Description("entrada")] Entrada = entrada,
+        [Description("solicitudentrada")] SolicitudEntradas = solicitudentrada,
         /// <summary>Cita de recepcion: se convierte en entrada.</summary>
-        [Description("solicitudentrada")] Cita,
-        [Description("salida")] Salidas,
-        [Description("salida")] Salida,
-        [Description("inventario")] Inventarios,
-        [Description("inventario")] Inventario,
-        [Description("facturaventa")] Facturas,
-        [Description("facturaventa")] Factura,
-        [Description("facturaventa")] facturaglobal,
+        [Description("solicitudentrada")] Cita = solicitudentrada,
+        [Description("salida")] Salidas = salida,
+        [Description("salida")] Salida = salida,
+        [Description("inventario")] Inventarios = inventario,
+        [Description("inventario")] Inventario = inventario,
+        [Description("facturaventa")] Facturas = facturaventa,
+        [Description("facturaventa")] Factura = facturaventa,
+        [Description("facturaventa")] facturaglobal = cobro + 1,
         /// <summary>Factura que se crea con los desgloses de ventas.</summary>
-        [Description("facturaventa")] idvidv,
-        [Description("rechazo")] Rechazos,
-        [Description("pago")] Pagos,
-        [Description("pago")] Pago,
-        [Description("cobro")] Cobros,
+        [Description("facturaventa")] idvidv = facturaventa,
+        [Description("rechazo")] Rechazos = rechazo,
+        [Description("pago")] Pagos = pago,
+        [Description("pago")] Pago = pago,
+        [Description("cobro")] Cobros = cobro,
     }
 
     /// <summary>
