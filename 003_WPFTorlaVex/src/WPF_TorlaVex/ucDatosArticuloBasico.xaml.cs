@@ -217,7 +217,7 @@ namespace WPF_TorlaVex
         async Task buscarClavesProductosServicios()
         {
             var popUp = new ucBusquedas("BusquedaClavesProductosServicios", txtClaveProductoServicio.Text, "", true);
-            await DialogHost.Show(popUp, "ucDialogo");
+            await DialogHostEx.ShowDialog(this, popUp);
             // The key of the first selected row is used.
             if (popUp.aceptado)
                 if (popUp.elementosSeleccionados.Count > 0)

@@ -121,7 +121,7 @@ namespace WPF_TorlaVex
 
             ucMensaje mensaje = new ucMensaje();
             mensaje.Message.Text = textoMensaje;
-            await DialogHost.Show(mensaje, "ucDialogo");
+            await DialogHostEx.ShowDialog(this, mensaje);
         }
 
         private void ocultarScrolls()

@@ -126,7 +126,7 @@ namespace WPF_TorlaVex
             {
                 Message = { Text = textoMensaje },
             };
-            await DialogHost.Show(mensaje, "RootDialog");
+            await DialogHostEx.ShowDialog(this, mensaje);
         }
         private async Task vistaOpenPay(modCargoOpenPay modCargoOpenPay)
         {

@@ -1569,7 +1569,7 @@ namespace ucMDI
                 Message = { Text = textoMensaje }
             };
 
-            await DialogHost.Show(mensaje, "RootDialog");
+            await DialogHostEx.ShowDialog(this, mensaje);
         }
         private async void btnBuscar_Click(object sender, RoutedEventArgs e)
         {

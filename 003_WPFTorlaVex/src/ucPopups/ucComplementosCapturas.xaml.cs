@@ -326,7 +326,7 @@ namespace ucPopups
         private async Task buscarBienesTransp()
         {
             var popUp = new ucBusquedas("BusquedaCPClavesProductosServicios", txtBienesTransp.Text);
-            await DialogHost.Show(popUp, "ucDialogo");
+            await DialogHostEx.ShowDialog(this, popUp);
             // On cancel, or when nothing is selected, the text stays as typed. When several rows
             // are selected, only the first one is used.
             if (popUp.aceptado) if (popUp.elementosSeleccionados.Count > 0) txtBienesTransp.Text = popUp.elementosSeleccionados[0];
@@ -334,31 +334,31 @@ namespace ucPopups
         private async Task buscarPermSCT()
         {
             var popUp = new ucBusquedas("BusquedaCPTipoPermiso", txtPermSCT.Text);
-            await DialogHost.Show(popUp, "ucDialogo");
+            await DialogHostEx.ShowDialog(this, popUp);
             if (popUp.aceptado) if (popUp.elementosSeleccionados.Count > 0) txtPermSCT.Text = popUp.elementosSeleccionados[0];
         }
         private async Task buscarConfigVehicular()
         {
             var popUp = new ucBusquedas("BusquedaCPConfigAutotransporte", txtConfigVehicular.Text);
-            await DialogHost.Show(popUp, "ucDialogo");
+            await DialogHostEx.ShowDialog(this, popUp);
             if (popUp.aceptado) if (popUp.elementosSeleccionados.Count > 0) txtConfigVehicular.Text = popUp.elementosSeleccionados[0];
         }
         private async Task buscarSubTipoRem()
         {
             var popUp = new ucBusquedas("BusquedaCPSubTipoRem", txtSubTipoRem.Text);
-            await DialogHost.Show(popUp, "ucDialogo");
+            await DialogHostEx.ShowDialog(this, popUp);
             if (popUp.aceptado) if (popUp.elementosSeleccionados.Count > 0) txtSubTipoRem.Text = popUp.elementosSeleccionados[0];
         }
         private async Task buscarCveMaterialPeligroso()
         {
             var popUp = new ucBusquedas("BusquedaCveMaterialPeligroso", txtCveMaterialPeligroso.Text);
-            await DialogHost.Show(popUp, "ucDialogo");
+            await DialogHostEx.ShowDialog(this, popUp);
             if (popUp.aceptado) if (popUp.elementosSeleccionados.Count > 0) txtCveMaterialPeligroso.Text = popUp.elementosSeleccionados[0];
         }
         private async Task buscarEmbalaje()
         {
             var popUp = new ucBusquedas("BusquedaEmbalaje", txtEmbalaje.Text);
-            await DialogHost.Show(popUp, "ucDialogo");
+            await DialogHostEx.ShowDialog(this, popUp);
             if (popUp.aceptado) if (popUp.elementosSeleccionados.Count > 0) txtEmbalaje.Text = popUp.elementosSeleccionados[0];
         }
 

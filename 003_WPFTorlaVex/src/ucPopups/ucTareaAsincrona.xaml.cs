@@ -389,7 +389,7 @@ namespace ucPopups
             mensaje = clsHelpers.errorPersonalizado(mensaje);
             ucMensaje contenidoMensaje = new();
             contenidoMensaje.Message.Text = mensaje;
-            await DialogHost.Show(contenidoMensaje, "ucDialogo");
+            await DialogHostEx.ShowDialog(this, contenidoMensaje);
         }
 
         /// <summary>
