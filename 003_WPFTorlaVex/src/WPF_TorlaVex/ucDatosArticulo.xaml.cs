@@ -399,6 +399,8 @@ namespace WPF_TorlaVex
         {
             ucListados ucListados = new ucListados(winPadre, "ListadoArticulos", libOpravy.enumCatalogo.ninguno, default(enumDocumento?), "");
             var res = winPadre.existeVentana("Listado de Articulos");
+            // Opened as a dialog (no listing window to go back to) it closes its DialogHost.
+            MaterialDesignThemes.Wpf.DialogHost.CloseDialogCommand.Execute(this, this);
         }
 
         private void guardarConfiguracion(string nombreConfiguracion, bool valorConfiguracion = false)

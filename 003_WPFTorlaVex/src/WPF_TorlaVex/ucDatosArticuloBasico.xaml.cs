@@ -237,6 +237,8 @@ namespace WPF_TorlaVex
             ucListados ucListado = new ucListados(winPadre, "ListadoArticulos");
 
             winPadre.existeVentana("Listado de Articulos");
+            // Opened as a dialog it closes its DialogHost.
+            DialogHost.CloseDialogCommand.Execute(this, this);
         }
 
         // --- Eventos ---
