@@ -182,7 +182,22 @@ namespace ucMDI
 
         private void click_RucuperarContrasena(object sender, RoutedEventArgs e)
         {
-
+            try
+            {
+                // The user typed in txtUsuario gets a new password through ucOlvidePassword, as
+                // the user screen does it.
+                var cuentas = new clsCuentasUsuarioEmpresas<efUsuarios>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion, true);
+                efUsuarios usuario = cuentas.consultar("usuarios", "", "").Find(u => string.Equals(u.Usuario, txtUsuario.Text.Trim(), StringComparison.OrdinalIgnoreCase))
+                    ?? throw new Exception("No se encontro el usuario");
+                var ventana = new WPF_TorlaVex.winPopUp("ACEPTAR");
+                ventana.btnAceptar.Visibility = Visibility.Hidden;
+                ventana.crearVentana("Cambiar Contraseña", new WPF_TorlaVex.ucOlvidePassword(usuario.Id, ventana));
+                ventana.ShowDialog();
+            }
+            catch (Exception ex)
+            {
+                winPadre.manejoError(ex, sender, e);
+            }
         }
 
         private void btnRegistrarme_Click(object sender, RoutedEventArgs e)
