@@ -106,6 +106,8 @@ namespace WPF_TorlaVex
 
         private async Task vistaImpresion()
         {
+            // Called right after the unawaited initialisation: it waits for CoreWebView2 too.
+            await navegadorWeb.EnsureCoreWebView2Async();
             await navegadorWeb.CoreWebView2.ExecuteScriptAsync("window.print();");
         }
         private async Task imprimirDirecto()

@@ -254,11 +254,9 @@ namespace ucMDI
                 AdditionalBrowserArguments = "--kiosk-printing"
             };
 
-            // This environment is created on the user-data folder, but it is never passed to the
-            // control. EnsureCoreWebView2Async(null) below makes the control build its own default
-            // environment, so neither this folder nor the options above reach navegadorWeb.
-            var entorno = await CoreWebView2Environment.CreateAsync("", carpetaDatos);
-            await navegadorWeb.EnsureCoreWebView2Async(null);
+            // The control starts on this environment: the user-data folder and the options above.
+            var entorno = await CoreWebView2Environment.CreateAsync("", carpetaDatos, opciones);
+            await navegadorWeb.EnsureCoreWebView2Async(entorno);
             // Set only after initialisation succeeds. If an await above throws, the flag stays
             // false and the next load tries again.
             navegadorInicializado = true;
