@@ -1899,9 +1899,24 @@ namespace ucMDI
             }
         }
 
-        private void btnCartaPorte_Click(object sender, RoutedEventArgs e)
+        /// <summary>
+        /// Captures the invoice's Carta Porte complement; stamping attaches it from XmlComplemento.
+        /// </summary>
+        private async void btnCartaPorte_Click(object sender, RoutedEventArgs e)
         {
-
+            try
+            {
+                libOpravy.CartaPorte cartaPorte = new libOpravy.CartaPorte();
+                ucPopups.ucComplementosCapturas popup = new ucPopups.ucComplementosCapturas(cartaPorte);
+                await DialogHostEx.ShowDialog(this, popup);
+                if (!popup.aceptado) return;
+                modDocumentoActual.documentocfdi.NombreComplemento = "CartaPorte";
+                modDocumentoActual.documentocfdi.XmlComplemento = new libTimbradoSelvenix.clsTimbrado(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion).xmlDeUnModelo(cartaPorte);
+            }
+            catch (Exception ex)
+            {
+                logger.Error(ex, "btnCartaPorte_Click");
+            }
         }
 
         private async void btnTimbrar_Click(object sender, RoutedEventArgs e)

@@ -257,8 +257,9 @@ namespace ucPopups
         private void inicializarValores(efDocumentoCfdi efDocumentoCfdi, efDocumento efDOcumento)
         {
             scrollefDocumentoCfdi.Visibility = Visibility.Visible;
-            // These combos list descriptions, while the global-invoice combos list enum values.
-            // The bound properties must accept the matching form.
+            // These combos, like the global-invoice ones, list descriptions ("PUE-Pago en una
+            // sola exhibicion"); the bound properties take the description, whose code stamping
+            // reads before the '-'.
             cmbMetodoPago.ItemsSource = clsHelpers.descripcionesEnum<c_MetodoPago>();
             cmbFormaPago.ItemsSource = clsHelpers.descripcionesEnum<c_FormaPago>();
             cmbUsoCfdi.ItemsSource = clsHelpers.descripcionesEnum<c_UsoCFDI>();
@@ -279,8 +280,8 @@ namespace ucPopups
         private void inicializarValores(modFacturaGlobal facturaGlobal)
         {
             scrollFacturaGlobal.Visibility = Visibility.Visible;
-            cmbPeriodicidad.ItemsSource = clsHelpers.enumValor<c_Periodicidad>();
-            cmbMeses.ItemsSource = clsHelpers.enumValor<c_Meses>();
+            cmbPeriodicidad.ItemsSource = clsHelpers.descripcionesEnum<c_Periodicidad>();
+            cmbMeses.ItemsSource = clsHelpers.descripcionesEnum<c_Meses>();
             this.facturaGlobal = facturaGlobal;
             inicializarConfiguraciones();
             DataContext = facturaGlobal;
