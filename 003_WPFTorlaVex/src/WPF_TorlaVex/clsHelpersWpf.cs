@@ -92,6 +92,9 @@ namespace dirLibrerias
         /// </summary>
         public static void actualizarReportes()
         {
+            // Al iniciar sesion la sesion aun no tiene sucursal: toma la del programa
+            // (staticEfUsuarios, que winPrincipal lee de los permisos del usuario).
+            App.SessionModeloSesion.IdSucursal ??= staticEfUsuarios.idSucursal;
             clsADActualizaciones.actualizarBaseEmpresa(App.SessionConexiones, App.SessionModeloSesion, App.SessionModeloSesion.IdSucursal);
         }
 

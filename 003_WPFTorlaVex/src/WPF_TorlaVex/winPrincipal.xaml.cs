@@ -537,7 +537,7 @@ namespace WPF_TorlaVex
             inicializarConfiguraciones();
 
             //Obtengo la sucursal a la que pertenece el usuario y es la principal
-            staticEfUsuarios.idSucursal = obtenerIdSucursal();
+            App.SessionModeloSesion.IdSucursal = staticEfUsuarios.idSucursal = obtenerIdSucursal();
 
             if (existeVentana("Principal") == false)
                 crearVentana("Principal", new ucPrinicipal(this));
