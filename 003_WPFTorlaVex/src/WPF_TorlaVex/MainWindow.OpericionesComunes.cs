@@ -91,7 +91,7 @@ namespace WPF_TorlaVex
             iniciarSincronizacion();
             try
             {
-                await sincronizarDesdeSucursal("provedores");
+                await sincronizarDesdeSucursal("proveedores");
                 Registro.actualizarProveedores();
             }
             catch (Exception)
