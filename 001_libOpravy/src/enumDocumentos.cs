@@ -7,8 +7,9 @@ namespace libOpravy
     /// de documento que guarda: las tablas documento&lt;tipo&gt; y desglose&lt;tipo&gt;, y el
     /// NombreDocumento de sus validaciones. Los primeros valores son los tipos mismos, para que
     /// NombreTabla se lea de vuelta como enumDocumento; los nombres que los menus, listados y
-    /// pantallas dan a un mismo tipo son ese mismo valor (y su nombre es el del tipo).
-    /// facturaglobal queda aparte: la pantalla del documento la trata distinto.
+    /// pantallas dan a un mismo tipo son ese mismo valor (su texto puede ser cualquiera de ellos:
+    /// el tipo es la descripcion). facturaglobal queda aparte: la pantalla del documento la trata
+    /// distinto.
     /// </summary>
     public enum enumDocumento
     {

@@ -81,7 +81,7 @@ namespace ucMDI
         {
 
             WPF_TorlaVex.winPopUp popup = new WPF_TorlaVex.winPopUp("ACEPTAR");
-            WPF_TorlaVex.ucEnviarCorreo contenido = new WPF_TorlaVex.ucEnviarCorreo(popup, modDocumentoActual.documento.Id, "Excel" + tipoDocumento.ToString(),libOpravy.enumExtensionesArchivo.docx.ToString());
+            WPF_TorlaVex.ucEnviarCorreo contenido = new WPF_TorlaVex.ucEnviarCorreo(popup, modDocumentoActual.documento.Id, "Excel" + libOpravy.clsHelpers.descripcionListadoEnum(tipoDocumento),libOpravy.enumExtensionesArchivo.docx.ToString());
             popup.crearVentana("Enviar Solicitud", contenido);
             popup.ShowDialog();
         }
@@ -1193,7 +1193,7 @@ namespace ucMDI
             libOpravy.clsCatalogos<libOpravy.efConfiguraciones> bd = new libOpravy.clsCatalogos<libOpravy.efConfiguraciones>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
             vistaTarjeta = bd.consultarConfiguracion("vistaTarjeta", false, true);
             modoCaptura = libOpravy.enumModoCapturaDocumento.Rapido;
-            formatoImpresion = bd.consultarConfiguracion("FormatoImpresion" + tipoDocumento.ToString(), "Impresion" + tipoDocumento.ToString(), true);
+            formatoImpresion = bd.consultarConfiguracion("FormatoImpresion" + tipoDocumento.ToString(), "Impresion" + libOpravy.clsHelpers.descripcionListadoEnum(tipoDocumento), true);
             txtFormatoImpresion.Text = formatoImpresion;
 
             acumularDesgloses = bd.consultarConfiguracion("ConfiguracionAcumular", false, true); ;
