@@ -526,7 +526,7 @@ namespace WPF_TorlaVex
                 var ventanaActualDocumento = new global::ucMDI.ucDocumentos((enumDocumento)nombreDocumentoConsultado, winPadre,
                     nombreCatalogoConsultado.ToString(), id);
 
-                if (!winPadre.existeVentana(nombreDocumentoConsultado.ToString()))
+                if (winPadre.existeVentana(nombreDocumentoConsultado.ToString()))
                     winPadre.actualizarVentana(nombreDocumentoConsultado.ToString(), ventanaActualDocumento);
                 else
                     winPadre.crearVentana(nombreDocumentoConsultado.ToString(), ventanaActualDocumento);
