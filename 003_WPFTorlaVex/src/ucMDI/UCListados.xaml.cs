@@ -828,7 +828,7 @@ namespace ucMDI
 
                 winPadre.crearVentana("Datos Articulo", new WPF_TorlaVex.ucDatosArticuloBasico(winPadre!, id));
             }
-            if (nombreCatalogoConsultado is enumCatalogo.Cliente or enumCatalogo.Clientes)
+            if (nombreCatalogoConsultado == enumCatalogo.Cliente)
             {
                 if (id != "")
                 {
@@ -844,7 +844,7 @@ namespace ucMDI
                 }
                 winPadre.crearVentana(nombreVentana, new WPF_TorlaVex.ucDatosCliente(winPadre!, "cliente", id));
             }
-            if (nombreCatalogoConsultado is enumCatalogo.Proovedor or enumCatalogo.Proveedores)
+            if (nombreCatalogoConsultado == enumCatalogo.Proovedor)
             {
                 if (id != "")
                 {
@@ -1052,7 +1052,7 @@ namespace ucMDI
                 }
                 winPadre.crearVentana(nombreVentana, new WPF_TorlaVex.ucDatosPromociones(winPadre!, "promociones", id));
             }
-            if (nombreCatalogoConsultado is enumCatalogo.Sucursal or enumCatalogo.Sucursales)
+            if (nombreCatalogoConsultado == enumCatalogo.Sucursal)
             {
                 if (id != "")
                 {
