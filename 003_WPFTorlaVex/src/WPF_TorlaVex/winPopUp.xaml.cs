@@ -43,7 +43,7 @@ namespace WPF_TorlaVex
         }
 
         #region Codigo propio
-        public void manejoError(Exception ex, object sender, RoutedEventArgs e, string prefijoMensaje = "", string sufijoMensaje = "")
+        public void manejoError(Exception ex, object sender, RoutedEventArgs e = null, string prefijoMensaje = "", string sufijoMensaje = "")
         {
             // The inner message is placed before the outer one with no separator, e.g. "B" inner
             // and "A" outer give "BA".
@@ -54,9 +54,10 @@ namespace WPF_TorlaVex
             //Mostrar el mensaje
             mostrarSnackBar(prefijoMensaje + mensajeError + sufijoMensaje);
             //Escribir mensaje LOGGER, excepcion
-            mensajeError = mensajeError + " - " + sender.ToString() + "_" + e.RoutedEvent.Name;
+            mensajeError = mensajeError + " - " + sender.ToString() + "_" + e?.RoutedEvent.Name;
             // Only the message and sender/event name are logged, not the stack trace. A null
-            // sender or e would throw here, after the snackbar was already shown.
+            // sender would throw here, after the snackbar was already shown; without e the event
+            // name is left out.
             logger.Error(mensajeError);
         }
 

@@ -328,7 +328,7 @@ namespace WPF_TorlaVex
         }
 
         //Manejo y registro de errores
-        public void manejoError(Exception ex, object sender, RoutedEventArgs e)
+        public void manejoError(Exception ex, object sender, RoutedEventArgs e = null)
         {
             string problema = ex.Message;
 
@@ -336,7 +336,7 @@ namespace WPF_TorlaVex
                 problema = ex.InnerException.Message + problema;
 
             mostrarSnackBar(problema);
-            problema = problema + " - " + sender.ToString() + "_" + e.RoutedEvent.Name;
+            problema = problema + " - " + sender.ToString() + "_" + e?.RoutedEvent.Name;
             logger.Error(problema);
         }
 
@@ -931,7 +931,7 @@ namespace WPF_TorlaVex
                 // Invoices and credit notes start without a resumed draft id. Once created, the
                 // same screen is reshown.
                 if (existeVentana("Factura") == false)
-                    crearVentana("Factura", new ucDocumentos(enumDocumento.Facturas, this));
+                    crearVentana("Factura", new ucDocumentos(enumDocumento.Facturas, this, "Factura"));
             }
 
             if (nombreOpcion.Contains("menuFacturarVentasFacturacion", StringComparison.OrdinalIgnoreCase))
@@ -965,7 +965,7 @@ namespace WPF_TorlaVex
                     if (!autorizado) return;
                 }
                 if (existeVentana("Nota de Credito") == false)
-                    crearVentana("Nota de Credito", new ucDocumentos(enumDocumento.Devoluciones, this));
+                    crearVentana("Nota de Credito", new ucDocumentos(enumDocumento.Devoluciones, this, "Nota de Credito"));
             }
 
             if (nombreOpcion.Contains("menuConsultarCredito", StringComparison.OrdinalIgnoreCase))
@@ -1028,7 +1028,7 @@ namespace WPF_TorlaVex
                     if (!autorizado) return;
                 }
                 if (existeVentana(enumDocumento.Entradas.ToString()) == false)
-                    crearVentana(enumDocumento.Entradas.ToString(), new ucDocumentos(enumDocumento.Entradas, this));
+                    crearVentana(enumDocumento.Entradas.ToString(), new ucDocumentos(enumDocumento.Entradas, this, enumDocumento.Entradas.ToString()));
 
             }
 
@@ -1052,7 +1052,7 @@ namespace WPF_TorlaVex
                     if (!autorizado) return;
                 }
                 if (existeVentana(enumDocumento.Salidas.ToString()) == false)
-                    crearVentana(enumDocumento.Salidas.ToString(), new ucDocumentos(enumDocumento.Salidas, this));
+                    crearVentana(enumDocumento.Salidas.ToString(), new ucDocumentos(enumDocumento.Salidas, this, enumDocumento.Salidas.ToString()));
 
             }
 
