@@ -328,7 +328,7 @@ namespace WPF_TorlaVex
         }
 
         //Manejo y registro de errores
-        public void manejoError(Exception ex, object sender, RoutedEventArgs e)
+        public void manejoError(Exception ex, object sender, RoutedEventArgs e = null)
         {
             string problema = ex.Message;
 
@@ -336,7 +336,7 @@ namespace WPF_TorlaVex
                 problema = ex.InnerException.Message + problema;
 
             mostrarSnackBar(problema);
-            problema = problema + " - " + sender.ToString() + "_" + e.RoutedEvent.Name;
+            problema = problema + " - " + sender.ToString() + "_" + e?.RoutedEvent.Name;
             logger.Error(problema);
         }
 
