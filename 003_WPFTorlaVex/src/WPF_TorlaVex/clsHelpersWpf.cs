@@ -10,7 +10,7 @@ using System.Management;
 using System.Media;
 using System.Net.Mail;
 using System.Net.NetworkInformation;
-using System.Printing;
+using System.Drawing.Printing;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
@@ -224,7 +224,7 @@ namespace dirLibrerias
         #region Dispositivos
         public static string nombreImpresoraPredeterminada()
         {
-            return LocalPrintServer.GetDefaultPrintQueue().FullName;
+            return new PrinterSettings().PrinterName;
         }
 
         /// <summary>
