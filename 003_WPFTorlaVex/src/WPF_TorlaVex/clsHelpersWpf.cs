@@ -88,11 +88,13 @@ namespace dirLibrerias
 
         /// <summary>
         /// Pone al dia la base de la empresa y sucursal de la sesion (reportes, validaciones y
-        /// datos iniciales).
+        /// datos iniciales). La sucursal es la del modelo de sesion; si no trae, la sucursal actual
+        /// del programa (staticEfUsuarios.idSucursal).
         /// </summary>
         public static void actualizarReportes()
         {
-            clsADActualizaciones.actualizarBaseEmpresa(App.SessionConexiones, App.SessionModeloSesion, App.SessionModeloSesion.IdSucursal);
+            string sucursal = string.IsNullOrEmpty(App.SessionModeloSesion.IdSucursal) ? staticEfUsuarios.idSucursal : App.SessionModeloSesion.IdSucursal;
+            clsADActualizaciones.actualizarBaseEmpresa(App.SessionConexiones, App.SessionModeloSesion, sucursal);
         }
 
         /// <summary>
