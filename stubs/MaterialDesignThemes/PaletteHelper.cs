@@ -8,7 +8,6 @@ namespace MaterialDesignThemes.Wpf
 {
     public enum BaseTheme
     {
-        Inherit,
         Light,
         Dark
     }
@@ -39,7 +38,6 @@ namespace MaterialDesignThemes.Wpf
 
     public class ThemeChangedEventArgs : EventArgs
     {
-        public ITheme OldTheme { get; set; }
         public ITheme NewTheme { get; set; }
     }
 
@@ -54,9 +52,9 @@ namespace MaterialDesignThemes.Wpf
         {
             public event EventHandler<ThemeChangedEventArgs> ThemeChanged;
 
-            internal void avisar(ITheme anterior, ITheme nuevo)
+            internal void avisar(ITheme nuevo)
             {
-                ThemeChanged?.Invoke(this, new ThemeChangedEventArgs { OldTheme = anterior, NewTheme = nuevo });
+                ThemeChanged?.Invoke(this, new ThemeChangedEventArgs { NewTheme = nuevo });
             }
         }
 
@@ -72,11 +70,10 @@ namespace MaterialDesignThemes.Wpf
 
         public void SetTheme(ITheme theme)
         {
-            ITheme anterior = GetTheme();
             bool oscuro = theme.GetBaseTheme() == BaseTheme.Dark;
             Application.Current.Resources["MaterialDesignPaper"] = new SolidColorBrush(oscuro ? Color.FromRgb(0x30, 0x30, 0x30) : Color.FromRgb(0xFA, 0xFA, 0xFA));
             Application.Current.Resources["MaterialDesignBody"] = new SolidColorBrush(oscuro ? Color.FromArgb(0xDD, 0xFF, 0xFF, 0xFF) : Color.FromArgb(0xDD, 0, 0, 0));
-            administrador.avisar(anterior, theme);
+            administrador.avisar(theme);
         }
 
         public IThemeManager GetThemeManager()

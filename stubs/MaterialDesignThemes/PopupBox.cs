@@ -8,7 +8,6 @@ namespace MaterialDesignThemes.Wpf
 {
     public enum PopupBoxPlacementMode
     {
-        BottomAndAlignLeftEdges,
         BottomAndAlignRightEdges,
         TopAndAlignCentres
     }
