@@ -10,7 +10,7 @@ using System.Management;
 using System.Media;
 using System.Net.Mail;
 using System.Net.NetworkInformation;
-using System.Printing;
+using System.Drawing.Printing;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
@@ -88,14 +88,13 @@ namespace dirLibrerias
 
         /// <summary>
         /// Pone al dia la base de la empresa y sucursal de la sesion (reportes, validaciones y
-        /// datos iniciales).
+        /// datos iniciales). La sucursal es la del modelo de sesion; si no trae, la sucursal actual
+        /// del programa (staticEfUsuarios.idSucursal).
         /// </summary>
         public static void actualizarReportes()
         {
-            // Al iniciar sesion la sesion aun no tiene sucursal: toma la del programa
-            // (staticEfUsuarios, que winPrincipal lee de los permisos del usuario).
-            App.SessionModeloSesion.IdSucursal ??= staticEfUsuarios.idSucursal;
-            clsADActualizaciones.actualizarBaseEmpresa(App.SessionConexiones, App.SessionModeloSesion, App.SessionModeloSesion.IdSucursal);
+            string sucursal = string.IsNullOrEmpty(App.SessionModeloSesion.IdSucursal) ? staticEfUsuarios.idSucursal : App.SessionModeloSesion.IdSucursal;
+            clsADActualizaciones.actualizarBaseEmpresa(App.SessionConexiones, App.SessionModeloSesion, sucursal);
         }
 
         /// <summary>
@@ -227,7 +226,7 @@ namespace dirLibrerias
         #region Dispositivos
         public static string nombreImpresoraPredeterminada()
         {
-            return LocalPrintServer.GetDefaultPrintQueue().FullName;
+            return new PrinterSettings().PrinterName;
         }
 
         /// <summary>
