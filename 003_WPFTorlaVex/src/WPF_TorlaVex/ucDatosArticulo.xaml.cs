@@ -397,7 +397,7 @@ namespace WPF_TorlaVex
 
         private void regresar(string nombreVentana = "")
         {
-            ucListados ucListados = new ucListados(winPadre, "ListadoArticulos", libOpravy.enumCatalogo.ninguno, default(enumDocumento?), "", mostrarInventarios: true);
+            ucListados ucListados = new ucListados(winPadre, "ListadoArticulos", libOpravy.enumCatalogo.ninguno, default(enumDocumento?), "");
             var res = winPadre.existeVentana("Listado de Articulos");
         }
 
