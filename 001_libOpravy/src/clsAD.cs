@@ -14,7 +14,6 @@ namespace libOpravy
     public class clsAD<T> where T : efEntidad
     {
         private readonly string cadenaConexion;
-        private readonly modSesion sesion;
         private readonly string nombreTabla;
 
         public clsAD(string cadenaConexion, modSesion sesion) : this(cadenaConexion, sesion, true)
@@ -27,10 +26,9 @@ namespace libOpravy
         public clsAD(string cadenaConexion, modSesion sesion, bool _baseSucursal) : this(cadenaConexion, sesion, clsADConexion.tablaDeEntidad(typeof(T)))
         {
         }
-        internal clsAD(string cadenaConexion, modSesion sesion, string nombreTabla)
+        internal clsAD(string cadenaConexion, modSesion _sesion, string nombreTabla)
         {
             this.cadenaConexion = cadenaConexion;
-            this.sesion = sesion;
             this.nombreTabla = nombreTabla;
         }
 

@@ -17,7 +17,7 @@ namespace libOpravy
         public clsCuentasUsuarioEmpresas(List<modConexiones> conexionesEncriptadas, modSesion sesion) : base(conexionesEncriptadas, sesion)
         {
         }
-        public clsCuentasUsuarioEmpresas(List<modConexiones> conexionesEncriptadas, modSesion sesion, bool opcion) : base(conexionesEncriptadas, sesion, opcion)
+        public clsCuentasUsuarioEmpresas(List<modConexiones> conexionesEncriptadas, modSesion sesion, bool _opcion) : base(conexionesEncriptadas, sesion)
         {
         }
 

@@ -71,11 +71,6 @@ namespace libOpravy
 
         #region Configuraciones
         /// <summary>
-        /// Base donde viven las configuraciones de esta clase (la de la empresa).
-        /// </summary>
-        protected virtual string cadenaConfiguraciones => cadenaConexion;
-
-        /// <summary>
         /// Id de la configuracion: con porUsuario se le agrega el usuario (el de la sesion si no
         /// se da otro), como "ventanaPrincipal" + "ana".
         /// </summary>
@@ -93,7 +88,7 @@ namespace libOpravy
         /// </summary>
         public X consultarConfiguracion<X>(string nombre, X valorPredeterminado, bool porUsuario = false, string usuario = null)
         {
-            efConfiguraciones configuracion = new clsAD<efConfiguraciones>(cadenaConfiguraciones, sesion).consultar(idConfiguracion(nombre, porUsuario, usuario));
+            efConfiguraciones configuracion = datos<efConfiguraciones>().consultar(idConfiguracion(nombre, porUsuario, usuario));
             if (configuracion?.Valor == null) return valorPredeterminado;
             return convertirValor(configuracion.Valor, valorPredeterminado);
         }
@@ -115,7 +110,7 @@ namespace libOpravy
         /// </summary>
         public efConfiguraciones consultarConfiguracion(efConfiguraciones configuracion, string valorPredeterminado = "", string usuario = "", bool porUsuario = false)
         {
-            clsAD<efConfiguraciones> bd = new clsAD<efConfiguraciones>(cadenaConfiguraciones, sesion);
+            clsAD<efConfiguraciones> bd = datos<efConfiguraciones>();
             configuracion.Id = idConfiguracion(configuracion.Id, porUsuario, usuario);
             efConfiguraciones guardada = bd.consultar(configuracion.Id);
             if (guardada != null) return guardada;
@@ -130,7 +125,7 @@ namespace libOpravy
         /// </summary>
         public void editarConfiguracion(string nombre, object valor, bool porUsuario = false)
         {
-            clsAD<efConfiguraciones> bd = new clsAD<efConfiguraciones>(cadenaConfiguraciones, sesion);
+            clsAD<efConfiguraciones> bd = datos<efConfiguraciones>();
             string id = idConfiguracion(nombre, porUsuario, null);
             DateTime ahora = clsHelpers.DateNow(sesion.ZonaHoraria);
             efConfiguraciones configuracion = bd.consultar(id);

@@ -110,10 +110,6 @@ namespace libOpravy
         {
             porTipo(nameof(descargarTabla), tabla, token, rutas, busqueda ?? "", null);
         }
-        public void subir<X>(X _entidad, string token, List<string> rutas) where X : efEntidad
-        {
-            subirTabla<X>(clsADConexion.tablaDeEntidad(typeof(X)), token, rutas, null, null);
-        }
         /// <summary>
         /// Descarga del servidor los renglones de los documentos dados (por Id, o por Folio con
         /// porFolio) y sus desgloses.

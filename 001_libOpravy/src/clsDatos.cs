@@ -15,18 +15,13 @@ namespace libOpravy
     {
         protected readonly List<modConexiones> conexiones;
         protected readonly modSesion sesion;
-        protected readonly bool opcion;
         /// <summary>Cadena de conexion de la base de la empresa.</summary>
         protected readonly string cadenaConexion;
 
-        public clsDatos(List<modConexiones> conexionesEncriptadas, modSesion sesion) : this(conexionesEncriptadas, sesion, false)
-        {
-        }
-        public clsDatos(List<modConexiones> conexionesEncriptadas, modSesion sesion, bool opcion)
+        public clsDatos(List<modConexiones> conexionesEncriptadas, modSesion sesion)
         {
             conexiones = clsHelpers.desencriptarConexiones(conexionesEncriptadas);
             this.sesion = sesion ?? new modSesion();
-            this.opcion = opcion;
             cadenaConexion = cadenaEmpresa(conexiones[0], this.sesion.IdEmpresa);
         }
 

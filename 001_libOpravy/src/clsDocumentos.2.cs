@@ -30,16 +30,16 @@ namespace libOpravy
             return nuevo;
         }
         /// <summary>
-        /// El documento guardado con sus datos CFDI y sus renglones (con los eliminados si se pide).
+        /// El documento guardado con sus datos CFDI y sus renglones activos.
         /// </summary>
-        public modDocumento consultar(string id, enumDocumento documento, bool incluirEliminados = false)
+        public modDocumento consultar(string id, enumDocumento documento, bool _opcion = false)
         {
             string tipo = clsHelpers.tipoDocumento(documento);
             modDocumento consultado = new modDocumento { documento = this.documento(tipo, id) ?? throw new Exception("No existe el documento " + id) };
             efDocumentoCfdi cfdi = new efDocumentoCfdi { Id = id, NombreTabla = tipo };
             if (clsHelpers.esDocumentoCfdi(tipo)) consultado.documentocfdi = consultar(cfdi) ?? cfdi;
             else consultado.documentocfdi = cfdi;
-            consultado.desgloses = incluirEliminados ? leer<efDesglose>("desglose" + tipo, r => r.IdDocumento == id) : renglones(tipo, id);
+            consultado.desgloses = renglones(tipo, id);
             return consultado;
         }
         /// <summary>

@@ -313,10 +313,6 @@ namespace libOpravy
                 cliente.Send(mensaje);
             }
         }
-        private string configuracion(string nombre)
-        {
-            return datos<efConfiguraciones>().consultar(nombre)?.Valor ?? "";
-        }
         #endregion
     }
 }

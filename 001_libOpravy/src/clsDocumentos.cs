@@ -23,9 +23,6 @@ namespace libOpravy
         public clsDocumentos(List<modConexiones> conexionesEncriptadas, modSesion sesion) : base(conexionesEncriptadas, sesion)
         {
         }
-        public clsDocumentos(List<modConexiones> conexionesEncriptadas, modSesion sesion, bool opcion) : base(conexionesEncriptadas, sesion, opcion)
-        {
-        }
 
         #region Tablas
         /// <summary>

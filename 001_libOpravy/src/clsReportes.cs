@@ -271,14 +271,13 @@ namespace libOpravy
         }
         /// <summary>
         /// FormatoImpresion con los valores: cada [Columna] toma el valor del primer renglon, y lo
-        /// que va entre [INICIODESGLOSE] y [FINDESGLOSE] se repite por renglon (de datosDetalle
-        /// cuando se da; un renglon con columna Copias se repite esas veces). Sin formato, o con
-        /// tipoFormato tabla, los datos van como tabla. datos se usa en lugar de correr el reporte.
+        /// que va entre [INICIODESGLOSE] y [FINDESGLOSE] se repite por renglon (un renglon con
+        /// columna Copias se repite esas veces). Sin formato, o con tipoFormato tabla, los datos van
+        /// como tabla. datos se usa en lugar de correr el reporte.
         /// </summary>
-        public string formatoImpresionHtml(efReportes reporte, modCondicionesReporte condiciones, enumFormatosImpresionDocumentos tipoFormato, DbDataReader datos = null, DbDataReader datosDetalle = null, bool esBaseDatosGeneral = false)
+        public string formatoImpresionHtml(efReportes reporte, modCondicionesReporte condiciones, enumFormatosImpresionDocumentos tipoFormato, DbDataReader datos = null, DbDataReader _datosDetalle = null, bool esBaseDatosGeneral = false)
         {
             DataTable tabla = tablaDe(datos ?? ejecutarReporte(reporte, condiciones, esBaseDatosGeneral));
-            DataTable detalle = datosDetalle == null ? tabla : tablaDe(datosDetalle);
             string formato = reporte.FormatoImpresion;
             string estilo = tipoFormato == enumFormatosImpresionDocumentos.PAPEL_TICKER ? "<style>@page{size:80mm auto;margin:2mm}</style>"
                 : tipoFormato == enumFormatosImpresionDocumentos.PAPEL_CARTA || tipoFormato == enumFormatosImpresionDocumentos.carta ? "<style>@page{size:letter}</style>" : "";
@@ -290,7 +289,7 @@ namespace libOpravy
             if (fin < 0) return estilo + llenarMarcadores(formato, primero);
             string bloque = formato.Substring(inicio + inicioDesglose.Length, fin - inicio - inicioDesglose.Length);
             StringBuilder renglones = new StringBuilder();
-            foreach (DataRow renglon in detalle.Rows)
+            foreach (DataRow renglon in tabla.Rows)
             {
                 int copias = renglon.Table.Columns.Contains("Copias") ? (int)clsHelpers.convertirDecimal(renglon["Copias"]) : 1;
                 for (int copia = 0; copia < copias; copia++) renglones.Append(llenarMarcadores(bloque, renglon));

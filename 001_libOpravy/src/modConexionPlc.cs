@@ -5,9 +5,7 @@ namespace libOpravy
     /// </summary>
     public class modConexionPlc
     {
-        public string Ip { get; set; } = "";
         public string Path { get; set; } = "";
-        public int TimeOut { get; set; }
     }
     /// <summary>
     /// Etiqueta (variable) del PLC que se lee y se compara.

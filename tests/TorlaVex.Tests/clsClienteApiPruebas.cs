@@ -35,31 +35,33 @@ namespace TorlaVex.Tests
             string token = "token-prueba-" + Guid.NewGuid().ToString("N");
             modSesion sesion = new modSesion();
             List<modConexiones> origen = servidorPrueba.conexiones(baseTemporal.nueva());
-            new clsCatalogos<efArticulos>(origen, sesion).agregar(new efArticulos { Id = "000001", Codigo = "A1", Descripcion = "Tortilla", Precio1 = 23.5m });
-            new clsDatos<efDocumentoSalida>(origen, sesion).agregar(new efDocumentoSalida { Id = "000001", Folio = "S-1", Total = 47m });
+            clsDatos<efDocumentoSalida> salidasOrigen = new clsDatos<efDocumentoSalida>(origen, sesion);
+            salidasOrigen.agregar(new efDocumentoSalida { Id = "000001", Folio = "S-1", Total = 47m });
             new clsDatos<efDesgloseSalida>(origen, sesion).agregar(new efDesgloseSalida { Id = "000001", IdDocumento = "000001", Cantidad = 2m });
             clsDocumentos<efDocumento> documentosOrigen = new clsDocumentos<efDocumento>(origen, sesion);
-            documentosOrigen.subir(new efArticulos(), token, servidor.rutas);
             documentosOrigen.subirDocumentoIndividual("000001", enumDocumento.Salida, enumDocumento.Salida, servidor.rutas, token);
+            // Los catalogos los sube la sincronizacion con el token que emite el servidor; aqui llegan con el de la prueba.
+            new clsClienteApi<efArticulos>(servidor.rutas).subir(token, "articulos", new List<efArticulos> { new efArticulos { Id = "000001", Codigo = "A1", Descripcion = "Tortilla", Precio1 = 23.5m } });
 
             List<modConexiones> destino = servidorPrueba.conexiones(baseTemporal.nueva());
             clsCatalogos<efArticulos> articulos = new clsCatalogos<efArticulos>(destino, sesion);
             articulos.descargar("articulos", token, servidor.rutas);
             new clsDocumentos<efDocumentoSalida>(destino, sesion).descargar("documentosalida", token, servidor.rutas);
             new clsDocumentos<efDesgloseSalida>(destino, sesion).descargar("desglosesalida", token, servidor.rutas);
+            clsDatos<efDocumentoSalida> salidasDestino = new clsDatos<efDocumentoSalida>(destino, sesion);
             Assert.Equal(23.5m, articulos.consultar("000001").Precio1);
-            Assert.Equal(47m, new clsDatos<efDocumentoSalida>(destino, sesion).consultar("000001").Total);
+            Assert.Equal(47m, salidasDestino.consultar("000001").Total);
             Assert.Equal(2m, new clsDatos<efDesgloseSalida>(destino, sesion).consultar("000001").Cantidad);
 
             // Lo subido queda sincronizado; un cambio local pendiente no se pierde al descargar.
-            efArticulos local = articulos.consultar("000001");
-            local.Precio1 = 30m;
-            articulos.editar(local);
-            new clsCatalogos<efArticulos>(origen, sesion).editar(new clsCatalogos<efArticulos>(origen, sesion).consultar("000001"));
-            documentosOrigen.subir(new efArticulos(), token, servidor.rutas);
-            articulos.descargar("articulos", token, servidor.rutas);
-            Assert.Equal(30m, articulos.consultar("000001").Precio1);
-            Assert.Single(System.Text.Json.JsonDocument.Parse(new clsClienteApi<efArticulos>(servidor.rutas).descargar(token, "articulos", null, null)).RootElement.EnumerateArray());
+            efDocumentoSalida local = salidasDestino.consultar("000001");
+            local.Total = 30m;
+            salidasDestino.editar(local);
+            salidasOrigen.editar(salidasOrigen.consultar("000001"));
+            documentosOrigen.subirDocumentoIndividual("000001", enumDocumento.Salida, enumDocumento.Salida, servidor.rutas, token);
+            new clsDocumentos<efDocumentoSalida>(destino, sesion).descargar("documentosalida", token, servidor.rutas);
+            Assert.Equal(30m, salidasDestino.consultar("000001").Total);
+            Assert.Single(System.Text.Json.JsonDocument.Parse(new clsClienteApi<efDocumentoSalida>(servidor.rutas).descargar(token, "documentosalida", null, null)).RootElement.EnumerateArray());
         }
 
         [Fact]

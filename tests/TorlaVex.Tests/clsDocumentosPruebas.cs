@@ -98,9 +98,10 @@ namespace TorlaVex.Tests
             Assert.Equal((renglon.Id, 3m), (filas.Single()["Id"].ToString(), Convert.ToDecimal(filas[0]["CantidadCapturada"])));
 
             datos.eliminar(renglon, "ana");
-            modDocumento leida = bd<efDocumento>().consultar(venta.documento.Id, enumDocumento.ventadirecta, true);
-            Assert.Equal((0m, 0, "ana"), (leida.documento.Total, leida.desgloses.Single().Estatus, leida.desgloses[0].UsuarioModificacion));
-            Assert.Empty(bd<efDocumento>().consultar(venta.documento.Id, enumDocumento.ventadirecta).desgloses);
+            modDocumento leida = bd<efDocumento>().consultar(venta.documento.Id, enumDocumento.ventadirecta, false);
+            efDesglose eliminado = datos.consultarDesglose(renglon.Id, enumDocumento.ventadirecta);
+            Assert.Equal((0m, 0, "ana"), (leida.documento.Total, eliminado.Estatus, eliminado.UsuarioModificacion));
+            Assert.Empty(leida.desgloses);
             Assert.Empty(await bd<efDocumento>().obtenerDesglose(venta.documento.Id, "ventadirecta", new List<modConexiones> { new modConexiones { Usuario = clsHelpers.encriptarAES(cadena) } }));
         }
 

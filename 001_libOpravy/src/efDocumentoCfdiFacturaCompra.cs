@@ -1,6 +1,0 @@
-namespace libOpravy
-{
-    public class efDocumentoCfdiFacturaCompra : efDocumentoCfdi
-    {
-    }
-}
