@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.EntityFrameworkCore;
-using System.Data;
 using System.Data.Common;
 
 namespace libOpravy
@@ -106,18 +105,14 @@ namespace libOpravy
         #region SQL
         public void escritura(string instruccionSql)
         {
-            using (DbConnection conexion = clsADConexion.abrirConexion(cadenaConexion))
-            using (DbCommand comando = clsADConexion.crearComando(conexion, instruccionSql))
-                comando.ExecuteNonQuery();
+            clsADConexion.escritura(cadenaConexion, instruccionSql);
         }
         /// <summary>
         /// Lector abierto; al cerrarlo se cierra su conexion.
         /// </summary>
         public DbDataReader lectura(string instruccionSql)
         {
-            DbConnection conexion = clsADConexion.abrirConexion(cadenaConexion);
-            DbCommand comando = clsADConexion.crearComando(conexion, instruccionSql);
-            return comando.ExecuteReader(CommandBehavior.CloseConnection);
+            return clsADConexion.lectura(cadenaConexion, instruccionSql);
         }
         /// <summary>
         /// El valor de la columna campo en el primer renglon, como texto ("" sin renglones).

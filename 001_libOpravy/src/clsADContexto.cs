@@ -52,18 +52,11 @@ namespace libOpravy
         {
             string llave = conexion.ConnectionString + "|" + nombreTabla + "|" + typeof(T).FullName;
             if (tablasVerificadas.ContainsKey(llave)) return;
-            using (DbCommand comando = conexion.CreateCommand())
-            {
-                comando.CommandText = conexion is SqlConnection
-                    ? "SELECT COUNT(*) FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = @tabla"
-                    : "SELECT COUNT(*) FROM sqlite_master WHERE type = 'table' AND name = @tabla COLLATE NOCASE";
-                DbParameter parametro = comando.CreateParameter();
-                parametro.ParameterName = "@tabla";
-                parametro.Value = nombreTabla;
-                comando.Parameters.Add(parametro);
+            using (DbCommand comando = clsADConexion.crearComando(conexion, conexion is SqlConnection
+                ? "SELECT COUNT(*) FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = @p0"
+                : "SELECT COUNT(*) FROM sqlite_master WHERE type = 'table' AND name = @p0 COLLATE NOCASE", new object[] { nombreTabla }))
                 if (Convert.ToInt32(comando.ExecuteScalar()) == 0)
                     this.GetService<IRelationalDatabaseCreator>().CreateTables();
-            }
             tablasVerificadas[llave] = true;
         }
     }

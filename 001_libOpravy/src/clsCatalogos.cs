@@ -28,7 +28,7 @@ namespace libOpravy
         {
             string tabla = tablaCatalogo(catalogo).ToString();
             foreach (string id in ids)
-                escritura("UPDATE Tabla." + tabla + " SET Estatus = 0, FechaModificacion = @p0 WHERE Id = @p1", new object[] { clsHelpers.DateNow(sesion.ZonaHoraria), id });
+                clsADConexion.escritura(cadenaConexion, "UPDATE Tabla." + tabla + " SET Estatus = 0, FechaModificacion = @p0 WHERE Id = @p1", new object[] { clsHelpers.DateNow(sesion.ZonaHoraria), id });
         }
         private static enumTablaCatalogo tablaCatalogo(enumCatalogo catalogo)
         {

@@ -27,15 +27,6 @@ namespace libOpravy
         }
 
         #region Catalogo
-        /// <summary>
-        /// Inserta el registro en la tabla dada; sin Id se le da el siguiente consecutivo.
-        /// </summary>
-        public void agregar(T entidad, string tabla)
-        {
-            if (string.IsNullOrEmpty(entidad.Id)) entidad.Id = siguienteId();
-            entidad.FechaCreacion = entidad.FechaModificacion = clsHelpers.DateNow(sesion.ZonaHoraria);
-            datos(tabla).agregar(entidad);
-        }
         public efEmpresas consultarEmpresa(string idEmpresa)
         {
             return datos<efEmpresas>().consultar(idEmpresa);

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.Data.Common;
 using System.Globalization;
-using System.Linq;
 using Microsoft.EntityFrameworkCore;
 
 namespace libOpravy
@@ -24,48 +22,11 @@ namespace libOpravy
                 return lector.Read() ? Convert.ToString(lector[0], CultureInfo.InvariantCulture) : "";
         }
         /// <summary>
-        /// Lector abierto de una instruccion con sus valores como parametros @p0, @p1...; al
-        /// cerrarlo se cierra su conexion.
-        /// </summary>
-        protected static DbDataReader lectura(string cadena, string instruccionSql, IList<object> valores)
-        {
-            DbConnection conexion = clsADConexion.abrirConexion(cadena);
-            try
-            {
-                return comando(conexion, instruccionSql, valores).ExecuteReader(CommandBehavior.CloseConnection);
-            }
-            catch
-            {
-                conexion.Dispose();
-                throw;
-            }
-        }
-        protected void escritura(string instruccionSql, IList<object> valores)
-        {
-            using (DbConnection conexion = clsADConexion.abrirConexion(cadenaConexion))
-            using (DbCommand instruccion = comando(conexion, instruccionSql, valores))
-                instruccion.ExecuteNonQuery();
-        }
-        private static DbCommand comando(DbConnection conexion, string instruccionSql, IList<object> valores)
-        {
-            DbCommand instruccion = clsADConexion.crearComando(conexion, instruccionSql);
-            for (int i = 0; i < valores.Count; i++)
-            {
-                DbParameter parametro = instruccion.CreateParameter();
-                parametro.ParameterName = "@p" + i;
-                parametro.Value = valores[i] ?? DBNull.Value;
-                instruccion.Parameters.Add(parametro);
-            }
-            return instruccion;
-        }
-        /// <summary>
         /// Campos de un reporte, en el orden de su Id.
         /// </summary>
         protected List<efReportesCampos> camposReporte(string idReporte)
         {
-            using (DbConnection conexion = clsADConexion.abrirConexion(cadenaConexion))
-            using (clsADContexto<efReportesCampos> bd = new clsADContexto<efReportesCampos>(conexion, clsADConexion.tablaDeEntidad(typeof(efReportesCampos))))
-                return bd.Set<efReportesCampos>().AsNoTracking().Where(c => c.IdReporte == idReporte).OrderBy(c => c.Id).ToList();
+            return consultarDonde<efReportesCampos>("reportescampos", c => c.IdReporte == idReporte);
         }
         #endregion
 

@@ -32,26 +32,29 @@ namespace libOpravy
 
         #region Tablas
         private static readonly JsonSerializerOptions opcionesJson = new JsonSerializerOptions { PropertyNameCaseInsensitive = true };
-        private static readonly Dictionary<string, Type> entidades = typeof(efEntidad).Assembly.GetTypes()
+        private static readonly (string tabla, Type tipo)[] entidades = typeof(efEntidad).Assembly.GetTypes()
             .Where(tipo => tipo.IsSubclassOf(typeof(efEntidad)) && tipo.Namespace == typeof(efEntidad).Namespace)
-            .ToDictionary(clsADConexion.tablaDeEntidad);
+            .Select(tipo => (clsADConexion.tablaDeEntidad(tipo), tipo)).ToArray();
         private static readonly string[] tiposDocumento = { "requisicion", "cotizacion", "compra", "venta", "solicitudentrada", "entrada", "solicitudsalida", "salida", "inventario", "facturacompra", "facturaventa", "rechazo", "devolucion", "pago", "cobro" };
         private static readonly string[] tablasDocumentos = tiposDocumento.Select(tipo => "documento" + tipo)
-            .Concat(new[] { "facturaventa", "facturacompra", "rechazo", "cobro" }.Select(tipo => "documentocfdi" + tipo)).ToArray();
+            .Concat(clsHelpers.tiposCfdi.Select(tipo => "documentocfdi" + tipo)).ToArray();
         private static readonly string[] tablasDesgloses = tiposDocumento.Select(tipo => "desglose" + tipo).ToArray();
         private static readonly string[] tablasCatalogos = { "configuraciones", "articulos", "clientes", "proveedores", "reportes", "reportescampos", "promociones", "validaciones" };
 
         /// <summary>
-        /// La entidad de una tabla: las de documentos, datos CFDI y desgloses se leen con su clase
-        /// base (como las guarda clsDocumentos); las demas con la clase de su nombre.
+        /// La entidad que guarda una tabla: las de documentos, datos CFDI y desgloses se leen con
+        /// su clase base (como las guarda clsDocumentos); las demas con la clase cuya tabla es ese
+        /// nombre, en plural ("Cliente") o al inicio del nombre ("ArticulosDBF"), la mas larga.
+        /// null si no hay ninguna.
         /// </summary>
-        private static Type entidadDeTabla(string tabla)
+        protected static Type entidadDeTabla(string tabla)
         {
             tabla = tabla.ToLower();
             if (tabla.StartsWith("documentocfdi")) return typeof(efDocumentoCfdi);
             if (tabla.StartsWith("documento")) return typeof(efDocumento);
             if (tabla.StartsWith("desglose")) return typeof(efDesglose);
-            return entidades.TryGetValue(tabla, out Type tipo) ? tipo : typeof(T);
+            return entidades.Where(e => e.tabla == tabla + "s" || e.tabla == tabla + "es" || tabla.StartsWith(e.tabla))
+                .OrderByDescending(e => e.tabla.Length).Select(e => e.tipo).FirstOrDefault();
         }
         /// <summary>
         /// Las tablas que sincronizan los miembros sin tabla: las de documentos para las clases de
@@ -63,13 +66,14 @@ namespace libOpravy
                 ? tablasDocumentos.Concat(tablasDesgloses).ToArray() : tablasCatalogos;
         }
         /// <summary>
-        /// Los renglones de la tabla que cumplen la condicion, con la consulta parametrizada de EF.
+        /// Los renglones de la tabla que cumplen la condicion, en el orden de su Id (la consulta
+        /// parametrizada de EF).
         /// </summary>
         protected List<X> consultarDonde<X>(string tabla, Expression<Func<X, bool>> condicion) where X : efEntidad
         {
             using (DbConnection conexion = clsADConexion.abrirConexion(cadenaDeTabla(tabla)))
             using (clsADContexto<X> bd = new clsADContexto<X>(conexion, tabla))
-                return bd.Set<X>().AsNoTracking().Where(condicion).ToList();
+                return bd.Set<X>().AsNoTracking().Where(condicion).OrderBy(x => x.Id).ToList();
         }
         #endregion
 
@@ -220,7 +224,7 @@ namespace libOpravy
         private void porTipo(string metodo, string tabla, string token, List<string> rutas, string busqueda, Func<efEntidad, bool> filtro)
         {
             tabla = tabla.ToLower();
-            typeof(clsDatos<T>).GetMethod(metodo, BindingFlags.Instance | BindingFlags.NonPublic).MakeGenericMethod(entidadDeTabla(tabla))
+            typeof(clsDatos<T>).GetMethod(metodo, BindingFlags.Instance | BindingFlags.NonPublic).MakeGenericMethod(entidadDeTabla(tabla) ?? typeof(T))
                 .Invoke(this, BindingFlags.DoNotWrapExceptions, null, new object[] { tabla, token, rutas, busqueda, filtro }, null);
         }
         /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
-using System.Linq;
 using Microsoft.EntityFrameworkCore;
 
 namespace libOpravy
@@ -40,26 +39,31 @@ namespace libOpravy
         }
         protected clsAD<X> datos<X>() where X : efEntidad
         {
-            return new clsAD<X>(cadenaDeTabla(clsADConexion.tablaDeEntidad(typeof(X))), sesion, false);
+            return datos<X>(clsADConexion.tablaDeEntidad(typeof(X)));
         }
-        protected clsAD<T> datos(string nombreTabla)
+        protected clsAD<X> datos<X>(string nombreTabla) where X : efEntidad
         {
-            return new clsAD<T>(cadenaDeTabla(nombreTabla), sesion, nombreTabla);
+            return new clsAD<X>(cadenaDeTabla(nombreTabla), sesion, nombreTabla);
         }
         #endregion
 
         #region Catalogo
-        /// <summary>
-        /// Inserta el registro y regresa su Id; sin Id se le da el siguiente consecutivo de seis
-        /// digitos.
-        /// </summary>
         public string agregar(T entidad)
         {
-            if (string.IsNullOrEmpty(entidad.Id)) entidad.Id = siguienteId();
+            return agregar(entidad, clsADConexion.tablaDeEntidad(typeof(T)));
+        }
+        /// <summary>
+        /// Inserta el registro en la tabla y regresa su Id; sin Id se le da el siguiente
+        /// consecutivo de seis digitos.
+        /// </summary>
+        public string agregar(T entidad, string tabla)
+        {
+            clsAD<T> ad = datos<T>(tabla);
+            if (string.IsNullOrEmpty(entidad.Id)) entidad.Id = siguienteId(ad, tabla);
             DateTime ahora = clsHelpers.DateNow(sesion.ZonaHoraria);
             if (entidad.FechaCreacion == default) entidad.FechaCreacion = ahora;
             entidad.FechaModificacion = ahora;
-            datos<T>().agregar(entidad);
+            ad.agregar(entidad);
             return entidad.Id;
         }
         public void agregar(List<T> entidades)
@@ -92,7 +96,7 @@ namespace libOpravy
             string instruccionSql = "SELECT * FROM Tabla." + (string.IsNullOrEmpty(tabla) ? clsADConexion.tablaDeEntidad(typeof(T)) : tabla)
                 + (string.IsNullOrWhiteSpace(condicion) ? "" : " WHERE " + condicion)
                 + (string.IsNullOrWhiteSpace(orden) ? "" : " ORDER BY " + orden);
-            return datos(string.IsNullOrEmpty(tabla) ? clsADConexion.tablaDeEntidad(typeof(T)) : tabla.ToLower()).consultarSql(instruccionSql);
+            return datos<T>(string.IsNullOrEmpty(tabla) ? clsADConexion.tablaDeEntidad(typeof(T)) : tabla.ToLower()).consultarSql(instruccionSql);
         }
         public void escribir(string instruccionSql)
         {
@@ -102,11 +106,11 @@ namespace libOpravy
         /// El mayor Id numerico de la tabla mas uno, con seis digitos (la consulta por Id crea la
         /// tabla cuando falta).
         /// </summary>
-        protected string siguienteId()
+        protected static string siguienteId<X>(clsAD<X> ad, string tabla) where X : efEntidad
         {
             long mayor = 0;
-            datos<T>().consultar("");
-            using (DbDataReader lector = datos<T>().lectura("SELECT Id FROM Tabla." + clsADConexion.tablaDeEntidad(typeof(T))))
+            ad.consultar("");
+            using (DbDataReader lector = ad.lectura("SELECT Id FROM Tabla." + tabla))
                 while (lector.Read())
                     if (long.TryParse(Convert.ToString(lector[0]), out long numero) && numero > mayor) mayor = numero;
             return (mayor + 1).ToString("000000");

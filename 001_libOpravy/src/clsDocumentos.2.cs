@@ -51,7 +51,7 @@ namespace libOpravy
         }
         public efDesglose consultarDesglose(string id, enumDocumento documento)
         {
-            return tabla<efDesglose>("desglose" + clsHelpers.tipoDocumento(documento)).consultar(id);
+            return datos<efDesglose>("desglose" + clsHelpers.tipoDocumento(documento)).consultar(id);
         }
         /// <summary>
         /// Los renglones activos del documento de desglose.IdDocumento en la tabla de su tipo.
@@ -186,7 +186,7 @@ namespace libOpravy
         /// </summary>
         public T consultarUltimo(string tabla)
         {
-            return leer<T>(tabla.ToLower(), x => true).LastOrDefault();
+            return consultarDonde<T>(tabla.ToLower(), x => true).LastOrDefault();
         }
         private static void copiarImportes(efDocumento desde, efDocumento hacia)
         {
@@ -205,11 +205,11 @@ namespace libOpravy
         /// </summary>
         public efArticulos buscarArticulo(string texto)
         {
-            return leer<efArticulos>("articulos", a => a.Estatus == 1 && (a.CodigoBarras == texto || a.Codigo == texto || a.Id == texto)).FirstOrDefault();
+            return consultarDonde<efArticulos>("articulos", a => a.Estatus == 1 && (a.CodigoBarras == texto || a.Codigo == texto || a.Id == texto)).FirstOrDefault();
         }
         public List<efArticulos> buscarArticulos(List<string> ids)
         {
-            List<efArticulos> encontrados = leer<efArticulos>("articulos", a => ids.Contains(a.Id));
+            List<efArticulos> encontrados = consultarDonde<efArticulos>("articulos", a => ids.Contains(a.Id));
             return ids.Select(id => encontrados.FirstOrDefault(a => a.Id == id)).Where(a => a != null).ToList();
         }
         /// <summary>
@@ -337,7 +337,7 @@ namespace libOpravy
                 string nombre = "desglose" + clsHelpers.tipoDocumento(nombreDocumento);
                 asegurarTabla(nombre);
                 List<DbDataRecord> registros = new List<DbDataRecord>();
-                using (DbDataReader lector = lectura(cadenaEmpresa(clsHelpers.desencriptarConexiones(conexionesEncriptadas)[0], sesion.IdEmpresa),
+                using (DbDataReader lector = clsADConexion.lectura(cadenaEmpresa(clsHelpers.desencriptarConexiones(conexionesEncriptadas)[0], sesion.IdEmpresa),
                     "SELECT Id, CodigoBarras, Descripcion, CantidadCapturada, PrecioCapturado, DescuentoCapturado, Total FROM Tabla." + nombre + " WHERE IdDocumento = @p0 AND Estatus <> 0 ORDER BY Id", new object[] { idDocumento ?? "" }))
                 {
                     DbEnumerator renglon = new DbEnumerator(lector);

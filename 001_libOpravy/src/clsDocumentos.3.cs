@@ -66,7 +66,7 @@ namespace libOpravy
         public efCorteCaja verificarCajaActiva()
         {
             string terminal = sesion.IdTerminal ?? "";
-            return leer<efCorteCaja>(clsADConexion.tablaDeEntidad(typeof(efCorteCaja)), c => c.UsuarioCierre == "" && c.Estatus == 1 && c.TerminalCreacion == terminal)
+            return consultarDonde<efCorteCaja>(clsADConexion.tablaDeEntidad(typeof(efCorteCaja)), c => c.UsuarioCierre == "" && c.Estatus == 1 && c.TerminalCreacion == terminal)
                 .OrderBy(c => c.FechaApertura).FirstOrDefault();
         }
         /// <summary>
@@ -85,8 +85,8 @@ namespace libOpravy
         public void calcularGastosCaja(efCorteCaja corte)
         {
             string id = corte.Id;
-            List<efDocumento> cobros = leer<efDocumento>("documentocobro", p => p.IdCorteCaja == id && p.Estatus == 1);
-            List<efDocumento> pagos = leer<efDocumento>("documentopago", p => p.IdCorteCaja == id && p.Estatus == 1);
+            List<efDocumento> cobros = consultarDonde<efDocumento>("documentocobro", p => p.IdCorteCaja == id && p.Estatus == 1);
+            List<efDocumento> pagos = consultarDonde<efDocumento>("documentopago", p => p.IdCorteCaja == id && p.Estatus == 1);
             decimal suma(List<efDocumento> lista, string codigo) => lista.Where(p => codigoFormaPago(p.FormaPago) == codigo).Sum(p => p.Total);
             corte.Efectivo = suma(cobros, "01");
             corte.Cheque = suma(cobros, "02");
@@ -108,10 +108,10 @@ namespace libOpravy
         {
             calcularGastosCaja(corte);
             string id = corte.Id;
-            List<efDocumento> ventas = leer<efDocumento>("documentoventa", d => d.IdCorteCaja == id && d.Estatus == 1);
-            List<efDocumento> devoluciones = leer<efDocumento>("documentodevolucion", d => d.IdCorteCaja == id && d.Estatus == 1);
+            List<efDocumento> ventas = consultarDonde<efDocumento>("documentoventa", d => d.IdCorteCaja == id && d.Estatus == 1);
+            List<efDocumento> devoluciones = consultarDonde<efDocumento>("documentodevolucion", d => d.IdCorteCaja == id && d.Estatus == 1);
             List<string> idsVentas = ventas.Select(d => d.Id).ToList();
-            List<efDesglose> renglonesVentas = leer<efDesglose>("desgloseventa", r => idsVentas.Contains(r.IdDocumento) && r.Estatus != 0);
+            List<efDesglose> renglonesVentas = consultarDonde<efDesglose>("desgloseventa", r => idsVentas.Contains(r.IdDocumento) && r.Estatus != 0);
             corte.VentaTotal = ventas.Sum(d => d.Total);
             corte.VentasIVA = renglonesVentas.Sum(r => r.Iva);
             corte.VentasIepsTotal = renglonesVentas.Sum(r => r.Ieps);
@@ -153,7 +153,7 @@ namespace libOpravy
             string nombre = tabla.ToLower();
             if (!nombre.StartsWith("desglose"))
             {
-                Type entidad = tipoDeTabla(nombre) ?? throw new Exception("No se puede importar a " + tabla);
+                Type entidad = entidadDeTabla(nombre) ?? throw new Exception("No se puede importar a " + tabla);
                 return (List<string>)GetType().GetMethod(nameof(importarRegistros), BindingFlags.NonPublic | BindingFlags.Instance).MakeGenericMethod(entidad)
                     .Invoke(this, new object[] { clsADConexion.tablaDeEntidad(entidad), columnas, filas, modo.Contains("agregar") });
             }
@@ -204,7 +204,7 @@ namespace libOpravy
         }
         private List<string> importarRegistros<X>(string nombre, string[] columnas, List<string[]> filas, bool soloNuevos) where X : efEntidad
         {
-            clsAD<X> ad = tabla<X>(nombre);
+            clsAD<X> ad = datos<X>(nombre);
             List<string> ids = new List<string>();
             foreach (string[] fila in filas)
             {
@@ -239,28 +239,12 @@ namespace libOpravy
             }
         }
         /// <summary>
-        /// La entidad que guarda una tabla: la de documentos, desgloses o datos CFDI por su prefijo;
-        /// si no, la clase cuya tabla es ese nombre, en plural ("Cliente") o al inicio del nombre
-        /// ("ArticulosDBF"), la mas larga.
-        /// </summary>
-        private static Type tipoDeTabla(string nombre)
-        {
-            nombre = nombre.ToLower();
-            if (nombre.StartsWith("documentocfdi")) return typeof(efDocumentoCfdi);
-            if (nombre.StartsWith("documento")) return typeof(efDocumento);
-            if (nombre.StartsWith("desglose")) return typeof(efDesglose);
-            return typeof(efEntidad).Assembly.GetTypes().Where(t => typeof(efEntidad).IsAssignableFrom(t) && t.Namespace == typeof(efEntidad).Namespace)
-                .Select(t => (tipo: t, tabla: clsADConexion.tablaDeEntidad(t)))
-                .Where(t => t.tabla == nombre + "s" || t.tabla == nombre + "es" || nombre.StartsWith(t.tabla))
-                .OrderByDescending(t => t.tabla.Length).Select(t => t.tipo).FirstOrDefault();
-        }
-        /// <summary>
         /// Los renglones activos de esos documentos como texto para importarTexto (columnas
         /// columnasDesglose, numeros con punto decimal).
         /// </summary>
         public string descargarDesglosesFacturarLocal(List<string> ids, enumTablaDesglose tabla, bool encabezados)
         {
-            List<efDesglose> lista = leer<efDesglose>(clsHelpers.descripcionListadoEnum(tabla), r => ids.Contains(r.IdDocumento) && r.Estatus != 0);
+            List<efDesglose> lista = consultarDonde<efDesglose>(clsHelpers.descripcionListadoEnum(tabla), r => ids.Contains(r.IdDocumento) && r.Estatus != 0);
             IEnumerable<string> lineas = lista.Select(r => string.Join("\t", columnasDesglose.Select(c => Convert.ToString(typeof(efDesglose).GetProperty(c).GetValue(r), CultureInfo.InvariantCulture))));
             return string.Join("\r\n", encabezados ? lineas.Prepend(string.Join("\t", columnasDesglose)) : lineas);
         }

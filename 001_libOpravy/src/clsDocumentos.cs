@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.Common;
 using System.Linq;
-using System.Linq.Expressions;
 using Microsoft.EntityFrameworkCore;
 
 namespace libOpravy
@@ -47,48 +46,23 @@ namespace libOpravy
             string prefijo = entidad is efDocumento ? "documento" : entidad is efDesglose ? "desglose" : entidad is efDocumentoCfdi ? "documentocfdi" : null;
             return prefijo == null ? clsADConexion.tablaDeEntidad(entidad.GetType()) : prefijo + tipoDe(entidad);
         }
-        private clsAD<X> tabla<X>(string nombre) where X : efEntidad
-        {
-            return new clsAD<X>(cadenaConexion, sesion, nombre);
-        }
-        /// <summary>
-        /// Registros de la tabla que cumplen la condicion (los valores van como parametros).
-        /// </summary>
-        private List<X> leer<X>(string nombre, Expression<Func<X, bool>> condicion) where X : efEntidad
-        {
-            using (DbConnection conexion = clsADConexion.abrirConexion(cadenaConexion))
-            using (clsADContexto<X> bd = new clsADContexto<X>(conexion, nombre))
-                return bd.Set<X>().AsNoTracking().Where(condicion).OrderBy(x => x.Id).ToList();
-        }
         private List<efDesglose> renglones(string tipo, string idDocumento)
         {
-            return leer<efDesglose>("desglose" + tipo, r => r.IdDocumento == idDocumento && r.Estatus != 0);
+            return consultarDonde<efDesglose>("desglose" + tipo, r => r.IdDocumento == idDocumento && r.Estatus != 0);
         }
         private efDocumento documento(string tipo, string id)
         {
-            return tabla<efDocumento>("documento" + tipo).consultar(id);
+            return datos<efDocumento>("documento" + tipo).consultar(id);
         }
         /// <summary>
         /// Crea la tabla cuando falta, con la entidad que la guarda.
         /// </summary>
         private void asegurarTabla(string nombre)
         {
-            Type tipo = tipoDeTabla(nombre);
+            Type tipo = entidadDeTabla(nombre);
             if (tipo == null || (tipo != typeof(efDocumento) && tipo != typeof(efDesglose) && tipo != typeof(efDocumentoCfdi) && clsADConexion.tablaDeEntidad(tipo) != nombre.ToLower())) return;
             using (DbConnection conexion = clsADConexion.abrirConexion(cadenaConexion))
                 ((IDisposable)Activator.CreateInstance(typeof(clsADContexto<>).MakeGenericType(tipo), conexion, nombre.ToLower())).Dispose();
-        }
-        /// <summary>
-        /// El mayor Id numerico de la tabla mas uno, con seis digitos.
-        /// </summary>
-        private static string siguienteId<X>(clsAD<X> ad, string nombre) where X : efEntidad
-        {
-            ad.consultar("");
-            long mayor = 0;
-            using (DbDataReader lector = ad.lectura("SELECT Id FROM Tabla." + nombre))
-                while (lector.Read())
-                    if (long.TryParse(Convert.ToString(lector[0]), out long numero) && numero > mayor) mayor = numero;
-            return (mayor + 1).ToString("000000");
         }
         private DateTime ahora => clsHelpers.DateNow(sesion.ZonaHoraria);
         #endregion
@@ -102,7 +76,7 @@ namespace libOpravy
         public string agregar<TE>(TE entidad) where TE : efEntidad
         {
             string nombre = nombreTabla(entidad);
-            clsAD<TE> ad = tabla<TE>(nombre);
+            clsAD<TE> ad = datos<TE>(nombre);
             if (string.IsNullOrEmpty(entidad.Id)) entidad.Id = siguienteId(ad, nombre);
             if (entidad.FechaCreacion == default) entidad.FechaCreacion = ahora;
             string tipo = tipoDe(entidad);
@@ -130,7 +104,7 @@ namespace libOpravy
         /// </summary>
         public bool editar<TE>(TE entidad) where TE : efEntidad
         {
-            clsAD<TE> ad = tabla<TE>(nombreTabla(entidad));
+            clsAD<TE> ad = datos<TE>(nombreTabla(entidad));
             TE anterior = ad.consultar(entidad.Id);
             if (anterior == null)
             {
@@ -147,7 +121,7 @@ namespace libOpravy
         /// </summary>
         public bool eliminar<TE>(TE entidad) where TE : efEntidad
         {
-            clsAD<TE> ad = tabla<TE>(nombreTabla(entidad));
+            clsAD<TE> ad = datos<TE>(nombreTabla(entidad));
             TE anterior = ad.consultar(entidad.Id);
             if (anterior == null) return false;
             TE eliminado = ad.consultar(entidad.Id);
@@ -177,7 +151,7 @@ namespace libOpravy
         /// </summary>
         public TE consultar<TE>(TE entidad) where TE : efEntidad
         {
-            return tabla<TE>(nombreTabla(entidad)).consultar(entidad.Id);
+            return datos<TE>(nombreTabla(entidad)).consultar(entidad.Id);
         }
         /// <summary>
         /// El valor de campo en el primer renglon de la tabla; la tabla puede nombrarse con
@@ -226,7 +200,7 @@ namespace libOpravy
         private efValidaciones validacion(string id)
         {
             if (validaciones == null)
-                validaciones = leer<efValidaciones>(clsADConexion.tablaDeEntidad(typeof(efValidaciones)), v => true).ToDictionary(v => v.Id);
+                validaciones = consultarDonde<efValidaciones>(clsADConexion.tablaDeEntidad(typeof(efValidaciones)), v => true).ToDictionary(v => v.Id);
             return id != null && validaciones.TryGetValue(id, out efValidaciones encontrada) ? encontrada : null;
         }
         /// <summary>
@@ -276,7 +250,7 @@ namespace libOpravy
             foreach (efDesglose renglon in renglones(tipo, documento.Id))
             {
                 moverExistencia(tipo, renglon, signo);
-                if (tipo == "inventario") tabla<efDesglose>("desglose" + tipo).editar(renglon, false);
+                if (tipo == "inventario") datos<efDesglose>("desglose" + tipo).editar(renglon, false);
             }
         }
         /// <summary>
@@ -341,11 +315,11 @@ namespace libOpravy
         {
             string id = guardado.Id;
             bool porCotizacion = tipo == "cotizacion" || tipo == "requisicion";
-            List<efDocumento> pagos = leer<efDocumento>(clsHelpers.esDocumentoCliente(tipo) ? "documentocobro" : "documentopago",
+            List<efDocumento> pagos = consultarDonde<efDocumento>(clsHelpers.esDocumentoCliente(tipo) ? "documentocobro" : "documentopago",
                 porCotizacion ? p => p.IdCotizacionRequisicion == id : p => p.IdVentaCompra == id);
             guardado.Abono = pagos.Where(p => afecta(p, v => v.AfectaFinanzas)).Sum(p => p.Total);
             guardado.Saldo = guardado.Total - guardado.Abono;
-            tabla<efDocumento>("documento" + tipo).editar(guardado, false);
+            datos<efDocumento>("documento" + tipo).editar(guardado, false);
         }
         #endregion
     }

@@ -262,7 +262,7 @@ namespace libOpravy
             {
                 string extension = Path.GetExtension(imagen).TrimStart('.').ToLowerInvariant();
                 if (!new[] { "png", "jpg", "jpeg", "gif", "bmp" }.Contains(extension)) continue;
-                File.WriteAllText(Path.ChangeExtension(imagen, ".html"), "<img src=\"data:image/" + extension + ";base64," + Convert.ToBase64String(File.ReadAllBytes(imagen)) + "\">");
+                File.WriteAllText(Path.ChangeExtension(imagen, ".html"), "<img src=\"" + encriptarB64(File.ReadAllBytes(imagen), extension) + "\">");
             }
             return carpeta;
         }

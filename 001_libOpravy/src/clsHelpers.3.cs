@@ -8,7 +8,7 @@ namespace libOpravy
         /// <summary>
         /// Tipos con datos CFDI propios (tablas documentocfdi&lt;tipo&gt;).
         /// </summary>
-        private static readonly string[] tiposCfdi = { "facturaventa", "facturacompra", "rechazo", "cobro" };
+        internal static readonly string[] tiposCfdi = { "facturaventa", "facturacompra", "rechazo", "cobro" };
         /// <summary>
         /// Tipos del lado del proveedor: se pagan con pagos; los demas son del cliente y se cobran.
         /// </summary>

@@ -96,7 +96,7 @@ namespace libOpravy
         {
             string cadena = esBaseDatosGeneral ? conexiones[0].Admin : cadenaConexion;
             List<object> valores = new List<object>();
-            return lectura(cadena, prepararInstruccion(reporte, condiciones, valores, cadena), valores);
+            return clsADConexion.lectura(cadena, prepararInstruccion(reporte, condiciones, valores, cadena), valores);
         }
         public DbDataReader ejecutarReporte(efReportes reporte, string textoBusqueda, string valorVariable, bool esBaseDatosGeneral)
         {
@@ -118,7 +118,7 @@ namespace libOpravy
         {
             if (ids.Count == 0) return new DataTable();
             string lista = string.Join(",", ids.Select((id, i) => "@p" + i));
-            return tablaDe(lectura(cadenaConexion, "SELECT Id IdArticulo, Codigo CodigoArticulo, Descripcion, 1 CantidadCapturada FROM Tabla.articulos WHERE Id IN (" + lista + ")", ids.Cast<object>().ToList()));
+            return tablaDe(clsADConexion.lectura(cadenaConexion, "SELECT Id IdArticulo, Codigo CodigoArticulo, Descripcion, 1 CantidadCapturada FROM Tabla.articulos WHERE Id IN (" + lista + ")", ids.Cast<object>().ToList()));
         }
         public string ejecutarReporteTexto(List<string> ids, enumDocumento tipoDocumento)
         {
@@ -173,7 +173,7 @@ namespace libOpravy
             {
                 string conteo = "SELECT COUNT(*) FROM (" + instruccionSql.Replace("[ORDEN]", grupo).Replace("[PAGINACION]", "") + ") conteo";
                 int registros;
-                using (DbDataReader lector = lectura(cadena, conteo, valores))
+                using (DbDataReader lector = clsADConexion.lectura(cadena, conteo, valores))
                     registros = lector.Read() ? Convert.ToInt32(lector[0]) : 0;
                 condiciones.TotalPaginas = Math.Max(1, (registros + condiciones.RegistrosPorPagina - 1) / condiciones.RegistrosPorPagina);
                 condiciones.NumeroPagina = Math.Clamp(condiciones.NumeroPagina, 1, condiciones.TotalPaginas);
