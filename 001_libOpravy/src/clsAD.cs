@@ -32,73 +32,68 @@ namespace libOpravy
         }
 
         #region Entidades
-        private clsADContexto<T> abrirContexto(DbConnection conexion)
+        private X usar<X>(Func<clsADContexto<T>, X> accion)
         {
-            return new clsADContexto<T>(conexion, nombreTabla);
+            return clsADContexto<T>.usar(cadenaConexion, nombreTabla, accion);
         }
         /// <summary>
         /// El registro con ese Id, o null si no existe.
         /// </summary>
         public T consultar(string id)
         {
-            using (DbConnection conexion = clsADConexion.abrirConexion(cadenaConexion))
-            using (clsADContexto<T> bd = abrirContexto(conexion))
-                return bd.Set<T>().Find(id);
+            return usar(bd => bd.Set<T>().Find(id));
         }
         /// <summary>
         /// Inserta el registro; falla si su Id ya existe.
         /// </summary>
         public void agregar(T entidad)
         {
-            using (DbConnection conexion = clsADConexion.abrirConexion(cadenaConexion))
-            using (clsADContexto<T> bd = abrirContexto(conexion))
+            usar(bd =>
             {
                 bd.Set<T>().Add(entidad);
-                bd.SaveChanges();
-            }
+                return bd.SaveChanges();
+            });
         }
         /// <summary>
         /// Inserta el registro solo cuando su Id no existe; nunca actualiza el guardado.
         /// </summary>
         public void agregarSiNoExiste(T entidad)
         {
-            using (DbConnection conexion = clsADConexion.abrirConexion(cadenaConexion))
-            using (clsADContexto<T> bd = abrirContexto(conexion))
+            usar(bd =>
             {
-                if (bd.Set<T>().Find(entidad.Id) != null) return;
+                if (bd.Set<T>().Find(entidad.Id) != null) return 0;
                 bd.Set<T>().Add(entidad);
-                bd.SaveChanges();
-            }
+                return bd.SaveChanges();
+            });
         }
         public void editar(T entidad, bool _sincronizar)
         {
-            using (DbConnection conexion = clsADConexion.abrirConexion(cadenaConexion))
-            using (clsADContexto<T> bd = abrirContexto(conexion))
+            usar(bd =>
             {
                 bd.Set<T>().Update(entidad);
-                bd.SaveChanges();
-            }
+                return bd.SaveChanges();
+            });
         }
         public void eliminar(string id)
         {
-            using (DbConnection conexion = clsADConexion.abrirConexion(cadenaConexion))
-            using (clsADContexto<T> bd = abrirContexto(conexion))
+            usar(bd =>
             {
                 T entidad = bd.Set<T>().Find(id);
-                if (entidad == null) return;
+                if (entidad == null) return 0;
                 bd.Set<T>().Remove(entidad);
-                bd.SaveChanges();
-            }
+                return bd.SaveChanges();
+            });
         }
         /// <summary>
         /// Los registros que regresa una consulta SQL sobre la tabla de T.
         /// </summary>
         internal List<T> consultarSql(string instruccionSql)
         {
-            using (DbConnection conexion = clsADConexion.abrirConexion(cadenaConexion))
-            using (clsADContexto<T> bd = abrirContexto(conexion))
-            using (DbCommand comando = clsADConexion.crearComando(conexion, instruccionSql))
-                return bd.Set<T>().FromSqlRaw(comando.CommandText).AsNoTracking().ToList();
+            return usar(bd =>
+            {
+                using (DbCommand comando = clsADConexion.crearComando(bd.Database.GetDbConnection(), instruccionSql))
+                    return bd.Set<T>().FromSqlRaw(comando.CommandText).AsNoTracking().ToList();
+            });
         }
         #endregion
 

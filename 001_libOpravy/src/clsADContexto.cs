@@ -29,6 +29,15 @@ namespace libOpravy
             crearTablaSiNoExiste();
         }
 
+        /// <summary>
+        /// Corre la accion con un contexto de la tabla sobre su propia conexion, y los cierra.
+        /// </summary>
+        internal static X usar<X>(string cadenaConexion, string nombreTabla, Func<clsADContexto<T>, X> accion)
+        {
+            using (DbConnection conexion = clsADConexion.abrirConexion(cadenaConexion))
+            using (clsADContexto<T> bd = new clsADContexto<T>(conexion, nombreTabla))
+                return accion(bd);
+        }
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
         {
             if (conexion is SqlConnection) optionsBuilder.UseSqlServer(conexion);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.Common;
 using System.Globalization;
-using Microsoft.EntityFrameworkCore;
 
 namespace libOpravy
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.Common;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
@@ -71,9 +70,7 @@ namespace libOpravy
         /// </summary>
         protected List<X> consultarDonde<X>(string tabla, Expression<Func<X, bool>> condicion) where X : efEntidad
         {
-            using (DbConnection conexion = clsADConexion.abrirConexion(cadenaDeTabla(tabla)))
-            using (clsADContexto<X> bd = new clsADContexto<X>(conexion, tabla))
-                return bd.Set<X>().AsNoTracking().Where(condicion).OrderBy(x => x.Id).ToList();
+            return clsADContexto<X>.usar(cadenaDeTabla(tabla), tabla, bd => bd.Set<X>().AsNoTracking().Where(condicion).OrderBy(x => x.Id).ToList());
         }
         #endregion
 
@@ -236,9 +233,7 @@ namespace libOpravy
             string cadena = cadenaDeTabla(tabla);
             DateTime? desde = null;
             if (busqueda == null && filtro == null)
-                using (DbConnection conexion = clsADConexion.abrirConexion(cadena))
-                using (clsADContexto<X> bd = new clsADContexto<X>(conexion, tabla))
-                    desde = bd.Set<X>().Max(renglon => (DateTime?)renglon.FechaActualizacion);
+                desde = clsADContexto<X>.usar(cadena, tabla, bd => bd.Set<X>().Max(renglon => (DateTime?)renglon.FechaActualizacion));
             List<X> renglones = JsonSerializer.Deserialize<List<X>>(new clsClienteApi<X>(rutas).descargar(token, tabla, desde, busqueda), opcionesJson);
             clsAD<X> datosTabla = new clsAD<X>(cadena, sesion, tabla);
             foreach (X renglon in renglones.Where(renglon => filtro == null || filtro(renglon)))

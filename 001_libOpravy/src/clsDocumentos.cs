@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.Common;
 using System.Linq;
-using Microsoft.EntityFrameworkCore;
 
 namespace libOpravy
 {
