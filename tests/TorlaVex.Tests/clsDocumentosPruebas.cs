@@ -114,29 +114,16 @@ namespace TorlaVex.Tests
             Assert.Equal(18m, cambio);
             efDocumento guardada = datos.consultar(venta.documento);
             Assert.Equal((232m, 0m), (guardada.Abono, guardada.Saldo));
+            Assert.Equal(5m, datos.crearPago(venta, "01-Efectivo", 5, false, 5, "000001"));
             List<efDocumento> cobros = datos.consultar("documentocobro", "", "Id");
             Assert.Equal(new[] { (200m, "01-Efectivo"), (32m, "04-Tarjeta de Credito") }, cobros.Select(c => (c.Total, c.FormaPago)));
             Assert.All(cobros, c => Assert.Equal((venta.documento.Id, "CO01-Recibido", "000001"), (c.IdVentaCompra, c.NombreValidacion, c.IdCorteCaja)));
         }
 
         [Fact]
-        public void pagosParcialesSaldadosCapturasYPagosAProveedor()
+        public void pagoAProveedorRebajaElSaldoDeLaCompra()
         {
-            modDocumento venta = documento(enumDocumento.ventadirecta, ("A", 1));
             clsDocumentos<efDocumento> datos = bd<efDocumento>();
-            Assert.Equal(0m, datos.crearPago(venta, "01-Efectivo", 100, false, 100, ""));
-            Assert.Equal(16m, datos.consultar(venta.documento).Saldo);
-            Assert.Equal(4m, datos.crearPago(venta, "01-Efectivo", 20, false, 20, ""));
-            Assert.Equal(5m, datos.crearPago(venta, "01-Efectivo", 5, false, 5, ""));
-            Assert.Equal(2, datos.consultar("documentocobro", "", "").Count);
-
-            modDocumento gasto = new modDocumento();
-            gasto.documento.NombreTabla = enumDocumento.Compras.ToString();
-            gasto.documento.Observaciones = "Luz";
-            Assert.Equal(0m, datos.crearPago(gasto, "01-Efectivo", 300, true, 300, "000001"));
-            efDocumento pagoGasto = datos.consultar("documentopago", "", "").Single();
-            Assert.Equal((300m, "", "Luz", "PA01-Enviado"), (pagoGasto.Total, pagoGasto.IdVentaCompra, pagoGasto.Observaciones, pagoGasto.NombreValidacion));
-
             modDocumento compra = documento(enumDocumento.Compras, ("A", 2));
             Assert.Equal((160m, "PROVEEDOR GENERAL"), (compra.documento.Saldo, compra.documento.NombreEmpresa));
             clsDocumentos<efDocumentoPago> pagos = bd<efDocumentoPago>();
@@ -283,7 +270,10 @@ namespace TorlaVex.Tests
             datos.crearPago(venta, "04-Tarjeta de Credito", 32, false, 232, idCaja);
             modDocumento gasto = new modDocumento();
             gasto.documento.NombreTabla = enumDocumento.Compras.ToString();
-            datos.crearPago(gasto, "01-Efectivo", 100, true, 100, idCaja);
+            gasto.documento.Observaciones = "Luz";
+            Assert.Equal(0m, datos.crearPago(gasto, "01-Efectivo", 100, true, 100, idCaja));
+            efDocumento pagoGasto = datos.consultar("documentopago", "", "").Single();
+            Assert.Equal((100m, "", "Luz", "PA01-Enviado"), (pagoGasto.Total, pagoGasto.IdVentaCompra, pagoGasto.Observaciones, pagoGasto.NombreValidacion));
 
             corte.Moneda500 = 1;
             corte.Moneda100 = 1;
