@@ -64,10 +64,8 @@ namespace libOpravy
         /// Los reportes con esos Id y sus campos como XML (una lista de modReporte), para copiarlos
         /// a otra base.
         /// </summary>
-        public string exportarModelo(List<string> ids, modReporte modelo, enumExtensionesArchivo extension)
+        public string exportarModelo(List<string> ids, modReporte _modelo, enumExtensionesArchivo _extension)
         {
-            if (extension != enumExtensionesArchivo.XML && extension != enumExtensionesArchivo.XML_AGENDA)
-                throw new NotSupportedException("Los modelos se exportan como XML");
             List<modReporte> reportes = new List<modReporte>();
             foreach (string id in ids)
             {
