@@ -249,6 +249,15 @@ namespace libOpravy
             return string.Join("\r\n", encabezados ? lineas.Prepend(string.Join("\t", columnasDesglose)) : lineas);
         }
         /// <summary>
+        /// Baja del servidor los renglones de esos documentos y los regresa como texto, igual que
+        /// descargarDesglosesFacturarLocal.
+        /// </summary>
+        public string descargarDesglosesFacturar(List<string> ids, enumTablaDesglose tabla, bool encabezados, List<string> rutas)
+        {
+            descargarRenglones(clsHelpers.descripcionListadoEnum(tabla), obtenerUltimoToken(rutas), rutas, renglon => ids.Contains(((efDesglose)renglon).IdDocumento));
+            return descargarDesglosesFacturarLocal(ids, tabla, encabezados);
+        }
+        /// <summary>
         /// Documento nuevo en captura con los renglones del texto; regresa su Id ("" si el texto no
         /// trae renglones).
         /// </summary>

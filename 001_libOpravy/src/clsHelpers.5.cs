@@ -8,6 +8,16 @@ namespace libOpravy
 {
     public static partial class clsHelpers
     {
+        #region Identificadores
+        /// <summary>
+        /// Identificador unico nuevo, en 32 digitos hexadecimales sin guiones.
+        /// </summary>
+        public static string crearGUID()
+        {
+            return Guid.NewGuid().ToString("N");
+        }
+        #endregion
+
         #region Timbrado
         /// <summary>
         /// Texto de un recurso incrustado en esta libreria; con agregarExtension el nombre se busca
