@@ -37,14 +37,14 @@ namespace SW.Services.Stamp
         /// Checks that the XML is a sealed CFDI 4.0 whose Sello verifies with its Certificado over
         /// the cadena original, and returns it with a TimbreFiscalDigital in its Complemento.
         /// </summary>
-        public StampResponseV4 TimbrarV4(string xml, bool isb64 = false)
+        public StampResponseV4 TimbrarV4(string xml, bool _isb64)
         {
             XmlDocument documento = new XmlDocument();
             try
             {
-                documento.LoadXml(isb64 ? Encoding.UTF8.GetString(Convert.FromBase64String(xml)) : xml);
+                documento.LoadXml(xml);
             }
-            catch (Exception ex) when (ex is XmlException || ex is FormatException)
+            catch (XmlException ex)
             {
                 return Response.error<StampResponseV4>("XML mal formado.", ex.Message);
             }
