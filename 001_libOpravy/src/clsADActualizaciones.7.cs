@@ -55,8 +55,8 @@ namespace libOpravy
             clsTr.agregarSiNoExiste(nuevoReporteCampos);
         }
         /// <summary>
-        /// The Documento column holds the table the row comes from; the older listing screen opens
-        /// and imports XML into a row by that value.
+        /// The Documento column holds the table the row comes from; the listing opens the row's
+        /// document by that value.
         /// </summary>
         private void crearReporteListadoCompras()
         {
@@ -844,8 +844,7 @@ namespace libOpravy
             clsTr.agregarSiNoExiste(nuevoReporteCampos);
         }
         /// <summary>
-        /// Purchases that have a supplier invoice (documentofacturacompra.IdVentaCompra); the
-        /// older listing offers the article comparison for these rows.
+        /// Purchases that have a supplier invoice (documentofacturacompra.IdVentaCompra).
         /// </summary>
         private void crearReporteListadoComprasFacturadas()
         {
