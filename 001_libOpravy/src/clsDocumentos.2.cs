@@ -327,17 +327,17 @@ namespace libOpravy
         }
         /// <summary>
         /// Los renglones activos del documento para la tabla de la pantalla (registros con Id,
-        /// CodigoBarras, Descripcion, CantidadCapturada, PrecioCapturado, DescuentoCapturado y Total),
-        /// leidos de la base de la empresa de esas conexiones.
+        /// CodigoBarras, Descripcion, CantidadCapturada, PrecioCapturado, DescuentoCapturado y Total).
+        /// Las conexiones que pasa la pantalla son las de la sesion, con las que se construyo.
         /// </summary>
-        public Task<List<DbDataRecord>> obtenerDesglose(string idDocumento, string nombreDocumento, List<modConexiones> conexionesEncriptadas)
+        public Task<List<DbDataRecord>> obtenerDesglose(string idDocumento, string nombreDocumento, List<modConexiones> _conexionesEncriptadas)
         {
             return Task.Run(() =>
             {
                 string nombre = "desglose" + clsHelpers.tipoDocumento(nombreDocumento);
                 asegurarTabla(nombre);
                 List<DbDataRecord> registros = new List<DbDataRecord>();
-                using (DbDataReader lector = clsADConexion.lectura(cadenaEmpresa(clsHelpers.desencriptarConexiones(conexionesEncriptadas)[0], sesion.IdEmpresa),
+                using (DbDataReader lector = clsADConexion.lectura(cadenaConexion,
                     "SELECT Id, CodigoBarras, Descripcion, CantidadCapturada, PrecioCapturado, DescuentoCapturado, Total FROM Tabla." + nombre + " WHERE IdDocumento = @p0 AND Estatus <> 0 ORDER BY Id", new object[] { idDocumento ?? "" }))
                 {
                     DbEnumerator renglon = new DbEnumerator(lector);
