@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.EntityFrameworkCore;
-using System.Data;
 using System.Data.Common;
 
 namespace libOpravy
@@ -14,7 +13,6 @@ namespace libOpravy
     public class clsAD<T> where T : efEntidad
     {
         private readonly string cadenaConexion;
-        private readonly modSesion sesion;
         private readonly string nombreTabla;
 
         public clsAD(string cadenaConexion, modSesion sesion) : this(cadenaConexion, sesion, true)
@@ -27,99 +25,89 @@ namespace libOpravy
         public clsAD(string cadenaConexion, modSesion sesion, bool _baseSucursal) : this(cadenaConexion, sesion, clsADConexion.tablaDeEntidad(typeof(T)))
         {
         }
-        internal clsAD(string cadenaConexion, modSesion sesion, string nombreTabla)
+        internal clsAD(string cadenaConexion, modSesion _sesion, string nombreTabla)
         {
             this.cadenaConexion = cadenaConexion;
-            this.sesion = sesion;
             this.nombreTabla = nombreTabla;
         }
 
         #region Entidades
-        private clsADContexto<T> abrirContexto(DbConnection conexion)
+        private X usar<X>(Func<clsADContexto<T>, X> accion)
         {
-            return new clsADContexto<T>(conexion, nombreTabla);
+            return clsADContexto<T>.usar(cadenaConexion, nombreTabla, accion);
         }
         /// <summary>
         /// El registro con ese Id, o null si no existe.
         /// </summary>
         public T consultar(string id)
         {
-            using (DbConnection conexion = clsADConexion.abrirConexion(cadenaConexion))
-            using (clsADContexto<T> bd = abrirContexto(conexion))
-                return bd.Set<T>().Find(id);
+            return usar(bd => bd.Set<T>().Find(id));
         }
         /// <summary>
         /// Inserta el registro; falla si su Id ya existe.
         /// </summary>
         public void agregar(T entidad)
         {
-            using (DbConnection conexion = clsADConexion.abrirConexion(cadenaConexion))
-            using (clsADContexto<T> bd = abrirContexto(conexion))
+            usar(bd =>
             {
                 bd.Set<T>().Add(entidad);
-                bd.SaveChanges();
-            }
+                return bd.SaveChanges();
+            });
         }
         /// <summary>
         /// Inserta el registro solo cuando su Id no existe; nunca actualiza el guardado.
         /// </summary>
         public void agregarSiNoExiste(T entidad)
         {
-            using (DbConnection conexion = clsADConexion.abrirConexion(cadenaConexion))
-            using (clsADContexto<T> bd = abrirContexto(conexion))
+            usar(bd =>
             {
-                if (bd.Set<T>().Find(entidad.Id) != null) return;
+                if (bd.Set<T>().Find(entidad.Id) != null) return 0;
                 bd.Set<T>().Add(entidad);
-                bd.SaveChanges();
-            }
+                return bd.SaveChanges();
+            });
         }
         public void editar(T entidad, bool _sincronizar)
         {
-            using (DbConnection conexion = clsADConexion.abrirConexion(cadenaConexion))
-            using (clsADContexto<T> bd = abrirContexto(conexion))
+            usar(bd =>
             {
                 bd.Set<T>().Update(entidad);
-                bd.SaveChanges();
-            }
+                return bd.SaveChanges();
+            });
         }
         public void eliminar(string id)
         {
-            using (DbConnection conexion = clsADConexion.abrirConexion(cadenaConexion))
-            using (clsADContexto<T> bd = abrirContexto(conexion))
+            usar(bd =>
             {
                 T entidad = bd.Set<T>().Find(id);
-                if (entidad == null) return;
+                if (entidad == null) return 0;
                 bd.Set<T>().Remove(entidad);
-                bd.SaveChanges();
-            }
+                return bd.SaveChanges();
+            });
         }
         /// <summary>
         /// Los registros que regresa una consulta SQL sobre la tabla de T.
         /// </summary>
         internal List<T> consultarSql(string instruccionSql)
         {
-            using (DbConnection conexion = clsADConexion.abrirConexion(cadenaConexion))
-            using (clsADContexto<T> bd = abrirContexto(conexion))
-            using (DbCommand comando = clsADConexion.crearComando(conexion, instruccionSql))
-                return bd.Set<T>().FromSqlRaw(comando.CommandText).AsNoTracking().ToList();
+            return usar(bd =>
+            {
+                using (DbCommand comando = clsADConexion.crearComando(bd.Database.GetDbConnection(), instruccionSql))
+                    return bd.Set<T>().FromSqlRaw(comando.CommandText).AsNoTracking().ToList();
+            });
         }
         #endregion
 
         #region SQL
         public void escritura(string instruccionSql)
         {
-            using (DbConnection conexion = clsADConexion.abrirConexion(cadenaConexion))
-            using (DbCommand comando = clsADConexion.crearComando(conexion, instruccionSql))
-                comando.ExecuteNonQuery();
+            clsADConexion.escritura(cadenaConexion, instruccionSql);
         }
         /// <summary>
         /// Lector abierto; al cerrarlo se cierra su conexion.
         /// </summary>
         public DbDataReader lectura(string instruccionSql)
         {
-            DbConnection conexion = clsADConexion.abrirConexion(cadenaConexion);
-            DbCommand comando = clsADConexion.crearComando(conexion, instruccionSql);
-            return comando.ExecuteReader(CommandBehavior.CloseConnection);
+            return clsADConexion.lectura(cadenaConexion, instruccionSql);
         }
         /// <summary>
         /// El valor de la columna campo en el primer renglon, como texto ("" sin renglones).

@@ -30,16 +30,16 @@ namespace libOpravy
             return nuevo;
         }
         /// <summary>
-        /// El documento guardado con sus datos CFDI y sus renglones (con los eliminados si se pide).
+        /// El documento guardado con sus datos CFDI y sus renglones activos.
         /// </summary>
-        public modDocumento consultar(string id, enumDocumento documento, bool incluirEliminados = false)
+        public modDocumento consultar(string id, enumDocumento documento, bool _opcion = false)
         {
             string tipo = clsHelpers.tipoDocumento(documento);
             modDocumento consultado = new modDocumento { documento = this.documento(tipo, id) ?? throw new Exception("No existe el documento " + id) };
             efDocumentoCfdi cfdi = new efDocumentoCfdi { Id = id, NombreTabla = tipo };
             if (clsHelpers.esDocumentoCfdi(tipo)) consultado.documentocfdi = consultar(cfdi) ?? cfdi;
             else consultado.documentocfdi = cfdi;
-            consultado.desgloses = incluirEliminados ? leer<efDesglose>("desglose" + tipo, r => r.IdDocumento == id) : renglones(tipo, id);
+            consultado.desgloses = renglones(tipo, id);
             return consultado;
         }
         /// <summary>
@@ -51,7 +51,7 @@ namespace libOpravy
         }
         public efDesglose consultarDesglose(string id, enumDocumento documento)
         {
-            return tabla<efDesglose>("desglose" + clsHelpers.tipoDocumento(documento)).consultar(id);
+            return datos<efDesglose>("desglose" + clsHelpers.tipoDocumento(documento)).consultar(id);
         }
         /// <summary>
         /// Los renglones activos del documento de desglose.IdDocumento en la tabla de su tipo.
@@ -186,7 +186,7 @@ namespace libOpravy
         /// </summary>
         public T consultarUltimo(string tabla)
         {
-            return leer<T>(tabla.ToLower(), x => true).LastOrDefault();
+            return consultarDonde<T>(tabla.ToLower(), x => true).LastOrDefault();
         }
         private static void copiarImportes(efDocumento desde, efDocumento hacia)
         {
@@ -205,11 +205,11 @@ namespace libOpravy
         /// </summary>
         public efArticulos buscarArticulo(string texto)
         {
-            return leer<efArticulos>("articulos", a => a.Estatus == 1 && (a.CodigoBarras == texto || a.Codigo == texto || a.Id == texto)).FirstOrDefault();
+            return consultarDonde<efArticulos>("articulos", a => a.Estatus == 1 && (a.CodigoBarras == texto || a.Codigo == texto || a.Id == texto)).FirstOrDefault();
         }
         public List<efArticulos> buscarArticulos(List<string> ids)
         {
-            List<efArticulos> encontrados = leer<efArticulos>("articulos", a => ids.Contains(a.Id));
+            List<efArticulos> encontrados = consultarDonde<efArticulos>("articulos", a => ids.Contains(a.Id));
             return ids.Select(id => encontrados.FirstOrDefault(a => a.Id == id)).Where(a => a != null).ToList();
         }
         /// <summary>
@@ -327,17 +327,17 @@ namespace libOpravy
         }
         /// <summary>
         /// Los renglones activos del documento para la tabla de la pantalla (registros con Id,
-        /// CodigoBarras, Descripcion, CantidadCapturada, PrecioCapturado, DescuentoCapturado y Total),
-        /// leidos de la base de la empresa de esas conexiones.
+        /// CodigoBarras, Descripcion, CantidadCapturada, PrecioCapturado, DescuentoCapturado y Total).
+        /// Las conexiones que pasa la pantalla son las de la sesion, con las que se construyo.
         /// </summary>
-        public Task<List<DbDataRecord>> obtenerDesglose(string idDocumento, string nombreDocumento, List<modConexiones> conexionesEncriptadas)
+        public Task<List<DbDataRecord>> obtenerDesglose(string idDocumento, string nombreDocumento, List<modConexiones> _conexionesEncriptadas)
         {
             return Task.Run(() =>
             {
                 string nombre = "desglose" + clsHelpers.tipoDocumento(nombreDocumento);
                 asegurarTabla(nombre);
                 List<DbDataRecord> registros = new List<DbDataRecord>();
-                using (DbDataReader lector = lectura(cadenaEmpresa(clsHelpers.desencriptarConexiones(conexionesEncriptadas)[0], sesion.IdEmpresa),
+                using (DbDataReader lector = clsADConexion.lectura(cadenaConexion,
                     "SELECT Id, CodigoBarras, Descripcion, CantidadCapturada, PrecioCapturado, DescuentoCapturado, Total FROM Tabla." + nombre + " WHERE IdDocumento = @p0 AND Estatus <> 0 ORDER BY Id", new object[] { idDocumento ?? "" }))
                 {
                     DbEnumerator renglon = new DbEnumerator(lector);
