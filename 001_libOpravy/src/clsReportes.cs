@@ -96,7 +96,7 @@ namespace libOpravy
         {
             string cadena = esBaseDatosGeneral ? conexiones[0].Admin : cadenaConexion;
             List<object> valores = new List<object>();
-            return lectura(cadena, prepararInstruccion(reporte, condiciones, valores, cadena), valores);
+            return clsADConexion.lectura(cadena, prepararInstruccion(reporte, condiciones, valores, cadena), valores);
         }
         public DbDataReader ejecutarReporte(efReportes reporte, string textoBusqueda, string valorVariable, bool esBaseDatosGeneral)
         {
@@ -118,7 +118,7 @@ namespace libOpravy
         {
             if (ids.Count == 0) return new DataTable();
             string lista = string.Join(",", ids.Select((id, i) => "@p" + i));
-            return tablaDe(lectura(cadenaConexion, "SELECT Id IdArticulo, Codigo CodigoArticulo, Descripcion, 1 CantidadCapturada FROM Tabla.articulos WHERE Id IN (" + lista + ")", ids.Cast<object>().ToList()));
+            return tablaDe(clsADConexion.lectura(cadenaConexion, "SELECT Id IdArticulo, Codigo CodigoArticulo, Descripcion, 1 CantidadCapturada FROM Tabla.articulos WHERE Id IN (" + lista + ")", ids.Cast<object>().ToList()));
         }
         public string ejecutarReporteTexto(List<string> ids, enumDocumento tipoDocumento)
         {
@@ -173,7 +173,7 @@ namespace libOpravy
             {
                 string conteo = "SELECT COUNT(*) FROM (" + instruccionSql.Replace("[ORDEN]", grupo).Replace("[PAGINACION]", "") + ") conteo";
                 int registros;
-                using (DbDataReader lector = lectura(cadena, conteo, valores))
+                using (DbDataReader lector = clsADConexion.lectura(cadena, conteo, valores))
                     registros = lector.Read() ? Convert.ToInt32(lector[0]) : 0;
                 condiciones.TotalPaginas = Math.Max(1, (registros + condiciones.RegistrosPorPagina - 1) / condiciones.RegistrosPorPagina);
                 condiciones.NumeroPagina = Math.Clamp(condiciones.NumeroPagina, 1, condiciones.TotalPaginas);
@@ -271,14 +271,13 @@ namespace libOpravy
         }
         /// <summary>
         /// FormatoImpresion con los valores: cada [Columna] toma el valor del primer renglon, y lo
-        /// que va entre [INICIODESGLOSE] y [FINDESGLOSE] se repite por renglon (de datosDetalle
-        /// cuando se da; un renglon con columna Copias se repite esas veces). Sin formato, o con
-        /// tipoFormato tabla, los datos van como tabla. datos se usa en lugar de correr el reporte.
+        /// que va entre [INICIODESGLOSE] y [FINDESGLOSE] se repite por renglon (un renglon con
+        /// columna Copias se repite esas veces). Sin formato, o con tipoFormato tabla, los datos van
+        /// como tabla. datos se usa en lugar de correr el reporte.
         /// </summary>
-        public string formatoImpresionHtml(efReportes reporte, modCondicionesReporte condiciones, enumFormatosImpresionDocumentos tipoFormato, DbDataReader datos = null, DbDataReader datosDetalle = null, bool esBaseDatosGeneral = false)
+        public string formatoImpresionHtml(efReportes reporte, modCondicionesReporte condiciones, enumFormatosImpresionDocumentos tipoFormato, DbDataReader datos = null, DbDataReader _datosDetalle = null, bool esBaseDatosGeneral = false)
         {
             DataTable tabla = tablaDe(datos ?? ejecutarReporte(reporte, condiciones, esBaseDatosGeneral));
-            DataTable detalle = datosDetalle == null ? tabla : tablaDe(datosDetalle);
             string formato = reporte.FormatoImpresion;
             string estilo = tipoFormato == enumFormatosImpresionDocumentos.PAPEL_TICKER ? "<style>@page{size:80mm auto;margin:2mm}</style>"
                 : tipoFormato == enumFormatosImpresionDocumentos.PAPEL_CARTA || tipoFormato == enumFormatosImpresionDocumentos.carta ? "<style>@page{size:letter}</style>" : "";
@@ -290,7 +289,7 @@ namespace libOpravy
             if (fin < 0) return estilo + llenarMarcadores(formato, primero);
             string bloque = formato.Substring(inicio + inicioDesglose.Length, fin - inicio - inicioDesglose.Length);
             StringBuilder renglones = new StringBuilder();
-            foreach (DataRow renglon in detalle.Rows)
+            foreach (DataRow renglon in tabla.Rows)
             {
                 int copias = renglon.Table.Columns.Contains("Copias") ? (int)clsHelpers.convertirDecimal(renglon["Copias"]) : 1;
                 for (int copia = 0; copia < copias; copia++) renglones.Append(llenarMarcadores(bloque, renglon));
