@@ -394,7 +394,7 @@ namespace ucPopups
 
         /// <summary>
         /// Retry path. It reruns the whole job with the same inputs and shows the error in a dialog
-        /// on the "ucDialogo" host.
+        /// on the DialogHost of its window.
         /// </summary>
         private async void btnAceptar_Click(object sender, RoutedEventArgs e)
         {
