@@ -524,7 +524,7 @@ namespace WPF_TorlaVex
             if (id != "")
             {
                 var ventanaActualDocumento = new global::ucMDI.ucDocumentos((enumDocumento)nombreDocumentoConsultado, winPadre,
-                    nombreCatalogoConsultado.ToString(), id);
+                    nombreDocumentoConsultado.ToString(), id);
 
                 if (winPadre.existeVentana(nombreDocumentoConsultado.ToString()))
                     winPadre.actualizarVentana(nombreDocumentoConsultado.ToString(), ventanaActualDocumento);

@@ -1200,7 +1200,7 @@ namespace ucMDI
 
             modoCaptura = bd.consultarConfiguracion<libOpravy.enumModoCapturaDocumento>("ModoCaptura" + tipoDocumento.ToString(), libOpravy.enumModoCapturaDocumento.Rapido, true);
             tipoFormatoImpresion = bd.consultarConfiguracion<libOpravy.enumFormatosImpresionDocumentos>("tipoFormatoImpresion", libOpravy.enumFormatosImpresionDocumentos.carta, true);
-            impresionDirecta = bd.consultarConfiguracion("ConfiguracionImprimirDocumentoDirecto" + WPF_TorlaVex.App.SessionUsuarioActual.ToLower(), true, true);
+            impresionDirecta = bd.consultarConfiguracion("ConfiguracionImprimirDocumentoDirecto" + WPF_TorlaVex.App.SessionUsuarioActual.ToLower(), true);
             tipoDesglose = bd.consultarConfiguracion<libOpravy.enumTipoDesglose>("DesglosarPrecio", libOpravy.enumTipoDesglose.Precio1, false);
 
             string NombreImpresoraPredeterminada = dirLibrerias.clsHelpersWpf.nombreImpresoraPredeterminada();

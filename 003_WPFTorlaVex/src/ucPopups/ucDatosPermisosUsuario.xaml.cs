@@ -90,6 +90,8 @@ namespace ucPopups {
         private void inicializarValores(String idConsultado) {
             clsCatalogos<efPermisos> bd = new clsCatalogos<efPermisos>(App.SessionConexiones, App.SessionModeloSesion);
             this.permisosConsultados = bd.consultar(idConsultado);
+            // The price levels 0 to 5 that the user may sell between, boxed as the bound ints.
+            cmbPrecioInferior.ItemsSource = cmbPrecioSuperior.ItemsSource = Enumerable.Range(0, 6).ToList();
             this.DataContext = permisosConsultados;
             // Must run after permisosConsultados is loaded, because the start-screen lookup reads
             // its Usuario.
