@@ -58,14 +58,15 @@ namespace libOpravy
             return usuarioLocal(usuario, contrasena, true) ?? throw new Exception("Usuario o contraseña incorrectos");
         }
         /// <summary>
-        /// "1" si el permiso (nombre de una de las banderas de efPermisos) esta concedido al
+        /// "1" si el permiso (nombre de una de las banderas de efPermisos, en cualquier caso de
+        /// letra: las pantallas piden "clientesmodificar" y "ClientesModificar") esta concedido al
         /// usuario, "0" si no, si el usuario no tiene permisos o si el permiso no existe.
         /// </summary>
         public string verificarPermiso(string nombrePermiso, string usuario)
         {
             string nombre = (usuario ?? "").Trim().ToLower();
             efPermisos permisos = consultarDonde<efPermisos>("permisos", renglon => renglon.Usuario.ToLower() == nombre && renglon.Estatus == 1).FirstOrDefault();
-            PropertyInfo bandera = typeof(efPermisos).GetProperty(nombrePermiso ?? "");
+            PropertyInfo bandera = typeof(efPermisos).GetProperty(nombrePermiso ?? "", BindingFlags.IgnoreCase | BindingFlags.Public | BindingFlags.Instance);
             return permisos != null && bandera?.PropertyType == typeof(bool) && (bool)bandera.GetValue(permisos) ? "1" : "0";
         }
         #endregion

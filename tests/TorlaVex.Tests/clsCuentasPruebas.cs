@@ -70,6 +70,7 @@ namespace TorlaVex.Tests
             permisos.agregar(new efPermisos { Id = "", Usuario = "supervisor", VentasCrear = true }, "permisos");
             Assert.Equal("000001", permisos.consultar("permisos", "", "")[0].Id);
             Assert.Equal("1", permisos.verificarPermiso("VentasCrear", "supervisor"));
+            Assert.Equal("1", permisos.verificarPermiso("ventascrear", "supervisor"));
             Assert.Equal("0", permisos.verificarPermiso("VentasEliminar", "supervisor"));
             Assert.Equal("0", permisos.verificarPermiso("NoExiste", "supervisor"));
             Assert.Equal("0", permisos.verificarPermiso("VentasCrear", "cajero"));

@@ -855,7 +855,7 @@ namespace ucMDI
                 else
                 {
                     if (!WPF_TorlaVex.App.SessionPermisosUsuarioActual.ProveedoresCrear)
-                        if (!await verificarPermiso("proovedorescrear"))
+                        if (!await verificarPermiso("proveedorescrear"))
                             return;
                 }
                 winPadre.crearVentana(nombreVentana, new WPF_TorlaVex.ucDatosCliente(winPadre!, "proveedor", id));
@@ -873,7 +873,7 @@ namespace ucMDI
                     else
                     {
                         if (!WPF_TorlaVex.App.SessionPermisosUsuarioActual.ReportesModificar)
-                            if (!await verificarPermiso("reportescrear"))
+                            if (!await verificarPermiso("reportesmodificar"))
                                 return;
                     }
                     winPadre.crearVentana(nombreVentana, new WPF_TorlaVex.ucDatosReporte(winPadre!, id));
@@ -944,7 +944,7 @@ namespace ucMDI
 
             {
                 if (!WPF_TorlaVex.App.SessionPermisosUsuarioActual.DevolucionesConsultar)
-                    if (!await verificarPermiso("DevolucionConsultar"))
+                    if (!await verificarPermiso("DevolucionesConsultar"))
                         return;
                 ucDocumentos contenido = new ucDocumentos(enumDocumento.Devolucion, winPadre!, "Consultando Devolucion", id, false, false);
                 if (!winPadre.existeVentana("Consultando"))
