@@ -249,7 +249,7 @@ namespace ucMDI
             clsDocumentos<efDocumento> bdDatos = new(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
             if (!bdDatos.esDocumentoActivo(modDocumentoActual))
                 return;
-            string formatoImpresion = bdDatos.consultarConfiguracion("FormatoImpresion" + tipoDocumento, "Impresion" + clsHelpers.descripcionListadoEnum(tipoDocumento));
+            string formatoImpresion = bdDatos.consultarConfiguracion("FormatoImpresion" + tipoDocumento, "Impresion" + clsHelpers.descripcionListadoEnum(tipoDocumento), true);
             clsReportes<efDocumentoSalida> bd = new(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
             efReportes reporte = bd.consultarReportePorUsuario(formatoImpresion);
             modCondicionesReporte condiciones = bd.configurarCondiciones(modDocumentoActual.documento.Id, reporte.Id, tipoDocumento.ToString());
