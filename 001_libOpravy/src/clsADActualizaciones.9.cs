@@ -278,12 +278,14 @@ namespace libOpravy
         }
         /// <summary>
         /// Los articulos de un documento en el orden de columnas que lee la importacion desde Excel,
-        /// como Excelsalida y sus hermanos.
+        /// como Excelsalida y sus hermanos. Con precio (compra, rechazo) lleva tambien la unidad y el
+        /// precio capturados.
         /// </summary>
-        private void definirReporteExcel(string documento, string prefijoIdCampos)
+        private void definirReporteExcel(string documento, string prefijoIdCampos, bool conPrecio = false)
         {
             definirReporte("Excel" + documento, "Excel con articulos en " + documento, "Listados", "",
-                "SELECT [CAMPOAGRUPAR] IdArticulo,art.CodigoBarras CodigoArticulo,des.Descripcion Descripcion,CantidadCapturada,'' PrecioCapturado,Comentarios,'' G,'' H,'' I,Grupo,Tipo FROM Tabla.desglose" + documento
+                "SELECT [CAMPOAGRUPAR] IdArticulo,art.CodigoBarras CodigoArticulo,des.Descripcion Descripcion,CantidadCapturada,"
+                + (conPrecio ? "UnidadCapturada,ROUND(des.PrecioCapturado,2) PrecioCapturado" : "'' PrecioCapturado") + ",Comentarios,'' G,'' H,'' I,Grupo,Tipo FROM Tabla.desglose" + documento
                 + " des LEFT JOIN Tabla.Articulos art ON des.IdArticulo = art.Id WHERE des.Estatus=1 [AND] [CONDICIONESUSUARIO] [ORDEN]",
                 prefijoIdCampos, ("Texto", "des.IdDocumento", "01 IdDocumento"), ("Texto", "Grupo", "02 Grupo"));
         }

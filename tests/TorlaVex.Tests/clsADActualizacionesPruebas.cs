@@ -54,7 +54,7 @@ namespace TorlaVex.Tests
             Assert.Contains("[INICIODESGLOSE]", reportes.consultar("Impresionventa").FormatoImpresion);
             clsAD<efReportesCampos> campos = new clsAD<efReportesCampos>(cadena, null);
             Assert.Equal("FechaDocumento", campos.consultar("LVFR0003").NombreCampo);
-            Assert.Equal("ListadoArticulos", campos.consultar("LART01").IdReporte);
+            Assert.Equal("ListadoArticulos", campos.consultar("LART0001").IdReporte);
             efReportesCampos variable = campos.consultar("EDEXT0004");
             Assert.Equal(("[NOMBREDOCUMENTO]", "Valor", "ListadoExportarDesglosesEXTERNO"), (variable.CodigoCampo, variable.SeccionReporte, variable.IdReporte));
             Assert.Equal("venta", new clsAD<efValidaciones>(cadena, null).consultar("V05-Venta").NombreDocumento);
