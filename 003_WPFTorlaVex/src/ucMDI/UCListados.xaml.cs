@@ -618,8 +618,6 @@ namespace ucMDI
                 bd.editarConfiguracion(nombreConfiguracion + reporteActual.Id, separadorColumnas, false);
             if (nombreConfiguracion == "ExportarEncabezados")
                 bd.editarConfiguracion(nombreConfiguracion + reporteActual.Id, exportarEncabezados, false);
-            if (nombreConfiguracion == "NumeroColumnasListado")
-                bd.editarConfiguracion(nombreConfiguracion + idReporte, numeroColumnasListado);
         }
         private async Task consultarDatos(bool cargarGridListado = true)
         {
@@ -933,7 +931,7 @@ namespace ucMDI
                 if (!WPF_TorlaVex.App.SessionPermisosUsuarioActual.VentasConsultar)
                     if (!await verificarPermiso("ventasconsultar"))
                         return;
-                ucDocumentos contenido = new ucDocumentos(enumDocumento.Venta, winPadre!, "Consultando Venta", id, false, false);
+                ucDocumentos contenido = new ucDocumentos(enumDocumento.Venta, winPadre!, "Consultando", id, false, false);
                 if (!winPadre.existeVentana("Consultando"))
                     winPadre.crearVentana("Consultando", contenido);
                 else
@@ -946,7 +944,7 @@ namespace ucMDI
                 if (!WPF_TorlaVex.App.SessionPermisosUsuarioActual.DevolucionesConsultar)
                     if (!await verificarPermiso("DevolucionesConsultar"))
                         return;
-                ucDocumentos contenido = new ucDocumentos(enumDocumento.Devolucion, winPadre!, "Consultando Devolucion", id, false, false);
+                ucDocumentos contenido = new ucDocumentos(enumDocumento.Devolucion, winPadre!, "Consultando", id, false, false);
                 if (!winPadre.existeVentana("Consultando"))
                     winPadre.crearVentana("Consultando", contenido);
                 else
@@ -957,7 +955,7 @@ namespace ucMDI
                 if (!WPF_TorlaVex.App.SessionPermisosUsuarioActual.ComprasConsultar)
                     if (!await verificarPermiso("ComprasConsultar"))
                         return;
-                ucDocumentos contenido = new(enumDocumento.Compra, winPadre!, "Consultando Compra", id, false, false);
+                ucDocumentos contenido = new(enumDocumento.Compra, winPadre!, "Consultando", id, false, false);
                 if (!winPadre.existeVentana("Consultando"))
                     winPadre.crearVentana("Consultando", contenido);
                 else
@@ -969,7 +967,7 @@ namespace ucMDI
                 if (!WPF_TorlaVex.App.SessionPermisosUsuarioActual.FacturasConsultar)
                     if (!await verificarPermiso("FacturasConsultar"))
                         return;
-                ucDocumentos contenido = new(enumDocumento.Factura, winPadre!, "Consultando factura", id, false, false);
+                ucDocumentos contenido = new(enumDocumento.Factura, winPadre!, "Consultando", id, false, false);
                 if (!winPadre.existeVentana("Consultando"))
                     winPadre.crearVentana("Consultando", contenido);
                 else
@@ -1177,6 +1175,7 @@ namespace ucMDI
         {
 
             txtBuscar.Text = "";
+            configurarCondiciones(txtBuscar.Text);
             await cargarCondiciones();
             if (esReporte)
                 reporteEjecutado = true;
@@ -1293,7 +1292,7 @@ namespace ucMDI
             if (!WPF_TorlaVex.App.SessionPermisosUsuarioActual.FacturasConsultar)
                 if (!await verificarPermiso("FacturasConsultar"))
                     return;
-            ucDocumentos contenido2 = new ucDocumentos(enumDocumento.Factura, winPadre!, "Consultando factura", contenido.idsDocumentos[0], false, false);
+            ucDocumentos contenido2 = new ucDocumentos(enumDocumento.Factura, winPadre!, "Consultando", contenido.idsDocumentos[0], false, false);
             if (!winPadre.existeVentana("Consultando"))
                 winPadre.crearVentana("Consultando", contenido2);
             else

@@ -307,7 +307,7 @@ namespace ucMDI
 
         private void regresar()
         {
-            winPadre.existeVentana(tipoDocumento.ToString());
+            winPadre.existeVentana(tituloVentana);
         }
 
         /// <summary>

@@ -373,13 +373,13 @@ namespace ucMDI
                 ucdocumentos = new ucDocumentos(tipoDocumento, winPadre, tituloVentana, modDocumentoActual.documento.Id);
 
 
-                if (!winPadre.existeVentana(tipoDocumento.ToString()))
+                if (!winPadre.existeVentana(tituloVentana))
                 {
-                    winPadre.crearVentana(tipoDocumento.ToString(), ucdocumentos);
+                    winPadre.crearVentana(tituloVentana, ucdocumentos);
                 }
                 else
                 {
-                    winPadre.actualizarVentana(tipoDocumento.ToString(), ucdocumentos);
+                    winPadre.actualizarVentana(tituloVentana, ucdocumentos);
                 }
             }
             else
@@ -544,13 +544,13 @@ namespace ucMDI
             ucDocumentos ucdocumentos = new ucDocumentos(tipoDocumento, winPadre, tituloVentana, modDocumentoActual.documento.Id);
 
 
-            if (!winPadre.existeVentana(tipoDocumento.ToString()))
+            if (!winPadre.existeVentana(tituloVentana))
             {
-                winPadre.crearVentana(tipoDocumento.ToString(), ucdocumentos);
+                winPadre.crearVentana(tituloVentana, ucdocumentos);
             }
             else
             {
-                winPadre.actualizarVentana(tipoDocumento.ToString(), ucdocumentos);
+                winPadre.actualizarVentana(tituloVentana, ucdocumentos);
             }
         }
 
@@ -822,8 +822,8 @@ namespace ucMDI
 
             winPadre.mostrarSnackBar("Documento Guardado");
             // A new instance with no id starts the next document; the saved one is not reopened.
-            var contenido = new ucDocumentos(tipoDocumento, winPadre, tipoDocumento.ToString());
-            winPadre.actualizarVentana(tipoDocumento.ToString(), contenido);
+            var contenido = new ucDocumentos(tipoDocumento, winPadre, tituloVentana);
+            winPadre.actualizarVentana(tituloVentana, contenido);
         }
 
         /// <summary>
@@ -892,7 +892,7 @@ namespace ucMDI
         public void mostrarVentanaEdicion(string id = null)
         {
             if (id == null) id = consultarElemento();
-            ucDetalle contenido = new ucDetalle(id, tipoDocumento, winPadre, "Detalle", modDocumentoActual.documento.Id);
+            ucDetalle contenido = new ucDetalle(id, tipoDocumento, winPadre, tituloVentana, modDocumentoActual.documento.Id);
 
             if (!winPadre.existeVentana("Detalle")) winPadre.crearVentana("Detalle", contenido);
             else winPadre.actualizarVentana("Detalle", contenido);
@@ -956,7 +956,7 @@ namespace ucMDI
 
             if (modoCaptura == libOpravy.enumModoCapturaDocumento.Detalle)
             {
-                ucDetalle contenido = new ucDetalle(articulo, tipoDocumento, winPadre, "Detalle", modDocumentoActual);
+                ucDetalle contenido = new ucDetalle(articulo, tipoDocumento, winPadre, tituloVentana, modDocumentoActual);
 
                 if (winPadre.existeVentana("Detalle")) winPadre.actualizarVentana("Detalle", contenido);
                 else winPadre.crearVentana("Detalle", contenido);
@@ -1001,8 +1001,8 @@ namespace ucMDI
                 {
                     ucDocumentos contenidoActualizado = new ucDocumentos(tipoDocumento, winPadre, tituloVentana, modDocumentoActual.documento.Id);
 
-                    if (!winPadre.existeVentana(tipoDocumento.ToString())) winPadre.crearVentana(tipoDocumento.ToString(), contenidoActualizado);
-                    else winPadre.actualizarVentana(tipoDocumento.ToString(), contenidoActualizado);
+                    if (!winPadre.existeVentana(tituloVentana)) winPadre.crearVentana(tituloVentana, contenidoActualizado);
+                    else winPadre.actualizarVentana(tituloVentana, contenidoActualizado);
                 }
                 else
                 {
@@ -1066,8 +1066,8 @@ namespace ucMDI
 
             ucDocumentos contenidoActualizado = new ucDocumentos(tipoDocumento, winPadre, tituloVentana, modDocumentoActual.documento.Id);
 
-            if (!winPadre.existeVentana(tipoDocumento.ToString())) winPadre.crearVentana(tipoDocumento.ToString(), contenidoActualizado);
-            else winPadre.actualizarVentana(tipoDocumento.ToString(), contenidoActualizado);
+            if (!winPadre.existeVentana(tituloVentana)) winPadre.crearVentana(tituloVentana, contenidoActualizado);
+            else winPadre.actualizarVentana(tituloVentana, contenidoActualizado);
 
 
         }
@@ -1098,7 +1098,7 @@ namespace ucMDI
             // non-null object.
             if (articuloBuscado == null || txtBuscar.Text == "")
             {
-                ucListados contenido = new ucListados(winPadre, "ListadoArticulos", libOpravy.enumCatalogo.articulos, null, txtBuscar.Text);
+                ucListados contenido = new ucListados(winPadre, "ListadoArticulos", libOpravy.enumCatalogo.articulos, null, txtBuscar.Text, false);
                 contenido.gridListado.MouseDoubleClick += (sender, e) => btnTotal_ClickAgregar(contenido, sender, e);
                 contenido.gridListado.PreviewKeyDown += (sender,e) => gridListado_PreviewKeyDown(contenido,sender,e); 
                 contenido.PreviewKeyDown += (sender, e) => Contenido_PreviewKeyDown(contenido, sender, e);
@@ -1118,7 +1118,7 @@ namespace ucMDI
         {
             try
             {
-                if (e.Key == System.Windows.Input.Key.Escape) { if (!contenido.txtBuscar.IsFocused) contenido.txtBuscar.Focus(); else winPadre.existeVentana(tipoDocumento.ToString()); }
+                if (e.Key == System.Windows.Input.Key.Escape) { if (!contenido.txtBuscar.IsFocused) contenido.txtBuscar.Focus(); else winPadre.existeVentana(tituloVentana); }
             }
             catch (Exception ex)
             {
@@ -1196,7 +1196,7 @@ namespace ucMDI
             formatoImpresion = bd.consultarConfiguracion("FormatoImpresion" + tipoDocumento.ToString(), "Impresion" + libOpravy.clsHelpers.descripcionListadoEnum(tipoDocumento), true);
             txtFormatoImpresion.Text = formatoImpresion;
 
-            acumularDesgloses = bd.consultarConfiguracion("ConfiguracionAcumular", false, true); ;
+            acumularDesgloses = bd.consultarConfiguracion("ConfiguracionAcumular", false); ;
 
             modoCaptura = bd.consultarConfiguracion<libOpravy.enumModoCapturaDocumento>("ModoCaptura" + tipoDocumento.ToString(), libOpravy.enumModoCapturaDocumento.Rapido, true);
             tipoFormatoImpresion = bd.consultarConfiguracion<libOpravy.enumFormatosImpresionDocumentos>("tipoFormatoImpresion", libOpravy.enumFormatosImpresionDocumentos.carta, true);
@@ -1402,7 +1402,7 @@ namespace ucMDI
         {
             try
             {
-                winPadre.existeVentana(tipoDocumento.ToString());
+                winPadre.existeVentana(tituloVentana);
             }
             catch (Exception ex)
             {
@@ -1585,13 +1585,13 @@ namespace ucMDI
 
                 ucdocumentos = new ucDocumentos(tipoDocumento, winPadre, tituloVentana, modDocumentoActual.documento.Id);
 
-                if (winPadre.existeVentana(tipoDocumento.ToString()))
+                if (winPadre.existeVentana(tituloVentana))
                 {
-                    winPadre.actualizarVentana(tipoDocumento.ToString(), ucdocumentos);
+                    winPadre.actualizarVentana(tituloVentana, ucdocumentos);
                 }
                 else
                 {
-                    winPadre.crearVentana(tipoDocumento.ToString(), ucdocumentos);
+                    winPadre.crearVentana(tituloVentana, ucdocumentos);
                 }
             }
             catch (Exception ex)

@@ -62,16 +62,16 @@ namespace ucMDI
                 txtTelefono.Text = "";
                 txtUsuarioEmpresa.Text = "";
                 txtContraseñaEmpresa.Password = "";
-                MostrarSnackBar("Empresa registrada correctamente");
+                winPadre.mostrarSnackBar("Empresa registrada correctamente");
             }
             catch (Exception ex)
             {
                 // An authorisation refusal is detected only by "403" appearing in the exception
                 // text. Every other failure shows its raw message.
                 if (ex.Message.Contains("403"))
-                    MostrarSnackBar("Usuario NO Autorizado");
+                    winPadre.mostrarSnackBar("Usuario NO Autorizado");
                 else
-                    MostrarSnackBar(ex.Message);
+                    winPadre.mostrarSnackBar(ex.Message);
             }
         }
 
@@ -131,16 +131,16 @@ namespace ucMDI
                 // becomes an exception so the catch below shows it as a snackbar.
                 if (App.SessionBotonDialogo == "Cancelar") throw new Exception("El usuario cancelo el registro de la empresa nueva.");
                 // The sign-in screen is loaded before registration finishes. The later clearing of
-                // the fields and the snackbar act on this control after it has been swapped out.
+                // the fields acts on this control after it has been swapped out.
                 winPadre.cargarucIniciarSesion();
                 await RegistrarEmpresaVerificada();
             }
             catch (Exception ex)
             {
                 if (ex.Message.Contains("403"))
-                    MostrarSnackBar("Usuario NO Autorizado");
+                    winPadre.mostrarSnackBar("Usuario NO Autorizado");
                 else
-                    MostrarSnackBar(ex.Message);
+                    winPadre.mostrarSnackBar(ex.Message);
             }
         }
 

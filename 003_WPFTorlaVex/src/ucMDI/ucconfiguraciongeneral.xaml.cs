@@ -78,8 +78,8 @@ namespace ucMDI
         }
 
         /// <summary>
-        /// Uses the cached printer and code from load or the last save; editing the text boxes
-        /// alone does not change what is sent.
+        /// Uses the cached printer and code from load or the last save; each edit of the text
+        /// boxes saves them.
         /// </summary>
         void abrirCajon()
         {
@@ -153,6 +153,33 @@ namespace ucMDI
             try
             {
                 guardarConfiguracion("CortarPapel");
+            }
+            catch (Exception ex) { winPadre.manejoError(ex, sender, e); }
+        }
+
+        private void txtImpresoraCajon_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            try
+            {
+                guardarConfiguracion("ImpresoraCajon");
+            }
+            catch (Exception ex) { winPadre.manejoError(ex, sender, e); }
+        }
+
+        private void txtCodigoAperturaCajon_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            try
+            {
+                guardarConfiguracion("CodigoAperturaCajon");
+            }
+            catch (Exception ex) { winPadre.manejoError(ex, sender, e); }
+        }
+
+        private void txtFormatoImpresionCorteCaja_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            try
+            {
+                guardarConfiguracion("FormatoImpresionCorteCaja");
             }
             catch (Exception ex) { winPadre.manejoError(ex, sender, e); }
         }
