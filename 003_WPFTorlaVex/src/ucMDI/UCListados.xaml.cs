@@ -1175,7 +1175,7 @@ namespace ucMDI
         {
 
             txtBuscar.Text = "";
-            configurarCondiciones(txtBuscar.Text);
+            condicionesActuales.busquedas.Clear();
             await cargarCondiciones();
             if (esReporte)
                 reporteEjecutado = true;
