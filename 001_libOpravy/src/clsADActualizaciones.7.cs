@@ -202,7 +202,7 @@ namespace libOpravy
         #endregion
 
         #region 2022-08-25:Reportes Nuevos
-        private const string sqlEtiquetasArticulos = "SELECT [CAMPOAGRUPAR] a.Id,a.Codigo,a.Descripcion,CAST([CANTIDAD] AS INT) Copias,a.CodigoBarras,a.UnidadMedida,ROUND(a.Precio1,2) Precio1 "
+        private const string sqlEtiquetasArticulos = "SELECT [CAMPOAGRUPAR] a.Id,a.Codigo,a.Descripcion,CAST(CASE [CANTIDAD] WHEN 'InventarioGeneral' THEN i.InventarioGeneral ELSE [CANTIDAD] END AS INT) Copias,a.CodigoBarras,a.UnidadMedida,ROUND(a.Precio1,2) Precio1 "
             + "FROM Tabla.articulos a INNER JOIN Tabla.articulosinventario i ON a.Id = i.Id WHERE a.Estatus = 1 [AND] [CONDICIONESUSUARIO] [ORDEN]";
         /// <summary>
         /// Reportes de etiquetas: la columna 0 es el Id y la 3 las copias, que leen las pantallas de
@@ -213,8 +213,8 @@ namespace libOpravy
         private void crearReporteImpresionEtiquetasArticulos()
         {
             definirReporte("ImpresionEtiquetasArticulos", "Impresion de etiquetas de articulos", "Etiquetas",
-                "<div style=\"width:5cm;height:2.5cm;padding:1mm;font-family:Arial;text-align:center;overflow:hidden;page-break-after:always\">"
-                + "<div style=\"font-size:8pt;height:2.6em;overflow:hidden\">[Descripcion]</div><div style=\"font-size:18pt;font-weight:bold\">$ [Precio1]</div><div style=\"font-size:8pt\">[Codigo]</div></div>",
+                "[INICIODESGLOSE]<div style=\"width:5cm;height:2.5cm;padding:1mm;font-family:Arial;text-align:center;overflow:hidden;page-break-after:always\">"
+                + "<div style=\"font-size:8pt;height:2.6em;overflow:hidden\">[Descripcion]</div><div style=\"font-size:18pt;font-weight:bold\">$ [Precio1]</div><div style=\"font-size:8pt\">[Codigo]</div></div>[FINDESGLOSE]",
                 sqlEtiquetasArticulos,
                 "IEAR", ("Texto", "a.Id", "Id"), ("Objeto", "[CANTIDAD]", "Copias"));
         }
@@ -224,9 +224,9 @@ namespace libOpravy
         private void crearReporteImpresionEtiquetasArticulos2()
         {
             definirReporte("ImpresionEtiquetasArticulos2", "Impresion de etiquetas de articulos formato 2", "Etiquetas",
-                "<div style=\"width:7cm;height:3cm;padding:1mm;font-family:Arial;overflow:hidden;page-break-after:always\">"
+                "[INICIODESGLOSE]<div style=\"width:7cm;height:3cm;padding:1mm;font-family:Arial;overflow:hidden;page-break-after:always\">"
                 + "<div style=\"font-size:10pt;font-weight:bold;height:2.4em;overflow:hidden\">[Descripcion]</div><div style=\"font-size:22pt;font-weight:bold;text-align:right\">$ [Precio1]</div>"
-                + "<div style=\"font-size:8pt\">[UnidadMedida] &nbsp; [CodigoBarras]</div></div>",
+                + "<div style=\"font-size:8pt\">[UnidadMedida] &nbsp; [CodigoBarras]</div></div>[FINDESGLOSE]",
                 sqlEtiquetasArticulos,
                 "IEA2", ("Texto", "a.Id", "Id"), ("Objeto", "[CANTIDAD]", "Copias"));
         }
@@ -237,10 +237,10 @@ namespace libOpravy
         private void crearReporteImpresionEtiquetasDocumento()
         {
             definirReporte("ImpresionEtiquetasDocumento", "Impresion de etiquetas de los articulos de un documento", "Etiquetas",
-                "<div style=\"width:5cm;height:2.5cm;padding:1mm;font-family:Arial;text-align:center;overflow:hidden;page-break-after:always\">"
+                "[INICIODESGLOSE]<div style=\"width:5cm;height:2.5cm;padding:1mm;font-family:Arial;text-align:center;overflow:hidden;page-break-after:always\">"
                 + "<div style=\"font-size:8pt;height:2.6em;overflow:hidden\">[Descripcion]</div><div style=\"font-size:18pt;font-weight:bold\">$ [Precio1]</div>"
-                + "<div style=\"font-size:8pt\">[Codigo] &nbsp; [CodigoBarras]</div></div>",
-                "SELECT [CAMPOAGRUPAR] d.IdDocumento Id,a.Codigo,d.Descripcion,CAST([CANTIDAD] AS INT) Copias,a.CodigoBarras,a.UnidadMedida,ROUND(a.Precio1,2) Precio1 "
+                + "<div style=\"font-size:8pt\">[Codigo] &nbsp; [CodigoBarras]</div></div>[FINDESGLOSE]",
+                "SELECT [CAMPOAGRUPAR] d.IdDocumento Id,a.Codigo,d.Descripcion,CAST(CASE [CANTIDAD] WHEN 'Cantidad' THEN d.Cantidad ELSE [CANTIDAD] END AS INT) Copias,a.CodigoBarras,a.UnidadMedida,ROUND(a.Precio1,2) Precio1 "
                 + "FROM Tabla.desglose[NOMBREDOCUMENTO] d INNER JOIN Tabla.articulos a ON a.Id = d.IdArticulo LEFT JOIN Tabla.articulosinventario i ON i.Id = a.Id WHERE d.Estatus = 1 [AND] [CONDICIONESUSUARIO] [ORDEN]",
                 "IEDC", ("Texto", "d.IdDocumento", "Documento"), ("Objeto", "[CANTIDAD]", "Copias"), ("Objeto", "[NOMBREDOCUMENTO]", "Nombre documento"));
         }

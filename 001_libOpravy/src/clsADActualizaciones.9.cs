@@ -233,6 +233,35 @@ namespace libOpravy
         }
         #endregion
 
+        #region Reportes 2024-04-12
+        /// <summary>
+        /// Los reportes que abren las pantallas: el formato de impresion de cada documento que se
+        /// guarda o se paga y se imprime, los listados de modificadores y notas de credito, y los
+        /// grupos y productos compuestos de un articulo (sus campos filtran por el articulo).
+        /// </summary>
+        private void crearReportesPantallas()
+        {
+            foreach ((string documento, string nombre, string titulo, string prefijo) in new[] { ("compra", "compras", "Compra", "ICOM"), ("requisicion", "requisiciones", "Requisicion", "IREQ"),
+                ("solicitudentrada", "solicitudes de entrada", "Solicitud de entrada", "ISEN"), ("entrada", "entradas", "Entrada", "IENT"), ("inventario", "inventarios", "Inventario", "IINV"),
+                ("rechazo", "rechazos", "Rechazo", "IRCH"), ("devolucion", "devoluciones", "Devolucion", "IDEV") })
+                definirImpresionDocumento(documento, "Impresion de " + nombre, titulo, prefijo);
+            definirReporteExcel("inventario", "EXINV");
+            definirListadoDocumentos("ListadoNotasCredito", "Listado de notas de credito", "devolucion", "LNCR");
+            definirReporte("ListadoModificadores", "Listado de grupos modificadores", "Listados", "",
+                "SELECT [CAMPOAGRUPAR] g.IdArticulo Id,a.Codigo,a.Descripcion,g.DescripcionGrupo,g.CapturaObligatoria,ROUND(g.IncluidosEnPrecio,2) IncluidosEnPrecio,ROUND(g.Maximos,2) Maximos "
+                + "FROM Tabla.gruposmodificadoresproductos g INNER JOIN Tabla.articulos a ON a.Id = g.IdArticulo WHERE g.Estatus = 1 [AND] [CONDICIONESUSUARIO] [ORDEN] [PAGINACION]",
+                "LMOD", ("Texto", "a.Descripcion", "Articulo"), ("Texto", "g.DescripcionGrupo", "Grupo"));
+            definirReporte("GrupoModificadoresProducto", "Grupos modificadores de un articulo", "Listados", "",
+                "SELECT [CAMPOAGRUPAR] Id,DescripcionGrupo,CapturaObligatoria,ROUND(IncluidosEnPrecio,2) IncluidosEnPrecio,ROUND(Maximos,2) Maximos FROM Tabla.gruposmodificadoresproductos "
+                + "WHERE Estatus = 1 [AND] [CONDICIONESUSUARIO] [ORDEN]",
+                "GMPR", ("Texto", "IdArticulo", "Articulo"));
+            definirReporte("ProductosCompuestos", "Productos compuestos de un articulo", "Listados", "",
+                "SELECT [CAMPOAGRUPAR] c.Id,a.Codigo,a.Descripcion,g.DescripcionGrupo,ROUND(c.PrecioModificador,2) PrecioModificador FROM Tabla.articuloscompuestos c "
+                + "INNER JOIN Tabla.gruposmodificadoresproductos g ON g.Id = c.idGrupoModificadorProducto INNER JOIN Tabla.articulos a ON a.Id = c.idArticulo WHERE c.Estatus = 1 [AND] [CONDICIONESUSUARIO] [ORDEN]",
+                "PCMP", ("Texto", "g.IdArticulo", "Articulo"));
+        }
+        #endregion
+
         #region Definiciones compartidas
         /// <summary>
         /// Agrega el reporte y sus campos si no existen. Cada campo es (TipoCampo, NombreCampo,

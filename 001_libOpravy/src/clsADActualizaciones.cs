@@ -554,9 +554,22 @@ namespace libOpravy
                     crearReporteProductosdelGrupo();
                 }
 
-                // No block tests this date, so the chain stops here. A new step must test for
-                // exactly "2024-04-12" and set a new date of its own.
                 ultimaActualizacion = "2024-04-12";
+                editarConfiguracion(codigoSucursal, "UltimaActualizacion", ultimaActualizacion);
+            }
+            #endregion
+
+            #region 2024-04-12: Reportes e impresiones que piden las pantallas
+            if (ultimaActualizacion == "2024-04-12")
+            {
+                if (ejecutarInserciones())
+                {
+                    crearReportesPantallas();
+                }
+
+                // No block tests this date, so the chain stops here. A new step must test for
+                // exactly "2026-12-14" and set a new date of its own.
+                ultimaActualizacion = "2026-12-14";
                 editarConfiguracion(codigoSucursal, "UltimaActualizacion", ultimaActualizacion);
             }
             #endregion

@@ -44,6 +44,16 @@ namespace libOpravy
         {
             return new clsAD<X>(cadenaDeTabla(nombreTabla), sesion, nombreTabla);
         }
+        /// <summary>
+        /// Crea la tabla cuando falta, con la entidad que la guarda.
+        /// </summary>
+        protected void asegurarTabla(string nombre)
+        {
+            Type tipo = entidadDeTabla(nombre);
+            if (tipo == null || (tipo != typeof(efDocumento) && tipo != typeof(efDesglose) && tipo != typeof(efDocumentoCfdi) && clsADConexion.tablaDeEntidad(tipo) != nombre.ToLower())) return;
+            using (DbConnection conexion = clsADConexion.abrirConexion(cadenaConexion))
+                ((IDisposable)Activator.CreateInstance(typeof(clsADContexto<>).MakeGenericType(tipo), conexion, nombre.ToLower())).Dispose();
+        }
         #endregion
 
         #region Catalogo

@@ -53,16 +53,6 @@ namespace libOpravy
         {
             return datos<efDocumento>("documento" + tipo).consultar(id);
         }
-        /// <summary>
-        /// Crea la tabla cuando falta, con la entidad que la guarda.
-        /// </summary>
-        private void asegurarTabla(string nombre)
-        {
-            Type tipo = entidadDeTabla(nombre);
-            if (tipo == null || (tipo != typeof(efDocumento) && tipo != typeof(efDesglose) && tipo != typeof(efDocumentoCfdi) && clsADConexion.tablaDeEntidad(tipo) != nombre.ToLower())) return;
-            using (DbConnection conexion = clsADConexion.abrirConexion(cadenaConexion))
-                ((IDisposable)Activator.CreateInstance(typeof(clsADContexto<>).MakeGenericType(tipo), conexion, nombre.ToLower())).Dispose();
-        }
         private DateTime ahora => clsHelpers.DateNow(sesion.ZonaHoraria);
         #endregion
 

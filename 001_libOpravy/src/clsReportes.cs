@@ -19,6 +19,7 @@ namespace libOpravy
         private const string inicioDesglose = "[INICIODESGLOSE]", finDesglose = "[FINDESGLOSE]";
         private static readonly Regex marcador = new Regex(@"\[(\w+)\]");
         private static readonly Regex nombreSimple = new Regex(@"^[A-Za-z0-9_]*$");
+        private static readonly Regex tablaNombrada = new Regex(@"(?<![\w.])Tabla\.(\w+)");
         /// <summary>
         /// [AND] une las condiciones del usuario con un WHERE anterior de la misma consulta; sin
         /// el, las empieza.
@@ -146,6 +147,8 @@ namespace libOpravy
                 variables.TryAdd(campo.CodigoCampo, "");
             foreach (KeyValuePair<string, string> variable in variables)
                 instruccionSql = llenarVariable(instruccionSql, variable.Key, variable.Value, valores);
+            // Las tablas que nombra el reporte y aun no existen se crean vacias, como al guardar.
+            foreach (Match tabla in tablaNombrada.Matches(instruccionSql)) asegurarTabla(tabla.Groups[1].Value);
 
             List<string> filtros = new List<string>();
             foreach (string busqueda in condiciones.busquedas)

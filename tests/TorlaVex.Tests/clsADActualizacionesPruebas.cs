@@ -45,7 +45,7 @@ namespace TorlaVex.Tests
             string cadena = baseEmpresa("escritorio");
             actualizar(cadena);
 
-            Assert.Equal("2024-04-12", marcador(cadena));
+            Assert.Equal("2026-12-14", marcador(cadena));
             clsAD<efReportes> reportes = new clsAD<efReportes>(cadena, null);
             Assert.Contains("Tabla.documentofacturaventa", reportes.consultar("ListadoFacturasVentas").InstruccionSql);
             efReportes pagarVentas = reportes.consultar("ListadoPagarVentas");
@@ -71,7 +71,7 @@ namespace TorlaVex.Tests
         {
             string cadena = baseEmpresa("web");
             actualizar(cadena);
-            Assert.Equal("2024-04-12", marcador(cadena));
+            Assert.Equal("2026-12-14", marcador(cadena));
             Assert.Equal(new[] { "configuraciones", "sucursales" }, baseTemporal.tablas(cadena));
         }
 
