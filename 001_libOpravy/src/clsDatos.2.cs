@@ -21,11 +21,12 @@ namespace libOpravy
                 return lector.Read() ? Convert.ToString(lector[0], CultureInfo.InvariantCulture) : "";
         }
         /// <summary>
-        /// Campos de un reporte, en el orden de su Id.
+        /// Campos de un reporte, en el orden de su Id; el Id del reporte se compara sin importar
+        /// mayusculas, como en SQL Server (hay campos guardados como ExcelCotizacion).
         /// </summary>
         protected List<efReportesCampos> camposReporte(string idReporte)
         {
-            return consultarDonde<efReportesCampos>("reportescampos", c => c.IdReporte == idReporte);
+            return consultarDonde<efReportesCampos>("reportescampos", c => c.IdReporte.ToLower() == idReporte.ToLower());
         }
         #endregion
 

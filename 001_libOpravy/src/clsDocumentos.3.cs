@@ -218,25 +218,34 @@ namespace libOpravy
                     asignar(guardado, columnas, fila);
                     editar(guardado);
                 }
+                // Como al guardarlo desde el editor de articulos: el articulo nuevo lleva su renglon de
+                // existencias con su Id, que los listados y las etiquetas unen a el.
+                if (guardado == null && registro is efArticulos) agregar(new efArticulosInventario { Id = registro.Id });
                 ids.Add(registro.Id);
             }
             return ids;
         }
         /// <summary>
         /// Pone en la entidad los valores de las columnas que nombran sus propiedades (numeros con
-        /// punto decimal); las celdas vacias de columnas no de texto se dejan.
+        /// punto decimal); un nombre de 10 letras nombra tambien la propiedad mas corta que empieza
+        /// con el (dBase corta los nombres: DESCRIPCIO es Descripcion). Las celdas vacias de
+        /// columnas no de texto se dejan. La contrasena del correo (CorreoContrasena) se da escrita
+        /// y queda encriptada, como la lee enviarExcelPorCorreo.
         /// </summary>
         private static void asignar(efEntidad entidad, string[] columnas, string[] fila)
         {
             for (int i = 0; i < columnas.Length && i < fila.Length; i++)
             {
-                PropertyInfo propiedad = entidad.GetType().GetProperty(columnas[i].Trim(), BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+                PropertyInfo propiedad = entidad.GetType().GetProperty(columnas[i].Trim(), BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase)
+                    ?? entidad.GetType().GetProperties().Where(p => columnas[i].Trim().Length == 10 && p.Name.StartsWith(columnas[i].Trim(), StringComparison.OrdinalIgnoreCase)).MinBy(p => p.Name.Length);
                 string valor = fila[i].Trim();
                 if (propiedad == null || !propiedad.CanWrite || (valor == "" && propiedad.PropertyType != typeof(string))) continue;
                 Type tipo = propiedad.PropertyType;
                 propiedad.SetValue(entidad, tipo == typeof(string) ? valor : tipo.IsEnum ? Enum.Parse(tipo, valor, true)
                     : tipo == typeof(bool) && (valor == "0" || valor == "1") ? valor == "1" : Convert.ChangeType(valor, tipo, CultureInfo.InvariantCulture));
             }
+            if (entidad is efConfiguraciones { Id: "CorreoContrasena" } contrasena && columnas.Take(fila.Length).Any(c => c.Trim().Equals("Valor", StringComparison.OrdinalIgnoreCase)))
+                contrasena.Valor = clsHelpers.encriptarAES(contrasena.Valor);
         }
         /// <summary>
         /// Los renglones activos de esos documentos como texto para importarTexto (columnas
