@@ -91,15 +91,17 @@ namespace libOpravy
         }
         /// <summary>
         /// Guarda el documento: uno en captura pasa a guardado (Estatus 1), con lo que su validacion
-        /// aplica; guarda sus datos CFDI y recalcula sus importes.
+        /// aplica (una venta o compra en captura toma la ultima validacion de su tipo que afecta
+        /// inventario, V05-Venta o C05-Compra); guarda sus datos CFDI y recalcula sus importes.
         /// </summary>
         public void guardarDocumento(modDocumento documento)
         {
             efDocumento encabezado = documento.documento;
+            string tipo = tipoDe(encabezado);
+            if (encabezado.Estatus == -1 && (tipo == "venta" || tipo == "compra")) encabezado.NombreValidacion = validacionesDe(tipo).LastOrDefault(v => v.AfectaInventario)?.Id ?? encabezado.NombreValidacion;
             if (encabezado.Estatus == -1) encabezado.Estatus = 1;
             if (string.IsNullOrEmpty(encabezado.Id)) agregar(encabezado);
             else editar(encabezado);
-            string tipo = tipoDe(encabezado);
             if (clsHelpers.esDocumentoCfdi(tipo))
             {
                 documento.documentocfdi.Id = encabezado.Id;

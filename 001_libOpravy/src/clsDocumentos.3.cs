@@ -16,8 +16,10 @@ namespace libOpravy
         /// <summary>
         /// Registra una forma de pago de un documento: un cobro en documentos de cliente, un pago en
         /// los de proveedor, en la caja idCaja. Solo se aplica hasta el saldo que el documento tiene
-        /// guardado (cada pago lo rebaja); lo que sobra es el cambio que regresa. En captura
-        /// (esCaptura: gasto o ingreso de caja) el monto se registra completo y sin documento.
+        /// guardado (cada pago lo rebaja); lo que sobra es el cambio que regresa. El efectivo, que
+        /// las pantallas registran primero, se aplica solo hasta lo que las demas formas de
+        /// totalRecibido dejan del saldo: el cambio sale del efectivo. En captura (esCaptura: gasto o
+        /// ingreso de caja) el monto se registra completo y sin documento.
         /// </summary>
         public decimal crearPago(modDocumento documento, string formaPago, decimal monto, bool esCaptura, decimal totalRecibido, string idCaja)
         {
@@ -41,7 +43,7 @@ namespace libOpravy
             {
                 if (tipo == "cotizacion" || tipo == "requisicion") pago.IdCotizacionRequisicion = pagado.Id;
                 else pago.IdVentaCompra = pagado.Id;
-                aplicado = Math.Min(monto, Math.Max(this.documento(tipo, pagado.Id)?.Saldo ?? 0, 0));
+                aplicado = Math.Min(monto, Math.Max((this.documento(tipo, pagado.Id)?.Saldo ?? 0) - (pago.CodigoFormaPago == "01" ? totalRecibido - monto : 0), 0));
             }
             if (aplicado <= 0) return monto;
             pago.Total = pago.Saldo = pago.Abono = aplicado;

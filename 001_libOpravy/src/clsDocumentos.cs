@@ -98,8 +98,8 @@ namespace libOpravy
             return entidad.Id;
         }
         /// <summary>
-        /// Guarda el registro sobre el que ya existe; false si no existe. Los datos CFDI se
-        /// insertan cuando aun no estan.
+        /// Guarda el registro sobre el que ya existe; false si no existe. Los datos CFDI de un
+        /// documento con Id se insertan cuando aun no estan.
         /// </summary>
         public bool editar<TE>(TE entidad) where TE : efEntidad
         {
@@ -107,7 +107,7 @@ namespace libOpravy
             TE anterior = ad.consultar(entidad.Id);
             if (anterior == null)
             {
-                if (!(entidad is efDocumentoCfdi)) return false;
+                if (!(entidad is efDocumentoCfdi) || string.IsNullOrEmpty(entidad.Id)) return false;
                 agregar(entidad);
                 return true;
             }

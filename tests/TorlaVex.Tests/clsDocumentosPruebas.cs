@@ -116,7 +116,7 @@ namespace TorlaVex.Tests
             Assert.Equal((232m, 0m), (guardada.Abono, guardada.Saldo));
             Assert.Equal(5m, datos.crearPago(venta, "01-Efectivo", 5, false, 5, "000001"));
             List<efDocumento> cobros = datos.consultar("documentocobro", "", "Id");
-            Assert.Equal(new[] { (200m, "01-Efectivo"), (32m, "04-Tarjeta de Credito") }, cobros.Select(c => (c.Total, c.FormaPago)));
+            Assert.Equal(new[] { (182m, "01-Efectivo"), (50m, "04-Tarjeta de Credito") }, cobros.Select(c => (c.Total, c.FormaPago)));
             Assert.All(cobros, c => Assert.Equal((venta.documento.Id, "CO01-Recibido", "000001"), (c.IdVentaCompra, c.NombreValidacion, c.IdCorteCaja)));
         }
 
@@ -140,7 +140,7 @@ namespace TorlaVex.Tests
             modDocumento venta = documento(enumDocumento.ventadirecta, ("A", 2));
             clsDocumentos<efDocumento> datos = bd<efDocumento>();
             datos.guardarDocumento(venta);
-            Assert.Equal((1, 0m), (datos.consultar(venta.documento).Estatus, existencia("000001")));
+            Assert.Equal((1, -2m), (datos.consultar(venta.documento).Estatus, existencia("000001")));
             venta.documento.NombreValidacion = "V05-Venta";
             datos.editar(venta.documento);
             Assert.Equal(-2m, existencia("000001"));
