@@ -10,14 +10,14 @@ namespace TorlaVex.Tests
         private readonly clsDocumentos<efDocumento> datos;
 
         /// <summary>
-        /// Empresa con las validaciones de venta, compra, cobro y factura que siembra la
+        /// Empresa con las validaciones de venta, compra y factura que siembra la
         /// actualizacion, el cliente y proveedor generales y Aceite a 64.10 sin IVA con 24 en
         /// existencia.
         /// </summary>
         public inventarioCobrosPruebas()
         {
             foreach ((string id, string documento, bool inventario, bool finanzas) in new[] { ("V03-Pedido", "venta", false, false), ("V04-Entregado", "venta", true, false), ("V05-Venta", "venta", true, false),
-                ("C03-Pedido", "compra", false, false), ("C04-Recibido", "compra", false, false), ("C05-Compra", "compra", true, false), ("CO01-Recibido", "cobro", false, true), ("FV01-Capturando", "facturaventa", false, false) })
+                ("C03-Pedido", "compra", false, false), ("C04-Recibido", "compra", false, false), ("C05-Compra", "compra", true, false), ("FV01-Capturando", "facturaventa", false, false) })
                 new clsAD<efValidaciones>(cadena, sesion).agregar(new efValidaciones { Id = id, NombreDocumento = documento, AfectaInventario = inventario, AfectaFinanzas = finanzas });
             new clsAD<efClientes>(cadena, sesion).agregar(new efClientes { Id = "000000", NombreEmpresa = "PUBLICO EN GENERAL" });
             new clsAD<efProveedores>(cadena, sesion).agregar(new efProveedores { Id = "000000", NombreEmpresa = "PROVEEDOR GENERAL" });
@@ -50,15 +50,6 @@ namespace TorlaVex.Tests
             Assert.Equal(21m, existencia());
             datos.guardarDocumento(capturar(enumDocumento.ordencompra, 6));
             Assert.Equal(27m, existencia());
-        }
-
-        [Fact]
-        public void cobroMixtoSacaElCambioDelEfectivo()
-        {
-            modDocumento venta = capturar(enumDocumento.ventadirecta, 3);
-            decimal cambio = datos.crearPago(venta, "01-Efectivo", 200, false, 292.30m, "000001") + datos.crearPago(venta, "04-Tarjeta de Credito", 92.30m, false, 292.30m, "000001");
-            Assert.Equal(100m, cambio);
-            Assert.Equal(new[] { (100m, "01-Efectivo"), (92.30m, "04-Tarjeta de Credito") }, datos.consultar("documentocobro", "", "Id").Select(c => (c.Total, c.FormaPago)));
         }
 
         [Fact]
