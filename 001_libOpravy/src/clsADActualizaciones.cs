@@ -668,9 +668,6 @@ namespace libOpravy
             clsAD<efConfiguraciones> configuracionAD = new clsAD<efConfiguraciones>(cadenaConexion, sesion, false);
             efConfiguraciones nuevaconfiguracion = configuracionAD.consultar(id);
             nuevaconfiguracion.Valor = valor;
-            // This stamp uses the server's local clock. The report rows use clsHelpers.DateNow
-            // with the session's time zone instead.
-            nuevaconfiguracion.FechaActualizacion = DateTime.Now;
             configuracionAD.editar(nuevaconfiguracion, false);
         }
         /// <summary>

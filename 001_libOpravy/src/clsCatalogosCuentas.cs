@@ -20,6 +20,14 @@ namespace libOpravy
         {
             return new[] { clsADConexion.tablaDeEntidad(typeof(T)) };
         }
+        /// <summary>
+        /// Sus configuraciones (el ultimo usuario) van en la base de cuentas, la misma antes y
+        /// despues de iniciar sesion en una empresa con base propia.
+        /// </summary>
+        protected override string cadenaDeTabla(string tabla)
+        {
+            return tabla == "configuraciones" && !string.IsNullOrEmpty(conexiones[0].Admin) ? clsADCuentas.abrir(conexiones[0].Admin) : base.cadenaDeTabla(tabla);
+        }
 
         #region Sesion
         /// <summary>

@@ -12,7 +12,9 @@ namespace libOpravy
     /// Subida y descarga de renglones con el servidor web. Un renglon esta pendiente de subir
     /// cuando su FechaModificacion es mayor que su FechaSincronizacion; al subirlo o descargarlo
     /// las dos quedan iguales. FechaActualizacion es la hora del servidor en que el renglon llego a
-    /// el, y la descarga pide solo lo que cambio despues de la mayor que hay en la tabla local.
+    /// el, y la descarga pide solo lo que cambio despues de la mayor de los renglones que bajaron
+    /// del servidor: en ellos es posterior a su FechaSincronizacion; en los que se crean aqui (los
+    /// que siembra la actualizacion, los capturados) no lo es.
     /// </summary>
     public partial class clsDatos<T>
     {
@@ -21,7 +23,7 @@ namespace libOpravy
         /// La base donde vive la tabla, con la regla de esquemas de clsADContexto: las tablas de
         /// cuentas en la base Admin, las demas en la de la empresa.
         /// </summary>
-        protected string cadenaDeTabla(string tabla)
+        protected virtual string cadenaDeTabla(string tabla)
         {
             string admin = conexiones[0].Admin;
             if (string.IsNullOrEmpty(admin) || Array.IndexOf(clsADContexto<efEntidad>.tablasCuentas, tabla.ToLower()) < 0) return cadenaConexion;
@@ -233,7 +235,7 @@ namespace libOpravy
             string cadena = cadenaDeTabla(tabla);
             DateTime? desde = null;
             if (busqueda == null && filtro == null)
-                desde = clsADContexto<X>.usar(cadena, tabla, bd => bd.Set<X>().Max(renglon => (DateTime?)renglon.FechaActualizacion));
+                desde = clsADContexto<X>.usar(cadena, tabla, bd => bd.Set<X>().Where(renglon => renglon.FechaActualizacion > renglon.FechaSincronizacion).Max(renglon => (DateTime?)renglon.FechaActualizacion));
             List<X> renglones = JsonSerializer.Deserialize<List<X>>(new clsClienteApi<X>(rutas).descargar(token, tabla, desde, busqueda), opcionesJson);
             clsAD<X> datosTabla = new clsAD<X>(cadena, sesion, tabla);
             foreach (X renglon in renglones.Where(renglon => filtro == null || filtro(renglon)))

@@ -10,6 +10,6 @@ namespace libOpravy
         public string RazonSocial { get; set; }
         public string RegimenFiscal { get; set; }
         public string Rfc { get; set; }
-        public string VersionContratada { get; set; }
+        public string VersionContratada { get; set; } = "";
     }
 }

@@ -118,7 +118,7 @@ namespace ucMDI
             });
             // These assignments run on the UI thread after the background work finishes, so they
             // are set only when local sign-in and the company download did not throw.
-            WPF_TorlaVex.App.SessionUsuarioActual = usuario;
+            WPF_TorlaVex.App.SessionUsuarioActual = WPF_TorlaVex.App.SessionModeloSesion.Usuario;
             WPF_TorlaVex.App.SessionContrasenaActual = contrasena;
 
             WPF_TorlaVex.App.SessionIdEmpresa = WPF_TorlaVex.App.SessionModeloSesion.IdEmpresa.ToString();
