@@ -238,8 +238,9 @@ namespace libOpravy
         {
             for (int i = 0; i < columnas.Length && i < fila.Length; i++)
             {
-                PropertyInfo propiedad = entidad.GetType().GetProperty(columnas[i].Trim(), BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase)
-                    ?? entidad.GetType().GetProperties().Where(p => columnas[i].Trim().Length == 10 && p.Name.StartsWith(columnas[i].Trim(), StringComparison.OrdinalIgnoreCase)).MinBy(p => p.Name.Length);
+                string columna = columnas[i].Trim();
+                PropertyInfo propiedad = entidad.GetType().GetProperty(columna, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase)
+                    ?? (columna.Length == 10 ? entidad.GetType().GetProperties().Where(p => p.Name.StartsWith(columna, StringComparison.OrdinalIgnoreCase)).MinBy(p => p.Name.Length) : null);
                 string valor = fila[i].Trim();
                 if (propiedad == null || !propiedad.CanWrite || (valor == "" && propiedad.PropertyType != typeof(string))) continue;
                 Type tipo = propiedad.PropertyType;
