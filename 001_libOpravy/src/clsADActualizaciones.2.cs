@@ -690,7 +690,7 @@ namespace libOpravy
                 IdReporte = "ListadoVentasPorArticulo",
                 CodigoCampo = "[Campo1]",
                 TipoCampo = "Texto",
-                NombreCampo = "a.Descripcion",
+                NombreCampo = "ds.Descripcion",
                 Etiqueta = "Descripcion",
                 FechaCreacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 FechaModificacion = clsHelpers.DateNow(sesion.ZonaHoraria),
