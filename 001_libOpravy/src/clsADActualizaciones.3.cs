@@ -231,6 +231,8 @@ namespace libOpravy
                 FechaSincronizacion     = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte          = "Condicion",
             };
+
+            rptc.agregarSiNoExiste(xcampo);
         }
         /// <summary>
         /// Compares, for each requisition item, the two cheapest supplier quotes against the item's
@@ -462,10 +464,10 @@ namespace libOpravy
             // TipoCampo "Numero" marks InventarioGeneral as a numeric filter, unlike the text
             // fields above.
             xcampo.IdReporte            = "ReporteArticulos";
-            xcampo.CodigoCampo          = "[Campo4]";
+            xcampo.CodigoCampo          = "[Campo5]";
             xcampo.TipoCampo            = "Numero";
             xcampo.NombreCampo          = "InventarioGeneral";
-            xcampo.Etiqueta             = "Tipo";
+            xcampo.Etiqueta             = "InventarioGeneral";
             xcampo.SeccionReporte       = "Condicion";
 
             rptc.agregarSiNoExiste(xcampo);
