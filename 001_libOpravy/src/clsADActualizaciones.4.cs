@@ -311,8 +311,8 @@ namespace libOpravy
             campo.Id = "RMI0005";
             campo.CodigoCampo = "[Campo5]";
             campo.TipoCampo = "Fechas";
-            campo.NombreCampo = "Fecha Movimiento";
-            campo.Etiqueta = "art.FechaMovimiento";
+            campo.NombreCampo = "art.FechaMovimiento";
+            campo.Etiqueta = "Fecha Movimiento";
             campo.SeccionReporte = "Condicion";
             campos.agregarSiNoExiste(campo);
 
@@ -374,8 +374,8 @@ namespace libOpravy
             campo.Id = "RMPA003";
             campo.CodigoCampo = "[Campo3]";
             campo.TipoCampo = "Fechas";
-            campo.NombreCampo = "Fecha Movimiento";
-            campo.Etiqueta = "ds.FechaMovimiento";
+            campo.NombreCampo = "ds.FechaMovimiento";
+            campo.Etiqueta = "Fecha Movimiento";
             campo.SeccionReporte = "Condicion";
             campos.agregarSiNoExiste(campo);
 
@@ -438,8 +438,8 @@ namespace libOpravy
             campo.Id = "RPD0003";
             campo.CodigoCampo = "[Campo3]";
             campo.TipoCampo = "Fechas";
-            campo.NombreCampo = "Fecha Devolucion";
-            campo.Etiqueta = "desv.FechaCreacion";
+            campo.NombreCampo = "desd.FechaCreacion";
+            campo.Etiqueta = "Fecha Devolucion";
             campo.SeccionReporte = "Condicion";
             campos.agregarSiNoExiste(campo);
 
@@ -500,8 +500,8 @@ namespace libOpravy
             campo.Id = "RVP0003";
             campo.CodigoCampo = "[Campo3]";
             campo.TipoCampo = "Fechas";
-            campo.NombreCampo = "Fecha Movimiento";
-            campo.Etiqueta = "d.FechaDocumento";
+            campo.NombreCampo = "d.FechaDocumento";
+            campo.Etiqueta = "Fecha Movimiento";
             campo.SeccionReporte = "Condicion";
             campos.agregarSiNoExiste(campo);
         }
@@ -643,8 +643,8 @@ namespace libOpravy
             campo.Id = "RSA0005";
             campo.CodigoCampo = "[Campo5]";
             campo.TipoCampo = "Fechas";
-            campo.NombreCampo = "Fecha Documento";
-            campo.Etiqueta = "ds.Fecha Documento";
+            campo.NombreCampo = "ds.FechaDocumento";
+            campo.Etiqueta = "Fecha Documento";
             campo.SeccionReporte = "Condicion";
             campos.agregarSiNoExiste(campo);
 
@@ -699,8 +699,8 @@ namespace libOpravy
             campo.Id = "RTF0002";
             campo.CodigoCampo = "[Campo2]";
             campo.TipoCampo = "Fechas";
-            campo.NombreCampo = "Fecha Documento";
-            campo.Etiqueta = ".Fecha Documento";
+            campo.NombreCampo = "f.FechaDocumento";
+            campo.Etiqueta = "Fecha Documento";
             campo.SeccionReporte = "Condicion";
             campos.agregarSiNoExiste(campo);
         }
