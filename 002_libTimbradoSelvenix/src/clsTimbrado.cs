@@ -478,6 +478,8 @@ namespace libTimbradoSelvenix
                         if (d.IepsRetenido > 0)
                         {
                             string tipoFactor = "";
+                            if (d.ValorIepsRetenido == d.IepsRetenido) tipoFactor = "Cuota";
+                            else tipoFactor = "Tasa";
                             // Withheld IEPS and IVA use the concept Importe as their base.
                             IepsRetencion.Base = Decimal.Parse(d.Importe.ToString("0.00"));
                             IepsRetencion.Impuesto = "003";
@@ -514,6 +516,7 @@ namespace libTimbradoSelvenix
                         if (d.Isr > 0)
                         {
                             Isr.Impuesto = "001";
+                            Isr.Base = Decimal.Parse(d.Importe.ToString("0.00"));
                             Isr.TipoFactor = "Tasa";
                             Isr.TasaOCuota = TasaOCuota(d.ValorIsr, "Tasa");
                             Isr.Importe = Decimal.Parse(d.Isr.ToString("0.00"));
@@ -532,8 +535,8 @@ namespace libTimbradoSelvenix
                         if (!agregar && !agregar1) concepto.Impuestos = null;
 
 
-                        conceptos.Add(concepto);
                     }
+                    conceptos.Add(concepto);
                 }
 
                 cfdi.Conceptos = conceptos.ToArray();
@@ -826,7 +829,7 @@ namespace libTimbradoSelvenix
         /// </summary>
         private Comprobante sellarXML(string B64ArchivoCer, string B64ArchivoKey, string ContrasenaCertificado, Comprobante cfdi) {
             // The password, certificate and key are stored encrypted on the branch and are
-            // decrypted only for the signing.
+            // decrypted here for the signing.
             string contrasenaCertificado = clsHelpers.desEncriptarAES(ContrasenaCertificado);
 
             byte[] xArchivoCer = clsHelpers.desEncriptarB64(B64ArchivoCer, true);
@@ -966,8 +969,8 @@ namespace libTimbradoSelvenix
         }
 
         /// <summary>
-        /// This cancels a stamped UUID with the branch's certificate and key as stored, and only
-        /// the password is decrypted first. uuidSustitucion is passed on as given and may be empty.
+        /// This cancels a stamped UUID with the branch's certificate, key and password, which are
+        /// decrypted first. uuidSustitucion is passed on as given and may be empty.
         /// </summary>
         private string cancelarXml(string uuid, string motivoCancelacion,string uuidSustitucion="")
         {
@@ -983,8 +986,8 @@ namespace libTimbradoSelvenix
             efSucursales sucursal = oSucursal.consultarSucursal(sesion.IdSucursal);
 
             //elementos desencriptados
-            cerB64 = sucursal.ArchivoCer;
-            keyB64 = sucursal.ArchivoKey;
+            cerB64 = Convert.ToBase64String(clsHelpers.desEncriptarB64(sucursal.ArchivoCer, true));
+            keyB64 = Convert.ToBase64String(clsHelpers.desEncriptarB64(sucursal.ArchivoKey, true));
             contCer = clsHelpers.desEncriptarAES(sucursal.ContrasenaCertificado);
             rfcEmisor = sucursal.Rfc;
 
