@@ -326,7 +326,21 @@ namespace WPF_TorlaVex
             => MainScrollViewer.ScrollToHome();
         private async void SyncHistorico_Click(object sender, RoutedEventArgs e)
         {
-            await sincronizarDatos();
+            if (sincronizando) return;
+            try
+            {
+                iniciarSincronizacion();
+                await sincronizarDatos();
+            }
+            catch (Exception ex)
+            {
+                logger.Error(ex, "SyncHistorico_Click");
+                MostrarSnackBar(ex.Message);
+            }
+            finally
+            {
+                terminarSincronizacion();
+            }
         }
         private void tabDocumento_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
@@ -345,9 +359,19 @@ namespace WPF_TorlaVex
         private async void Temporizador_Tick(object sender, EventArgs e)
         {
             if (sincronizando) return;
-            iniciarSincronizacion();
-            await sincronizarDatos();
-            terminarSincronizacion();
+            try
+            {
+                iniciarSincronizacion();
+                await sincronizarDatos();
+            }
+            catch (Exception ex)
+            {
+                logger.Error(ex, "Temporizador_Tick");
+            }
+            finally
+            {
+                terminarSincronizacion();
+            }
         }
         private void timeToSyncCombo_Loaded(object sender, RoutedEventArgs e)
         {
