@@ -287,6 +287,16 @@ namespace WPF_TorlaVex
 
         private async Task<bool> verificarPermiso(string nombrePermiso)
         {
+            ucUsuarioAutenticacion popUp = new ucUsuarioAutenticacion(nombrePermiso, nombrePermiso + " permiso necesario");
+            await DialogHostEx.ShowDialog(this, popUp);
+            if (App.SessionResultadoDialogo != "1" || App.SessionBotonDialogo == "Cancelar")
+            {
+                App.SessionResultadoDialogo = "";
+                App.SessionBotonDialogo = "";
+                MostrarSnackBar("No tienes permiso de " + nombrePermiso);
+                return false;
+            }
+
             return true;
         }
 
