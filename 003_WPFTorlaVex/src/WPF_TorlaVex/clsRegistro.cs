@@ -75,7 +75,16 @@ namespace WPF_TorlaVex
         {
             // One token is shared by every type in this method. Its value comes from
             // obtenerUltimoToken.
-            string ultimoToken = obtenerUltimoToken();
+            string ultimoToken;
+            try
+            {
+                ultimoToken = obtenerUltimoToken();
+            }
+            catch (Exception e)
+            {
+                logger.Error("Error al obtener token de documentos\t" + e.Message);
+                return;
+            }
             if (App.SessionPermisosUsuarioActual.SalidasDescargar)
             {
                 try
@@ -133,7 +142,16 @@ namespace WPF_TorlaVex
         /// </summary>
         public void actualizarDesgloses()
         {
-            string ultimoToken = obtenerUltimoToken();
+            string ultimoToken;
+            try
+            {
+                ultimoToken = obtenerUltimoToken();
+            }
+            catch (Exception e)
+            {
+                logger.Error("Error al obtener token de desgloses\t" + e.Message);
+                return;
+            }
             if (App.SessionPermisosUsuarioActual.InventariosDescargar)
             {
                 try
@@ -479,7 +497,16 @@ namespace WPF_TorlaVex
         /// </summary>
         public void descargarUltimosIds()
         {
-            string ultimoToken = obtenerUltimoToken();
+            string ultimoToken;
+            try
+            {
+                ultimoToken = obtenerUltimoToken();
+            }
+            catch (Exception e)
+            {
+                logger.Error("Error al obtener token de ultimos registros\t" + e.Message);
+                return;
+            }
             try
             {
                 clsDocumentos<efDocumento> helper = new clsDocumentos<efDocumento>(App.SessionConexiones, App.SessionModeloSesion);
