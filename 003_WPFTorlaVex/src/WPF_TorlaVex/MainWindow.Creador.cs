@@ -88,9 +88,16 @@ namespace WPF_TorlaVex
             iniciarSincronizacion();
 
             MostrarSnackBar("Descargando datos..");
-            await sync.descargarDatos();
+            try
+            {
+                await sync.descargarDatos();
 
-            MostrarSnackBar("Datos descargados");
+                MostrarSnackBar("Datos descargados");
+            }
+            catch (Exception ex)
+            {
+                MostrarSnackBar(ex.Message);
+            }
             
             terminarSincronizacion();
             asignarItems();

@@ -27,8 +27,8 @@ namespace WPF_TorlaVex
 
         /// <summary>
         /// Downloads the general data first and then the rest, on a worker thread so the UI thread
-        /// stays responsive. Any exception is swallowed without logging, so callers cannot tell
-        /// that the download failed.
+        /// stays responsive. Any exception is logged and passed on to the caller, so callers can
+        /// tell that the download failed.
         /// </summary>
         public async Task descargarDatos () {
             // A new local instance is used rather than the field, so this download does not share
@@ -43,6 +43,8 @@ namespace WPF_TorlaVex
                 });
             }
             catch (Exception ex) {
+                logger.Error(ex, "Error al descargar datos");
+                throw;
             }
         }
 
@@ -83,8 +85,8 @@ namespace WPF_TorlaVex
         }
 
         /// <summary>
-        /// Downloads the latest document numbers. As in descargarDatos, a failure is swallowed
-        /// silently.
+        /// Downloads the latest document numbers. As in descargarDatos, a failure is logged and
+        /// passed on to the caller.
         /// </summary>
         public async Task SincronizarIds() {
             clsRegistro registro = new clsRegistro();
@@ -96,6 +98,8 @@ namespace WPF_TorlaVex
                 });
             }
             catch (Exception ex) { 
+                logger.Error(ex, "Error al descargar ultimos ids");
+                throw;
             }
         }
 
