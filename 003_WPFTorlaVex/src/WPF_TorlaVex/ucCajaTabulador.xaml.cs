@@ -53,8 +53,10 @@ namespace WPF_TorlaVex
             // Acts only while the summary step is not the current window.
             if (winPadre.tituloVentanaActual != "Corte de caja")
             {
-                // Every box must hold an integer. An empty or non-numeric box throws here and the
+                // Every box must hold an integer. An empty or non-numeric box shows a message and the
                 // step does not advance. Enter on an empty box fills in 0 to avoid this.
+                try
+                {
                 corte.Moneda1000 = Convert.ToInt32(txt1000.Text);
                 corte.Moneda500 = Convert.ToInt32(txt500.Text);
                 corte.Moneda200 = Convert.ToInt32(txt200.Text);
@@ -65,6 +67,13 @@ namespace WPF_TorlaVex
                 corte.Moneda5 = Convert.ToInt32(txt5.Text);
                 corte.Moneda2 = Convert.ToInt32(txt2.Text);
                 corte.Moneda1 = Convert.ToInt32(txt1.Text);
+                }
+                catch (FormatException ex)
+                {
+                    logger.Warn(ex, "btnSiguiente_Click");
+                    MessageBox.Show("Capture una cantidad entera en cada casilla.");
+                    return;
+                }
 
                 ucCajaCorte ucFormaPago = new ucCajaCorte(winPadre, corte);
                 // The summary is rebuilt on each advance so that its cash total is recalculated
