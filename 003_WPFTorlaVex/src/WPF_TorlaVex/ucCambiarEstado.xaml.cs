@@ -51,9 +51,11 @@ namespace WPF_TorlaVex
             {
                 aceptar();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                App.SessionBotonDialogo = string.Empty;
+                logger.Error(ex, "Error al cambiar el estado del documento");
+                MessageBox.Show("No se pudo cambiar el estado: " + ex.Message, "Cambiar estado", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -207,9 +209,11 @@ namespace WPF_TorlaVex
 
                 aceptar();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                App.SessionBotonDialogo = string.Empty;
+                logger.Error(ex, "Error al cambiar el estado del documento");
+                MessageBox.Show("No se pudo cambiar el estado: " + ex.Message, "Cambiar estado", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
     }
