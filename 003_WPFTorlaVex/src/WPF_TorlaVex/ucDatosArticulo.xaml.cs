@@ -3,6 +3,7 @@ using ucMDI;
 using ucPopups;
 using WPF_TorlaVex.ucPopups;
 using System;
+using System.Collections.Generic;
 using System.Data.Common;
 using System.IO;
 using System.Windows;
@@ -22,6 +23,7 @@ namespace WPF_TorlaVex
         public bool valorconfiguracionModificada { get; set; } = false;
         public bool configuracionModificada { get; set; } = false;
         private modArticulo modArticulo = new modArticulo();
+        private List<efArticulosArchivos> archivosEliminados = new List<efArticulosArchivos>();
         private winPrincipal winPadre;
         private bool desdeBasicas = false;
 
@@ -40,6 +42,13 @@ namespace WPF_TorlaVex
         }
         private void eliminarArchivo(int posicion)
         {
+            var archivoEliminado = modArticulo.archivos[posicion];
+            if (!string.IsNullOrEmpty(archivoEliminado.Id))
+            {
+                // Estatus 0 keeps the saved picture out of the loaded list once the article is saved.
+                archivoEliminado.Estatus = 0;
+                archivosEliminados.Add(archivoEliminado);
+            }
             modArticulo.archivos.RemoveAt(posicion);
             // Reasigna el DataContext para actualizar la interfaz
             this.DataContext = null;
@@ -87,6 +96,8 @@ namespace WPF_TorlaVex
                     
                 }
             }
+            foreach (var item in archivosEliminados) bdArchivosingreso.editar(item);
+            archivosEliminados.Clear();
         }
         private void agregarArchivo(efArticulosArchivos archivo = null, int posicion = -1)
         {
