@@ -1,5 +1,6 @@
 using Microsoft.Win32;
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
 using System.Windows;
@@ -24,6 +25,7 @@ namespace WPF_TorlaVex
         public bool configuracionModificada { get; set; } = false;
         public bool valorconfiguracionModificada { get; set; } = false;
         modArticulo modArticulo = new modArticulo();
+        List<efArticulosArchivos> archivosEliminados = new List<efArticulosArchivos>();
 
         // --- Constructor ---
         public ucDatosArticuloBasico(winPrincipal winPadre, string id = "")
@@ -37,6 +39,12 @@ namespace WPF_TorlaVex
         }
         void eliminarArchivo(int posicion)
         {
+            var archivoEliminado = modArticulo.archivos[posicion];
+            if (archivoEliminado.Id != "")
+            {
+                archivoEliminado.Estatus = 0;
+                archivosEliminados.Add(archivoEliminado);
+            }
             modArticulo.archivos.RemoveAt(posicion);
 
             // Resetting the DataContext to null and back forces every binding, including the image
@@ -80,6 +88,10 @@ namespace WPF_TorlaVex
                     }
                 }
             }
+            // Stored images removed from the list are saved with Estatus 0 so they are no longer loaded.
+            foreach (efArticulosArchivos archivoEliminado in archivosEliminados)
+                catArticulosArchivos.editar(archivoEliminado);
+            archivosEliminados.Clear();
         }
         void agregarArchivo(efArticulosArchivos archivo = null, int posicion = -1)
         {
