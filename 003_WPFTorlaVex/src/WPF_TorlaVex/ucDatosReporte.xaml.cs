@@ -164,7 +164,7 @@ namespace WPF_TorlaVex
             }
 
             if (campos.Length > 0)
-                this.txtInstruccionSql.Text = this.txtInstruccionSql.Text.Replace("*", campos);
+                this.txtInstruccionSql.Text = this.txtInstruccionSql.Text.Replace("*", campos.Substring(0, campos.Length - 1));
         }
 
         private async Task agregarCampoReporte()
