@@ -116,8 +116,8 @@ namespace WPF_TorlaVex
         {
             try
             {
-                // The grid keeps this list as its source; eliminar replaces the field without
-                // rebinding, so the grid still shows removed rows.
+                // The grid keeps this list as its source; eliminar replaces the field and
+                // rebinds the grid to the new list.
                 lstListaArticulos.ItemsSource = documentos;
 
             }
@@ -137,13 +137,14 @@ namespace WPF_TorlaVex
             try
             {
                 eliminar();
-                // Reached only when eliminar throws nothing; any exception is swallowed and the
+                // Reached only when eliminar throws nothing; any exception is reported and the
                 // flag stays unset.
                 App.SessionBotonDialogo = "Aceptar";
 
             }
             catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -193,6 +194,7 @@ namespace WPF_TorlaVex
 
             documentos = new List<efDocumento>();
             documentos = _doc;
+            lstListaArticulos.ItemsSource = documentos;
         }
     }
 
