@@ -95,9 +95,16 @@ namespace WPF_TorlaVex
 
         private async void BtnAceptar_Click(object sender, RoutedEventArgs e)
         {
-            // The send runs on the UI thread with no catch, so a failure while sending escapes
-            // this async void handler.
-            await enviarCorreo();
+            // The send runs on the UI thread; a failure while sending is caught and shown
+            // in the snackbar.
+            try
+            {
+                await enviarCorreo();
+            }
+            catch (Exception ex)
+            {
+                winPadre.mostrarSnackBar(ex.Message);
+            }
         }
     }
 
