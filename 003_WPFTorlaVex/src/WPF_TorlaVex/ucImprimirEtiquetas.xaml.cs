@@ -261,7 +261,16 @@ namespace WPF_TorlaVex
             // This uses the reporte field loaded in the constructor, not the per-user report that
             // aceptar() fetches into its own local.
             string resultado = bd.formatoImpresionHtml(reporte, condiciones, enumFormatosImpresionDocumentos.tabla, datosDesglose);
+            var navegacion = new TaskCompletionSource<bool>();
+            EventHandler<CoreWebView2NavigationCompletedEventArgs> alCompletar = null;
+            alCompletar = (s, a) =>
+            {
+                navegadorWeb.CoreWebView2.NavigationCompleted -= alCompletar;
+                navegacion.TrySetResult(true);
+            };
+            navegadorWeb.CoreWebView2.NavigationCompleted += alCompletar;
             navegadorWeb.NavigateToString(resultado);
+            await navegacion.Task;
             await navegadorWeb.CoreWebView2.ExecuteScriptAsync("window.print();");
             impresionConfigurada = true;
         }
@@ -338,7 +347,7 @@ namespace WPF_TorlaVex
         }
 
         /// <summary>
-        /// With no ids the button starts or stops polling depending on the read timer. With ids it
+        /// With no ids the button starts or stops polling depending on the timers. With ids it
         /// shows the design view and prints the list.
         /// </summary>
         private async Task imprimir()
@@ -346,8 +355,8 @@ namespace WPF_TorlaVex
             if(ids.Count == 0)
             {
                 // Polling is still active during the pause, when only the pause timer runs; a
-                // click in that window starts polling rather than stopping it.
-                if(timerImprimir.IsEnabled)
+                // click in that window stops polling as well.
+                if(timerImprimir.IsEnabled || timerPausaImprimir.IsEnabled)
                     await pararLecturaPLC();
                 else
                     await iniciarLecturaPLC();
