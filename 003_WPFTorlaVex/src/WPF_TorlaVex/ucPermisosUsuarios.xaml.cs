@@ -16,6 +16,7 @@ namespace WPF_TorlaVex
         public libOpravy.efPermisos Permisos;
         private static string id = string.Empty;
         private string idInicial = string.Empty;
+        private bool permisosCargados = true;
         private static Logger logger = LogManager.GetCurrentClassLogger();
         private clsRegistro registro = new clsRegistro();
 
@@ -63,7 +64,16 @@ namespace WPF_TorlaVex
             // The Aceptar button shows an indeterminate progress indicator until the save
             // finishes, then clears it.
             MaterialDesignThemes.Wpf.ButtonProgressAssist.SetIsIndeterminate(btnAceptarAA, true);
-            await guardarPermisos();
+            try
+            {
+                await guardarPermisos();
+            }
+            catch (Exception err)
+            {
+                MaterialDesignThemes.Wpf.ButtonProgressAssist.SetIsIndeterminate(btnAceptarAA, false);
+                MessageBox.Show(err.Message);
+                return;
+            }
             // guardarPermisos has already closed the dialog and set SessionBotonDialogo; these two
             // lines repeat both steps.
             MaterialDesignThemes.Wpf.DialogHost.CloseDialogCommand.Execute(this, this);
@@ -83,6 +93,7 @@ namespace WPF_TorlaVex
             try
             {
                 libOpravy.clsCuentasUsuarioEmpresas<libOpravy.efPermisos> bd = new libOpravy.clsCuentasUsuarioEmpresas<libOpravy.efPermisos>(App.SessionConexiones, App.SessionModeloSesion, false);
+                if (!permisosCargados && idInicial != "") throw new InvalidOperationException("No se pudieron cargar los permisos del usuario; no se guardaron los cambios.");
                 await Task.Run(() =>
                 {
                     // An empty idInicial means no permissions record was found when the dialog
@@ -94,6 +105,8 @@ namespace WPF_TorlaVex
             }
             catch (Exception err)
             {
+                logger.Error(err, "guardarPermisos, ucPermisosUsuarios");
+                throw;
             }
             //Asignar nuevos permisos al usuario actualmente logueado
             if (Permisos.Usuario.ToLower() == App.SessionUsuarioActual.ToLower()) App.SessionPermisosUsuarioActual = Permisos;
@@ -117,6 +130,8 @@ namespace WPF_TorlaVex
             }
             catch (Exception err)
             {
+                logger.Error(err, "obtenerPermisos, ucPermisosUsuarios");
+                permisosCargados = false;
             }
             // When the query throws, the caller still gets a new, empty efPermisos, so the dialog
             // always has a non-null DataContext.
@@ -163,9 +178,9 @@ namespace WPF_TorlaVex
                 var tipo = Type.GetTypeCode(propiedad.GetType()).ToString();
                 if (propiedad.GetType() == Type.GetType("system.boolean")) propiedad.SetValue(propiedad, asignar);
                 //Obtener el valor actual de la propiedad
-                var valor = propiedad.GetValue(Permisos).ToString();
+                var valor = propiedad.GetValue(Permisos)?.ToString();
                 // Any property whose value reads as "False" is set to true, whatever the asignar
-                // argument is; a null value makes ToString throw and stops the loop.
+                // argument is; a null value is skipped.
                 if (valor == "False") propiedad.SetValue(Permisos, true);
             }
             // Reassigning the same instance to DataContext is what the bound controls get after
@@ -220,6 +235,8 @@ namespace WPF_TorlaVex
             }
             catch (Exception err)
             {
+                logger.Error(err, "btnOtorgarPermisos_Click, ucPermisosUsuarios");
+                MessageBox.Show(err.Message);
             }
         }
 
