@@ -76,7 +76,7 @@ namespace WPF_TorlaVex
             }
             catch (Exception ex)
             {
-                
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -173,7 +173,7 @@ namespace WPF_TorlaVex
                         des.CantidadCapturada = Convert.ToDecimal(cantidadCapturada);
                         objetoDesglose.editar(des);
                     }
-                    catch (Exception ex)
+                    catch (Exception ex) when (ex is FormatException || ex is OverflowException)
                     {
 
                     }
