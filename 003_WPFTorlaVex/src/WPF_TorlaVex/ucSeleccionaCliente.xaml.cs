@@ -200,7 +200,7 @@ namespace WPF_TorlaVex
             }
         }
 
-        private async void obtenerProveedores(string filtro)
+        private void obtenerProveedores(string filtro)
         {
             clsRegistro registro = new clsRegistro();
 
