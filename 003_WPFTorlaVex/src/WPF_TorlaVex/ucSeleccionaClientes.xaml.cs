@@ -101,7 +101,7 @@ namespace WPF_TorlaVex
                 gridListado.SelectionUnit = DataGridSelectionUnit.FullRow;
                 // Only shows the collection panel when the report id passes both the outer check
                 // and this one.
-                if (idReporte != "ListadoBuscarArticulos" && idReporte.Contains("ListadoBuscarClientes", StringComparison.OrdinalIgnoreCase))
+                if (idReporte != "ListadoArticulos" && idReporte != "ListadoClientes")
                     panelCobranza.Visibility = Visibility.Visible;
             }
             if (idReporte == "ListadoBuscarArticulos")
@@ -277,7 +277,7 @@ namespace WPF_TorlaVex
                 string id = filaSeleccionada["Id"].ToString();
 
                 ucCompararCompra comparar = new ucCompararCompra(id);
-                if (App.SessionResultadoDialogo == "Todos los artículos ya están relacionados")
+                if (App.SessionResultadoDialogo == "Todos los artículos ya están relacioanados")
                 {
                     MostrarSnackBar("Todos los artículos ya están relacionados");
                     App.SessionResultadoDialogo = "";
@@ -299,7 +299,7 @@ namespace WPF_TorlaVex
             condiciones = bd.configurarCondiciones(filtro, reporte.Id);
         }
 
-        private async void configurarPaginacion(string nombreBoton = "")
+        private async Task configurarPaginacion(string nombreBoton = "")
         {
             txtBuscar.Focus();
             // The button name picks the new page. Any other caller, such as Enter in the page box,
@@ -1124,7 +1124,7 @@ namespace WPF_TorlaVex
             try
             {
                 Button btnPresionado = (Button)sender;
-                configurarPaginacion(btnPresionado.Name);
+                await configurarPaginacion(btnPresionado.Name);
             }
 
             catch (Exception ex)
@@ -1211,7 +1211,7 @@ namespace WPF_TorlaVex
             try
             {
                 if (e.Key == Key.Enter)
-                    configurarPaginacion();
+                    await configurarPaginacion();
             }
             catch (Exception ex)
             {
