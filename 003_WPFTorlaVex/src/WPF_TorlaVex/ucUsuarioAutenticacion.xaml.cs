@@ -40,7 +40,7 @@ namespace WPF_TorlaVex
             }
             if (guardar == "usuarios")
             {
-                datoGuardar = "terminales";
+                datoGuardar = "usuarios";
             }
         }
 
@@ -78,11 +78,12 @@ namespace WPF_TorlaVex
             try
             {
                 aceptar();
-                winPadre.Close();
+                if (winPadre != null) winPadre.Close();
+                else DialogHost.CloseDialogCommand.Execute(this, this);
             }
             catch (Exception ex)
             {
-                winPadre.manejoError(ex, sender, e, String.Empty, String.Empty);
+                winPadre?.manejoError(ex, sender, e, String.Empty, String.Empty);
             }
         }
 
@@ -183,13 +184,13 @@ namespace WPF_TorlaVex
                 {
                     string resultado = _clsImportacionMatriz.actualizarArticulosMatriz(this._datosDescargar);
                     // Saved only when the import returns without throwing; on an exception
-                    // SessionResultadoDialogo keeps its previous value.
+                    // SessionResultadoDialogo holds "false", as a failed import returns.
                     registro.guardarUltimoUsuarioSincronizarMatriz(txtUsuario.Text.ToLower().Trim());
                     App.SessionResultadoDialogo = resultado;
                 }
                 catch (Exception ex)
                 {
-                    
+                    App.SessionResultadoDialogo = "false";
                 }
             }
             if (datoGuardar == "permiso")
