@@ -37,10 +37,7 @@ namespace WPF_TorlaVex
             if (tipoFormato == enumFormatosImpresionDocumentos.PAPEL_TICKER) ucPadre.gridCuerpo.Width = 1000;
             if (isWebView2Insalled)
             {
-                if (imprimeDirecto) imprimirDirecto();
-                else inicializarValores(); 
-
-                if (vistaPreviaImpresion) vistaImpresion();
+                cargarVista(vistaPreviaImpresion, imprimeDirecto);
             }
             else
             {
@@ -72,6 +69,30 @@ namespace WPF_TorlaVex
             this.licenciaNueva = licenciaNueva;
         }
 
+        private async void cargarVista(bool vistaPreviaImpresion, bool imprimeDirecto)
+        {
+            try
+            {
+                if (imprimeDirecto) await imprimirDirecto();
+                else await inicializarValores();
+
+                if (vistaPreviaImpresion) await vistaImpresion();
+            }
+            catch (Exception ex)
+            {
+                await mostrarPopupMensaje(ex.Message);
+            }
+        }
+
+        private Task esperarNavegacion()
+        {
+            var tcs = new TaskCompletionSource<bool>();
+            EventHandler<CoreWebView2NavigationCompletedEventArgs> manejador = null;
+            manejador = (s, e) => { navegadorWeb.NavigationCompleted -= manejador; tcs.TrySetResult(e.IsSuccess); };
+            navegadorWeb.NavigationCompleted += manejador;
+            return tcs.Task;
+        }
+
         private bool instalarWebView()
         {
             isWebView2Insalled = dirLibrerias.clsHelpersWpf.IsWebView2Installed();
@@ -101,12 +122,13 @@ namespace WPF_TorlaVex
         private async Task inicializarValores()
         {
             await navegadorWeb.EnsureCoreWebView2Async();
+            var navegacion = esperarNavegacion();
             consultarDatos();
+            await navegacion;
         }
 
         private async Task vistaImpresion()
         {
-            // Called right after the unawaited initialisation: it waits for CoreWebView2 too.
             await navegadorWeb.EnsureCoreWebView2Async();
             await navegadorWeb.CoreWebView2.ExecuteScriptAsync("window.print();");
         }
@@ -118,7 +140,9 @@ namespace WPF_TorlaVex
             };
             var env = await CoreWebView2Environment.CreateAsync("", "", opts);
             await navegadorWeb.EnsureCoreWebView2Async(env);
+            var navegacion = esperarNavegacion();
             consultarDatos();
+            await navegacion;
             await navegadorWeb.CoreWebView2.ExecuteScriptAsync("window.print();");
         }
 
