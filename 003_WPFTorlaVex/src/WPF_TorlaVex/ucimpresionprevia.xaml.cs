@@ -141,6 +141,12 @@ namespace WPF_TorlaVex
                 // ContainerFromItem returns a row only for items that have a generated container,
                 // so the cast and cell reads rely on each row having been realized.
                 DataGridRow row = (DataGridRow)gridArticulosImprimir.ItemContainerGenerator.ContainerFromItem(item);
+                if (row == null)
+                {
+                    gridArticulosImprimir.ScrollIntoView(item);
+                    gridArticulosImprimir.UpdateLayout();
+                    row = (DataGridRow)gridArticulosImprimir.ItemContainerGenerator.ContainerFromItem(item);
+                }
                 string id = ((TextBlock)gridArticulosImprimir.Columns[0].GetCellContent(row)).Text;
                 string cantidad = ((TextBlock)gridArticulosImprimir.Columns[3].GetCellContent(row)).Text;
 
@@ -172,7 +178,16 @@ namespace WPF_TorlaVex
             {
                 var bdReportes = new libOpravy.clsReportes<libOpravy.efReportes>(App.SessionConexiones, App.SessionModeloSesion);
                 string datosFormato = bdReportes.formatoImpresionHtml(reporte, condicionesReportes, libOpravy.enumFormatosImpresionDocumentos.Etiqueta, null, null, false);
+                var navegacion = new TaskCompletionSource<bool>();
+                EventHandler<Microsoft.Web.WebView2.Core.CoreWebView2NavigationCompletedEventArgs> alCompletar = null;
+                alCompletar = (s, a) =>
+                {
+                    navegadorWeb.NavigationCompleted -= alCompletar;
+                    navegacion.TrySetResult(true);
+                };
+                navegadorWeb.NavigationCompleted += alCompletar;
                 navegadorWeb.NavigateToString(datosFormato);//Vista previa de impresion
+                await navegacion.Task;
                 // CoreWebView2 is only available once the browser has been initialized; before
                 // then this line throws and the catch skips the print.
                 await navegadorWeb.CoreWebView2.ExecuteScriptAsync("window.print();");
