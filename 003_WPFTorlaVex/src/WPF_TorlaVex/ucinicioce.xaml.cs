@@ -58,10 +58,8 @@ namespace WPF_TorlaVex
             {
                 App.SessionResultadoDialogo = "";
                 App.SessionBotonDialogo = "";
-                // The message goes through a new MainWindow instance rather than the one kept in
-                // ucPadre.
-                MainWindow mainWindow = new MainWindow();
-                mainWindow.MostrarSnackBar("No tienes permiso de " + nombrePermiso);
+                // The message goes through the MainWindow instance kept in ucPadre.
+                ucPadre.MostrarSnackBar("No tienes permiso de " + nombrePermiso);
                 return false;
             }
 
