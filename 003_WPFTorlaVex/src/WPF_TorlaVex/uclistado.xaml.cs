@@ -293,7 +293,7 @@ namespace WPF_TorlaVex
             await DialogHostEx.ShowDialog(this, popup);
         }
 
-        private async void configurarPaginacion(string nombreBoton = "")
+        private void configurarPaginacion(string nombreBoton = "")
         {
             txtBuscar.Focus();
             if (nombreBoton == "btnPaginaInicial")
@@ -592,7 +592,7 @@ namespace WPF_TorlaVex
                 DbDataRecord filaSeleccionada = (DbDataRecord)gridListado.CurrentItem;
                 string id = filaSeleccionada["Id"].ToString();
                 ucCompararCompra comparar = new ucCompararCompra(id);
-                if (App.SessionResultadoDialogo == "Todos los artículos ya están relacionados")
+                if (App.SessionResultadoDialogo == "Todos los artículos ya están relacioanados")
                 {
                     MostrarSnackBar("Todos los artículos ya están relacionados");
                     App.SessionResultadoDialogo = "";
@@ -655,6 +655,15 @@ namespace WPF_TorlaVex
 
         private async Task<bool> verificarPermiso(string nombrePermiso)
         {
+            ucUsuarioAutenticacion popUp = new ucUsuarioAutenticacion(nombrePermiso, nombrePermiso + " permiso necesario");
+            await DialogHostEx.ShowDialog(this, popUp);
+            if (App.SessionResultadoDialogo != "1" || App.SessionBotonDialogo == "Cancelar")
+            {
+                App.SessionResultadoDialogo = "";
+                App.SessionBotonDialogo = "";
+                MostrarSnackBar("No tienes permiso de " + nombrePermiso);
+                return false;
+            }
             return true;
         }
         private async Task CrearFicha(object contenido)
