@@ -34,12 +34,14 @@ namespace WPF_TorlaVex
                 // the record loaded by consultarRegistro.
                 if (promocion.Id == "") catalogo.agregar(promocion); else catalogo.editar(promocion);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
+                return;
             }
 
             // Closing the dialog and setting SessionBotonDialogo to "Aceptar" happen after the try
-            // block, so they run whether or not the save threw.
+            // block, so they run only when the save did not throw.
             DialogHost.CloseDialogCommand.Execute(this, this);
             App.SessionBotonDialogo = "Aceptar";
         }
