@@ -117,9 +117,9 @@ namespace WPF_TorlaVex
             Progress<string> reportarProgreso = new Progress<string>(winPadre.mostrarSnackBar);
             clsDocumentos<efDocumento> documentos
                 = new clsDocumentos<efDocumento>(App.SessionConexiones, App.SessionModeloSesion);
-            // The initial download runs synchronously here, after the awaited calls, before the
+            // The initial download runs on a background task, after the awaited calls, before the
             // main window is created.
-            bool descargados = documentos.descargaInicial(App.SessionRutasApi, reportarProgreso);
+            bool descargados = await Task.Run(() => documentos.descargaInicial(App.SessionRutasApi, reportarProgreso));
 
             // Abrir ventana principal
             winPrincipal venPrinicipal = new winPrincipal();
