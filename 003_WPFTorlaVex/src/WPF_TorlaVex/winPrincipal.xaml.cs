@@ -1194,6 +1194,9 @@ namespace WPF_TorlaVex
         /// </summary>
         private async void timerSincronizacion_Tick(object sender, EventArgs e)
         {
+            if (sincronizando == true)
+                return;
+
             try
             {
                 await sincronizarDatos();
