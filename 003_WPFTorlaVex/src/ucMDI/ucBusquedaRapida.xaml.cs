@@ -55,14 +55,15 @@ namespace ucMDI
         void editarArticuloCompuesto()
         {
             string idArticulo = consultarElementoSeleccionado();
+            // Only one compound-item window is opened at a time; if one exists, no new control is
+            // created.
+            if (winPadre.existeVentana("ArticuloCompuesto"))
+                return;
+
             // An empty id makes the new control create a compound item for the parent product,
             // linking the row the user picked.
             ucArticulosCompuestos articuloCompuesto = new ucArticulosCompuestos("", idArticuloPadre, winPadre, winPrincipal, idArticulo);
-
-            // Only one compound-item window is opened at a time; if one exists, the new control is
-            // dropped.
-            if (!winPadre.existeVentana("ArticuloCompuesto"))
-                winPadre.crearVentana("ArticuloCompuesto", articuloCompuesto);
+            winPadre.crearVentana("ArticuloCompuesto", articuloCompuesto);
         }
 
         void descargarDatosWeb()
