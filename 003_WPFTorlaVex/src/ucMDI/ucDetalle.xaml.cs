@@ -165,6 +165,8 @@ namespace ucMDI
                     numArticulosGrupoModificador++;
                 }
             }
+            if (numArticulosGrupoModificador == 1 && diccionarioGruposObligatorios.ContainsKey(grupo.Id))
+                diccionarioGruposObligatorios[grupo.Id] = true;
             // The count still includes the option being removed. Only when it exceeds
             // IncluidosEnPrecio was a charged option present, so only then is its price
             // subtracted. Example: IncluidosEnPrecio = 1 and two options in the group gives 1 < 2,
