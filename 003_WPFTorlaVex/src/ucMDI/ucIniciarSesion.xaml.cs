@@ -159,11 +159,10 @@ namespace ucMDI
         #region Eventos del Control
         private async void txtContrasena_KeyUp(object sender, KeyEventArgs e)
         {
+            // Only Enter starts a sign-in, and not while one is already running.
+            if (e.Key != Key.Enter || !btnIniciarSesion.IsEnabled) return;
             try
             {
-                // Only Enter starts a sign-in, yet the finally re-enables the button after every
-                // key release.
-                if (e.Key == Key.Enter)
                 {
                     await iniciarSesion();
                 }
