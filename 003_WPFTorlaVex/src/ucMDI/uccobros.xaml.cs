@@ -24,6 +24,7 @@ namespace ucMDI
         public decimal cambio = 0;
         decimal saldoActual = 0;
         decimal abono1 = 0, abono2 = 0, abono3 = 0, abono4 = 0, abono5 = 0;
+        bool[] pagosGuardados = new bool[5];
         winPopUp winPadre;
         bool esCaptura = false;
         public bool facturarVenta = false;
@@ -83,11 +84,11 @@ namespace ucMDI
             if(!esCaptura)
                 modDocumentoActualCobro.documento.TotalRecibido = totalRecibido;
             //guardar abonos
-            if (abono1 > 0) cambio += bdDocumentos.crearPago(modDocumentoActualCobro, "01-Efectivo", abono1, esCaptura, totalRecibido, App.SessionIdCaja);
-            if (abono2 > 0) cambio += bdDocumentos.crearPago(modDocumentoActualCobro, "04-Tarjeta de Credito", abono2, esCaptura, totalRecibido, App.SessionIdCaja);
-            if (abono3 > 0) cambio += bdDocumentos.crearPago(modDocumentoActualCobro, "28-Tarjeta de débito", abono3, esCaptura, totalRecibido, App.SessionIdCaja);
-            if (abono4 > 0) cambio += bdDocumentos.crearPago(modDocumentoActualCobro, "08-Vales de despensa", abono4, esCaptura, totalRecibido, App.SessionIdCaja);
-            if (abono5 > 0) cambio += bdDocumentos.crearPago(modDocumentoActualCobro, descripcionOtrosCobros, abono5, esCaptura, totalRecibido, App.SessionIdCaja);
+            if (abono1 > 0 && !pagosGuardados[0]) { cambio += bdDocumentos.crearPago(modDocumentoActualCobro, "01-Efectivo", abono1, esCaptura, totalRecibido, App.SessionIdCaja); pagosGuardados[0] = true; }
+            if (abono2 > 0 && !pagosGuardados[1]) { cambio += bdDocumentos.crearPago(modDocumentoActualCobro, "04-Tarjeta de Credito", abono2, esCaptura, totalRecibido, App.SessionIdCaja); pagosGuardados[1] = true; }
+            if (abono3 > 0 && !pagosGuardados[2]) { cambio += bdDocumentos.crearPago(modDocumentoActualCobro, "28-Tarjeta de débito", abono3, esCaptura, totalRecibido, App.SessionIdCaja); pagosGuardados[2] = true; }
+            if (abono4 > 0 && !pagosGuardados[3]) { cambio += bdDocumentos.crearPago(modDocumentoActualCobro, "08-Vales de despensa", abono4, esCaptura, totalRecibido, App.SessionIdCaja); pagosGuardados[3] = true; }
+            if (abono5 > 0 && !pagosGuardados[4]) { cambio += bdDocumentos.crearPago(modDocumentoActualCobro, descripcionOtrosCobros, abono5, esCaptura, totalRecibido, App.SessionIdCaja); pagosGuardados[4] = true; }
             if(cambio > 0)
             {
                 modDocumentoActualCobro.documento.Cambio =  cambio;
