@@ -121,6 +121,7 @@ namespace ucMDI
             txtFormatoImpresionCorteCaja.Text = formatoImpresionCorteCaja;
             txtImpresoraCajon.Text = impresoraCajon ;
             txtCodigoAperturaCajon.Text = codigoAperturaCajon;
+            chckCortePapel.IsChecked = cortarPapel;
             inicializandoConfiguraciones = false;
         }
 
