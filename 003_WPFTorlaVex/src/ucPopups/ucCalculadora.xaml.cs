@@ -195,8 +195,11 @@ namespace ucPopups
                 }
                 if (btnOperador.Tag.ToString() != "=")
                 {
+                    double operando;
+                    if (NoOperacion >= Operando.Length - 2 || !double.TryParse(this.txtResultado.Text, out operando))
+                        return;
                     NoOperacion++;
-                    Operando[NoOperacion] = Convert.ToDouble(this.txtResultado.Text);
+                    Operando[NoOperacion] = operando;
                     Operador[NoOperacion] = btnOperador.Tag.ToString();
                     limpiarPantalla = true;
                     return;
