@@ -66,7 +66,7 @@ namespace ucPopups {
             this.winPadre.mostrarSnackBar("Se cambio la Contraseña Correctamente");
         }
 
-        private async void guardarPermisos() {
+        private async Task guardarPermisos() {
             // Reads the bound object back so the checkbox edits are what gets saved.
             this.permisosConsultados = (efPermisos)this.DataContext;
             clsCuentasUsuarioEmpresas<efPermisos> bd = new clsCuentasUsuarioEmpresas<efPermisos>(App.SessionConexiones, App.SessionModeloSesion, false);
@@ -119,10 +119,10 @@ namespace ucPopups {
             }
         }
 
-        private void btnAceptar_Click(object sender, RoutedEventArgs e) {
+        private async void btnAceptar_Click(object sender, RoutedEventArgs e) {
             try {
                 //Se debe edita el objeto con los datos generales para despues acceder a las propiedades
-                this.guardarPermisos();
+                await this.guardarPermisos();
                 this.regresar();
             } catch(Exception variableErrores) {
                 winPadre.manejoError(variableErrores, sender, e);
