@@ -101,5 +101,24 @@ namespace TorlaVex.Tests
             tabla.Load(bd.ejecutarReporte(reporte, bd.condicionesEtiquetas("000003,000004", reporte.Id, "InventarioGeneral")));
             Assert.Equal(new[] { 40L, 25L }, tabla.Rows.Cast<DataRow>().Select(r => Convert.ToInt64(r["Copias"])));
         }
+
+        [Fact]
+        public void ventasPorPeriodoFiltraPorFechaDelDocumento()
+        {
+            clsDocumentos<efDocumento> datos = new clsDocumentos<efDocumento>(conexiones, sesion);
+            modDocumento venta = datos.inicializarDocumento(enumDocumento.Ventas);
+            efDesglose renglon = datos.articuloSeleccionado(datos.buscarArticulo("ACE"), venta.documento);
+            renglon.CantidadCapturada = 3;
+            datos.insertarDesglose(renglon, venta);
+            datos.guardarDocumento(venta);
+            clsReportes<efReportes> bd = reportes;
+            efReportes reporte = bd.consultarReportePorUsuario("ReporteVentasPorPeriodo");
+            modCondicionesReporte condiciones = bd.configurarCondiciones("", reporte.Id);
+            condiciones.CondicionFecha = bd.consultarCampos(reporte.Id).Find(c => c.Id == "RVP0003");
+            condiciones.FechaInicio = condiciones.FechaFin = venta.documento.FechaDocumento;
+            DataTable tabla = new DataTable();
+            tabla.Load(bd.ejecutarReporte(reporte, condiciones, false));
+            Assert.Equal(60m, Convert.ToDecimal(Assert.Single(tabla.Rows.Cast<DataRow>())["Total"]));
+        }
     }
 }
