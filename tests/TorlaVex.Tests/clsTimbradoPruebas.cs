@@ -95,6 +95,38 @@ namespace TorlaVex.Tests
         }
 
         [Fact]
+        public void retencionesDeIepsEIsrLlevanTipoFactorYBase()
+        {
+            (byte[] cer, byte[] key) = csd();
+            modTimbrarCfdi datos = venta();
+            efDesglose renglon = datos.desglose[0];
+            (renglon.ValorIepsRetenido, renglon.IepsRetenido, renglon.ValorIsr, renglon.Isr) = (8, renglon.Importe * 0.08m, 1.25m, renglon.Importe * 0.0125m);
+            XmlDocument xml = new XmlDocument();
+            xml.LoadXml(timbrado(cer, key).timbrar(datos));
+
+            XmlNamespaceManager ns = new XmlNamespaceManager(xml.NameTable);
+            ns.AddNamespace("cfdi", cfdi);
+            XmlElement ieps = (XmlElement)xml.SelectSingleNode("//cfdi:Concepto/cfdi:Impuestos/cfdi:Retenciones/cfdi:Retencion[@Impuesto='003']", ns);
+            XmlElement isr = (XmlElement)xml.SelectSingleNode("//cfdi:Concepto/cfdi:Impuestos/cfdi:Retenciones/cfdi:Retencion[@Impuesto='001']", ns);
+            Assert.Equal(("Tasa", "0.080000"), (ieps.GetAttribute("TipoFactor"), ieps.GetAttribute("TasaOCuota")));
+            Assert.Equal(renglon.Importe.ToString("0.00"), isr.GetAttribute("Base"));
+        }
+
+        [Fact]
+        public void trasladoLlevaSusConceptos()
+        {
+            (byte[] cer, byte[] key) = csd();
+            modTimbrarCfdi datos = venta();
+            datos.documentoCfdi.TipoComprobante = "T";
+            XmlDocument xml = new XmlDocument();
+            xml.LoadXml(timbrado(cer, key).timbrar(datos));
+
+            XmlNamespaceManager ns = new XmlNamespaceManager(xml.NameTable);
+            ns.AddNamespace("cfdi", cfdi);
+            Assert.Equal(2, xml.SelectNodes("/cfdi:Comprobante/cfdi:Conceptos/cfdi:Concepto", ns).Count);
+        }
+
+        [Fact]
         public void complementoDePagoSinPrefijoDeclaradoSeSellaYSeTimbra()
         {
             (byte[] cer, byte[] key) = csd();
