@@ -841,8 +841,8 @@ namespace libTimbradoSelvenix
             SelloDigital.leerCER(xArchivoCer, out Serie, out Fvigencia, out FVigor, out numeroCertificado);
             string cadenaOriginal = "";
 
-            string textoHTM = clsHelpers.cargarHtmEmbebido("htmcadenaoriginal_4_0.xslt", false);
-            XmlReader xslReader = clsHelpers.convertirStringXmlReader(textoHTM);
+            string textoXslt = clsHelpers.cargarHtmEmbebido("htmcadenaoriginal_4_0.xslt", false);
+            XmlReader xslReader = clsHelpers.convertirStringXmlReader(textoXslt);
             XslCompiledTransform xslt = new XslCompiledTransform();
             xslt.Load(xslReader);
 
