@@ -173,7 +173,7 @@ namespace libTimbradoSelvenix
         /// This builds the complete CFDI 4.0 for one document. It sets the header attributes,
         /// optional global information, issuer, receiver, concepts, summarized taxes and
         /// complement, then seals it and returns the serialized XML. The per-line taxes are
-        /// gathered into TBjtaxes and TBCTaxRetentions while the concepts are built, and the
+        /// gathered into tablaTraslados and TBCTaxRetentions while the concepts are built, and the
         /// summary section reads them afterwards.
         /// </summary>
         private string crearXmlParaTimbrar(modTimbrarCfdi datos)
@@ -188,31 +188,31 @@ namespace libTimbradoSelvenix
             string tipoComprobante = datos.documentoCfdi.TipoComprobante;
 
             //crear data table de impuestos
-            DataTable TBjtaxes = new DataTable();
+            DataTable tablaTraslados = new DataTable();
             DataColumn colTBTAX0 = new DataColumn();
             colTBTAX0.DataType = System.Type.GetType("System.String");
             colTBTAX0.ColumnName = "CodigoSAT";
-            TBjtaxes.Columns.Add(colTBTAX0);
+            tablaTraslados.Columns.Add(colTBTAX0);
             colTBTAX0 = new DataColumn();
             colTBTAX0.DataType = System.Type.GetType("System.String");
             colTBTAX0.ColumnName = "Factor";
-            TBjtaxes.Columns.Add(colTBTAX0);
+            tablaTraslados.Columns.Add(colTBTAX0);
             colTBTAX0 = new DataColumn();
             colTBTAX0.DataType = System.Type.GetType("System.String");
             colTBTAX0.ColumnName = "Tasa";
-            TBjtaxes.Columns.Add(colTBTAX0);
+            tablaTraslados.Columns.Add(colTBTAX0);
             colTBTAX0 = new DataColumn();
             colTBTAX0.DataType = System.Type.GetType("System.String");
             colTBTAX0.ColumnName = "Base";
-            TBjtaxes.Columns.Add(colTBTAX0);
+            tablaTraslados.Columns.Add(colTBTAX0);
             colTBTAX0 = new DataColumn();
             colTBTAX0.DataType = System.Type.GetType("System.String");
             colTBTAX0.ColumnName = "Importe";
-            TBjtaxes.Columns.Add(colTBTAX0);
+            tablaTraslados.Columns.Add(colTBTAX0);
             colTBTAX0 = new DataColumn();
             colTBTAX0.DataType = System.Type.GetType("System.String");
             colTBTAX0.ColumnName = "Procesado";
-            TBjtaxes.Columns.Add(colTBTAX0);
+            tablaTraslados.Columns.Add(colTBTAX0);
             DataRow drTaxes;
 
 
@@ -430,13 +430,13 @@ namespace libTimbradoSelvenix
                             Ieps.Importe = Decimal.Parse(d.Ieps.ToString("0.00"));
 
                             //SE AGREAN LOS CONCEPTOS EN IMPUESTOS, NO DESGLOSADOS
-                            drTaxes = TBjtaxes.NewRow();
+                            drTaxes = tablaTraslados.NewRow();
                             drTaxes["Factor"] = tipoFactor;
                             drTaxes["CodigoSAT"] = "003";
                             drTaxes["Tasa"] = TasaOCuota(d.ValorIeps, tipoFactor);
                             drTaxes["Base"] = Decimal.Parse(d.BaseIeps.ToString("0.00"));
                             drTaxes["Importe"] = Decimal.Parse(d.Ieps.ToString("0.00"));
-                            TBjtaxes.Rows.Add(drTaxes);
+                            tablaTraslados.Rows.Add(drTaxes);
                             agregar = true;
                             taxes.Add(Ieps);
 
@@ -454,7 +454,7 @@ namespace libTimbradoSelvenix
                             Iva.Importe = Decimal.Parse(d.Iva.ToString("0.00"));
 
                             //SE AGREAN LOS CONCEPTOS EN IMPUESTOS, NO DESGLOSADOS
-                            drTaxes = TBjtaxes.NewRow();
+                            drTaxes = tablaTraslados.NewRow();
                             drTaxes["Factor"] = "Tasa";
                             drTaxes["CodigoSAT"] = "002";
                             drTaxes["Tasa"] = TasaOCuota(d.ValorIva, "Tasa");
@@ -462,7 +462,7 @@ namespace libTimbradoSelvenix
                             // This Importe is stored without rounding, unlike the concept value
                             // above. The summary sums these raw amounts.
                             drTaxes["Importe"] = (d.Iva).ToString();
-                            TBjtaxes.Rows.Add(drTaxes);
+                            tablaTraslados.Rows.Add(drTaxes);
                             agregar = true;
                             taxes.Add(Iva);
                         }
@@ -571,39 +571,39 @@ namespace libTimbradoSelvenix
                 // from row 0 and the next unprocessed row becomes the new key. Example: rows IVA
                 // 0.16 base 100, IEPS 0.08 base 50, IVA 0.16 base 200 give two entries, IVA 0.16
                 // with base 300 and IEPS 0.08 with base 50.
-                for (int i = 0; i < TBjtaxes.Rows.Count; i++)
+                for (int i = 0; i < tablaTraslados.Rows.Count; i++)
                 {
                     // Rows whose factor is Exento are never summed into a group.
-                    if (TBjtaxes.Rows[i]["Factor"].ToString() != "Exento")
+                    if (tablaTraslados.Rows[i]["Factor"].ToString() != "Exento")
                     {
                         // Rows already marked Procesado belong to an emitted group and are only
                         // stepped over. This mark is what ends the restart cycle once every row is
                         // processed.
-                        if (TBjtaxes.Rows[i]["Procesado"].ToString() == "")
+                        if (tablaTraslados.Rows[i]["Procesado"].ToString() == "")
                         {
                             entrar++;
                             // An empty impuestoSAT means no group is open, so this row fixes the
                             // code, rate and factor of the next group.
                             if (impuestoSAT == "")
                             {
-                                impuestoSAT = TBjtaxes.Rows[i]["CodigoSAT"].ToString();
-                                tasaSAT = TBjtaxes.Rows[i]["Tasa"].ToString();
-                                factorSAT = TBjtaxes.Rows[i]["Factor"].ToString();
+                                impuestoSAT = tablaTraslados.Rows[i]["CodigoSAT"].ToString();
+                                tasaSAT = tablaTraslados.Rows[i]["Tasa"].ToString();
+                                factorSAT = tablaTraslados.Rows[i]["Factor"].ToString();
                             }
-                            if (impuestoSAT == TBjtaxes.Rows[i]["CodigoSAT"].ToString())
+                            if (impuestoSAT == tablaTraslados.Rows[i]["CodigoSAT"].ToString())
                             {
                                 // Rates are compared as the text stored in the table. Two rows
                                 // with the same code and the same rate string fall into one group.
-                                if (tasaSAT == TBjtaxes.Rows[i]["Tasa"].ToString())
+                                if (tasaSAT == tablaTraslados.Rows[i]["Tasa"].ToString())
                                 {
-                                    BaseSAT += Decimal.Parse(TBjtaxes.Rows[i]["Base"].ToString());
-                                    TotalSAT += Decimal.Parse(TBjtaxes.Rows[i]["Importe"].ToString());
-                                    TBjtaxes.Rows[i]["Procesado"] = "1";
+                                    BaseSAT += Decimal.Parse(tablaTraslados.Rows[i]["Base"].ToString());
+                                    TotalSAT += Decimal.Parse(tablaTraslados.Rows[i]["Importe"].ToString());
+                                    tablaTraslados.Rows[i]["Procesado"] = "1";
                                 }
                             }
                             // Reaching the last row closes the open group. The reset below clears
                             // the key, so the next pass opens a new group.
-                            if (i == TBjtaxes.Rows.Count - 1)
+                            if (i == tablaTraslados.Rows.Count - 1)
                             {
                                 // tasaSAT holds TasaOCuota output, which always has six decimals,
                                 // so it parses back to a decimal.
@@ -634,7 +634,7 @@ namespace libTimbradoSelvenix
                         }
                         // This second check also runs when the last row was already processed.
                         // When a group is still open it is emitted here.
-                        if (i == TBjtaxes.Rows.Count - 1)
+                        if (i == tablaTraslados.Rows.Count - 1)
                         {
                             // When every row is processed, tasaSAT is empty and Decimal.Parse
                             // throws. The catch then ends the loop by pushing i past the row
@@ -665,7 +665,7 @@ namespace libTimbradoSelvenix
                             {
                                 // Setting i to the row count stops the for loop without emitting
                                 // an empty group.
-                                i = TBjtaxes.Rows.Count;
+                                i = tablaTraslados.Rows.Count;
                             }
                         }
                     }
