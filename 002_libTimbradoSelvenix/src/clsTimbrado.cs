@@ -173,7 +173,7 @@ namespace libTimbradoSelvenix
         /// This builds the complete CFDI 4.0 for one document. It sets the header attributes,
         /// optional global information, issuer, receiver, concepts, summarized taxes and
         /// complement, then seals it and returns the serialized XML. The per-line taxes are
-        /// gathered into tablaTraslados and TBCTaxRetentions while the concepts are built, and the
+        /// gathered into tablaTraslados and tablaRetenciones while the concepts are built, and the
         /// summary section reads them afterwards.
         /// </summary>
         private string crearXmlParaTimbrar(modTimbrarCfdi datos)
@@ -217,19 +217,19 @@ namespace libTimbradoSelvenix
 
 
             //crear data table de impuestos retenidos
-            DataTable TBCTaxRetentions = new DataTable();
+            DataTable tablaRetenciones = new DataTable();
             colTBTAX0 = new DataColumn();
             colTBTAX0.DataType = System.Type.GetType("System.String");
             colTBTAX0.ColumnName = "CodigoSAT";
-            TBCTaxRetentions.Columns.Add(colTBTAX0);
+            tablaRetenciones.Columns.Add(colTBTAX0);
             colTBTAX0 = new DataColumn();
             colTBTAX0.DataType = System.Type.GetType("System.String");
             colTBTAX0.ColumnName = "Importe";
-            TBCTaxRetentions.Columns.Add(colTBTAX0);
+            tablaRetenciones.Columns.Add(colTBTAX0);
             colTBTAX0 = new DataColumn();
             colTBTAX0.DataType = System.Type.GetType("System.String");
             colTBTAX0.ColumnName = "Procesado";
-            TBCTaxRetentions.Columns.Add(colTBTAX0);
+            tablaRetenciones.Columns.Add(colTBTAX0);
             
 
             //SE CREAN LOS DATOS PARA GENERAR EL EMISOR DEPENDIENDO SI ES COMPLEMENTO PAGO O NO
@@ -488,10 +488,10 @@ namespace libTimbradoSelvenix
                             IepsRetencion.Importe = Decimal.Parse(d.IepsRetenido.ToString("0.00"));
 
                             //SE AGREAN LOS CONCEPTOS EN IMPUESTOS, NO DESGLOSADOS
-                            drTaxes = TBCTaxRetentions.NewRow();
+                            drTaxes = tablaRetenciones.NewRow();
                             drTaxes["CodigoSAT"] = "003";
                             drTaxes["Importe"] = Decimal.Parse(d.IepsRetenido.ToString("0.00"));
-                            TBCTaxRetentions.Rows.Add(drTaxes);
+                            tablaRetenciones.Rows.Add(drTaxes);
 
                             agregar1 = true;
                             retentions.Add(IepsRetencion);
@@ -505,10 +505,10 @@ namespace libTimbradoSelvenix
                             IvaRetencion.Importe = Decimal.Parse(d.IvaRetenido.ToString("0.00"));
 
                             //SE AGREAN LOS CONCEPTOS EN IMPUESTOS, NO DESGLOSADOS
-                            drTaxes = TBCTaxRetentions.NewRow();
+                            drTaxes = tablaRetenciones.NewRow();
                             drTaxes["CodigoSAT"] = "002";
                             drTaxes["Importe"] = Decimal.Parse(d.IvaRetenido.ToString("0.00"));
-                            TBCTaxRetentions.Rows.Add(drTaxes);
+                            tablaRetenciones.Rows.Add(drTaxes);
 
                             agregar1 = true;
                             retentions.Add(IvaRetencion);
@@ -522,10 +522,10 @@ namespace libTimbradoSelvenix
                             Isr.Importe = Decimal.Parse(d.Isr.ToString("0.00"));
 
                             //SE AGREAN LOS CONCEPTOS EN IMPUESTOS, NO DESGLOSADOS
-                            drTaxes = TBCTaxRetentions.NewRow();
+                            drTaxes = tablaRetenciones.NewRow();
                             drTaxes["CodigoSAT"] = "001";
                             drTaxes["Importe"] = Decimal.Parse(d.Isr.ToString("0.00"));
-                            TBCTaxRetentions.Rows.Add(drTaxes);
+                            tablaRetenciones.Rows.Add(drTaxes);
 
                             agregar1 = true;
                             retentions.Add(Isr);
@@ -708,21 +708,21 @@ namespace libTimbradoSelvenix
                 // Withholdings are grouped by tax code only, with no rate and no base. The loop
                 // uses the same mark and restart scheme as the transfer loop above. Example: ISR
                 // 10 plus ISR 5 plus IVA 16 gives ISR 15 and IVA 16.
-                for (int i = 0; i < TBCTaxRetentions.Rows.Count; i++)
+                for (int i = 0; i < tablaRetenciones.Rows.Count; i++)
                 {
-                    if (TBCTaxRetentions.Rows[i]["Procesado"].ToString() == "")
+                    if (tablaRetenciones.Rows[i]["Procesado"].ToString() == "")
                     {
                         // impuestoSAT and TotalSAT were cleared after the transfer loop, so the
                         // first unprocessed withholding row opens a group here.
                         if (impuestoSAT == "") 
-                        { impuestoSAT = TBCTaxRetentions.Rows[i]["CodigoSAT"].ToString(); }
+                        { impuestoSAT = tablaRetenciones.Rows[i]["CodigoSAT"].ToString(); }
                         
-                        if (impuestoSAT == TBCTaxRetentions.Rows[i]["CodigoSAT"].ToString()) 
+                        if (impuestoSAT == tablaRetenciones.Rows[i]["CodigoSAT"].ToString()) 
                         { 
-                            TotalSAT += Decimal.Parse(TBCTaxRetentions.Rows[i]["Importe"].ToString());
-                            TBCTaxRetentions.Rows[i]["Procesado"] = "1";
+                            TotalSAT += Decimal.Parse(tablaRetenciones.Rows[i]["Importe"].ToString());
+                            tablaRetenciones.Rows[i]["Procesado"] = "1";
                         }
-                        if (i == TBCTaxRetentions.Rows.Count - 1)
+                        if (i == tablaRetenciones.Rows.Count - 1)
                         {
                             taxRetention = new ComprobanteImpuestosRetencion();
                             //NO TIENE BASE LAS RETENCIONES
