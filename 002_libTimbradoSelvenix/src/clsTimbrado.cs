@@ -189,47 +189,47 @@ namespace libTimbradoSelvenix
 
             //crear data table de impuestos
             DataTable tablaTraslados = new DataTable();
-            DataColumn colTBTAX0 = new DataColumn();
-            colTBTAX0.DataType = System.Type.GetType("System.String");
-            colTBTAX0.ColumnName = "CodigoSAT";
-            tablaTraslados.Columns.Add(colTBTAX0);
-            colTBTAX0 = new DataColumn();
-            colTBTAX0.DataType = System.Type.GetType("System.String");
-            colTBTAX0.ColumnName = "Factor";
-            tablaTraslados.Columns.Add(colTBTAX0);
-            colTBTAX0 = new DataColumn();
-            colTBTAX0.DataType = System.Type.GetType("System.String");
-            colTBTAX0.ColumnName = "Tasa";
-            tablaTraslados.Columns.Add(colTBTAX0);
-            colTBTAX0 = new DataColumn();
-            colTBTAX0.DataType = System.Type.GetType("System.String");
-            colTBTAX0.ColumnName = "Base";
-            tablaTraslados.Columns.Add(colTBTAX0);
-            colTBTAX0 = new DataColumn();
-            colTBTAX0.DataType = System.Type.GetType("System.String");
-            colTBTAX0.ColumnName = "Importe";
-            tablaTraslados.Columns.Add(colTBTAX0);
-            colTBTAX0 = new DataColumn();
-            colTBTAX0.DataType = System.Type.GetType("System.String");
-            colTBTAX0.ColumnName = "Procesado";
-            tablaTraslados.Columns.Add(colTBTAX0);
+            DataColumn columna = new DataColumn();
+            columna.DataType = System.Type.GetType("System.String");
+            columna.ColumnName = "CodigoSAT";
+            tablaTraslados.Columns.Add(columna);
+            columna = new DataColumn();
+            columna.DataType = System.Type.GetType("System.String");
+            columna.ColumnName = "Factor";
+            tablaTraslados.Columns.Add(columna);
+            columna = new DataColumn();
+            columna.DataType = System.Type.GetType("System.String");
+            columna.ColumnName = "Tasa";
+            tablaTraslados.Columns.Add(columna);
+            columna = new DataColumn();
+            columna.DataType = System.Type.GetType("System.String");
+            columna.ColumnName = "Base";
+            tablaTraslados.Columns.Add(columna);
+            columna = new DataColumn();
+            columna.DataType = System.Type.GetType("System.String");
+            columna.ColumnName = "Importe";
+            tablaTraslados.Columns.Add(columna);
+            columna = new DataColumn();
+            columna.DataType = System.Type.GetType("System.String");
+            columna.ColumnName = "Procesado";
+            tablaTraslados.Columns.Add(columna);
             DataRow drTaxes;
 
 
             //crear data table de impuestos retenidos
             DataTable tablaRetenciones = new DataTable();
-            colTBTAX0 = new DataColumn();
-            colTBTAX0.DataType = System.Type.GetType("System.String");
-            colTBTAX0.ColumnName = "CodigoSAT";
-            tablaRetenciones.Columns.Add(colTBTAX0);
-            colTBTAX0 = new DataColumn();
-            colTBTAX0.DataType = System.Type.GetType("System.String");
-            colTBTAX0.ColumnName = "Importe";
-            tablaRetenciones.Columns.Add(colTBTAX0);
-            colTBTAX0 = new DataColumn();
-            colTBTAX0.DataType = System.Type.GetType("System.String");
-            colTBTAX0.ColumnName = "Procesado";
-            tablaRetenciones.Columns.Add(colTBTAX0);
+            columna = new DataColumn();
+            columna.DataType = System.Type.GetType("System.String");
+            columna.ColumnName = "CodigoSAT";
+            tablaRetenciones.Columns.Add(columna);
+            columna = new DataColumn();
+            columna.DataType = System.Type.GetType("System.String");
+            columna.ColumnName = "Importe";
+            tablaRetenciones.Columns.Add(columna);
+            columna = new DataColumn();
+            columna.DataType = System.Type.GetType("System.String");
+            columna.ColumnName = "Procesado";
+            tablaRetenciones.Columns.Add(columna);
             
 
             //SE CREAN LOS DATOS PARA GENERAR EL EMISOR DEPENDIENDO SI ES COMPLEMENTO PAGO O NO
