@@ -213,7 +213,7 @@ namespace libTimbradoSelvenix
             columna.DataType = System.Type.GetType("System.String");
             columna.ColumnName = "Procesado";
             tablaTraslados.Columns.Add(columna);
-            DataRow drTaxes;
+            DataRow renglonImpuesto;
 
 
             //crear data table de impuestos retenidos
@@ -430,13 +430,13 @@ namespace libTimbradoSelvenix
                             Ieps.Importe = Decimal.Parse(d.Ieps.ToString("0.00"));
 
                             //SE AGREAN LOS CONCEPTOS EN IMPUESTOS, NO DESGLOSADOS
-                            drTaxes = tablaTraslados.NewRow();
-                            drTaxes["Factor"] = tipoFactor;
-                            drTaxes["CodigoSAT"] = "003";
-                            drTaxes["Tasa"] = TasaOCuota(d.ValorIeps, tipoFactor);
-                            drTaxes["Base"] = Decimal.Parse(d.BaseIeps.ToString("0.00"));
-                            drTaxes["Importe"] = Decimal.Parse(d.Ieps.ToString("0.00"));
-                            tablaTraslados.Rows.Add(drTaxes);
+                            renglonImpuesto = tablaTraslados.NewRow();
+                            renglonImpuesto["Factor"] = tipoFactor;
+                            renglonImpuesto["CodigoSAT"] = "003";
+                            renglonImpuesto["Tasa"] = TasaOCuota(d.ValorIeps, tipoFactor);
+                            renglonImpuesto["Base"] = Decimal.Parse(d.BaseIeps.ToString("0.00"));
+                            renglonImpuesto["Importe"] = Decimal.Parse(d.Ieps.ToString("0.00"));
+                            tablaTraslados.Rows.Add(renglonImpuesto);
                             agregar = true;
                             taxes.Add(Ieps);
 
@@ -454,15 +454,15 @@ namespace libTimbradoSelvenix
                             Iva.Importe = Decimal.Parse(d.Iva.ToString("0.00"));
 
                             //SE AGREAN LOS CONCEPTOS EN IMPUESTOS, NO DESGLOSADOS
-                            drTaxes = tablaTraslados.NewRow();
-                            drTaxes["Factor"] = "Tasa";
-                            drTaxes["CodigoSAT"] = "002";
-                            drTaxes["Tasa"] = TasaOCuota(d.ValorIva, "Tasa");
-                            drTaxes["Base"] = Decimal.Parse(d.BaseIva.ToString("0.00"));
+                            renglonImpuesto = tablaTraslados.NewRow();
+                            renglonImpuesto["Factor"] = "Tasa";
+                            renglonImpuesto["CodigoSAT"] = "002";
+                            renglonImpuesto["Tasa"] = TasaOCuota(d.ValorIva, "Tasa");
+                            renglonImpuesto["Base"] = Decimal.Parse(d.BaseIva.ToString("0.00"));
                             // This Importe is stored without rounding, unlike the concept value
                             // above. The summary sums these raw amounts.
-                            drTaxes["Importe"] = (d.Iva).ToString();
-                            tablaTraslados.Rows.Add(drTaxes);
+                            renglonImpuesto["Importe"] = (d.Iva).ToString();
+                            tablaTraslados.Rows.Add(renglonImpuesto);
                             agregar = true;
                             taxes.Add(Iva);
                         }
@@ -488,10 +488,10 @@ namespace libTimbradoSelvenix
                             IepsRetencion.Importe = Decimal.Parse(d.IepsRetenido.ToString("0.00"));
 
                             //SE AGREAN LOS CONCEPTOS EN IMPUESTOS, NO DESGLOSADOS
-                            drTaxes = tablaRetenciones.NewRow();
-                            drTaxes["CodigoSAT"] = "003";
-                            drTaxes["Importe"] = Decimal.Parse(d.IepsRetenido.ToString("0.00"));
-                            tablaRetenciones.Rows.Add(drTaxes);
+                            renglonImpuesto = tablaRetenciones.NewRow();
+                            renglonImpuesto["CodigoSAT"] = "003";
+                            renglonImpuesto["Importe"] = Decimal.Parse(d.IepsRetenido.ToString("0.00"));
+                            tablaRetenciones.Rows.Add(renglonImpuesto);
 
                             agregar1 = true;
                             retentions.Add(IepsRetencion);
@@ -505,10 +505,10 @@ namespace libTimbradoSelvenix
                             IvaRetencion.Importe = Decimal.Parse(d.IvaRetenido.ToString("0.00"));
 
                             //SE AGREAN LOS CONCEPTOS EN IMPUESTOS, NO DESGLOSADOS
-                            drTaxes = tablaRetenciones.NewRow();
-                            drTaxes["CodigoSAT"] = "002";
-                            drTaxes["Importe"] = Decimal.Parse(d.IvaRetenido.ToString("0.00"));
-                            tablaRetenciones.Rows.Add(drTaxes);
+                            renglonImpuesto = tablaRetenciones.NewRow();
+                            renglonImpuesto["CodigoSAT"] = "002";
+                            renglonImpuesto["Importe"] = Decimal.Parse(d.IvaRetenido.ToString("0.00"));
+                            tablaRetenciones.Rows.Add(renglonImpuesto);
 
                             agregar1 = true;
                             retentions.Add(IvaRetencion);
@@ -522,10 +522,10 @@ namespace libTimbradoSelvenix
                             Isr.Importe = Decimal.Parse(d.Isr.ToString("0.00"));
 
                             //SE AGREAN LOS CONCEPTOS EN IMPUESTOS, NO DESGLOSADOS
-                            drTaxes = tablaRetenciones.NewRow();
-                            drTaxes["CodigoSAT"] = "001";
-                            drTaxes["Importe"] = Decimal.Parse(d.Isr.ToString("0.00"));
-                            tablaRetenciones.Rows.Add(drTaxes);
+                            renglonImpuesto = tablaRetenciones.NewRow();
+                            renglonImpuesto["CodigoSAT"] = "001";
+                            renglonImpuesto["Importe"] = Decimal.Parse(d.Isr.ToString("0.00"));
+                            tablaRetenciones.Rows.Add(renglonImpuesto);
 
                             agregar1 = true;
                             retentions.Add(Isr);
