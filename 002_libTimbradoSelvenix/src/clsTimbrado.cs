@@ -607,7 +607,7 @@ namespace libTimbradoSelvenix
                             {
                                 // tasaSAT holds TasaOCuota output, which always has six decimals,
                                 // so it parses back to a decimal.
-                                Decimal dtasa = Decimal.Parse(tasaSAT);
+                                Decimal tasa = Decimal.Parse(tasaSAT);
                                 //ESTE AGREAGA LA ULTIMA LINEA
                                 Traslado = new ComprobanteImpuestosTraslado();
 
@@ -617,7 +617,7 @@ namespace libTimbradoSelvenix
                                 Traslado.TipoFactor = factorSAT;
 
                                 // TasaOCuota is written with six decimals, for example 0.160000.
-                                Traslado.TasaOCuota = decimal.Parse(dtasa.ToString("0.000000"));
+                                Traslado.TasaOCuota = decimal.Parse(tasa.ToString("0.000000"));
 
                                 Traslados.Add(Traslado);
                                 TotalGeneralTraslado += TotalSAT;
@@ -641,7 +641,7 @@ namespace libTimbradoSelvenix
                             // count.
                             try
                             {
-                                Decimal dtasa = Decimal.Parse(tasaSAT);
+                                Decimal tasa = Decimal.Parse(tasaSAT);
                                 //ESTE AGREAGA LA ULTIMA LINEA
                                 Traslado = new ComprobanteImpuestosTraslado();
                                 Traslado.Base = Decimal.Parse(BaseSAT.ToString("0.00"));
@@ -649,7 +649,7 @@ namespace libTimbradoSelvenix
                                 Traslado.Impuesto = impuestoSAT;
                                 Traslado.TipoFactor = factorSAT;
 
-                                Traslado.TasaOCuota = Decimal.Parse(dtasa.ToString("0.000000"));
+                                Traslado.TasaOCuota = Decimal.Parse(tasa.ToString("0.000000"));
 
                                 Traslados.Add(Traslado);
                                 TotalGeneralTraslado += TotalSAT;
@@ -673,7 +673,7 @@ namespace libTimbradoSelvenix
                 // This emits a group that was still open when the loop ended.
                 if (BaseSAT > 0)
                 {
-                    Decimal dtasa = Decimal.Parse(tasaSAT);
+                    Decimal tasa = Decimal.Parse(tasaSAT);
                     //ESTE AGREAGA LA ULTIMA LINEA
                     Traslado = new ComprobanteImpuestosTraslado();
 
@@ -682,7 +682,7 @@ namespace libTimbradoSelvenix
                     Traslado.Impuesto = impuestoSAT;
                     Traslado.TipoFactor = factorSAT;
 
-                    Traslado.TasaOCuota = Decimal.Parse(dtasa.ToString("0.000000"));
+                    Traslado.TasaOCuota = Decimal.Parse(tasa.ToString("0.000000"));
 
                     Traslados.Add(Traslado);
                     TotalGeneralTraslado += TotalSAT;
