@@ -777,7 +777,7 @@ namespace libTimbradoSelvenix
 
                     #region "OBTENER XML "
 
-                    XmlDocument xdkPagos = new XmlDocument();
+                    XmlDocument documentoComplemento = new XmlDocument();
 
                     XmlReaderSettings oXmlReaderSettings = new XmlReaderSettings();
                     oXmlReaderSettings.NameTable = new NameTable();
@@ -796,9 +796,9 @@ namespace libTimbradoSelvenix
                     XmlReader oXmlReader = XmlReader.Create
                        (new StringReader(complemento1), oXmlReaderSettings, oXmlParserContext);
 
-                    xdkPagos.Load(oXmlReader);
+                    documentoComplemento.Load(oXmlReader);
 
-                    oComprobanteComplemento.Any = xdkPagos.DocumentElement;
+                    oComprobanteComplemento.Any = documentoComplemento.DocumentElement;
 
                     #endregion
 
