@@ -908,7 +908,7 @@ namespace libTimbradoSelvenix
             {
                 //Generación del token.
                 var authentication = new Authentication("http://services.test.sw.com.mx", "usuario@timbrado.example", "<SW_TEST_PASSWORD>");
-                var authResponse = authentication.GetToken();
+                authentication.GetToken();
 
                 //Generamos una instancia del Servicio Web para el Timbrado
                 var serviceStamp = new SW.Services.Stamp.Stamp("http://services.test.sw.com.mx", "usuario@timbrado.example", "<SW_TEST_PASSWORD>");
@@ -935,7 +935,7 @@ namespace libTimbradoSelvenix
             {
                 //Generación del token.
                 var authentication = new Authentication("https://services.sw.com.mx", "usuario@timbrado.example", "<SW_PASSWORD>");
-                var authResponse = authentication.GetToken();
+                authentication.GetToken();
 
                 //Generamos una instancia del Servicio Web para el Timbrado
                 var serviceStamp = new SW.Services.Stamp.Stamp("https://services.sw.com.mx", "usuario@timbrado.example", "<SW_PASSWORD>");
