@@ -1034,7 +1034,6 @@ namespace libTimbradoSelvenix
         /// </summary>
         private decimal TasaOCuota(decimal cantidad, string tipoAplicacion) {
             decimal result;
-            result = 0;
             if (tipoAplicacion == "Cuota") result = cantidad;
             else {
                 result = cantidad / 100;
