@@ -1040,8 +1040,7 @@ namespace libTimbradoSelvenix
             }
             // The ToString and Parse round trip rounds the result to six decimals, which is the
             // precision used for TasaOCuota.
-            decimal result2 = decimal.Parse(result.ToString("0.000000"));
-            return result2;
+            return decimal.Parse(result.ToString("0.000000"));
         }
         /// <summary>
         /// When the chosen connection belongs to a company, its Usuario is replaced with the
