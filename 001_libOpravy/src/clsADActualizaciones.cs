@@ -689,12 +689,11 @@ namespace libOpravy
         /// </summary>
         private efConfiguraciones configuracionUltimaActualizacion()
         {
-            efConfiguraciones datosReporte = new efConfiguraciones
+            return new efConfiguraciones
             {
                 //IDENTIFICADOR_____________|DATO_______________|VALOR______|TIPO________|DESCRIPCIÓN_______________________________________________________________|FECHA DE CREACIÓN_____________|FECHA DE MOFICIACIÓN__________|FECHA ACTUALIZACIÓN____________|FECHA SINCRONIZACIÓN
                 Id = "UltimaActualizacion", Dato = "UltimaActualizacion", Valor = "2022-05-31", Tipo = "Avanzada", Descripcion = "Indica la ultima fecha en que se aplicaron cambios a la base de datos", FechaCreacion = new DateTime(2022, 5, 31), FechaModificacion = new DateTime(2022, 5, 31), FechaActualizacion = new DateTime(2022, 5, 31), FechaSincronizacion = new DateTime(2022, 5, 31)
             };
-            return datosReporte;
         }
 
         /// <summary>
