@@ -703,7 +703,7 @@ namespace libOpravy
         /// </summary>
         private void crearReporteExcelrequisicion()
         {
-            clsAD<efReportes> clsTab = new clsAD<efReportes>(cadenaConexion, sesion, false);
+            clsAD<efReportes> bdReportes = new clsAD<efReportes>(cadenaConexion, sesion, false);
             efReportes nuevoreporte = new efReportes
             {
                 Id = "Excelrequisicion",
@@ -716,7 +716,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 InstruccionSql = $"SELECT [CAMPOAGRUPAR] IdArticulo,art.CodigoBarras CodigoArticulo,des.Descripcion Descripcion,CantidadCapturada,UnidadCapturada,'' PrecioCapturado,Comentarios,'' G,'' H,'' I,Grupo,Tipo FROM Tabla.desgloserequisicion des LEFT JOIN Tabla.Articulos art ON des.IdArticulo = art.Id WHERE des.Estatus=1 [AND] [CONDICIONESUSUARIO]"
             };
-            clsTab.agregarSiNoExiste(nuevoreporte);
+            bdReportes.agregarSiNoExiste(nuevoreporte);
             // The field Ids, such as "EXR01" and "EXR02", identify rows in the shared field table.
             // A new report needs a prefix no other report uses.
             clsAD<efReportesCampos> clsTr = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
@@ -752,7 +752,7 @@ namespace libOpravy
         /// </summary>
         private void crearReporteExcelcotizacion()
         {
-            clsAD<efReportes> clsTab = new clsAD<efReportes>(cadenaConexion, sesion, false);
+            clsAD<efReportes> bdReportes = new clsAD<efReportes>(cadenaConexion, sesion, false);
             efReportes nuevoreporte = new efReportes
             {
                 Id = "Excelcotizacion",
@@ -765,7 +765,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 InstruccionSql = $"SELECT [CAMPOAGRUPAR] IdArticulo,art.CodigoBarras CodigoArticulo,des.Descripcion Descripcion,CantidadCapturada,'' PrecioCapturado,Comentarios,'' G,'' H,'' I,Grupo,Tipo FROM Tabla.desglosecotizacion des LEFT JOIN Tabla.Articulos art ON des.IdArticulo = art.Id WHERE des.Estatus=1 [AND] [CONDICIONESUSUARIO]"
             };
-            clsTab.agregarSiNoExiste(nuevoreporte);
+            bdReportes.agregarSiNoExiste(nuevoreporte);
             clsAD<efReportesCampos> clsTr = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
             efReportesCampos nuevoReporteCampos = new efReportesCampos
             {
@@ -798,7 +798,7 @@ namespace libOpravy
         /// </summary>
         private void crearReporteExcelventa()
         {
-            clsAD<efReportes> clsTab = new clsAD<efReportes>(cadenaConexion, sesion, false);
+            clsAD<efReportes> bdReportes = new clsAD<efReportes>(cadenaConexion, sesion, false);
             efReportes nuevoreporte = new efReportes
             {
                 Id = "Excelventa",
@@ -811,7 +811,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 InstruccionSql = $"SELECT [CAMPOAGRUPAR] IdArticulo,art.CodigoBarras CodigoArticulo,des.Descripcion Descripcion,CantidadCapturada,'' PrecioCapturado,Comentarios,'' G,'' H,'' I,Grupo,Tipo FROM Tabla.desgloseventa des LEFT JOIN Tabla.Articulos art ON des.IdArticulo = art.Id WHERE des.Estatus=1 [AND] [CONDICIONESUSUARIO]"
             };
-            clsTab.agregarSiNoExiste(nuevoreporte);
+            bdReportes.agregarSiNoExiste(nuevoreporte);
             clsAD<efReportesCampos> clsTr = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
             efReportesCampos nuevoReporteCampos = new efReportesCampos
             {
@@ -844,7 +844,7 @@ namespace libOpravy
         /// </summary>
         private void crearReporteExcelentrada()
         {
-            clsAD<efReportes> clsTab = new clsAD<efReportes>(cadenaConexion, sesion, false);
+            clsAD<efReportes> bdReportes = new clsAD<efReportes>(cadenaConexion, sesion, false);
             efReportes nuevoreporte = new efReportes
             {
                 Id = "Excelentrada",
@@ -857,7 +857,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 InstruccionSql = $"SELECT [CAMPOAGRUPAR] IdArticulo,art.CodigoBarras CodigoArticulo,des.Descripcion Descripcion,CantidadCapturada,'' PrecioCapturado,Comentarios,'' G,'' H,'' I,Grupo,Tipo FROM Tabla.desgloseentrada des LEFT JOIN Tabla.Articulos art ON des.IdArticulo = art.Id WHERE des.Estatus=1 [AND] [CONDICIONESUSUARIO] "
             };
-            clsTab.agregarSiNoExiste(nuevoreporte);
+            bdReportes.agregarSiNoExiste(nuevoreporte);
             clsAD<efReportesCampos> clsTr = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
             efReportesCampos nuevoReporteCampos = new efReportesCampos
             {
@@ -890,7 +890,7 @@ namespace libOpravy
         /// </summary>
         private void crearReporteExcelsolicitudEntrada()
         {
-            clsAD<efReportes> clsTab = new clsAD<efReportes>(cadenaConexion, sesion, false);
+            clsAD<efReportes> bdReportes = new clsAD<efReportes>(cadenaConexion, sesion, false);
             efReportes nuevoreporte = new efReportes
             {
                 Id = "Excelsolicitudentrada",
@@ -903,7 +903,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 InstruccionSql = $"SELECT [CAMPOAGRUPAR] IdArticulo,art.CodigoBarras CodigoArticulo,des.Descripcion Descripcion,CantidadCapturada,'' PrecioCapturado,Comentarios,'' G,'' H,'' I,Grupo,Tipo FROM Tabla.desglosesolicitudEntrada des LEFT JOIN Tabla.Articulos art ON des.IdArticulo = art.Id WHERE des.Estatus=1 [AND] [CONDICIONESUSUARIO] "
             };
-            clsTab.agregarSiNoExiste(nuevoreporte);
+            bdReportes.agregarSiNoExiste(nuevoreporte);
             clsAD<efReportesCampos> clsTr = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
             efReportesCampos nuevoReporteCampos = new efReportesCampos
             {
@@ -935,7 +935,7 @@ namespace libOpravy
         /// </summary>
         private void crearReporteExcelsalida()
         {
-            clsAD<efReportes> clsTab = new clsAD<efReportes>(cadenaConexion, sesion, false);
+            clsAD<efReportes> bdReportes = new clsAD<efReportes>(cadenaConexion, sesion, false);
             efReportes nuevoreporte = new efReportes
             {
                 Id = "Excelsalida",
@@ -948,7 +948,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 InstruccionSql = $"SELECT [CAMPOAGRUPAR] IdArticulo,art.CodigoBarras CodigoArticulo,des.Descripcion Descripcion,CantidadCapturada,'' PrecioCapturado,Comentarios,'' G,'' H,'' I,Grupo,Tipo FROM Tabla.desglosesalida des LEFT JOIN Tabla.Articulos art ON des.IdArticulo = art.Id WHERE des.Estatus=1 [AND] [CONDICIONESUSUARIO]"
             };
-            clsTab.agregarSiNoExiste(nuevoreporte);
+            bdReportes.agregarSiNoExiste(nuevoreporte);
             clsAD<efReportesCampos> clsTr = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
             efReportesCampos nuevoReporteCampos = new efReportesCampos
             {
