@@ -719,7 +719,7 @@ namespace libOpravy
             bdReportes.agregarSiNoExiste(nuevoreporte);
             // The field Ids, such as "EXR01" and "EXR02", identify rows in the shared field table.
             // A new report needs a prefix no other report uses.
-            clsAD<efReportesCampos> clsTr = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
+            clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
             efReportesCampos nuevoReporteCampos = new efReportesCampos
             {
                 Id = "EXR01",
@@ -734,7 +734,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion"
             };
-            clsTr.agregarSiNoExiste(nuevoReporteCampos);
+            bdReportesCampos.agregarSiNoExiste(nuevoReporteCampos);
             // The same object is reused for the second field. Only the properties assigned below
             // change, so the second row keeps the first row's four date values.
             nuevoReporteCampos.Id = "EXR02";
@@ -744,7 +744,7 @@ namespace libOpravy
             nuevoReporteCampos.NombreCampo = "Grupo";
             nuevoReporteCampos.Etiqueta = "02 Grupo";
             nuevoReporteCampos.SeccionReporte = "Condicion";
-            clsTr.agregarSiNoExiste(nuevoReporteCampos);
+            bdReportesCampos.agregarSiNoExiste(nuevoReporteCampos);
         }
         /// <summary>
         /// Follows the same pattern as crearReporteExcelrequisicion: one report row, then two
@@ -766,7 +766,7 @@ namespace libOpravy
                 InstruccionSql = $"SELECT [CAMPOAGRUPAR] IdArticulo,art.CodigoBarras CodigoArticulo,des.Descripcion Descripcion,CantidadCapturada,'' PrecioCapturado,Comentarios,'' G,'' H,'' I,Grupo,Tipo FROM Tabla.desglosecotizacion des LEFT JOIN Tabla.Articulos art ON des.IdArticulo = art.Id WHERE des.Estatus=1 [AND] [CONDICIONESUSUARIO]"
             };
             bdReportes.agregarSiNoExiste(nuevoreporte);
-            clsAD<efReportesCampos> clsTr = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
+            clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
             efReportesCampos nuevoReporteCampos = new efReportesCampos
             {
                 Id = "EXCOT01",
@@ -781,7 +781,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion"
             };
-            clsTr.agregarSiNoExiste(nuevoReporteCampos);
+            bdReportesCampos.agregarSiNoExiste(nuevoReporteCampos);
             // The reused object keeps the first field's date values. Only the properties assigned
             // here change.
             nuevoReporteCampos.Id = "EXCOT02";
@@ -791,7 +791,7 @@ namespace libOpravy
             nuevoReporteCampos.NombreCampo = "Grupo";
             nuevoReporteCampos.Etiqueta = "02 Grupo";
             nuevoReporteCampos.SeccionReporte = "Condicion";
-            clsTr.agregarSiNoExiste(nuevoReporteCampos);
+            bdReportesCampos.agregarSiNoExiste(nuevoReporteCampos);
         }
         /// <summary>
         /// Same pattern: one report row plus the condition fields "EXVE01" and "EXVE02".
@@ -812,7 +812,7 @@ namespace libOpravy
                 InstruccionSql = $"SELECT [CAMPOAGRUPAR] IdArticulo,art.CodigoBarras CodigoArticulo,des.Descripcion Descripcion,CantidadCapturada,'' PrecioCapturado,Comentarios,'' G,'' H,'' I,Grupo,Tipo FROM Tabla.desgloseventa des LEFT JOIN Tabla.Articulos art ON des.IdArticulo = art.Id WHERE des.Estatus=1 [AND] [CONDICIONESUSUARIO]"
             };
             bdReportes.agregarSiNoExiste(nuevoreporte);
-            clsAD<efReportesCampos> clsTr = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
+            clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
             efReportesCampos nuevoReporteCampos = new efReportesCampos
             {
                 Id = "EXVE01",
@@ -827,7 +827,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion"
             };
-            clsTr.agregarSiNoExiste(nuevoReporteCampos);
+            bdReportesCampos.agregarSiNoExiste(nuevoReporteCampos);
             // The reused object carries over the first field's date values.
             nuevoReporteCampos.Id = "EXVE02";
             nuevoReporteCampos.IdReporte = "Excelventa";
@@ -836,7 +836,7 @@ namespace libOpravy
             nuevoReporteCampos.NombreCampo = "Grupo";
             nuevoReporteCampos.Etiqueta = "02 Grupo";
             nuevoReporteCampos.SeccionReporte = "Condicion";
-            clsTr.agregarSiNoExiste(nuevoReporteCampos);
+            bdReportesCampos.agregarSiNoExiste(nuevoReporteCampos);
         }
         /// <summary>
         /// Same pattern, with fields "EXEN01" and "EXEN02". The stored SQL ends with a trailing
@@ -858,7 +858,7 @@ namespace libOpravy
                 InstruccionSql = $"SELECT [CAMPOAGRUPAR] IdArticulo,art.CodigoBarras CodigoArticulo,des.Descripcion Descripcion,CantidadCapturada,'' PrecioCapturado,Comentarios,'' G,'' H,'' I,Grupo,Tipo FROM Tabla.desgloseentrada des LEFT JOIN Tabla.Articulos art ON des.IdArticulo = art.Id WHERE des.Estatus=1 [AND] [CONDICIONESUSUARIO] "
             };
             bdReportes.agregarSiNoExiste(nuevoreporte);
-            clsAD<efReportesCampos> clsTr = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
+            clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
             efReportesCampos nuevoReporteCampos = new efReportesCampos
             {
                 Id = "EXEN01",
@@ -873,7 +873,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion"
             };
-            clsTr.agregarSiNoExiste(nuevoReporteCampos);
+            bdReportesCampos.agregarSiNoExiste(nuevoReporteCampos);
             // The reused object carries over the first field's date values.
             nuevoReporteCampos.Id = "EXEN02";
             nuevoReporteCampos.IdReporte = "Excelentrada";
@@ -882,7 +882,7 @@ namespace libOpravy
             nuevoReporteCampos.NombreCampo = "Grupo";
             nuevoReporteCampos.Etiqueta = "02 Grupo";
             nuevoReporteCampos.SeccionReporte = "Condicion";
-            clsTr.agregarSiNoExiste(nuevoReporteCampos);
+            bdReportesCampos.agregarSiNoExiste(nuevoReporteCampos);
         }
         /// <summary>
         /// Same pattern, with fields "EXSEN01" and "EXSEN02". The query reads the
@@ -904,7 +904,7 @@ namespace libOpravy
                 InstruccionSql = $"SELECT [CAMPOAGRUPAR] IdArticulo,art.CodigoBarras CodigoArticulo,des.Descripcion Descripcion,CantidadCapturada,'' PrecioCapturado,Comentarios,'' G,'' H,'' I,Grupo,Tipo FROM Tabla.desglosesolicitudEntrada des LEFT JOIN Tabla.Articulos art ON des.IdArticulo = art.Id WHERE des.Estatus=1 [AND] [CONDICIONESUSUARIO] "
             };
             bdReportes.agregarSiNoExiste(nuevoreporte);
-            clsAD<efReportesCampos> clsTr = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
+            clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
             efReportesCampos nuevoReporteCampos = new efReportesCampos
             {
                 Id = "EXSEN01",
@@ -919,7 +919,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion"
             };
-            clsTr.agregarSiNoExiste(nuevoReporteCampos);
+            bdReportesCampos.agregarSiNoExiste(nuevoReporteCampos);
             // The reused object carries over the first field's date values.
             nuevoReporteCampos.Id = "EXSEN02";
             nuevoReporteCampos.IdReporte = "ExcelsolicitudEntrada";
@@ -928,7 +928,7 @@ namespace libOpravy
             nuevoReporteCampos.NombreCampo = "Grupo";
             nuevoReporteCampos.Etiqueta = "02 Grupo";
             nuevoReporteCampos.SeccionReporte = "Condicion";
-            clsTr.agregarSiNoExiste(nuevoReporteCampos);
+            bdReportesCampos.agregarSiNoExiste(nuevoReporteCampos);
         }
         /// <summary>
         /// Same pattern, with fields "EXSA01" and "EXSA02" on the desglosesalida table.
@@ -949,7 +949,7 @@ namespace libOpravy
                 InstruccionSql = $"SELECT [CAMPOAGRUPAR] IdArticulo,art.CodigoBarras CodigoArticulo,des.Descripcion Descripcion,CantidadCapturada,'' PrecioCapturado,Comentarios,'' G,'' H,'' I,Grupo,Tipo FROM Tabla.desglosesalida des LEFT JOIN Tabla.Articulos art ON des.IdArticulo = art.Id WHERE des.Estatus=1 [AND] [CONDICIONESUSUARIO]"
             };
             bdReportes.agregarSiNoExiste(nuevoreporte);
-            clsAD<efReportesCampos> clsTr = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
+            clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
             efReportesCampos nuevoReporteCampos = new efReportesCampos
             {
                 Id = "EXSA01",
@@ -964,7 +964,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion"
             };
-            clsTr.agregarSiNoExiste(nuevoReporteCampos);
+            bdReportesCampos.agregarSiNoExiste(nuevoReporteCampos);
             // The reused object carries over the first field's date values.
             nuevoReporteCampos.Id = "EXSA02";
             nuevoReporteCampos.IdReporte = "Excelsalida";
@@ -973,7 +973,7 @@ namespace libOpravy
             nuevoReporteCampos.NombreCampo = "Grupo";
             nuevoReporteCampos.Etiqueta = "02 Grupo";
             nuevoReporteCampos.SeccionReporte = "Condicion";
-            clsTr.agregarSiNoExiste(nuevoReporteCampos);
+            bdReportesCampos.agregarSiNoExiste(nuevoReporteCampos);
         }
     }
 }
