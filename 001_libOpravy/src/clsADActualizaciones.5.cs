@@ -20,7 +20,7 @@ namespace libOpravy
         /// </summary>
         private void crearReporteListadoExportarDesglosesDBF()
         {
-            clsAD<efReportes> a = new clsAD<efReportes>(this.cadenaConexion, sesion, false);
+            clsAD<efReportes> bdReportes = new clsAD<efReportes>(this.cadenaConexion, sesion, false);
             // DateNow is called separately for each of the four dates, so they can differ by the
             // time elapsed between calls.
             efReportes registro = new efReportes
@@ -44,7 +44,7 @@ namespace libOpravy
             };
             // The report is added before its fields, and every field row points back to it through
             // IdReporte.
-            a.agregarSiNoExiste(registro);
+            bdReportes.agregarSiNoExiste(registro);
             clsAD<efReportesCampos> b = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
             efReportesCampos registroC = new efReportesCampos
             {
@@ -95,7 +95,7 @@ namespace libOpravy
         /// </summary>
         private void crearReporteListadoExportarArticulosDBF()
         {
-            clsAD<efReportes> a = new clsAD<efReportes>(cadenaConexion, sesion, false);
+            clsAD<efReportes> bdReportes = new clsAD<efReportes>(cadenaConexion, sesion, false);
             efReportes registro = new efReportes
             {
                 Id = "ListadoExportarArticulosDBF",
@@ -108,7 +108,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 InstruccionSql = @"SELECT CodigoBarras ARTICULO,'' ALTERNA,Descripcion DESCRIP,UnidadMedidadCaja UDEM_C, UnidadMeidad UDEM, 'N' TIPO, 1.0 FACTOR,'N' DECIMALES, '' IMAGEN, 'N' EXCENTO,IEPS, IVA, GRUPO, CLASIFICACION DEPARTAMENTO, InventarioMinimo  MINIMO, InventarioMaximo MAXIMO,0.0 DESCUENTO,CaducidadMasReciente CADUCIDAD FROM Tabla.articulos a INNER JOIN Tabla.ArticulosInventario i ON a.Id = i.Id WHERE a.Estatus=1 [AND] [CONDICIONESUSUARIO] [ORDEN]"
             };
-            a.agregarSiNoExiste(registro);
+            bdReportes.agregarSiNoExiste(registro);
             clsAD<efReportesCampos> b = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
             // The plain strings "Texto" and "Condicion" must equal the enum member names that
             // enumTipoCampoReporte.Texto.ToString() and enumSeccionReporte.Condicion.ToString()
@@ -135,7 +135,7 @@ namespace libOpravy
         /// </summary>
         private void crearReporteListadoSatDBF()
         {
-            clsAD<efReportes> a = new clsAD<efReportes>(cadenaConexion, sesion, false);
+            clsAD<efReportes> bdReportes = new clsAD<efReportes>(cadenaConexion, sesion, false);
             efReportes registro = new efReportes
             {
                 Id = "ListadoSatDBF",
@@ -148,7 +148,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 InstruccionSql = "SELECT CodigoBarras ARTICULO, UnidadMedida C_UNIDAD,ClaveProductosServicios PROSERV FROM Tabla.aArticulos WHERE Estatus = 1[AND][CONDICIONESUSUARIO][ORDEN]"
             };
-            a.agregarSiNoExiste(registro);
+            bdReportes.agregarSiNoExiste(registro);
         }
         /// <summary>
         /// PCIO_ULT and PCIO_COM both read UltimoCosto. The volume and LIBRE columns are constants
@@ -156,7 +156,7 @@ namespace libOpravy
         /// </summary>
         private void crearReporteListadoPreciosDBF()
         {
-            clsAD<efReportes> a = new clsAD<efReportes>(cadenaConexion, sesion, false);
+            clsAD<efReportes> bdReportes = new clsAD<efReportes>(cadenaConexion, sesion, false);
             efReportes registro = new efReportes
             {
                 Id = "ListadoPreciosDBF",
@@ -169,7 +169,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 InstruccionSql = "SELECT CodigoBarras ARTICULO, 'N' DOLARES, UltimoCosto PCIO_ULT, UltimoCosto PCIO_COM, Precio1 PCIO_VTA, Precio2 PCIO_VTA2,Precio3 PCIO_VTA3, Precio4 PCIO_VTA4, 0.0 VOLUMEN,0.0 VOLUMEN2,0.0 VOLUMEN3,0.0 VOLUMEN4,1 LIBRE, 1 LIBRE_NUM, 0.0 LIBRE_FAC,1 LIBRE_DIV FROM Tabla.aArticulos WHERE Estatus = 1[AND][CONDICIONESUSUARIO][ORDEN]"
             };
-            a.agregarSiNoExiste(registro);
+            bdReportes.agregarSiNoExiste(registro);
         }
         /// <summary>
         /// Seeds the workflow states of each document type. The letter prefix groups the type and
@@ -180,7 +180,7 @@ namespace libOpravy
         /// </summary>
         private void insertarValidaciones()
         {
-            clsAD<efValidaciones> a = new clsAD<efValidaciones>(this.cadenaConexion, sesion, false);
+            clsAD<efValidaciones> bdValidaciones = new clsAD<efValidaciones>(this.cadenaConexion, sesion, false);
             // The first row assigns no flags, so ValidacionObligatoria, AfectaInventario and
             // AfectaFinanzas keep whatever defaults efValidaciones gives them.
             efValidaciones registro = new efValidaciones
@@ -192,7 +192,7 @@ namespace libOpravy
                 FechaActualizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
             };
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             // The same registro instance is reused for every state below. Each block reassigns
             // only Id, NombreDocumento and the flags, so every other property, including the four
             // dates, carries over from the first row.
@@ -200,167 +200,167 @@ namespace libOpravy
             registro.NombreDocumento = "requisicion";
             registro.ValidacionObligatoria = false;
             registro.AfectaInventario = false;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "C03-Pedido";
             registro.NombreDocumento = "compra";
             registro.ValidacionObligatoria = true;
             registro.AfectaInventario = false;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "C04-Recibido";
             registro.NombreDocumento = "compra";
             registro.ValidacionObligatoria = true;
             registro.AfectaInventario = false;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "C05-Compra";
             registro.NombreDocumento = "compra";
             registro.ValidacionObligatoria = false;
             registro.AfectaInventario = true;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "V01-Solicitud";
             registro.NombreDocumento = "cotizacion";
             registro.ValidacionObligatoria = false;
             registro.AfectaInventario = false;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "V02-Cotizacion";
             registro.NombreDocumento = "cotizacion";
             registro.ValidacionObligatoria = false;
             registro.AfectaInventario = false;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "V03-Pedido";
             registro.NombreDocumento = "venta";
             registro.ValidacionObligatoria = true;
             registro.AfectaInventario = false;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "V04-Entregado";
             registro.NombreDocumento = "venta";
             registro.ValidacionObligatoria = false;
             registro.AfectaInventario = true;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "V05-Venta";
             registro.NombreDocumento = "venta";
             registro.ValidacionObligatoria = false;
             registro.AfectaInventario = true;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "E01-Capturando";
             registro.NombreDocumento = "solicitudentrada";
             registro.ValidacionObligatoria = false;
             registro.AfectaInventario = false;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "E02-Enviado";
             registro.NombreDocumento = "solicitudentrada";
             registro.ValidacionObligatoria = true;
             registro.AfectaInventario = true;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "E03-Recibido";
             registro.NombreDocumento = "entrada";
             registro.ValidacionObligatoria = true;
             registro.AfectaInventario = true;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "E04-Confirmado";
             registro.NombreDocumento = "entrada";
             registro.ValidacionObligatoria = false;
             registro.AfectaInventario = true;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "S01-Pedido";
             registro.NombreDocumento = "solicitudsalida";
             registro.ValidacionObligatoria = false;
             registro.AfectaInventario = false;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "S02-Surtir";
             registro.NombreDocumento = "solicitudsalida";
             registro.ValidacionObligatoria = false;
             registro.AfectaInventario = true;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "S03-Surtiendo";
             registro.NombreDocumento = "salida";
             registro.ValidacionObligatoria = true;
             registro.AfectaInventario = true;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "S04-Surtido";
             registro.NombreDocumento = "salida";
             registro.ValidacionObligatoria = false;
             registro.AfectaInventario = true;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "S05-Entregado";
             registro.NombreDocumento = "salida";
             registro.ValidacionObligatoria = false;
             registro.AfectaInventario = true;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "S06-Timbrado";
             registro.NombreDocumento = "salida";
             registro.ValidacionObligatoria = false;
             registro.AfectaInventario = true;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "I01-Solicitado";
             registro.NombreDocumento = "inventario";
             registro.AfectaInventario = false;
             registro.ValidacionObligatoria = false;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "I02-Contando";
             registro.NombreDocumento = "inventario";
             registro.ValidacionObligatoria = false;
             registro.AfectaInventario = false;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "I03-Aprobacion";
             registro.NombreDocumento = "inventario";
             registro.ValidacionObligatoria = false;
             registro.AfectaInventario = false;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "I04-Confirmado";
             registro.NombreDocumento = "inventario";
             registro.ValidacionObligatoria = false;
             registro.AfectaInventario = true;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "FC01-Capturando";
             registro.NombreDocumento = "facturacompra";
             registro.ValidacionObligatoria = false;
             registro.AfectaInventario = false;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "FC02-Timbrado";
             registro.NombreDocumento = "facturacompra";
             registro.ValidacionObligatoria = false;
             registro.AfectaInventario = true;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "FV01-Capturando";
             registro.NombreDocumento = "facturaventa";
             registro.ValidacionObligatoria = false;
             registro.AfectaInventario = false;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "FV02-Timbrado";
             registro.NombreDocumento = "facturaventa";
             registro.ValidacionObligatoria = false;
             registro.AfectaInventario = true;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "R01-Enviado";
             registro.NombreDocumento = "rechazo";
             registro.ValidacionObligatoria = false;
             registro.AfectaInventario = true;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "R02-Confirmado";
             registro.NombreDocumento = "rechazo";
             registro.ValidacionObligatoria = false;
             registro.AfectaInventario = true;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "R03-Timbrado";
             registro.NombreDocumento = "rechazo";
             registro.ValidacionObligatoria = false;
             registro.AfectaInventario = true;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "D01-Recibido";
             registro.NombreDocumento = "devolucion";
             registro.ValidacionObligatoria = false;
             registro.AfectaInventario = true;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "D02-Confirmado";
             registro.NombreDocumento = "devolucion";
             registro.ValidacionObligatoria = false;
             registro.AfectaInventario = true;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "D03-Timbrado";
             registro.NombreDocumento = "devolucion";
             registro.ValidacionObligatoria = false;
             registro.AfectaInventario = true;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             // AfectaFinanzas becomes true here and is never reset. Every row added after this one
             // inherits true unless it assigns the property itself. All pago and cobro rows set it
             // explicitly, but a state appended below them must set it too. Rows added before this
@@ -370,37 +370,37 @@ namespace libOpravy
             registro.ValidacionObligatoria = false;
             registro.AfectaInventario = false;
             registro.AfectaFinanzas = true;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "PA02-Confirmado";
             registro.NombreDocumento = "pago";
             registro.ValidacionObligatoria = false;
             registro.AfectaInventario = false;
             registro.AfectaFinanzas = true;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "PA03-Timbrado";
             registro.NombreDocumento = "pago";
             registro.ValidacionObligatoria = false;
             registro.AfectaInventario = false;
             registro.AfectaFinanzas = true;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "CO01-Recibido";
             registro.NombreDocumento = "cobro";
             registro.ValidacionObligatoria = false;
             registro.AfectaInventario = false;
             registro.AfectaFinanzas = true;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "CO02-Confirmado";
             registro.NombreDocumento = "cobro";
             registro.ValidacionObligatoria = false;
             registro.AfectaInventario = false;
             registro.AfectaFinanzas = true;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
             registro.Id = "CO03-Timbrado";
             registro.NombreDocumento = "cobro";
             registro.ValidacionObligatoria = false;
             registro.AfectaInventario = false;
             registro.AfectaFinanzas = true;
-            a.agregar(registro);
+            bdValidaciones.agregar(registro);
         }
         /// <summary>
         /// Builds a search report over one catalogue of a shared table. Codigo is returned as Id
@@ -413,7 +413,7 @@ namespace libOpravy
         /// </summary>
         private void crearReporteBusquedas(string id, string nombre, string nombreCatalogo, string prefijoIdCampos, string tabla)
         {
-            clsAD<efReportes> a = new clsAD<efReportes>(cadenaConexion, sesion, false);
+            clsAD<efReportes> bdReportes = new clsAD<efReportes>(cadenaConexion, sesion, false);
             efReportes registro = new efReportes
             {
                 Id = id,
@@ -426,7 +426,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria), 
                 InstruccionSql = "SELECT [CAMPOAGRUPAR] Codigo Id, Codigo || '-' || Descripcion Descripcion FROM " + tabla + " WHERE Estatus = 1 AND NombreCatalogo = '" + nombreCatalogo?.Replace("'", "''") + "' [AND] [CONDICIONESUSUARIO] [ORDEN] [PAGINACION]"
             };
-            a.agregarSiNoExiste(registro);
+            bdReportes.agregarSiNoExiste(registro);
             clsAD<efReportesCampos> b = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
             efReportesCampos registroC = new efReportesCampos
             {
@@ -455,7 +455,7 @@ namespace libOpravy
         }
         private void crearReporteListadoCartaPorteSalidas()
         {
-            clsAD<efReportes> a = new clsAD<efReportes>(cadenaConexion, sesion, false);
+            clsAD<efReportes> bdReportes = new clsAD<efReportes>(cadenaConexion, sesion, false);
             // The SQL compares NombreValidacion exactly with "S05-Entregado", the Id seeded in
             // insertarValidaciones. Both strings must stay identical or this list returns nothing.
             // Rows are limited to Estatus = 1. ROUND(Total,2) turns 123.456 into 123.46.
@@ -471,7 +471,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 InstruccionSql = "SELECT [CAMPOAGRUPAR] Id,NombreValidacion,FechaDocumento,FechaSincronizacion,NombreEmpresa,ROUND(Total,2) Total FROM Tabla.DocumentoSalida WHERE Estatus = 1 AND NombreValidacion = 'S05-Entregado' [AND] [CONDICIONESUSUARIO] [ORDEN] [PAGINACION]"
             };
-            a.agregarSiNoExiste(registro);
+            bdReportes.agregarSiNoExiste(registro);
             clsAD<efReportesCampos> b = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
             efReportesCampos registroC = new efReportesCampos
             {
@@ -510,7 +510,7 @@ namespace libOpravy
         /// </summary>
         private void crearReporteConsultarDesglosePedidoCompra()
         {
-            clsAD<efReportes> a = new clsAD<efReportes>(cadenaConexion, sesion, false);
+            clsAD<efReportes> bdReportes = new clsAD<efReportes>(cadenaConexion, sesion, false);
             efReportes registro = new efReportes
             {
                 Id = "ConsultarDesglosePedidoCompra",
@@ -523,7 +523,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 InstruccionSql = @"SELECT d.Id,d.IdArticulo,a.CodigoBarras, d.Descripcion,d.Cantidad, d.PrecioUnitario,d.CantidadCapturada,d.validados,ROUND(Total,2) Total FROM Tabla.DesgloseCompra d INNER JOIN Tabla.Articulos a ON a.Id = d.IdArticulo WHERE  d.Estatus NOT LIKE 0 [AND] [CONDICIONESUSUARIO] ORDER BY d.FechaCreacion DESC",
             };
-            a.agregarSiNoExiste(registro);
+            bdReportes.agregarSiNoExiste(registro);
             clsAD<efReportesCampos> b = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
             // Id "CDPC" has no numeric suffix, so a second field for this report needs a distinct
             // Id.
@@ -545,7 +545,7 @@ namespace libOpravy
         }
         private void crearReporteConsultarDesgloseVentaFactura()
         {
-            clsAD<efReportes> a = new clsAD<efReportes>(cadenaConexion, sesion, false);
+            clsAD<efReportes> bdReportes = new clsAD<efReportes>(cadenaConexion, sesion, false);
             // {0} and {1} are composite-format placeholders rather than bracketed tokens. {0}
             // names the desglose table. {1} sits between quotes inside IN(...), so whatever fills
             // it becomes the body of a single quoted literal. A row passes only when each tax rate
@@ -567,7 +567,7 @@ namespace libOpravy
                                     + "                                    AND ((des.ValorIva > 0 AND des.Iva > 0) OR des.ValorIva = 0)\r\n"
                                     + "                                    AND des.Importe > 0 ORDER BY des.IdDocumento"
             };
-            a.agregarSiNoExiste(registro);
+            bdReportes.agregarSiNoExiste(registro);
             clsAD<efReportesCampos> b = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
             efReportesCampos registroC = new efReportesCampos
             {
@@ -587,7 +587,7 @@ namespace libOpravy
         }
         private void crearReporteValidarEntradas()
         {
-            clsAD<efReportes> a = new clsAD<efReportes>(cadenaConexion, sesion, false);
+            clsAD<efReportes> bdReportes = new clsAD<efReportes>(cadenaConexion, sesion, false);
             // LIKE '%E03%' matches any state name containing E03. Among the seeded states that is
             // only E03-Recibido, an entrada state with ValidacionObligatoria true. A new state
             // whose name contains E03 would also appear in this list.
@@ -603,7 +603,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 InstruccionSql = @"SELECT [CAMPOAGRUPAR] Id,NombreValidacion,FechaDocumento,FechaSincronizacion,NombreEmpresa,ROUND(Total,2) Total FROM Tabla.DocumentoEntrada WHERE Estatus NOT LIKE 0 AND NombreValidacion LIKE '%E03%'  [AND] [CONDICIONESUSUARIO] [ORDEN] [PAGINACION]",
             };
-            a.agregarSiNoExiste(registro);
+            bdReportes.agregarSiNoExiste(registro);
             clsAD<efReportesCampos> b = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
             // The only search field is NombreEmpresa. Document ids and dates cannot be filtered
             // through a registered field here.
@@ -629,7 +629,7 @@ namespace libOpravy
         /// </summary>
         private void crearReporteValidarDesgloseEntrada()
         {
-            clsAD<efReportes> a = new clsAD<efReportes>(cadenaConexion, sesion, false);
+            clsAD<efReportes> bdReportes = new clsAD<efReportes>(cadenaConexion, sesion, false);
             efReportes registro = new efReportes
             {
                 Id = "ValidarDesgloseEntrada",
@@ -642,7 +642,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 InstruccionSql = @"SELECT [CAMPOAGRUPAR] Id,CodigoArticulo,Descripcion,CantidadCapturada,Validados FROM Tabla.Desgloseentrada d WHERE d.Estatus NOT LIKE 0 [AND] [CONDICIONESUSUARIO] [ORDEN] [PAGINACION]",
             };
-            a.agregarSiNoExiste(registro);
+            bdReportes.agregarSiNoExiste(registro);
             clsAD<efReportesCampos> b = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
             // Id "VDE" has no numeric suffix, so any further field for this report needs a
             // distinct Id.
@@ -664,7 +664,7 @@ namespace libOpravy
         }
         private void crearReporteValidarSalidas()
         {
-            clsAD<efReportes> a = new clsAD<efReportes>(cadenaConexion, sesion, false);
+            clsAD<efReportes> bdReportes = new clsAD<efReportes>(cadenaConexion, sesion, false);
             // LIKE '%S03%' matches only S03-Surtiendo among the seeded states, the salida state
             // marked ValidacionObligatoria. Any new state whose name contains S03 would be listed
             // as well.
@@ -680,7 +680,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 InstruccionSql = @"SELECT [CAMPOAGRUPAR] Id,NombreValidacion,FechaDocumento,FechaSincronizacion,NombreEmpresa,ROUND(Total,2) Total FROM Tabla.DocumentoSalida WHERE Estatus NOT LIKE 0 AND NombreValidacion LIKE '%S03%' [AND] [CONDICIONESUSUARIO] [ORDEN] [PAGINACION]",
             };
-            a.agregarSiNoExiste(registro);
+            bdReportes.agregarSiNoExiste(registro);
             clsAD<efReportesCampos> b = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
             efReportesCampos registroC = new efReportesCampos
             {
