@@ -45,7 +45,7 @@ namespace libOpravy
             // The report is added before its fields, and every field row points back to it through
             // IdReporte.
             bdReportes.agregarSiNoExiste(registro);
-            clsAD<efReportesCampos> b = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
+            clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
             efReportesCampos registroC = new efReportesCampos
             {
                 Id = "EDDBF0001",
@@ -60,7 +60,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = enumSeccionReporte.Condicion.ToString(),
             };
-            b.agregarSiNoExiste(registroC);
+            bdReportesCampos.agregarSiNoExiste(registroC);
             // registroC is reused. IdReporte and the four dates stay from EDDBF0001, and each
             // block overwrites the remaining fields.
             registroC.Id = "EDDBF0002";
@@ -69,14 +69,14 @@ namespace libOpravy
             registroC.NombreCampo = "d.Descripcion";
             registroC.Etiqueta = "Descripcion";
             registroC.SeccionReporte = enumSeccionReporte.Condicion.ToString();
-            b.agregarSiNoExiste(registroC);
+            bdReportesCampos.agregarSiNoExiste(registroC);
             registroC.Id = "EDDBF0003";
             registroC.CodigoCampo = "[Campo3]";
             registroC.TipoCampo = enumTipoCampoReporte.Fechas.ToString();
             registroC.NombreCampo = "d.FechaCreacion";
             registroC.Etiqueta = "Fecha Creacion";
             registroC.SeccionReporte = enumSeccionReporte.Condicion.ToString();
-            b.agregarSiNoExiste(registroC);
+            bdReportesCampos.agregarSiNoExiste(registroC);
             registroC.Id = "EDDBF0004";
             // CodigoCampo and NombreCampo both hold the token exactly as it appears in the table
             // name of InstruccionSql, and SeccionReporte is Valor rather than Condicion. Change
@@ -86,7 +86,7 @@ namespace libOpravy
             registroC.NombreCampo = "[NOMBREDOCUMENTO]";
             registroC.Etiqueta = "Nombre documento";
             registroC.SeccionReporte = enumSeccionReporte.Valor.ToString();
-            b.agregarSiNoExiste(registroC);                       
+            bdReportesCampos.agregarSiNoExiste(registroC);                       
         }
         /// <summary>
         /// The inner join on Id lists only items that also have a row in ArticulosInventario, and
@@ -109,7 +109,7 @@ namespace libOpravy
                 InstruccionSql = @"SELECT CodigoBarras ARTICULO,'' ALTERNA,Descripcion DESCRIP,UnidadMedidadCaja UDEM_C, UnidadMeidad UDEM, 'N' TIPO, 1.0 FACTOR,'N' DECIMALES, '' IMAGEN, 'N' EXCENTO,IEPS, IVA, GRUPO, CLASIFICACION DEPARTAMENTO, InventarioMinimo  MINIMO, InventarioMaximo MAXIMO,0.0 DESCUENTO,CaducidadMasReciente CADUCIDAD FROM Tabla.articulos a INNER JOIN Tabla.ArticulosInventario i ON a.Id = i.Id WHERE a.Estatus=1 [AND] [CONDICIONESUSUARIO] [ORDEN]"
             };
             bdReportes.agregarSiNoExiste(registro);
-            clsAD<efReportesCampos> b = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
+            clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
             // The plain strings "Texto" and "Condicion" must equal the enum member names that
             // enumTipoCampoReporte.Texto.ToString() and enumSeccionReporte.Condicion.ToString()
             // produce elsewhere in this class.
@@ -127,7 +127,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion",
             };
-            b.agregarSiNoExiste(registroC);            
+            bdReportesCampos.agregarSiNoExiste(registroC);            
         }
         /// <summary>
         /// Registers the report without any search fields, so its SQL only narrows rows through the
@@ -427,7 +427,7 @@ namespace libOpravy
                 InstruccionSql = "SELECT [CAMPOAGRUPAR] Codigo Id, Codigo || '-' || Descripcion Descripcion FROM " + tabla + " WHERE Estatus = 1 AND NombreCatalogo = '" + nombreCatalogo?.Replace("'", "''") + "' [AND] [CONDICIONESUSUARIO] [ORDEN] [PAGINACION]"
             };
             bdReportes.agregarSiNoExiste(registro);
-            clsAD<efReportesCampos> b = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
+            clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
             efReportesCampos registroC = new efReportesCampos
             {
                 Id = prefijoIdCampos + "0001",
@@ -442,7 +442,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion",
             };
-            b.agregarSiNoExiste(registroC);
+            bdReportesCampos.agregarSiNoExiste(registroC);
             // IdReporte and the dates carry over from the first field, so both fields belong to
             // the report named by id.
             registroC.Id = prefijoIdCampos + "0002";
@@ -451,7 +451,7 @@ namespace libOpravy
             registroC.NombreCampo = "Descripcion";
             registroC.Etiqueta = "Descripcion";
             registroC.SeccionReporte = "Condicion";
-            b.agregarSiNoExiste(registroC);
+            bdReportesCampos.agregarSiNoExiste(registroC);
         }
         private void crearReporteListadoCartaPorteSalidas()
         {
@@ -472,7 +472,7 @@ namespace libOpravy
                 InstruccionSql = "SELECT [CAMPOAGRUPAR] Id,NombreValidacion,FechaDocumento,FechaSincronizacion,NombreEmpresa,ROUND(Total,2) Total FROM Tabla.DocumentoSalida WHERE Estatus = 1 AND NombreValidacion = 'S05-Entregado' [AND] [CONDICIONESUSUARIO] [ORDEN] [PAGINACION]"
             };
             bdReportes.agregarSiNoExiste(registro);
-            clsAD<efReportesCampos> b = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
+            clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
             efReportesCampos registroC = new efReportesCampos
             {
                 Id = "LCPS0001",
@@ -487,21 +487,21 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion",
             };
-            b.agregarSiNoExiste(registroC);
+            bdReportesCampos.agregarSiNoExiste(registroC);
             registroC.Id = "LCPS0002";
             registroC.CodigoCampo = "[Campo2]";
             registroC.TipoCampo = "Texto";
             registroC.NombreCampo = "NombreEmpresa";
             registroC.Etiqueta = "NombreEmpresa";
             registroC.SeccionReporte = "Condicion";
-            b.agregarSiNoExiste(registroC);
+            bdReportesCampos.agregarSiNoExiste(registroC);
             registroC.Id = "LCPS0003";
             registroC.CodigoCampo = "[Campo3]";
             registroC.TipoCampo = "Fechas";
             registroC.NombreCampo = "FechaDocumento";
             registroC.Etiqueta = "FechaDocumento";
             registroC.SeccionReporte = "Condicion";
-            b.agregarSiNoExiste(registroC);
+            bdReportesCampos.agregarSiNoExiste(registroC);
         }
         /// <summary>
         /// The only search field is the document id. With no [ORDEN] or [PAGINACION] token, the
@@ -524,7 +524,7 @@ namespace libOpravy
                 InstruccionSql = @"SELECT d.Id,d.IdArticulo,a.CodigoBarras, d.Descripcion,d.Cantidad, d.PrecioUnitario,d.CantidadCapturada,d.validados,ROUND(Total,2) Total FROM Tabla.DesgloseCompra d INNER JOIN Tabla.Articulos a ON a.Id = d.IdArticulo WHERE  d.Estatus NOT LIKE 0 [AND] [CONDICIONESUSUARIO] ORDER BY d.FechaCreacion DESC",
             };
             bdReportes.agregarSiNoExiste(registro);
-            clsAD<efReportesCampos> b = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
+            clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
             // Id "CDPC" has no numeric suffix, so a second field for this report needs a distinct
             // Id.
             efReportesCampos registroC = new efReportesCampos
@@ -541,7 +541,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion",
             };
-            b.agregarSiNoExiste(registroC);
+            bdReportesCampos.agregarSiNoExiste(registroC);
         }
         private void crearReporteConsultarDesgloseVentaFactura()
         {
@@ -568,7 +568,7 @@ namespace libOpravy
                                     + "                                    AND des.Importe > 0 ORDER BY des.IdDocumento"
             };
             bdReportes.agregarSiNoExiste(registro);
-            clsAD<efReportesCampos> b = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
+            clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
             efReportesCampos registroC = new efReportesCampos
             {
                 Id = "CDVF01",
@@ -583,7 +583,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion",
             };
-            b.agregarSiNoExiste(registroC);
+            bdReportesCampos.agregarSiNoExiste(registroC);
         }
         private void crearReporteValidarEntradas()
         {
@@ -604,7 +604,7 @@ namespace libOpravy
                 InstruccionSql = @"SELECT [CAMPOAGRUPAR] Id,NombreValidacion,FechaDocumento,FechaSincronizacion,NombreEmpresa,ROUND(Total,2) Total FROM Tabla.DocumentoEntrada WHERE Estatus NOT LIKE 0 AND NombreValidacion LIKE '%E03%'  [AND] [CONDICIONESUSUARIO] [ORDEN] [PAGINACION]",
             };
             bdReportes.agregarSiNoExiste(registro);
-            clsAD<efReportesCampos> b = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
+            clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
             // The only search field is NombreEmpresa. Document ids and dates cannot be filtered
             // through a registered field here.
             efReportesCampos registroC = new efReportesCampos
@@ -621,7 +621,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion",
             };
-            b.agregarSiNoExiste(registroC);
+            bdReportesCampos.agregarSiNoExiste(registroC);
         }
         /// <summary>
         /// NombreCampo d.idDocumento depends on the alias d given to Desgloseentrada in the SQL.
@@ -643,7 +643,7 @@ namespace libOpravy
                 InstruccionSql = @"SELECT [CAMPOAGRUPAR] Id,CodigoArticulo,Descripcion,CantidadCapturada,Validados FROM Tabla.Desgloseentrada d WHERE d.Estatus NOT LIKE 0 [AND] [CONDICIONESUSUARIO] [ORDEN] [PAGINACION]",
             };
             bdReportes.agregarSiNoExiste(registro);
-            clsAD<efReportesCampos> b = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
+            clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
             // Id "VDE" has no numeric suffix, so any further field for this report needs a
             // distinct Id.
             efReportesCampos registroC = new efReportesCampos
@@ -660,7 +660,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion",
             };
-            b.agregarSiNoExiste(registroC);
+            bdReportesCampos.agregarSiNoExiste(registroC);
         }
         private void crearReporteValidarSalidas()
         {
@@ -681,7 +681,7 @@ namespace libOpravy
                 InstruccionSql = @"SELECT [CAMPOAGRUPAR] Id,NombreValidacion,FechaDocumento,FechaSincronizacion,NombreEmpresa,ROUND(Total,2) Total FROM Tabla.DocumentoSalida WHERE Estatus NOT LIKE 0 AND NombreValidacion LIKE '%S03%' [AND] [CONDICIONESUSUARIO] [ORDEN] [PAGINACION]",
             };
             bdReportes.agregarSiNoExiste(registro);
-            clsAD<efReportesCampos> b = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
+            clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
             efReportesCampos registroC = new efReportesCampos
             {
                 Id = "LVS",
@@ -696,7 +696,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion",
             };
-            b.agregarSiNoExiste(registroC);
+            bdReportesCampos.agregarSiNoExiste(registroC);
         }
         #endregion
     }
