@@ -46,7 +46,7 @@ namespace libOpravy
             // IdReporte.
             bdReportes.agregarSiNoExiste(registro);
             clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
-            efReportesCampos registroC = new efReportesCampos
+            efReportesCampos campo = new efReportesCampos
             {
                 Id = "EDDBF0001",
                 IdReporte = "ListadoExportarDesglosesDBF",
@@ -60,33 +60,33 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = enumSeccionReporte.Condicion.ToString(),
             };
-            bdReportesCampos.agregarSiNoExiste(registroC);
-            // registroC is reused. IdReporte and the four dates stay from EDDBF0001, and each
+            bdReportesCampos.agregarSiNoExiste(campo);
+            // campo is reused. IdReporte and the four dates stay from EDDBF0001, and each
             // block overwrites the remaining fields.
-            registroC.Id = "EDDBF0002";
-            registroC.CodigoCampo = "[Campo2]";
-            registroC.TipoCampo = enumTipoCampoReporte.Texto.ToString();
-            registroC.NombreCampo = "d.Descripcion";
-            registroC.Etiqueta = "Descripcion";
-            registroC.SeccionReporte = enumSeccionReporte.Condicion.ToString();
-            bdReportesCampos.agregarSiNoExiste(registroC);
-            registroC.Id = "EDDBF0003";
-            registroC.CodigoCampo = "[Campo3]";
-            registroC.TipoCampo = enumTipoCampoReporte.Fechas.ToString();
-            registroC.NombreCampo = "d.FechaCreacion";
-            registroC.Etiqueta = "Fecha Creacion";
-            registroC.SeccionReporte = enumSeccionReporte.Condicion.ToString();
-            bdReportesCampos.agregarSiNoExiste(registroC);
-            registroC.Id = "EDDBF0004";
+            campo.Id = "EDDBF0002";
+            campo.CodigoCampo = "[Campo2]";
+            campo.TipoCampo = enumTipoCampoReporte.Texto.ToString();
+            campo.NombreCampo = "d.Descripcion";
+            campo.Etiqueta = "Descripcion";
+            campo.SeccionReporte = enumSeccionReporte.Condicion.ToString();
+            bdReportesCampos.agregarSiNoExiste(campo);
+            campo.Id = "EDDBF0003";
+            campo.CodigoCampo = "[Campo3]";
+            campo.TipoCampo = enumTipoCampoReporte.Fechas.ToString();
+            campo.NombreCampo = "d.FechaCreacion";
+            campo.Etiqueta = "Fecha Creacion";
+            campo.SeccionReporte = enumSeccionReporte.Condicion.ToString();
+            bdReportesCampos.agregarSiNoExiste(campo);
+            campo.Id = "EDDBF0004";
             // CodigoCampo and NombreCampo both hold the token exactly as it appears in the table
             // name of InstruccionSql, and SeccionReporte is Valor rather than Condicion. Change
             // this field and the SQL together.
-            registroC.CodigoCampo = "[NOMBREDOCUMENTO]";
-            registroC.TipoCampo = enumTipoCampoReporte.Objeto.ToString();
-            registroC.NombreCampo = "[NOMBREDOCUMENTO]";
-            registroC.Etiqueta = "Nombre documento";
-            registroC.SeccionReporte = enumSeccionReporte.Valor.ToString();
-            bdReportesCampos.agregarSiNoExiste(registroC);                       
+            campo.CodigoCampo = "[NOMBREDOCUMENTO]";
+            campo.TipoCampo = enumTipoCampoReporte.Objeto.ToString();
+            campo.NombreCampo = "[NOMBREDOCUMENTO]";
+            campo.Etiqueta = "Nombre documento";
+            campo.SeccionReporte = enumSeccionReporte.Valor.ToString();
+            bdReportesCampos.agregarSiNoExiste(campo);                       
         }
         /// <summary>
         /// The inner join on Id lists only items that also have a row in ArticulosInventario, and
@@ -113,7 +113,7 @@ namespace libOpravy
             // The plain strings "Texto" and "Condicion" must equal the enum member names that
             // enumTipoCampoReporte.Texto.ToString() and enumSeccionReporte.Condicion.ToString()
             // produce elsewhere in this class.
-            efReportesCampos registroC = new efReportesCampos
+            efReportesCampos campo = new efReportesCampos
             {
                 Id = "LADBF0001",
                 IdReporte = "ListadoExportarArticulosDBF",
@@ -127,7 +127,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion",
             };
-            bdReportesCampos.agregarSiNoExiste(registroC);            
+            bdReportesCampos.agregarSiNoExiste(campo);            
         }
         /// <summary>
         /// Registers the report without any search fields, so its SQL only narrows rows through the
@@ -428,7 +428,7 @@ namespace libOpravy
             };
             bdReportes.agregarSiNoExiste(registro);
             clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
-            efReportesCampos registroC = new efReportesCampos
+            efReportesCampos campo = new efReportesCampos
             {
                 Id = prefijoIdCampos + "0001",
                 IdReporte = id,
@@ -442,16 +442,16 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion",
             };
-            bdReportesCampos.agregarSiNoExiste(registroC);
+            bdReportesCampos.agregarSiNoExiste(campo);
             // IdReporte and the dates carry over from the first field, so both fields belong to
             // the report named by id.
-            registroC.Id = prefijoIdCampos + "0002";
-            registroC.CodigoCampo = "[Campo2]";
-            registroC.TipoCampo = "Texto";
-            registroC.NombreCampo = "Descripcion";
-            registroC.Etiqueta = "Descripcion";
-            registroC.SeccionReporte = "Condicion";
-            bdReportesCampos.agregarSiNoExiste(registroC);
+            campo.Id = prefijoIdCampos + "0002";
+            campo.CodigoCampo = "[Campo2]";
+            campo.TipoCampo = "Texto";
+            campo.NombreCampo = "Descripcion";
+            campo.Etiqueta = "Descripcion";
+            campo.SeccionReporte = "Condicion";
+            bdReportesCampos.agregarSiNoExiste(campo);
         }
         private void crearReporteListadoCartaPorteSalidas()
         {
@@ -473,7 +473,7 @@ namespace libOpravy
             };
             bdReportes.agregarSiNoExiste(registro);
             clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
-            efReportesCampos registroC = new efReportesCampos
+            efReportesCampos campo = new efReportesCampos
             {
                 Id = "LCPS0001",
                 IdReporte = "ListadoCartaPorteSalidas",
@@ -487,21 +487,21 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion",
             };
-            bdReportesCampos.agregarSiNoExiste(registroC);
-            registroC.Id = "LCPS0002";
-            registroC.CodigoCampo = "[Campo2]";
-            registroC.TipoCampo = "Texto";
-            registroC.NombreCampo = "NombreEmpresa";
-            registroC.Etiqueta = "NombreEmpresa";
-            registroC.SeccionReporte = "Condicion";
-            bdReportesCampos.agregarSiNoExiste(registroC);
-            registroC.Id = "LCPS0003";
-            registroC.CodigoCampo = "[Campo3]";
-            registroC.TipoCampo = "Fechas";
-            registroC.NombreCampo = "FechaDocumento";
-            registroC.Etiqueta = "FechaDocumento";
-            registroC.SeccionReporte = "Condicion";
-            bdReportesCampos.agregarSiNoExiste(registroC);
+            bdReportesCampos.agregarSiNoExiste(campo);
+            campo.Id = "LCPS0002";
+            campo.CodigoCampo = "[Campo2]";
+            campo.TipoCampo = "Texto";
+            campo.NombreCampo = "NombreEmpresa";
+            campo.Etiqueta = "NombreEmpresa";
+            campo.SeccionReporte = "Condicion";
+            bdReportesCampos.agregarSiNoExiste(campo);
+            campo.Id = "LCPS0003";
+            campo.CodigoCampo = "[Campo3]";
+            campo.TipoCampo = "Fechas";
+            campo.NombreCampo = "FechaDocumento";
+            campo.Etiqueta = "FechaDocumento";
+            campo.SeccionReporte = "Condicion";
+            bdReportesCampos.agregarSiNoExiste(campo);
         }
         /// <summary>
         /// The only search field is the document id. With no [ORDEN] or [PAGINACION] token, the
@@ -527,7 +527,7 @@ namespace libOpravy
             clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
             // Id "CDPC" has no numeric suffix, so a second field for this report needs a distinct
             // Id.
-            efReportesCampos registroC = new efReportesCampos
+            efReportesCampos campo = new efReportesCampos
             {
                 Id = "CDPC",
                 IdReporte = "ConsultarDesglosePedidoCompra",
@@ -541,7 +541,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion",
             };
-            bdReportesCampos.agregarSiNoExiste(registroC);
+            bdReportesCampos.agregarSiNoExiste(campo);
         }
         private void crearReporteConsultarDesgloseVentaFactura()
         {
@@ -569,7 +569,7 @@ namespace libOpravy
             };
             bdReportes.agregarSiNoExiste(registro);
             clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
-            efReportesCampos registroC = new efReportesCampos
+            efReportesCampos campo = new efReportesCampos
             {
                 Id = "CDVF01",
                 IdReporte = "ConsultarDesgloseVentaFactura",
@@ -583,7 +583,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion",
             };
-            bdReportesCampos.agregarSiNoExiste(registroC);
+            bdReportesCampos.agregarSiNoExiste(campo);
         }
         private void crearReporteValidarEntradas()
         {
@@ -607,7 +607,7 @@ namespace libOpravy
             clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
             // The only search field is NombreEmpresa. Document ids and dates cannot be filtered
             // through a registered field here.
-            efReportesCampos registroC = new efReportesCampos
+            efReportesCampos campo = new efReportesCampos
             {
                 Id = "LVE",
                 IdReporte = "ListadoValidarEntradas",
@@ -621,7 +621,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion",
             };
-            bdReportesCampos.agregarSiNoExiste(registroC);
+            bdReportesCampos.agregarSiNoExiste(campo);
         }
         /// <summary>
         /// NombreCampo d.idDocumento depends on the alias d given to Desgloseentrada in the SQL.
@@ -646,7 +646,7 @@ namespace libOpravy
             clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
             // Id "VDE" has no numeric suffix, so any further field for this report needs a
             // distinct Id.
-            efReportesCampos registroC = new efReportesCampos
+            efReportesCampos campo = new efReportesCampos
             {
                 Id = "VDE",
                 IdReporte = "ValidarDesgloseEntrada",
@@ -660,7 +660,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion",
             };
-            bdReportesCampos.agregarSiNoExiste(registroC);
+            bdReportesCampos.agregarSiNoExiste(campo);
         }
         private void crearReporteValidarSalidas()
         {
@@ -682,7 +682,7 @@ namespace libOpravy
             };
             bdReportes.agregarSiNoExiste(registro);
             clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion, false);
-            efReportesCampos registroC = new efReportesCampos
+            efReportesCampos campo = new efReportesCampos
             {
                 Id = "LVS",
                 IdReporte = "ListadoValidarSalidas",
@@ -696,7 +696,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion",
             };
-            bdReportesCampos.agregarSiNoExiste(registroC);
+            bdReportesCampos.agregarSiNoExiste(campo);
         }
         #endregion
     }
