@@ -21,7 +21,7 @@ namespace libOpravy
         {
             // A new data-access object is created per entity type. The session supplies both the
             // time zone for the timestamps and the context that clsAD receives.
-            clsAD<efReportes> reporte = new clsAD<efReportes>(cadenaConexion, sesion);
+            clsAD<efReportes> bdReportes = new clsAD<efReportes>(cadenaConexion, sesion);
             // Each DateNow call below is evaluated separately, so the four timestamps can differ
             // by a few ticks. Nothing here requires them to be equal.
             efReportes reporteNuevo = new efReportes
@@ -42,7 +42,7 @@ namespace libOpravy
             };
             // Add-if-missing keeps this method safe to run on every system update. The report row
             // is inserted before its fields, which refer to it through IdReporte.
-            reporte.agregarSiNoExiste(reporteNuevo);
+            bdReportes.agregarSiNoExiste(reporteNuevo);
 
 
             clsAD<efReportesCampos> campos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
@@ -74,7 +74,7 @@ namespace libOpravy
         /// </summary>
         private void crearReporteCortesCaja()
         {
-            clsAD<efReportes> reporte = new clsAD<efReportes>(cadenaConexion, sesion);
+            clsAD<efReportes> bdReportes = new clsAD<efReportes>(cadenaConexion, sesion);
             efReportes reporteCortesCaja = new efReportes
             {
                 Id = "ReporteCortesCaja",
@@ -91,7 +91,7 @@ namespace libOpravy
 
 
             };
-            reporte.agregarSiNoExiste(reporteCortesCaja);
+            bdReportes.agregarSiNoExiste(reporteCortesCaja);
 
 
             clsAD<efReportesCampos> campos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
@@ -141,7 +141,7 @@ namespace libOpravy
         /// </summary>
         private void crearReporteListadoEjecutarReportes()
         {
-            clsAD<efReportes> reporte = new clsAD<efReportes>(cadenaConexion, sesion);
+            clsAD<efReportes> bdReportes = new clsAD<efReportes>(cadenaConexion, sesion);
             efReportes reporteListadoEjecutarReportes = new efReportes
             {
                 Id = "ListadoEjecutarReportes",
@@ -159,7 +159,7 @@ namespace libOpravy
 
 
             };
-            reporte.agregarSiNoExiste(reporteListadoEjecutarReportes);
+            bdReportes.agregarSiNoExiste(reporteListadoEjecutarReportes);
 
 
             clsAD<efReportesCampos> campos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
@@ -198,7 +198,7 @@ namespace libOpravy
         /// </summary>
         private void crearReporteListadoBuscarEmpresas()
         {
-            clsAD<efReportes> reporte = new clsAD<efReportes>(cadenaConexion, sesion);
+            clsAD<efReportes> bdReportes = new clsAD<efReportes>(cadenaConexion, sesion);
             efReportes reporteListadoEjecutarReportes = new efReportes
             {
                 Id = "ListadoBuscarEmpresas",
@@ -214,7 +214,7 @@ namespace libOpravy
                                   "FROM Empresas WHERE Estatus=1 " +
                                   "[AND] [CONDICIONESUSUARIO] [ORDEN] [PAGINACION]"
             };
-            reporte.agregarSiNoExiste(reporteListadoEjecutarReportes);
+            bdReportes.agregarSiNoExiste(reporteListadoEjecutarReportes);
 
 
             clsAD<efReportesCampos> campos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
@@ -242,7 +242,7 @@ namespace libOpravy
         /// </summary>
         private void crearReporteMovimientoArticulos()
         {
-            clsAD<efReportes> reporte = new clsAD<efReportes>(cadenaConexion, sesion);
+            clsAD<efReportes> bdReportes = new clsAD<efReportes>(cadenaConexion, sesion);
             efReportes reporteNuevo = new efReportes
             {
                 Id = "ReporteMovimientoArticulos",
@@ -261,7 +261,7 @@ namespace libOpravy
 
 
             };
-            reporte.agregarSiNoExiste(reporteNuevo);
+            bdReportes.agregarSiNoExiste(reporteNuevo);
 
 
             clsAD<efReportesCampos> campos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
@@ -324,7 +324,7 @@ namespace libOpravy
         /// </summary>
         private void crearReporteMermasPorArticulo()
         {
-            clsAD<efReportes> reporte = new clsAD<efReportes>(cadenaConexion, sesion);
+            clsAD<efReportes> bdReportes = new clsAD<efReportes>(cadenaConexion, sesion);
             efReportes reporteNuevo = new efReportes
             {
                 Id = "ReporteMermasPorArticulo",
@@ -342,7 +342,7 @@ namespace libOpravy
 
 
             };
-            reporte.agregarSiNoExiste(reporteNuevo);
+            bdReportes.agregarSiNoExiste(reporteNuevo);
 
 
             clsAD<efReportesCampos> campos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
@@ -387,7 +387,7 @@ namespace libOpravy
         /// </summary>
         private void crearReportePorcentajeDevolucion()
         {
-            clsAD<efReportes> reporte = new clsAD<efReportes>(cadenaConexion, sesion);
+            clsAD<efReportes> bdReportes = new clsAD<efReportes>(cadenaConexion, sesion);
             efReportes reporteNuevo = new efReportes
             {
                 Id = "ReportePorcentajeDevolucion",
@@ -406,7 +406,7 @@ namespace libOpravy
 
 
             };
-            reporte.agregarSiNoExiste(reporteNuevo);
+            bdReportes.agregarSiNoExiste(reporteNuevo);
 
 
             clsAD<efReportesCampos> campos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
@@ -450,7 +450,7 @@ namespace libOpravy
         /// </summary>
         private void crearReporteVentasPorPeriodo()
         {
-            clsAD<efReportes> reporte = new clsAD<efReportes>(cadenaConexion, sesion);
+            clsAD<efReportes> bdReportes = new clsAD<efReportes>(cadenaConexion, sesion);
             efReportes reporteVentasPorPeriodo = new efReportes
             {
                 Id = "ReporteVentasPorPeriodo",
@@ -468,7 +468,7 @@ namespace libOpravy
 
 
             };
-            reporte.agregarSiNoExiste(reporteVentasPorPeriodo);
+            bdReportes.agregarSiNoExiste(reporteVentasPorPeriodo);
 
 
             clsAD<efReportesCampos> campos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
@@ -512,7 +512,7 @@ namespace libOpravy
         /// </summary>
         private void crearReporteProdServGenerico()
         {
-            clsAD<efReportes> reporte = new clsAD<efReportes>(cadenaConexion, sesion);
+            clsAD<efReportes> bdReportes = new clsAD<efReportes>(cadenaConexion, sesion);
             efReportes reporteNuevo = new efReportes
             {
                 Id = "ReporteProdServGenerico",
@@ -529,7 +529,7 @@ namespace libOpravy
                                   "ClaveProductosServicios = '01010101' [AND] [CONDICIONESUSUARIO] [ORDEN] [PAGINACION]"
 
             };
-            reporte.agregarSiNoExiste(reporteNuevo);
+            bdReportes.agregarSiNoExiste(reporteNuevo);
 
 
             clsAD<efReportesCampos> campos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
@@ -576,7 +576,7 @@ namespace libOpravy
         /// </summary>
         private void crearReporteArticulosSurtidosAcumulados()
         {
-            clsAD<efReportes> reporte = new clsAD<efReportes>(cadenaConexion, sesion);
+            clsAD<efReportes> bdReportes = new clsAD<efReportes>(cadenaConexion, sesion);
             efReportes reporteNuevo = new efReportes
             {
                 Id = "ReporteArticulosSurtidosAcumulados",
@@ -594,7 +594,7 @@ namespace libOpravy
                                   "JOIN Tabla.articulos a ON dess.IdArticulo = a.Id " + 
                                   "WHERE ds.NombreValidacion [AND] [CONDICIONESUSUARIO] [ORDEN] [PAGINACION]"
             };
-            reporte.agregarSiNoExiste(reporteNuevo);
+            bdReportes.agregarSiNoExiste(reporteNuevo);
 
 
             clsAD<efReportesCampos> campos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
@@ -656,7 +656,7 @@ namespace libOpravy
         /// </summary>
         private void crearReporteTOPTicketsFactura()
         {
-            clsAD<efReportes> reporte = new clsAD<efReportes>(cadenaConexion, sesion);
+            clsAD<efReportes> bdReportes = new clsAD<efReportes>(cadenaConexion, sesion);
             efReportes reporteNuevo = new efReportes
             {
                 Id = "ReporteTOPTicketsFactura",
@@ -675,7 +675,7 @@ namespace libOpravy
                                   "INNER JOIN Tabla.documentofactura f ON d.IdFactura = d.Id LIMIT 1 ORDER BY d.Id DESC [AND] [CONDICIONESUSUARIO] [PAGINACION]"
             };
                             
-            reporte.agregarSiNoExiste(reporteNuevo);
+            bdReportes.agregarSiNoExiste(reporteNuevo);
 
 
             clsAD<efReportesCampos> campos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
@@ -711,7 +711,7 @@ namespace libOpravy
         /// </summary>
         private void crearReporteBusquedaTablasReportes()
         {
-            clsAD<efReportes> reporte = new clsAD<efReportes>(cadenaConexion, sesion);
+            clsAD<efReportes> bdReportes = new clsAD<efReportes>(cadenaConexion, sesion);
             efReportes reporteBusquedaTablasReportes = new efReportes
             {
                 Id = "BusquedaTablasReportes",
@@ -725,7 +725,7 @@ namespace libOpravy
                 InstruccionSql = @"SELECT name Id,'' Descripcion FROM sqlite_master WHERE type='table' [AND] [CONDICIONESUSUARIO]"
 
             };
-            reporte.agregarSiNoExiste(reporteBusquedaTablasReportes);
+            bdReportes.agregarSiNoExiste(reporteBusquedaTablasReportes);
 
 
             clsAD<efReportesCampos> campos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
@@ -750,7 +750,7 @@ namespace libOpravy
 
         private void crearReporteBusquedaCamposReportes()
         {
-            clsAD<efReportes> reporte = new clsAD<efReportes>(cadenaConexion, sesion);
+            clsAD<efReportes> bdReportes = new clsAD<efReportes>(cadenaConexion, sesion);
             efReportes reporteBusquedaCamposReportes = new efReportes
             {
                 Id = "BusquedaCamposReportes",
@@ -764,7 +764,7 @@ namespace libOpravy
                 InstruccionSql = @"SELECT name Id,'' Descripcion " +
                                  "FROM pragma_table_info([NOMBRETABLA])"
             };
-            reporte.agregarSiNoExiste(reporteBusquedaCamposReportes);
+            bdReportes.agregarSiNoExiste(reporteBusquedaCamposReportes);
 
 
             clsAD<efReportesCampos> campos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
@@ -793,7 +793,7 @@ namespace libOpravy
         /// </summary>
         private void crearReporteBusquedaEmpresas()
         {
-            clsAD<efReportes> reporte = new clsAD<efReportes>(cadenaConexion, sesion);
+            clsAD<efReportes> bdReportes = new clsAD<efReportes>(cadenaConexion, sesion);
             efReportes reporteBusquedaCamposReportes = new efReportes
             {
                 Id = "BusquedaEmpresas",
@@ -806,7 +806,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 InstruccionSql = @"SELECT Id, NombreComercial Descripcion FROM empresas WHERE Estatus = 1 [AND] [CONDICIONESUSUARIO] [ORDEN]"
             };
-            reporte.agregarSiNoExiste(reporteBusquedaCamposReportes);
+            bdReportes.agregarSiNoExiste(reporteBusquedaCamposReportes);
 
 
             clsAD<efReportesCampos> campos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
