@@ -45,7 +45,7 @@ namespace libOpravy
             bdReportes.agregarSiNoExiste(reporteNuevo);
 
 
-            clsAD<efReportesCampos> campos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
+            clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
 
             // Fields link to a report through IdReporte. CodigoCampo ([Campo1], [Campo2], ...)
             // numbers the filters within one report. Ids must be unique across all reports because
@@ -64,7 +64,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion"
             };
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
 
         }
 
@@ -94,7 +94,7 @@ namespace libOpravy
             bdReportes.agregarSiNoExiste(reporteCortesCaja);
 
 
-            clsAD<efReportesCampos> campos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
+            clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
 
             // After the first insert, this same instance is changed and passed again for each
             // later field. IdReporte and the four timestamps carry over from this initializer.
@@ -113,7 +113,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion"
             };
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
 
             // A new Id is required before each reuse. Otherwise the add-if-missing check would
             // find RLCC0001 and skip this field.
@@ -123,7 +123,7 @@ namespace libOpravy
             campo.NombreCampo = "UsuarioCierre";
             campo.Etiqueta = "UsuarioCierre";
             campo.SeccionReporte = "Condicion";
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
 
             campo.Id = "RLCC0003";
             campo.CodigoCampo = "[Campo3]";
@@ -132,7 +132,7 @@ namespace libOpravy
             campo.NombreCampo = "FechaCierre";
             campo.Etiqueta = "FechaCierre";
             campo.SeccionReporte = "Condicion";
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
         }
 
         /// <summary>
@@ -162,7 +162,7 @@ namespace libOpravy
             bdReportes.agregarSiNoExiste(reporteListadoEjecutarReportes);
 
 
-            clsAD<efReportesCampos> campos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
+            clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
 
             efReportesCampos campo = new efReportesCampos
             {
@@ -178,7 +178,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion"
             };
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
 
             campo.Id = "RLRE02";
             // Setting IdReporte again repeats the value the instance already holds from the
@@ -189,7 +189,7 @@ namespace libOpravy
             campo.NombreCampo = "Categoria";
             campo.Etiqueta = "Categoria";
             campo.SeccionReporte = "Condicion";
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
         }
 
         /// <summary>
@@ -217,7 +217,7 @@ namespace libOpravy
             bdReportes.agregarSiNoExiste(reporteListadoEjecutarReportes);
 
 
-            clsAD<efReportesCampos> campos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
+            clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
             efReportesCampos campo = new efReportesCampos
             {
                 Id = "LBEMP01",
@@ -232,7 +232,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion"
             };
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
         }
 
         /// <summary>
@@ -264,7 +264,7 @@ namespace libOpravy
             bdReportes.agregarSiNoExiste(reporteNuevo);
 
 
-            clsAD<efReportesCampos> campos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
+            clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
 
             // Filter names carry table aliases (des., a.). These aliases must keep matching the
             // aliases in InstruccionSql above.
@@ -282,7 +282,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion"
             };
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
 
             campo.Id = "RMI0002";
             campo.CodigoCampo = "[Campo2]";
@@ -290,7 +290,7 @@ namespace libOpravy
             campo.NombreCampo = "des.Descripcion";
             campo.Etiqueta = "Descripcion Articulo";
             campo.SeccionReporte = "Condicion";
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
 
             campo.Id = "RMI0003";
             campo.CodigoCampo = "[Campo3]";
@@ -298,7 +298,7 @@ namespace libOpravy
             campo.NombreCampo = "a.Grupo";
             campo.Etiqueta = "Grupo Articulo";
             campo.SeccionReporte = "Condicion";
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
 
             campo.Id = "RMI0004";
             campo.CodigoCampo = "[Campo4]";
@@ -306,7 +306,7 @@ namespace libOpravy
             campo.NombreCampo = "a.Tipo";
             campo.Etiqueta = "Tipo Articulo";
             campo.SeccionReporte = "Condicion";
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
 
             campo.Id = "RMI0005";
             campo.CodigoCampo = "[Campo5]";
@@ -314,7 +314,7 @@ namespace libOpravy
             campo.NombreCampo = "art.FechaMovimiento";
             campo.Etiqueta = "Fecha Movimiento";
             campo.SeccionReporte = "Condicion";
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
 
         }
 
@@ -345,7 +345,7 @@ namespace libOpravy
             bdReportes.agregarSiNoExiste(reporteNuevo);
 
 
-            clsAD<efReportesCampos> campos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
+            clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
 
             efReportesCampos campo = new efReportesCampos
             {
@@ -361,7 +361,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion"
             };
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
 
             campo.Id = "RMPA002";
             campo.CodigoCampo = "[Campo2]";
@@ -369,7 +369,7 @@ namespace libOpravy
             campo.NombreCampo = "ds.Observaciones";
             campo.Etiqueta = "Movimiento";
             campo.SeccionReporte = "Condicion";
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
 
             campo.Id = "RMPA003";
             campo.CodigoCampo = "[Campo3]";
@@ -377,7 +377,7 @@ namespace libOpravy
             campo.NombreCampo = "ds.FechaMovimiento";
             campo.Etiqueta = "Fecha Movimiento";
             campo.SeccionReporte = "Condicion";
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
 
         }
 
@@ -409,7 +409,7 @@ namespace libOpravy
             bdReportes.agregarSiNoExiste(reporteNuevo);
 
 
-            clsAD<efReportesCampos> campos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
+            clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
 
             efReportesCampos campo = new efReportesCampos
             {
@@ -425,7 +425,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion"
             };
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
 
             campo.Id = "RPD0002";
             campo.CodigoCampo = "[Campo2]";
@@ -433,7 +433,7 @@ namespace libOpravy
             campo.NombreCampo = "desv.Descripcion";
             campo.Etiqueta = "Descripcion Articulo";
             campo.SeccionReporte = "Condicion";
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
 
             campo.Id = "RPD0003";
             campo.CodigoCampo = "[Campo3]";
@@ -441,7 +441,7 @@ namespace libOpravy
             campo.NombreCampo = "desd.FechaCreacion";
             campo.Etiqueta = "Fecha Devolucion";
             campo.SeccionReporte = "Condicion";
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
 
         }
 
@@ -471,7 +471,7 @@ namespace libOpravy
             bdReportes.agregarSiNoExiste(reporteVentasPorPeriodo);
 
 
-            clsAD<efReportesCampos> campos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
+            clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
 
             efReportesCampos campo = new efReportesCampos
             {
@@ -487,7 +487,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion"
             };
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
 
             campo.Id = "RVP0002";
             campo.CodigoCampo = "[Campo2]";
@@ -495,7 +495,7 @@ namespace libOpravy
             campo.NombreCampo = "d.FormaPago";
             campo.Etiqueta = "Forma de Pago";
             campo.SeccionReporte = "Condicion";
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
 
             campo.Id = "RVP0003";
             campo.CodigoCampo = "[Campo3]";
@@ -503,7 +503,7 @@ namespace libOpravy
             campo.NombreCampo = "d.FechaDocumento";
             campo.Etiqueta = "Fecha Movimiento";
             campo.SeccionReporte = "Condicion";
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
         }
 
         /// <summary>
@@ -532,7 +532,7 @@ namespace libOpravy
             bdReportes.agregarSiNoExiste(reporteNuevo);
 
 
-            clsAD<efReportesCampos> campos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
+            clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
 
             efReportesCampos campo = new efReportesCampos
             {
@@ -548,7 +548,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion"
             };
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
 
             campo.Id = "RPSV002";
             campo.CodigoCampo = "[Campo2]";
@@ -556,7 +556,7 @@ namespace libOpravy
             campo.NombreCampo = "Descripcion";
             campo.Etiqueta = "Descripcion Articulo";
             campo.SeccionReporte = "Condicion";
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
 
             campo.Id = "RPSV003";
             campo.CodigoCampo = "[Campo3]";
@@ -566,7 +566,7 @@ namespace libOpravy
             campo.NombreCampo = "a.FechaModificacion";
             campo.Etiqueta = "a.FechaModificacion";
             campo.SeccionReporte = "Condicion";
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
 
         }
 
@@ -597,7 +597,7 @@ namespace libOpravy
             bdReportes.agregarSiNoExiste(reporteNuevo);
 
 
-            clsAD<efReportesCampos> campos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
+            clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
 
             efReportesCampos campo = new efReportesCampos
             {
@@ -613,7 +613,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion"
             };
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
 
             campo.Id = "RSA0002";
             campo.CodigoCampo = "[Campo2]";
@@ -621,7 +621,7 @@ namespace libOpravy
             campo.NombreCampo = "a.Descripcion";
             campo.Etiqueta = "Descripcion Articulo";
             campo.SeccionReporte = "Condicion";
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
 
             campo.Id = "RSA0003";
             campo.CodigoCampo = "[Campo3]";
@@ -630,7 +630,7 @@ namespace libOpravy
             // The classification column is shown to users under the label "Departamento".
             campo.Etiqueta = "Departamento";
             campo.SeccionReporte = "Condicion";
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
 
             campo.Id = "RSA0004";
             campo.CodigoCampo = "[Campo4]";
@@ -638,7 +638,7 @@ namespace libOpravy
             campo.NombreCampo = "ds.NombreValidacion";
             campo.Etiqueta = "Nombre Validacion";
             campo.SeccionReporte = "Condicion";
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
 
             campo.Id = "RSA0005";
             campo.CodigoCampo = "[Campo5]";
@@ -646,7 +646,7 @@ namespace libOpravy
             campo.NombreCampo = "ds.FechaDocumento";
             campo.Etiqueta = "Fecha Documento";
             campo.SeccionReporte = "Condicion";
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
 
         }
 
@@ -678,7 +678,7 @@ namespace libOpravy
             bdReportes.agregarSiNoExiste(reporteNuevo);
 
 
-            clsAD<efReportesCampos> campos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
+            clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
 
             efReportesCampos campo = new efReportesCampos
             {
@@ -694,7 +694,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion"
             };
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
 
             campo.Id = "RTF0002";
             campo.CodigoCampo = "[Campo2]";
@@ -702,7 +702,7 @@ namespace libOpravy
             campo.NombreCampo = "f.FechaDocumento";
             campo.Etiqueta = "Fecha Documento";
             campo.SeccionReporte = "Condicion";
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
         }
 
         /// <summary>
@@ -728,7 +728,7 @@ namespace libOpravy
             bdReportes.agregarSiNoExiste(reporteBusquedaTablasReportes);
 
 
-            clsAD<efReportesCampos> campos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
+            clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
 
             efReportesCampos campo = new efReportesCampos
             {
@@ -744,7 +744,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion"
             };
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
 
         }
 
@@ -767,7 +767,7 @@ namespace libOpravy
             bdReportes.agregarSiNoExiste(reporteBusquedaCamposReportes);
 
 
-            clsAD<efReportesCampos> campos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
+            clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
 
             efReportesCampos campo = new efReportesCampos
             {
@@ -783,7 +783,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = enumSeccionReporte.Valor.ToString()
             };
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
 
         }
 
@@ -809,7 +809,7 @@ namespace libOpravy
             bdReportes.agregarSiNoExiste(reporteBusquedaCamposReportes);
 
 
-            clsAD<efReportesCampos> campos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
+            clsAD<efReportesCampos> bdReportesCampos = new clsAD<efReportesCampos>(cadenaConexion, sesion);
 
             efReportesCampos campo = new efReportesCampos
             {
@@ -825,7 +825,7 @@ namespace libOpravy
                 FechaSincronizacion = clsHelpers.DateNow(sesion.ZonaHoraria),
                 SeccionReporte = "Condicion"
             };
-            campos.agregarSiNoExiste(campo);
+            bdReportesCampos.agregarSiNoExiste(campo);
 
         }
     }
