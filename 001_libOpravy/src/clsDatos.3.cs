@@ -141,7 +141,7 @@ namespace libOpravy
         /// <summary>
         /// Sube los documentos dados y sus desgloses, cada uno a las tablas de su NombreTabla.
         /// </summary>
-        public void subirDocumentoPrueba(List<efDocumento> documentos, List<T> desgloses, string token, List<string> rutas)
+        public void subirDocumentos(List<efDocumento> documentos, List<T> desgloses, string token, List<string> rutas)
         {
             clsClienteApi<efDocumento> api = new clsClienteApi<efDocumento>(rutas);
             foreach (efDocumento documento in documentos)

@@ -63,7 +63,7 @@ namespace WPF_TorlaVex
                     // The upload and refreshes run on a worker thread so the UI thread is not
                     // blocked. They are awaited in turn, so documents are sent one after another.
                     await Task.Run(() => {
-                        bd.subirDocumentoPrueba(lista,desgloses,token,App.SessionRutasApi);
+                        bd.subirDocumentos(lista,desgloses,token,App.SessionRutasApi);
                         registro.actualizarArticulos(false);
                         registro.actualizarDesgloseSalida();
                     });
