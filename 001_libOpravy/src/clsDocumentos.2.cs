@@ -24,7 +24,7 @@ namespace libOpravy
             nuevo.documento.FechaDocumento = ahora;
             nuevo.documento.CodigoMoneda = "MXN";
             nuevo.documento.TipoCambio = 1;
-            nuevo.documento.NombreValidacion = validacionEn(tipo, 1, "");
+            nuevo.documento.NombreValidacion = validacionEn(tipo, (int)enumPosicionValidacion.validacion01, "");
             nuevo.documento.IdEmpresa = "000000";
             empresaSeleccionada(nuevo, "000000");
             return nuevo;

@@ -73,7 +73,7 @@ namespace libOpravy
             {
                 documento.NombreTabla = tipo;
                 if (string.IsNullOrEmpty(documento.Folio)) documento.Folio = documento.Id;
-                if (string.IsNullOrEmpty(documento.NombreValidacion)) documento.NombreValidacion = validacionEn(tipo, 1, "");
+                if (string.IsNullOrEmpty(documento.NombreValidacion)) documento.NombreValidacion = validacionEn(tipo, (int)enumPosicionValidacion.validacion01, "");
                 if (documento.FechaDocumento == default) documento.FechaDocumento = documento.FechaCreacion;
             }
             if (entidad is efDesglose renglon) renglon.NombreTabla = tipo;
