@@ -35,7 +35,7 @@ namespace WPF_TorlaVex
     {
         private static Logger logger = LogManager.GetCurrentClassLogger();
 
-        public List<string> correosEnviados = new List<string>();
+        public List<string> idsImportados = new List<string>();
 
         private readonly winPrincipal winPadre;
         private string tituloVentanaPadre;
@@ -135,7 +135,7 @@ namespace WPF_TorlaVex
                     serie = "Desglosar";
 
                 var _clsDocumentos = new clsDocumentos<efDocumento>(App.SessionConexiones, App.SessionModeloSesion);
-                correosEnviados = _clsDocumentos.importarTexto(textoCopiado, nombreTabla, idDocumento,
+                idsImportados = _clsDocumentos.importarTexto(textoCopiado, nombreTabla, idDocumento,
                     "Solo agregar nuevos registros", serie, true, 
                     App.SessionDirectorioDatos);
             }
@@ -299,7 +299,7 @@ namespace WPF_TorlaVex
                 if (nombreCatalogoConsultado != null)
                 {
                     var _clsDocumentos = new clsDocumentos<efDocumento>(App.SessionConexiones, App.SessionModeloSesion);
-                    correosEnviados = _clsDocumentos.importarTexto(textoCopiado, nombreTabla, idDocumento, 
+                    idsImportados = _clsDocumentos.importarTexto(textoCopiado, nombreTabla, idDocumento, 
                         modoImportacion, "", true, App.SessionDirectorioDatos);
                 }
 
