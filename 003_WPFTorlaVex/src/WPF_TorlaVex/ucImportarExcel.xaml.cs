@@ -134,8 +134,8 @@ namespace WPF_TorlaVex
                 if (nombreTabla.Contains("factura", StringComparison.OrdinalIgnoreCase))
                     serie = "Desglosar";
 
-                var _clsDocumentos = new clsDocumentos<efDocumento>(App.SessionConexiones, App.SessionModeloSesion);
-                idsImportados = _clsDocumentos.importarTexto(textoCopiado, nombreTabla, idDocumento,
+                var bdDocumentos = new clsDocumentos<efDocumento>(App.SessionConexiones, App.SessionModeloSesion);
+                idsImportados = bdDocumentos.importarTexto(textoCopiado, nombreTabla, idDocumento,
                     "Solo agregar nuevos registros", serie, true, 
                     App.SessionDirectorioDatos);
             }
@@ -298,8 +298,8 @@ namespace WPF_TorlaVex
                 // Importar documentos
                 if (nombreCatalogoConsultado != null)
                 {
-                    var _clsDocumentos = new clsDocumentos<efDocumento>(App.SessionConexiones, App.SessionModeloSesion);
-                    idsImportados = _clsDocumentos.importarTexto(textoCopiado, nombreTabla, idDocumento, 
+                    var bdDocumentos = new clsDocumentos<efDocumento>(App.SessionConexiones, App.SessionModeloSesion);
+                    idsImportados = bdDocumentos.importarTexto(textoCopiado, nombreTabla, idDocumento, 
                         modoImportacion, "", true, App.SessionDirectorioDatos);
                 }
 
@@ -308,10 +308,10 @@ namespace WPF_TorlaVex
                 if (nombreDocumentoConsultado != null && idDocumento == "")
                 {
                     // Crear un documento nuevo
-                    var _clsDocumentos = new clsDocumentos<efDocumento>(App.SessionConexiones, App.SessionModeloSesion);
-                    modDocumento objDocumento = _clsDocumentos.inicializarDocumento((enumDocumento)nombreDocumentoConsultado);
-                    _clsDocumentos.agregar(objDocumento.documento);
-                    _clsDocumentos.importarTexto(textoCopiado, "desglose" + objDocumento.documento.NombreTabla, objDocumento.documento.Id, 
+                    var bdDocumentos = new clsDocumentos<efDocumento>(App.SessionConexiones, App.SessionModeloSesion);
+                    modDocumento objDocumento = bdDocumentos.inicializarDocumento((enumDocumento)nombreDocumentoConsultado);
+                    bdDocumentos.agregar(objDocumento.documento);
+                    bdDocumentos.importarTexto(textoCopiado, "desglose" + objDocumento.documento.NombreTabla, objDocumento.documento.Id, 
                         modoImportacion, "", true, App.SessionDirectorioDatos);
                     idDocumentoImportado = objDocumento.documento.Id;
                 }
@@ -319,8 +319,8 @@ namespace WPF_TorlaVex
                 {
                     // Actualizar el documento que ya existe
                     idDocumentoImportado = idDocumento;
-                    var _clsDocumentos = new clsDocumentos<efDocumento>(App.SessionConexiones, App.SessionModeloSesion);
-                    _clsDocumentos.importarTexto(textoCopiado, "desglose" + nombreDocumentoConsultado.ToString(), idDocumento, 
+                    var bdDocumentos = new clsDocumentos<efDocumento>(App.SessionConexiones, App.SessionModeloSesion);
+                    bdDocumentos.importarTexto(textoCopiado, "desglose" + nombreDocumentoConsultado.ToString(), idDocumento, 
                         modoImportacion, "", true, App.SessionDirectorioDatos);
                 }
             });
