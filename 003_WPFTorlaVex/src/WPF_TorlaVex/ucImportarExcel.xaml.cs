@@ -156,28 +156,28 @@ namespace WPF_TorlaVex
             if (nombreCatalogoConsultado != null) nombreTabla = nombreCatalogoConsultado.ToString();
             if (nombreDocumentoConsultado != null) nombreTabla = "desglose" + nombreDocumentoConsultado.ToString();
 
-            var _clsConfiguraciones = new clsCatalogos<efConfiguraciones>(App.SessionConexiones, App.SessionModeloSesion);
-            incluirEncabezadosDeArchivo = _clsConfiguraciones.consultarConfiguracion("IncluirEncabezadosDeArchivo", false, true);
-            encabezadosArchivoImportadoTra = _clsConfiguraciones.consultarConfiguracion(
+            var bdConfiguraciones = new clsCatalogos<efConfiguraciones>(App.SessionConexiones, App.SessionModeloSesion);
+            incluirEncabezadosDeArchivo = bdConfiguraciones.consultarConfiguracion("IncluirEncabezadosDeArchivo", false, true);
+            encabezadosArchivoImportadoTra = bdConfiguraciones.consultarConfiguracion(
                 "EncabezadosArchivoImportadoTra",
                 "TRANSAC\tSERIE\tREFERENCIA\tF_MOVIM\tId\tCAJERO\tIdArticulo\tART_PRO\tDescripcion\tTIPO\tAGENTE\tCLI_PRO\tNOMBRE\tDESC_MOV\tC_UDEM_C\tCantidadCapturada\tFACTOR\tPCIO_COM\tPCIO_PRO\tPrecioCapturado\tPCIO_DES\tPG_GLOBAL\tREGLA\tCAMBIO\tNPRECIO\tDOLAR\tEXENTO\tIEPS_\tIVA_\tPORCENT\tANTEXIS\tULTEXIS\tIMP_P_COM\tIMP_P_PRO\tIMP_P_VTA\tIMP_VTA\tIMP_DESC\tIMP_IEPS\tIMP_IVA\tISR_RET\tIVA_RET\tTERMINAL\tVENBSC\tFP_EF\tFP_DL\tFP_TJ\tFP_CH\tFP_VL\tFP_NT\tFP_PY\tFP_NI\tFP_CR\tFPAGO\tREGS\tFACTURAR\tTAGTERM\tFLAG\tEXPORTAR\tEXPTERM\tF_FACEMI\tF_ULT_ACT\tU_ULT_ACT\tH_ULT_ACT", true);
-            encabezadosArchivoImportadoArt = _clsConfiguraciones.consultarConfiguracion(
+            encabezadosArchivoImportadoArt = bdConfiguraciones.consultarConfiguracion(
                 "EncabezadosArchivoImportadoArt",
                 "Id\tALTERNA\tDescripcion\tUDEM_C\tUDEM\tTIPO\tFACTOR\tDECIMALES\tIMAGEN\tEXENTO\tIeps\tIva\tGrupo\tClasificacion\tInventarioMaximo\tInventarioMaximo\tPorcentaje1\tVIGENCIA\tCaducidadMasReciente", true);
-            encabezadosArchivoImportadoPre = _clsConfiguraciones.consultarConfiguracion("EncabezadosArchivoImportadoPre",
+            encabezadosArchivoImportadoPre = bdConfiguraciones.consultarConfiguracion("EncabezadosArchivoImportadoPre",
                 "Id\tDOLARES\tUltimoCosto\tPrecio0\tPrecio1\tPCIO_VTA2\tPCIO_VTA3\tPCIO_VTA4\tVOLUMEN\tVOLUMEN1\tVOLUMEN2\tVOLUMEN3\tVOLUMEN4\tLIBRE\tLIBRE_NUM\tLIBRE_FAC\tLIBRE_DIV", true);
-            encabezadosArchivoImportadoSat = _clsConfiguraciones.consultarConfiguracion("EncabezadosArchivoImportadoSat", "Id\tUnidadMedida\tClaveProductosServicios", true);
-            encabezadosArchivoImportadoArticuloDBF = _clsConfiguraciones.consultarConfiguracion("EncabezadosArchivoImportadoArticuloDBF",
+            encabezadosArchivoImportadoSat = bdConfiguraciones.consultarConfiguracion("EncabezadosArchivoImportadoSat", "Id\tUnidadMedida\tClaveProductosServicios", true);
+            encabezadosArchivoImportadoArticuloDBF = bdConfiguraciones.consultarConfiguracion("EncabezadosArchivoImportadoArticuloDBF",
                     "Id\tUnidadMedida\tCodigo\tClaveProductosServicios\tDescripcion\tUDEM_C\tUDEM\tTIPO\tFACTOR\tGrupo\tClasificacion\tUbicacion\tLOCALIZA2\tAreaImpresion\tInventarioMinimo\tInventarioMaximo\tDOLARES\tDOLAR_INI\tCOMIVA\tVTAIVA\tPCIO_ULT\tPrecio0\tPorcentaje1\tMARGEN2\tMARGEN3\tMARGEN4\tPrecio1\tPCIO_VTA2\tPCIO_VTA3\tPCIO_VTA4\tVOLUMEN\tVOLUMEN1\tVOLUMEN2\tVOLUMEN3\tVOLUMEN4\tPCIO_PRO\tPCIO_INI\tCAMBIO\tEXENTO\tIeps\tIva\tLIBRE\tLIBRE_NUM\tLIBRE_FAC\tLIBRE_DIV\tPROMO\tPuntosOtorga\tPromocion2\tPromocion3\tIMAGEN\tInventarioInicial\tREGISTRADO\tVTA_PRO_AF\tF_INV_INI\tF_ULT_ENT\tF_ULT_SAL\tF_ULT_AJU\tF_ULT_DEV\tF_ULT_TRA\tEXISTENCIAS\tInventario1\tInventario2\tInventario3\tInventario4\tInventario5\tInventarioMasAntiguo\tInventarioMasReciente\tENT_AF\tSAL_AF\tAJU_AF\tDVC_AF\tDVP_AF\tTEN_AF\tTSA_AF\tCOM_MF\tIEP_C_MF\tIVA_C_MF\tVTA_MF\tIEP_V_MF\tIVA_V_MF\tC_VTA_MF\tVAR_MF\tIDVC_MF\tIEP_DVC_MF\tIVA_DVC_MF\tC_DVC_MF\tIDVP_MF\tIEP_DVP_MF\tIVA_DVP_MF\tC_DVP_MF\tITEN_MF\tC_TEN_MF\tITSA_MF\tC_TSA_MF\tCOM_AF\tIEP_C_AF\tIVA_C_AF\tVTA_AF\tIEP_V_AF\tIVA_V_AF\tC_VTA_AF\tVAR_AF\tIDVC_AF\tIEP_DVC_AF\tIVA_DVC_AF\tC_DVC_AF\tIDVP_AF\tIEP_DVP_AF\tIVA_DVP_AF\tC_DVP_AF\tITEN_AF\tC_TEN_AF\tITSA_AF\tC_TSA_AF\tPORC_UTIL\tLINCOM\tNUM_ETI\tBAJA\tPesoEnKg\tPELIGRO\tF_ULT_ACT\tH_ULT_ACT\tU_ULT_ACT\tETIBUS\tPEDIMEN\tADUANA\tFECHPED\tIDPV",
                     true);
 
             // ArticulosDBF
-            rutaImportarDbase = _clsConfiguraciones.consultarConfiguracion("RutaImportarDbase" + nombreCatalogoConsultado, "", false);
-            modoImportacionDbase = _clsConfiguraciones.consultarConfiguracion("ModoImportacionDbase" + nombreCatalogoConsultado, enumModoImportacion.Solo_agregar_nuevos_registros.ToString(), false);
+            rutaImportarDbase = bdConfiguraciones.consultarConfiguracion("RutaImportarDbase" + nombreCatalogoConsultado, "", false);
+            modoImportacionDbase = bdConfiguraciones.consultarConfiguracion("ModoImportacionDbase" + nombreCatalogoConsultado, enumModoImportacion.Solo_agregar_nuevos_registros.ToString(), false);
 
             // ArticulosXLS
-            encabezadosArchivoImportadoArticuloXLS = _clsConfiguraciones.consultarConfiguracion("EncabezadosArchivoImportadoArticuloXLS", "Id\tDESCRIPCIONARTICULO\tPuntosRequiere\tPrecioCaja2", true);
-            rutaImportarExcel = _clsConfiguraciones.consultarConfiguracion("RutaImportarExcel" + nombreCatalogoConsultado, "", false);
+            encabezadosArchivoImportadoArticuloXLS = bdConfiguraciones.consultarConfiguracion("EncabezadosArchivoImportadoArticuloXLS", "Id\tDESCRIPCIONARTICULO\tPuntosRequiere\tPrecioCaja2", true);
+            rutaImportarExcel = bdConfiguraciones.consultarConfiguracion("RutaImportarExcel" + nombreCatalogoConsultado, "", false);
 
             // Mostrar los datos de la configuracion
             chkIncluirEncabezados.IsChecked = incluirEncabezadosDeArchivo;
@@ -219,29 +219,29 @@ namespace WPF_TorlaVex
             encabezadosArchivoImportadoArticuloXLS = txtEncabezadosArticuloXLS.Text;
             rutaImportarExcel = txtRutaImportarExcel.Text;
 
-            var _clsConfiguraciones = new clsCatalogos<efConfiguraciones>(App.SessionConexiones, App.SessionModeloSesion);
+            var bdConfiguraciones = new clsCatalogos<efConfiguraciones>(App.SessionConexiones, App.SessionModeloSesion);
             if (nombreConfiguracion == "IncluirEncabezadosDeArchivo") 
-                _clsConfiguraciones.editarConfiguracion(nombreConfiguracion, incluirEncabezadosDeArchivo, true);
+                bdConfiguraciones.editarConfiguracion(nombreConfiguracion, incluirEncabezadosDeArchivo, true);
             if (nombreConfiguracion == "EncabezadosArchivoImportadoTra") 
-                _clsConfiguraciones.editarConfiguracion(nombreConfiguracion, encabezadosArchivoImportadoTra, true); 
+                bdConfiguraciones.editarConfiguracion(nombreConfiguracion, encabezadosArchivoImportadoTra, true); 
             if (nombreConfiguracion == "EncabezadosArchivoImportadoArt") 
-                _clsConfiguraciones.editarConfiguracion(nombreConfiguracion, encabezadosArchivoImportadoArt, true); 
+                bdConfiguraciones.editarConfiguracion(nombreConfiguracion, encabezadosArchivoImportadoArt, true); 
             if (nombreConfiguracion == "EncabezadosArchivoImportadoPre") 
-                _clsConfiguraciones.editarConfiguracion(nombreConfiguracion, encabezadosArchivoImportadoPre, true); 
+                bdConfiguraciones.editarConfiguracion(nombreConfiguracion, encabezadosArchivoImportadoPre, true); 
             if (nombreConfiguracion == "EncabezadosArchivoImportadoSat") 
-                _clsConfiguraciones.editarConfiguracion(nombreConfiguracion, encabezadosArchivoImportadoSat, true); 
+                bdConfiguraciones.editarConfiguracion(nombreConfiguracion, encabezadosArchivoImportadoSat, true); 
             if (nombreConfiguracion == "EncabezadosArchivoImportadoArticuloDBF") 
-                _clsConfiguraciones.editarConfiguracion(nombreConfiguracion, encabezadosArchivoImportadoArticuloDBF, true); 
+                bdConfiguraciones.editarConfiguracion(nombreConfiguracion, encabezadosArchivoImportadoArticuloDBF, true); 
             // Path and mode are saved under the catalog-suffixed key, matching how they are read
             // in inicializarConfiguraciones.
             if (nombreConfiguracion == "RutaImportarDbase")
-                _clsConfiguraciones.editarConfiguracion(nombreConfiguracion + nombreCatalogoConsultado, rutaImportarDbase, false); 
+                bdConfiguraciones.editarConfiguracion(nombreConfiguracion + nombreCatalogoConsultado, rutaImportarDbase, false); 
             if (nombreConfiguracion == "ModoImportacionDbase") 
-                _clsConfiguraciones.editarConfiguracion(nombreConfiguracion + nombreCatalogoConsultado, modoImportacionDbase, false); 
+                bdConfiguraciones.editarConfiguracion(nombreConfiguracion + nombreCatalogoConsultado, modoImportacionDbase, false); 
             if (nombreConfiguracion == "EncabezadosArchivoImportadoArticuloXLS") 
-                _clsConfiguraciones.editarConfiguracion(nombreConfiguracion, encabezadosArchivoImportadoArticuloXLS, true); 
+                bdConfiguraciones.editarConfiguracion(nombreConfiguracion, encabezadosArchivoImportadoArticuloXLS, true); 
             if (nombreConfiguracion == "RutaImportarExcel") 
-                _clsConfiguraciones.editarConfiguracion(nombreConfiguracion + nombreCatalogoConsultado, rutaImportarExcel, false); 
+                bdConfiguraciones.editarConfiguracion(nombreConfiguracion + nombreCatalogoConsultado, rutaImportarExcel, false); 
         }
 
         /// <summary>
