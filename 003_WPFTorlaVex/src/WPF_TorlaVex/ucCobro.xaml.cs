@@ -211,9 +211,9 @@ namespace WPF_TorlaVex
             // This is set before any record is written, so the caller sees "Aceptar" even if a
             // later step throws.
             App.SessionBotonDialogo = "Aceptar";
-            decimal taBruta = 0;
-            decimal taBruta2 = 0;
-            decimal taBruta3 = 0;
+            decimal montoPago1 = 0;
+            decimal montoPago2 = 0;
+            decimal montoPago3 = 0;
             string codigoFormaPago = ((ComboBoxItem)tipoCobroComboBox.SelectedItem).Tag.ToString();
             string codigoFormaPago2 = ((ComboBoxItem)tipoCobro2ComboBox.SelectedItem).Tag.ToString();
             string codigoFormaPago3 = ((ComboBoxItem)tipoCobro3ComboBox.SelectedItem).Tag.ToString();
@@ -224,25 +224,25 @@ namespace WPF_TorlaVex
             // Text that fails to parse, including empty text, leaves the amount at 0, and the
             // checks below then skip that method. Convert.ToDecimal uses the current culture's
             // decimal separator.
-            try//tabruta
+            try//montoPago1
             {
-                taBruta = Convert.ToDecimal(txtTotal.Text);
+                montoPago1 = Convert.ToDecimal(txtTotal.Text);
             }
             catch (Exception e)
             {
                 //No es necesario hacer nada aqui si es null.
             }
-            try//tabruta2
+            try//montoPago2
             {
-                taBruta2 = Convert.ToDecimal(txtTotal2.Text);
+                montoPago2 = Convert.ToDecimal(txtTotal2.Text);
             }
             catch (Exception e)
             {
                 //No es necesario hacer nada aqui, si es null.
             }
-            try//tabruta3
+            try//montoPago3
             {
-                taBruta3 = Convert.ToDecimal(txtTotal3.Text);
+                montoPago3 = Convert.ToDecimal(txtTotal3.Text);
             }
             catch (Exception e)
             {
@@ -255,9 +255,9 @@ namespace WPF_TorlaVex
             // records of 30, 50 and 20, with 20 of change.
             if (_multiples == false)
             {
-                if (taBruta3 > 0) crearPago(codigoFormaPago3, taBruta3, formaPago3);
-                if (taBruta2 > 0) crearPago(codigoFormaPago2, taBruta2, formaPago2);
-                if (taBruta > 0) crearPago(codigoFormaPago, taBruta, formaPago);
+                if (montoPago3 > 0) crearPago(codigoFormaPago3, montoPago3, formaPago3);
+                if (montoPago2 > 0) crearPago(codigoFormaPago2, montoPago2, formaPago2);
+                if (montoPago1 > 0) crearPago(codigoFormaPago, montoPago1, formaPago);
                 if (_cambio > 0)
                 {
                     App.SessionResultadoDialogo = _cambio.ToString();
@@ -335,46 +335,46 @@ namespace WPF_TorlaVex
                 clsDocumentos<efDocumentoCompra> documentoBD = new clsDocumentos<efDocumentoCompra>(App.SessionConexiones, App.SessionModeloSesion);
                 clsCatalogos<efProveedores> proveedorBD = new clsCatalogos<efProveedores>(App.SessionConexiones, App.SessionModeloSesion);
                 listaDocumentoCompra = documentoBD.consultar("DocumentoCompra", condicion, "FechaCreacion");
-                decimal taBruta = 0;
-                decimal taBruta2 = 0;
-                decimal taBruta3 = 0;
+                decimal montoPago1 = 0;
+                decimal montoPago2 = 0;
+                decimal montoPago3 = 0;
                 string codigoFormaPago = ((ComboBoxItem)tipoCobroComboBox.SelectedItem).Tag.ToString();
                 string codigoFormaPago2 = ((ComboBoxItem)tipoCobro2ComboBox.SelectedItem).Tag.ToString();
                 string codigoFormaPago3 = ((ComboBoxItem)tipoCobro3ComboBox.SelectedItem).Tag.ToString();
-                try//tabruta
+                try//montoPago1
                 {
-                    taBruta = Convert.ToDecimal(txtTotal.Text);
+                    montoPago1 = Convert.ToDecimal(txtTotal.Text);
                 }
                 catch (Exception e)
                 {
                     //No es necesario hacer nada aqui si es null.
                 }
-                try//tabruta2
+                try//montoPago2
                 {
-                    taBruta2 = Convert.ToDecimal(txtTotal2.Text);
+                    montoPago2 = Convert.ToDecimal(txtTotal2.Text);
                 }
                 catch (Exception e)
                 {
                     //No es necesario hacer nada aqui, si es null.
                 }
-                try//tabruta3
+                try//montoPago3
                 {
-                    taBruta3 = Convert.ToDecimal(txtTotal3.Text);
+                    montoPago3 = Convert.ToDecimal(txtTotal3.Text);
                 }
                 catch (Exception e)
                 {
                     //No es necesario hacer nada aqui, si es null.
                 }
-                decimal tabruta3Auxiliar = taBruta3;
-                decimal tabruta2Auxiliar = taBruta2;
-                decimal tabrutaAuxiliar = taBruta;
+                decimal tabruta3Auxiliar = montoPago3;
+                decimal tabruta2Auxiliar = montoPago2;
+                decimal tabrutaAuxiliar = montoPago1;
                 string formaPago = tipoCobroComboBox.Text;
                 string formaPago2 = tipoCobro2ComboBox.Text;
                 string formaPago3 = tipoCobro3ComboBox.Text;
                 // Change starts as the total entered across the three methods. Every amount
                 // applied to a document is subtracted from it, so whatever is left over is the
                 // change due.
-                _cambio = taBruta + taBruta2 + taBruta3;
+                _cambio = montoPago1 + montoPago2 + montoPago3;
                 // Documents are visited in ascending FechaCreacion order, so older documents are
                 // paid first. Within each document the methods are applied third, second, then
                 // first. A method's leftover carries over to the next document. Example: documents
@@ -389,7 +389,7 @@ namespace WPF_TorlaVex
                     // A method is used only if it was entered as positive, still has money left
                     // and the document still owes something. An empty or unparsable amount counts
                     // as 0, so that method is skipped.
-                    if (taBruta3 > 0 && tabruta3Auxiliar > 0 && _saldoRestante > 0)
+                    if (montoPago3 > 0 && tabruta3Auxiliar > 0 && _saldoRestante > 0)
                     {
                         efDocumentoPago pago = new efDocumentoPago();
                         if (_saldoRestante <= tabruta3Auxiliar)
@@ -415,7 +415,7 @@ namespace WPF_TorlaVex
                         pago.Folio = folioGrupo;
                         pagoBD.editar(pago);
                     }
-                    if (taBruta2 > 0 && tabruta2Auxiliar > 0 && _saldoRestante > 0)
+                    if (montoPago2 > 0 && tabruta2Auxiliar > 0 && _saldoRestante > 0)
                     {
                         efDocumentoPago pago = new efDocumentoPago();
                         if (_saldoRestante <= tabruta2Auxiliar)
@@ -439,7 +439,7 @@ namespace WPF_TorlaVex
                         pago.Folio = folioGrupo;
                         pagoBD.editar(pago);
                     }
-                    if (taBruta > 0 && tabrutaAuxiliar > 0 && _saldoRestante > 0)
+                    if (montoPago1 > 0 && tabrutaAuxiliar > 0 && _saldoRestante > 0)
                     {
                         efDocumentoPago pago = new efDocumentoPago();
                         if (_saldoRestante <= tabrutaAuxiliar)
@@ -471,40 +471,40 @@ namespace WPF_TorlaVex
                 clsDocumentos<efDocumentoRequisicion> docRequisicionBD = new clsDocumentos<efDocumentoRequisicion>(App.SessionConexiones, App.SessionModeloSesion);
                 clsCatalogos<efProveedores> proveedorBD = new clsCatalogos<efProveedores>(App.SessionConexiones, App.SessionModeloSesion);
                 listaDocumentoRequisicion = docRequisicionBD.consultar("DocumentoRequisicion", condicion, "FechaCreacion");
-                decimal taBruta = 0;
-                decimal taBruta2 = 0;
-                decimal taBruta3 = 0;
+                decimal montoPago1 = 0;
+                decimal montoPago2 = 0;
+                decimal montoPago3 = 0;
                 string codigoFormaPago = ((ComboBoxItem)tipoCobroComboBox.SelectedItem).Tag.ToString();
                 string codigoFormaPago2 = ((ComboBoxItem)tipoCobro2ComboBox.SelectedItem).Tag.ToString();
                 string codigoFormaPago3 = ((ComboBoxItem)tipoCobro3ComboBox.SelectedItem).Tag.ToString();
-                try//tabruta
+                try//montoPago1
                 {
-                    taBruta = Convert.ToDecimal(txtTotal.Text);
+                    montoPago1 = Convert.ToDecimal(txtTotal.Text);
                 }
                 catch (Exception e) { /*No es necesario hacer nada aqui si es null. */ }
-                try//tabruta2
+                try//montoPago2
                 {
-                    taBruta2 = Convert.ToDecimal(txtTotal2.Text);
+                    montoPago2 = Convert.ToDecimal(txtTotal2.Text);
                 }
                 catch (Exception e) { /*No es necesario hacer nada aqui, si es null.*/ }
-                try//tabruta3
+                try//montoPago3
                 {
-                    taBruta3 = Convert.ToDecimal(txtTotal3.Text);
+                    montoPago3 = Convert.ToDecimal(txtTotal3.Text);
                 }
                 catch (Exception e) { /*No es necesario hacer nada aqui, si es null.*/}
-                decimal tabruta3Auxiliar = taBruta3;
-                decimal tabruta2Auxiliar = taBruta2;
-                decimal tabrutaAuxiliar = taBruta;
+                decimal tabruta3Auxiliar = montoPago3;
+                decimal tabruta2Auxiliar = montoPago2;
+                decimal tabrutaAuxiliar = montoPago1;
                 string formaPago = tipoCobroComboBox.Text;
                 string formaPago2 = tipoCobro2ComboBox.Text;
                 string formaPago3 = tipoCobro3ComboBox.Text;
                 // Same allocation as the purchase branch, but linked through
                 // IdCotizacionRequisicion instead of IdVentaCompra.
-                _cambio = taBruta + taBruta2 + taBruta3;
+                _cambio = montoPago1 + montoPago2 + montoPago3;
                 foreach (var item in listaDocumentoRequisicion)
                 {
                     decimal _saldoRestante = item.Saldo;
-                    if (taBruta3 > 0 && tabruta3Auxiliar > 0 && _saldoRestante > 0)
+                    if (montoPago3 > 0 && tabruta3Auxiliar > 0 && _saldoRestante > 0)
                     {
                         efDocumentoPago pago = new efDocumentoPago();
                         if (_saldoRestante <= tabruta3Auxiliar)
@@ -528,7 +528,7 @@ namespace WPF_TorlaVex
                         pago.Folio = folioGrupo;
                         pagoBD.editar(pago);
                     }
-                    if (taBruta2 > 0 && tabruta2Auxiliar > 0 && _saldoRestante > 0)
+                    if (montoPago2 > 0 && tabruta2Auxiliar > 0 && _saldoRestante > 0)
                     {
                         efDocumentoPago pago = new efDocumentoPago();
                         if (_saldoRestante <= tabruta2Auxiliar)
@@ -552,7 +552,7 @@ namespace WPF_TorlaVex
                         pago.Folio = folioGrupo;
                         pagoBD.editar(pago);
                     }
-                    if (taBruta > 0 && tabrutaAuxiliar > 0 && _saldoRestante > 0)
+                    if (montoPago1 > 0 && tabrutaAuxiliar > 0 && _saldoRestante > 0)
                     {
                         efDocumentoPago pago = new efDocumentoPago();
                         if (_saldoRestante <= tabrutaAuxiliar)
