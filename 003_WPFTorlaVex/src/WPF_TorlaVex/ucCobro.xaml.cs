@@ -365,9 +365,9 @@ namespace WPF_TorlaVex
                 {
                     //No es necesario hacer nada aqui, si es null.
                 }
-                decimal tabruta3Auxiliar = montoPago3;
-                decimal tabruta2Auxiliar = montoPago2;
-                decimal tabrutaAuxiliar = montoPago1;
+                decimal montoPago3Restante = montoPago3;
+                decimal montoPago2Restante = montoPago2;
+                decimal montoPago1Restante = montoPago1;
                 string formaPago = tipoCobroComboBox.Text;
                 string formaPago2 = tipoCobro2ComboBox.Text;
                 string formaPago3 = tipoCobro3ComboBox.Text;
@@ -389,20 +389,20 @@ namespace WPF_TorlaVex
                     // A method is used only if it was entered as positive, still has money left
                     // and the document still owes something. An empty or unparsable amount counts
                     // as 0, so that method is skipped.
-                    if (montoPago3 > 0 && tabruta3Auxiliar > 0 && _saldoRestante > 0)
+                    if (montoPago3 > 0 && montoPago3Restante > 0 && _saldoRestante > 0)
                     {
                         efDocumentoPago pago = new efDocumentoPago();
-                        if (_saldoRestante <= tabruta3Auxiliar)
+                        if (_saldoRestante <= montoPago3Restante)
                         {
                             pago.Saldo = _saldoRestante;
-                            tabruta3Auxiliar -= pago.Saldo;
+                            montoPago3Restante -= pago.Saldo;
                             _saldoRestante = 0;
                         }
                         else
                         {
-                            pago.Saldo = tabruta3Auxiliar;
-                            _saldoRestante -= tabruta3Auxiliar;
-                            tabruta3Auxiliar = 0;
+                            pago.Saldo = montoPago3Restante;
+                            _saldoRestante -= montoPago3Restante;
+                            montoPago3Restante = 0;
                         }
                         _cambio -= pago.Saldo;
                         pago.IdVentaCompra = item.Id;
@@ -415,20 +415,20 @@ namespace WPF_TorlaVex
                         pago.Folio = folioGrupo;
                         pagoBD.editar(pago);
                     }
-                    if (montoPago2 > 0 && tabruta2Auxiliar > 0 && _saldoRestante > 0)
+                    if (montoPago2 > 0 && montoPago2Restante > 0 && _saldoRestante > 0)
                     {
                         efDocumentoPago pago = new efDocumentoPago();
-                        if (_saldoRestante <= tabruta2Auxiliar)
+                        if (_saldoRestante <= montoPago2Restante)
                         {
                             pago.Saldo = _saldoRestante;
-                            tabruta2Auxiliar -= pago.Saldo;
+                            montoPago2Restante -= pago.Saldo;
                             _saldoRestante = 0;
                         }
                         else
                         {
-                            pago.Saldo = tabruta2Auxiliar;
-                            _saldoRestante -= tabruta2Auxiliar;
-                            tabruta2Auxiliar = 0;
+                            pago.Saldo = montoPago2Restante;
+                            _saldoRestante -= montoPago2Restante;
+                            montoPago2Restante = 0;
                         }
                         _cambio -= pago.Saldo;
                         pago.IdVentaCompra = item.Id;
@@ -439,20 +439,20 @@ namespace WPF_TorlaVex
                         pago.Folio = folioGrupo;
                         pagoBD.editar(pago);
                     }
-                    if (montoPago1 > 0 && tabrutaAuxiliar > 0 && _saldoRestante > 0)
+                    if (montoPago1 > 0 && montoPago1Restante > 0 && _saldoRestante > 0)
                     {
                         efDocumentoPago pago = new efDocumentoPago();
-                        if (_saldoRestante <= tabrutaAuxiliar)
+                        if (_saldoRestante <= montoPago1Restante)
                         {
                             pago.Saldo = _saldoRestante;
-                            tabrutaAuxiliar -= pago.Saldo;
+                            montoPago1Restante -= pago.Saldo;
                             _saldoRestante = 0;
                         }
                         else
                         {
-                            pago.Saldo = tabrutaAuxiliar;
-                            _saldoRestante -= tabrutaAuxiliar;
-                            tabrutaAuxiliar = 0;
+                            pago.Saldo = montoPago1Restante;
+                            _saldoRestante -= montoPago1Restante;
+                            montoPago1Restante = 0;
                         }
                         _cambio -= pago.Saldo;
                         pago.IdVentaCompra = item.Id;
@@ -492,9 +492,9 @@ namespace WPF_TorlaVex
                     montoPago3 = Convert.ToDecimal(txtTotal3.Text);
                 }
                 catch (Exception e) { /*No es necesario hacer nada aqui, si es null.*/}
-                decimal tabruta3Auxiliar = montoPago3;
-                decimal tabruta2Auxiliar = montoPago2;
-                decimal tabrutaAuxiliar = montoPago1;
+                decimal montoPago3Restante = montoPago3;
+                decimal montoPago2Restante = montoPago2;
+                decimal montoPago1Restante = montoPago1;
                 string formaPago = tipoCobroComboBox.Text;
                 string formaPago2 = tipoCobro2ComboBox.Text;
                 string formaPago3 = tipoCobro3ComboBox.Text;
@@ -504,20 +504,20 @@ namespace WPF_TorlaVex
                 foreach (var item in listaDocumentoRequisicion)
                 {
                     decimal _saldoRestante = item.Saldo;
-                    if (montoPago3 > 0 && tabruta3Auxiliar > 0 && _saldoRestante > 0)
+                    if (montoPago3 > 0 && montoPago3Restante > 0 && _saldoRestante > 0)
                     {
                         efDocumentoPago pago = new efDocumentoPago();
-                        if (_saldoRestante <= tabruta3Auxiliar)
+                        if (_saldoRestante <= montoPago3Restante)
                         {
                             pago.Saldo = _saldoRestante;
-                            tabruta3Auxiliar -= pago.Saldo;
+                            montoPago3Restante -= pago.Saldo;
                             _saldoRestante = 0;
                         }
                         else
                         {
-                            pago.Saldo = tabruta3Auxiliar;
-                            _saldoRestante -= tabruta3Auxiliar;
-                            tabruta3Auxiliar = 0;
+                            pago.Saldo = montoPago3Restante;
+                            _saldoRestante -= montoPago3Restante;
+                            montoPago3Restante = 0;
                         }
                         _cambio -= pago.Saldo;
                         pago.IdCotizacionRequisicion = item.Id;
@@ -528,20 +528,20 @@ namespace WPF_TorlaVex
                         pago.Folio = folioGrupo;
                         pagoBD.editar(pago);
                     }
-                    if (montoPago2 > 0 && tabruta2Auxiliar > 0 && _saldoRestante > 0)
+                    if (montoPago2 > 0 && montoPago2Restante > 0 && _saldoRestante > 0)
                     {
                         efDocumentoPago pago = new efDocumentoPago();
-                        if (_saldoRestante <= tabruta2Auxiliar)
+                        if (_saldoRestante <= montoPago2Restante)
                         {
                             pago.Saldo = _saldoRestante;
-                            tabruta2Auxiliar -= pago.Saldo;
+                            montoPago2Restante -= pago.Saldo;
                             _saldoRestante = 0;
                         }
                         else
                         {
-                            pago.Saldo = tabruta2Auxiliar;
-                            _saldoRestante -= tabruta2Auxiliar;
-                            tabruta2Auxiliar = 0;
+                            pago.Saldo = montoPago2Restante;
+                            _saldoRestante -= montoPago2Restante;
+                            montoPago2Restante = 0;
                         }
                         _cambio -= pago.Saldo;
                         pago.IdCotizacionRequisicion = item.Id;
@@ -552,20 +552,20 @@ namespace WPF_TorlaVex
                         pago.Folio = folioGrupo;
                         pagoBD.editar(pago);
                     }
-                    if (montoPago1 > 0 && tabrutaAuxiliar > 0 && _saldoRestante > 0)
+                    if (montoPago1 > 0 && montoPago1Restante > 0 && _saldoRestante > 0)
                     {
                         efDocumentoPago pago = new efDocumentoPago();
-                        if (_saldoRestante <= tabrutaAuxiliar)
+                        if (_saldoRestante <= montoPago1Restante)
                         {
                             pago.Saldo = _saldoRestante;
-                            tabrutaAuxiliar -= pago.Saldo;
+                            montoPago1Restante -= pago.Saldo;
                             _saldoRestante = 0;
                         }
                         else
                         {
-                            pago.Saldo = tabrutaAuxiliar;
-                            _saldoRestante -= tabrutaAuxiliar;
-                            tabrutaAuxiliar = 0;
+                            pago.Saldo = montoPago1Restante;
+                            _saldoRestante -= montoPago1Restante;
+                            montoPago1Restante = 0;
                         }
                         _cambio -= pago.Saldo;
                         pago.IdCotizacionRequisicion = item.Id;
