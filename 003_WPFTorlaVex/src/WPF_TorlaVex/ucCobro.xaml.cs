@@ -270,22 +270,22 @@ namespace WPF_TorlaVex
         }
         void crearPago(string codigoFormaPago, decimal abono, string formaPago)
         {
-            string Identidad = string.Empty;
+            string idProveedor = string.Empty;
             clsDocumentos<efDocumentoPago> pagoBD = new clsDocumentos<efDocumentoPago>(App.SessionConexiones, App.SessionModeloSesion);
             efDocumentoPago pago = new efDocumentoPago();
             if (_tipoDocumento == "compra")
             {
                 pago.IdVentaCompra = _idDocumento;
-                Identidad = documentoCompra.IdEmpresa;
+                idProveedor = documentoCompra.IdEmpresa;
             }
             else if (_tipoDocumento == "requisicion")
             {
                 pago.IdCotizacionRequisicion = _idDocumento;
-                Identidad = documentoRequisicion.IdEmpresa;
+                idProveedor = documentoRequisicion.IdEmpresa;
             }
 
             clsCatalogos<efProveedores> promBD = new clsCatalogos<efProveedores>(App.SessionConexiones, App.SessionModeloSesion);
-            efProveedores prom = promBD.consultar(Identidad);
+            efProveedores prom = promBD.consultar(idProveedor);
 
             pago.IdEmpresa = prom.Id;
             pago.NombreEmpresa = prom.NombreEmpresa;
@@ -324,7 +324,7 @@ namespace WPF_TorlaVex
         }
         void crearMultiPago(List<string> listaId)
         {
-            string Identidad = string.Empty;
+            string idProveedor = string.Empty;
             clsDocumentos<efDocumentoPago> pagoBD = new clsDocumentos<efDocumentoPago>(App.SessionConexiones, App.SessionModeloSesion);
             string condicion = crearCondicion(listaId);
             List<efDocumentoCompra> listaDocumentoCompra = new List<efDocumentoCompra>();
@@ -406,8 +406,8 @@ namespace WPF_TorlaVex
                         }
                         _cambio -= pago.Saldo;
                         pago.IdVentaCompra = item.Id;
-                        Identidad = item.IdEmpresa;
-                        pago = agregarMultipago(Identidad, pago, codigoFormaPago3, formaPago3);
+                        idProveedor = item.IdEmpresa;
+                        pago = agregarMultipago(idProveedor, pago, codigoFormaPago3, formaPago3);
                         // Same folio rule as the single-document path: the first inserted id
                         // becomes the shared folio for the group.
                         string id = pagoBD.agregar(pago);
@@ -432,8 +432,8 @@ namespace WPF_TorlaVex
                         }
                         _cambio -= pago.Saldo;
                         pago.IdVentaCompra = item.Id;
-                        Identidad = item.IdEmpresa;
-                        pago = agregarMultipago(Identidad, pago, codigoFormaPago2, formaPago2);
+                        idProveedor = item.IdEmpresa;
+                        pago = agregarMultipago(idProveedor, pago, codigoFormaPago2, formaPago2);
                         string id = pagoBD.agregar(pago);
                         if (folioGrupo == "") folioGrupo = id;
                         pago.Folio = folioGrupo;
@@ -456,8 +456,8 @@ namespace WPF_TorlaVex
                         }
                         _cambio -= pago.Saldo;
                         pago.IdVentaCompra = item.Id;
-                        Identidad = item.IdEmpresa;
-                        pago = agregarMultipago(Identidad, pago, codigoFormaPago, formaPago);
+                        idProveedor = item.IdEmpresa;
+                        pago = agregarMultipago(idProveedor, pago, codigoFormaPago, formaPago);
                         string id = pagoBD.agregar(pago);
                         if (folioGrupo == "") folioGrupo = id;
                         pago.Folio = folioGrupo;
@@ -521,8 +521,8 @@ namespace WPF_TorlaVex
                         }
                         _cambio -= pago.Saldo;
                         pago.IdCotizacionRequisicion = item.Id;
-                        Identidad = item.IdEmpresa;
-                        pago = agregarMultipago(Identidad, pago, codigoFormaPago3, formaPago3);
+                        idProveedor = item.IdEmpresa;
+                        pago = agregarMultipago(idProveedor, pago, codigoFormaPago3, formaPago3);
                         string id = pagoBD.agregar(pago);
                         if (folioGrupo == "") folioGrupo = id;
                         pago.Folio = folioGrupo;
@@ -545,8 +545,8 @@ namespace WPF_TorlaVex
                         }
                         _cambio -= pago.Saldo;
                         pago.IdCotizacionRequisicion = item.Id;
-                        Identidad = item.IdEmpresa;
-                        pago = agregarMultipago(Identidad, pago, codigoFormaPago2, formaPago2);
+                        idProveedor = item.IdEmpresa;
+                        pago = agregarMultipago(idProveedor, pago, codigoFormaPago2, formaPago2);
                         string id = pagoBD.agregar(pago);
                         if (folioGrupo == "") folioGrupo = id;
                         pago.Folio = folioGrupo;
@@ -569,8 +569,8 @@ namespace WPF_TorlaVex
                         }
                         _cambio -= pago.Saldo;
                         pago.IdCotizacionRequisicion = item.Id;
-                        Identidad = item.IdEmpresa;
-                        pago = agregarMultipago(Identidad, pago, codigoFormaPago, formaPago);
+                        idProveedor = item.IdEmpresa;
+                        pago = agregarMultipago(idProveedor, pago, codigoFormaPago, formaPago);
                         string id = pagoBD.agregar(pago);
                         if (folioGrupo == "") folioGrupo = id;
                         pago.Folio = folioGrupo;
