@@ -284,12 +284,12 @@ namespace WPF_TorlaVex
                 idProveedor = documentoRequisicion.IdEmpresa;
             }
 
-            clsCatalogos<efProveedores> promBD = new clsCatalogos<efProveedores>(App.SessionConexiones, App.SessionModeloSesion);
-            efProveedores prom = promBD.consultar(idProveedor);
+            clsCatalogos<efProveedores> bdProveedores = new clsCatalogos<efProveedores>(App.SessionConexiones, App.SessionModeloSesion);
+            efProveedores proveedor = bdProveedores.consultar(idProveedor);
 
-            pago.IdEmpresa = prom.Id;
-            pago.NombreEmpresa = prom.NombreEmpresa;
-            pago.Correo = prom.Correo;
+            pago.IdEmpresa = proveedor.Id;
+            pago.NombreEmpresa = proveedor.NombreEmpresa;
+            pago.Correo = proveedor.Correo;
             pago.FormaPago = codigoFormaPago;
             pago.Observaciones = txtObservaciones.Text;
 
@@ -593,10 +593,10 @@ namespace WPF_TorlaVex
         /// </summary>
         efDocumentoPago agregarMultipago(string idEmpresa, efDocumentoPago pago, string codigoFormaPago, string descripcionPago)
         {
-            efProveedores prom = proveedorBD.consultar(idEmpresa);
-            pago.IdEmpresa = prom.Id;
-            pago.NombreEmpresa = prom.NombreEmpresa;
-            pago.Correo = prom.Correo;
+            efProveedores proveedor = proveedorBD.consultar(idEmpresa);
+            pago.IdEmpresa = proveedor.Id;
+            pago.NombreEmpresa = proveedor.NombreEmpresa;
+            pago.Correo = proveedor.Correo;
             pago.NombreValidacion = idValidacionEnviadoPago();
             pago.FormaPago = codigoFormaPago;
             pago.Total = pago.Saldo;
