@@ -42,10 +42,10 @@ namespace WPF_TorlaVex.ucPopups
 
         private void inicializarValores(List<String> ids, enumDocumento nombreDocumento)
         {
-            clsDocumentos<efDocumentoRequisicion> clsTemp = new clsDocumentos<efDocumentoRequisicion>(App.SessionConexiones, App.SessionModeloSesion);
+            clsDocumentos<efDocumentoRequisicion> bdDocumentos = new clsDocumentos<efDocumentoRequisicion>(App.SessionConexiones, App.SessionModeloSesion);
             // The list holds only the rules that apply to these document ids and this document
             // type.
-            validaciones = clsTemp.consultarValidacionesAplicables(ids, nombreDocumento);
+            validaciones = bdDocumentos.consultarValidacionesAplicables(ids, nombreDocumento);
             this.cmbNombreValidacion.ItemsSource = validaciones;
             this.DataContext = validacion;
         }
