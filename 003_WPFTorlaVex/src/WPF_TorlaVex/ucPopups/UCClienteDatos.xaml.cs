@@ -173,8 +173,8 @@ namespace WPF_TorlaVex.ucPopups
             // initial load only shows it.
             if (asignarClienteProveedor)
             {
-                clsDocumentos<efDocumento> clsTemp = new clsDocumentos<efDocumento>(App.SessionConexiones, App.SessionModeloSesion);
-                clsTemp.empresaSeleccionada(this.modConsultado, clienteProveedor);
+                clsDocumentos<efDocumento> bdDocumentos = new clsDocumentos<efDocumento>(App.SessionConexiones, App.SessionModeloSesion);
+                bdDocumentos.empresaSeleccionada(this.modConsultado, clienteProveedor);
             }
         }
 
