@@ -111,10 +111,10 @@ namespace WPF_TorlaVex.ucPopups
                     cliente = ucDatosClienteFacturacion.cliente;
                     // The new customer's company name is copied from its legal name.
                     cliente.NombreEmpresa = cliente.RazonSocial;
-                    clsCatalogos<efClientes> clsCatalogoClientes = new clsCatalogos<efClientes>(App.SessionConexiones, App.SessionModeloSesion);
+                    clsCatalogos<efClientes> bdClientes = new clsCatalogos<efClientes>(App.SessionConexiones, App.SessionModeloSesion);
                     // agregar returns the new id. The customer is loaded and attached to the
                     // document only when an id comes back.
-                    String idCliente = clsCatalogoClientes.agregar(cliente);
+                    String idCliente = bdClientes.agregar(cliente);
                     if (idCliente != null)
                     {
                         llenarDatosCliente(idCliente, true);
