@@ -147,8 +147,8 @@ namespace WPF_TorlaVex.ucPopups
             efClientesProveedores clienteProveedor = new efClientesProveedores();
             if (clsHelpers.esDocumentoCliente(tipoDocumento))
             {
-                clsCatalogos<efClientes> clsEmpresas = new clsCatalogos<efClientes>(App.SessionConexiones, App.SessionModeloSesion);
-                clienteProveedor = clsEmpresas.consultar(idClienteProveedor);
+                clsCatalogos<efClientes> bdClientes = new clsCatalogos<efClientes>(App.SessionConexiones, App.SessionModeloSesion);
+                clienteProveedor = bdClientes.consultar(idClienteProveedor);
 
                 // The text has one line each for id, RFC, name and tax regime, then the address
                 // parts joined by spaces.
@@ -161,8 +161,8 @@ namespace WPF_TorlaVex.ucPopups
             }
             else
             {
-                clsCatalogos<efProveedores> clsEmpresas = new clsCatalogos<efProveedores>(App.SessionConexiones, App.SessionModeloSesion);
-                clienteProveedor = clsEmpresas.consultar(idClienteProveedor);
+                clsCatalogos<efProveedores> bdProveedores = new clsCatalogos<efProveedores>(App.SessionConexiones, App.SessionModeloSesion);
+                clienteProveedor = bdProveedores.consultar(idClienteProveedor);
 
                 this.txtDatosCliente.Text = clienteProveedor.Id + System.Environment.NewLine + clienteProveedor.Rfc + System.Environment.NewLine + clienteProveedor.NombreEmpresa + System.Environment.NewLine + clienteProveedor.RegimenFiscal + System.Environment.NewLine + (clienteProveedor.Calle + " " + clienteProveedor.NumeroExterior + " " + clienteProveedor.NumeroInterior + " " + clienteProveedor.Colonia + " " + clienteProveedor.Municipio + " " + clienteProveedor.Pais);
                 this.cmbPrecioPreferente.SelectedItem = clienteProveedor.PrecioPreferente;
