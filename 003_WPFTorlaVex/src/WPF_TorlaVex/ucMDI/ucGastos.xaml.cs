@@ -90,7 +90,7 @@ namespace WPF_TorlaVex.ucMDI
             // alone. A shortfall is rejected only for documents whose IdEmpresa is "000000"; other
             // documents may be paid in part.
             if (abonoTotal < modDocumentoActualCobro.documento.Saldo && modDocumentoActualCobro.documento.IdEmpresa == "000000") throw new Exception("Este monto no cubre el saldo del documento");
-            clsDocumentos<efDocumento> clsDoc = new clsDocumentos<efDocumento>(App.SessionConexiones, App.SessionModeloSesion);
+            clsDocumentos<efDocumento> bdDocumentos = new clsDocumentos<efDocumento>(App.SessionConexiones, App.SessionModeloSesion);
             clsDocumento objDocumento = new clsDocumento();
             // The register check runs before any payment is created, so a failure here leaves no
             // payment recorded. Observaciones has already been written to the document in memory.
@@ -99,7 +99,7 @@ namespace WPF_TorlaVex.ucMDI
             // cambio is added to, never reset, so a second Accept on the same control counts the
             // change again. It is only sent when abono1 is positive; with a zero amount nothing is
             // paid and cambio stays as it was.
-            if (abono1 > 0) this.cambio+=clsDoc.crearPago(modDocumentoActualCobro, "01-Efectivo", abono1, esCaptura, abonoTotal, App.SessionIdCaja);
+            if (abono1 > 0) this.cambio+=bdDocumentos.crearPago(modDocumentoActualCobro, "01-Efectivo", abono1, esCaptura, abonoTotal, App.SessionIdCaja);
             if (cambio > 0)
             {
                 modDocumentoActualCobro.documento.Cambio = cambio;
@@ -111,7 +111,7 @@ namespace WPF_TorlaVex.ucMDI
                 modDocumentoActualCobro.documento.Abono = modDocumentoActualCobro.documento.TotalRecibido - modDocumentoActualCobro.documento.Cambio;
                 modDocumentoActualCobro.documento.Saldo = modDocumentoActualCobro.documento.Saldo - modDocumentoActualCobro.documento.Abono;
 
-                clsDoc.editar(modDocumentoActualCobro.documento);
+                bdDocumentos.editar(modDocumentoActualCobro.documento);
             }
         }
 
