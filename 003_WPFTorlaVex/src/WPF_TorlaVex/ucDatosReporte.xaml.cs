@@ -198,10 +198,10 @@ namespace WPF_TorlaVex
         {
             int idEliminar = gridCamposReportes.SelectedIndex;
             efReportesCampos registroEliminar = listaReportesCampos[idEliminar];
-            clsReportes<efReportesCampos> clsDatosTablas = new clsReportes<efReportesCampos>(App.SessionConexiones, App.SessionModeloSesion);
+            clsReportes<efReportesCampos> bdReportesCampos = new clsReportes<efReportesCampos>(App.SessionConexiones, App.SessionModeloSesion);
             // The store is deleted from first; if eliminar throws, the row stays in the list and
             // on screen.
-            clsDatosTablas.eliminar(registroEliminar);
+            bdReportesCampos.eliminar(registroEliminar);
             listaReportesCampos.Remove(registroEliminar);
             gridCamposReportes.ItemsSource = null;
             gridCamposReportes.ItemsSource = listaReportesCampos;
