@@ -55,9 +55,9 @@ namespace WPF_TorlaVex
             caja.UsuarioApertura = App.SessionModeloSesion.Usuario.ToLower();
             caja.FechaApertura = DateTime.Now;
 
-            clsDocumentos<efCorteCaja> clsSistemaCajas = new clsDocumentos<efCorteCaja>(App.SessionConexiones, App.SessionModeloSesion);
+            clsDocumentos<efCorteCaja> bdCajas = new clsDocumentos<efCorteCaja>(App.SessionConexiones, App.SessionModeloSesion);
 
-            var res= clsSistemaCajas.agregar(caja);
+            var res= bdCajas.agregar(caja);
             App.SessionIdCaja = res;
 
         }
