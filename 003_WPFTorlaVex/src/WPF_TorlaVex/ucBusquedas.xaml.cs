@@ -39,8 +39,8 @@ namespace WPF_TorlaVex
             timerBuscarAvanzado.Tick += timerBuscarAvanzado_Tick;
             timerBuscarAvanzado.Interval = new TimeSpan(0, 0, 0, 5);
 
-            clsReportes<efReportes> clsSistemaReportes = new clsReportes<efReportes>(App.SessionConexiones, App.SessionModeloSesion);
-            reporte = clsSistemaReportes.consultar(idReporte);
+            clsReportes<efReportes> bdReportes = new clsReportes<efReportes>(App.SessionConexiones, App.SessionModeloSesion);
+            reporte = bdReportes.consultar(idReporte);
             txtBuscar.Text = textoBusqueda;
             consultarDatos();
         }
