@@ -30,17 +30,17 @@ namespace ucPopups {
             // Value throws if the selection cannot be converted, and the SelectionChanged handler
             // reports it.
             this.ventanaPrincipal = (clsHelpers.convertir<enumopcionMenu>(this.cmbPantallaIncio.SelectedValue)).Value;
-            clsCatalogos<efConfiguraciones> clsCatalogosWPF = new clsCatalogos<efConfiguraciones>(App.SessionConexiones, App.SessionModeloSesion);
+            clsCatalogos<efConfiguraciones> bdConfiguraciones = new clsCatalogos<efConfiguraciones>(App.SessionConexiones, App.SessionModeloSesion);
             // The setting key is the name plus the user, e.g. "ventanaPrincipal" and user "ana"
             // give "ventanaPrincipalana", so each user keeps their own start screen.
-            if(nombreConfiguracion == "ventanaPrincipal") clsCatalogosWPF.editarConfiguracion(nombreConfiguracion + this.permisosConsultados.Usuario, this.ventanaPrincipal, false);
+            if(nombreConfiguracion == "ventanaPrincipal") bdConfiguraciones.editarConfiguracion(nombreConfiguracion + this.permisosConsultados.Usuario, this.ventanaPrincipal, false);
         }
 
         private void inicializarConfiguraciones() {
             this.cmbPantallaIncio.ItemsSource = clsHelpers.descripcionesEnum<enumopcionMenu>();
-            clsCatalogos<efConfiguraciones> clsCatalogosWPF = new clsCatalogos<efConfiguraciones>(App.SessionConexiones, App.SessionModeloSesion);
+            clsCatalogos<efConfiguraciones> bdConfiguraciones = new clsCatalogos<efConfiguraciones>(App.SessionConexiones, App.SessionModeloSesion);
             // Falls back to Inicio when this user has no stored start screen.
-            this.ventanaPrincipal = clsCatalogosWPF.consultarConfiguracion<enumopcionMenu>("ventanaPrincipal", enumopcionMenu.Inicio, true, this.permisosConsultados.Usuario);
+            this.ventanaPrincipal = bdConfiguraciones.consultarConfiguracion<enumopcionMenu>("ventanaPrincipal", enumopcionMenu.Inicio, true, this.permisosConsultados.Usuario);
             // Assigning SelectedValue raises SelectionChanged, which reaches guardarConfiguracion.
             this.cmbPantallaIncio.SelectedValue = this.ventanaPrincipal;
         }
