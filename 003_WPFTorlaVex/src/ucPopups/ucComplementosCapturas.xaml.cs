@@ -166,8 +166,6 @@ namespace ucPopups
         private void inicializarValores(CartaPorteMercanciasMercancia cartaPorteMercanciasMercancia)
         {
             scrollCartaPorteMercancias.Visibility = Visibility.Visible;
-            var x = clsHelpers.enumValor<c_ClaveUnidad>();
-            var d = clsHelpers.ListarValoresEnum<c_ClaveUnidad>();
             var dd = clsHelpersWpf.ListarValoresEnum2<c_ClaveUnidad>();
             cmbClaveUnidad.ItemsSource = dd;
             var tConvert1 = TypeDescriptor.GetConverter(typeof(c_ClaveUnidad));
@@ -176,7 +174,6 @@ namespace ucPopups
             var tConvert2 = TypeDescriptor.GetConverter(typeof(CartaPorteMercanciasMercanciaMaterialPeligroso));
             cmbMaterialPeligrosoMercancias.SelectedItem = tConvert2.ConvertTo(cartaPorteMercanciasMercancia.MaterialPeligroso, typeof(string));
 
-            var lala = tConvert2.ConvertTo(cartaPorteMercanciasMercancia.MaterialPeligroso, typeof(string));
             cmbMonedaMercancias.ItemsSource = clsHelpers.ListarValoresEnum<c_Moneda>();
             var tConvert3 = TypeDescriptor.GetConverter(typeof(c_Moneda));
             cmbMonedaMercancias.SelectedItem = tConvert3.ConvertTo(cartaPorteMercanciasMercancia.Moneda, typeof(string));
