@@ -175,7 +175,6 @@ namespace WPF_TorlaVex
             // as Usuario.
             foreach (var propiedad in Permisos.GetType().GetProperties())
             {
-                var tipo = Type.GetTypeCode(propiedad.GetType()).ToString();
                 if (propiedad.GetType() == Type.GetType("system.boolean")) propiedad.SetValue(propiedad, asignar);
                 //Obtener el valor actual de la propiedad
                 var valor = propiedad.GetValue(Permisos)?.ToString();
