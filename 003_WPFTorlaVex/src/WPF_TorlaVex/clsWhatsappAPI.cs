@@ -33,9 +33,8 @@ namespace WPF_TorlaVex
             }
             catch (Exception ex)
             {
-                // The error is caught and kept only in a local, so the sample never shows a
+                // The error is caught and dropped, so the sample never shows a
                 // failure to the user.
-                var salidaError = ex.Message;
             }
 
         }
