@@ -945,7 +945,6 @@ namespace ucMDI
         private async Task agregarArticuloAsync(libOpravy.efArticulos articulo, bool desdeListado) //Agregar listado
         {
 
-            bool acumulado = false;
             string peso = string.Empty;
             libOpravy.clsDocumentos<libOpravy.efDesglose> bd = new libOpravy.clsDocumentos<libOpravy.efDesglose>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
             libOpravy.efDesglose desglose = bd.articuloSeleccionado(articulo,modDocumentoActual.documento);
