@@ -36,7 +36,6 @@ namespace WPF_TorlaVex
         public void crearCaja()
         {
             efCorteCaja corte = new efCorteCaja();
-            decimal nuevaVar = new decimal();
 
             try
             {
@@ -46,7 +45,7 @@ namespace WPF_TorlaVex
             }
             catch (Exception)
             {
-                corte.SaldoInicial = nuevaVar;
+                corte.SaldoInicial = 0;
             }
 
             // The user name is stored lowercased, so comparisons against it should use lowercase
