@@ -403,7 +403,7 @@ namespace WPF_TorlaVex
                 // Single quotes are doubled so the user name cannot end the SQL string literal.
                 // Because the operator is LIKE, any % or _ in the name still acts as a wildcard.
                 // string.Format ignores the extra StringComparison argument.
-                string condiciones = string.Format("Usuario LIKE '{0}'", Convert.ToString(App.SessionUsuarioActual)?.Replace("'", "''"), StringComparison.OrdinalIgnoreCase);
+                string condiciones = string.Format("Usuario LIKE '{0}'", App.SessionUsuarioActual?.Replace("'", "''"), StringComparison.OrdinalIgnoreCase);
                 idSucursal = bd.consultar("idSucursal", "permisos", condiciones,"");
 
                 //Obtengo los permisos del usuario
