@@ -211,9 +211,9 @@ namespace WPF_TorlaVex
             // This is set before any record is written, so the caller sees "Aceptar" even if a
             // later step throws.
             App.SessionBotonDialogo = "Aceptar";
-            decimal taBruta = 0;
-            decimal taBruta2 = 0;
-            decimal taBruta3 = 0;
+            decimal montoPago1 = 0;
+            decimal montoPago2 = 0;
+            decimal montoPago3 = 0;
             string codigoFormaPago = ((ComboBoxItem)tipoCobroComboBox.SelectedItem).Tag.ToString();
             string codigoFormaPago2 = ((ComboBoxItem)tipoCobro2ComboBox.SelectedItem).Tag.ToString();
             string codigoFormaPago3 = ((ComboBoxItem)tipoCobro3ComboBox.SelectedItem).Tag.ToString();
@@ -224,25 +224,25 @@ namespace WPF_TorlaVex
             // Text that fails to parse, including empty text, leaves the amount at 0, and the
             // checks below then skip that method. Convert.ToDecimal uses the current culture's
             // decimal separator.
-            try//tabruta
+            try//montoPago1
             {
-                taBruta = Convert.ToDecimal(txtTotal.Text);
+                montoPago1 = Convert.ToDecimal(txtTotal.Text);
             }
             catch (Exception e)
             {
                 //No es necesario hacer nada aqui si es null.
             }
-            try//tabruta2
+            try//montoPago2
             {
-                taBruta2 = Convert.ToDecimal(txtTotal2.Text);
+                montoPago2 = Convert.ToDecimal(txtTotal2.Text);
             }
             catch (Exception e)
             {
                 //No es necesario hacer nada aqui, si es null.
             }
-            try//tabruta3
+            try//montoPago3
             {
-                taBruta3 = Convert.ToDecimal(txtTotal3.Text);
+                montoPago3 = Convert.ToDecimal(txtTotal3.Text);
             }
             catch (Exception e)
             {
@@ -255,9 +255,9 @@ namespace WPF_TorlaVex
             // records of 30, 50 and 20, with 20 of change.
             if (_multiples == false)
             {
-                if (taBruta3 > 0) crearPago(codigoFormaPago3, taBruta3, formaPago3);
-                if (taBruta2 > 0) crearPago(codigoFormaPago2, taBruta2, formaPago2);
-                if (taBruta > 0) crearPago(codigoFormaPago, taBruta, formaPago);
+                if (montoPago3 > 0) crearPago(codigoFormaPago3, montoPago3, formaPago3);
+                if (montoPago2 > 0) crearPago(codigoFormaPago2, montoPago2, formaPago2);
+                if (montoPago1 > 0) crearPago(codigoFormaPago, montoPago1, formaPago);
                 if (_cambio > 0)
                 {
                     App.SessionResultadoDialogo = _cambio.ToString();
@@ -270,26 +270,26 @@ namespace WPF_TorlaVex
         }
         void crearPago(string codigoFormaPago, decimal abono, string formaPago)
         {
-            string Identidad = string.Empty;
+            string idProveedor = string.Empty;
             clsDocumentos<efDocumentoPago> pagoBD = new clsDocumentos<efDocumentoPago>(App.SessionConexiones, App.SessionModeloSesion);
             efDocumentoPago pago = new efDocumentoPago();
             if (_tipoDocumento == "compra")
             {
                 pago.IdVentaCompra = _idDocumento;
-                Identidad = documentoCompra.IdEmpresa;
+                idProveedor = documentoCompra.IdEmpresa;
             }
             else if (_tipoDocumento == "requisicion")
             {
                 pago.IdCotizacionRequisicion = _idDocumento;
-                Identidad = documentoRequisicion.IdEmpresa;
+                idProveedor = documentoRequisicion.IdEmpresa;
             }
 
-            clsCatalogos<efProveedores> promBD = new clsCatalogos<efProveedores>(App.SessionConexiones, App.SessionModeloSesion);
-            efProveedores prom = promBD.consultar(Identidad);
+            clsCatalogos<efProveedores> bdProveedores = new clsCatalogos<efProveedores>(App.SessionConexiones, App.SessionModeloSesion);
+            efProveedores proveedor = bdProveedores.consultar(idProveedor);
 
-            pago.IdEmpresa = prom.Id;
-            pago.NombreEmpresa = prom.NombreEmpresa;
-            pago.Correo = prom.Correo;
+            pago.IdEmpresa = proveedor.Id;
+            pago.NombreEmpresa = proveedor.NombreEmpresa;
+            pago.Correo = proveedor.Correo;
             pago.FormaPago = codigoFormaPago;
             pago.Observaciones = txtObservaciones.Text;
 
@@ -324,7 +324,7 @@ namespace WPF_TorlaVex
         }
         void crearMultiPago(List<string> listaId)
         {
-            string Identidad = string.Empty;
+            string idProveedor = string.Empty;
             clsDocumentos<efDocumentoPago> pagoBD = new clsDocumentos<efDocumentoPago>(App.SessionConexiones, App.SessionModeloSesion);
             string condicion = crearCondicion(listaId);
             List<efDocumentoCompra> listaDocumentoCompra = new List<efDocumentoCompra>();
@@ -335,46 +335,46 @@ namespace WPF_TorlaVex
                 clsDocumentos<efDocumentoCompra> documentoBD = new clsDocumentos<efDocumentoCompra>(App.SessionConexiones, App.SessionModeloSesion);
                 clsCatalogos<efProveedores> proveedorBD = new clsCatalogos<efProveedores>(App.SessionConexiones, App.SessionModeloSesion);
                 listaDocumentoCompra = documentoBD.consultar("DocumentoCompra", condicion, "FechaCreacion");
-                decimal taBruta = 0;
-                decimal taBruta2 = 0;
-                decimal taBruta3 = 0;
+                decimal montoPago1 = 0;
+                decimal montoPago2 = 0;
+                decimal montoPago3 = 0;
                 string codigoFormaPago = ((ComboBoxItem)tipoCobroComboBox.SelectedItem).Tag.ToString();
                 string codigoFormaPago2 = ((ComboBoxItem)tipoCobro2ComboBox.SelectedItem).Tag.ToString();
                 string codigoFormaPago3 = ((ComboBoxItem)tipoCobro3ComboBox.SelectedItem).Tag.ToString();
-                try//tabruta
+                try//montoPago1
                 {
-                    taBruta = Convert.ToDecimal(txtTotal.Text);
+                    montoPago1 = Convert.ToDecimal(txtTotal.Text);
                 }
                 catch (Exception e)
                 {
                     //No es necesario hacer nada aqui si es null.
                 }
-                try//tabruta2
+                try//montoPago2
                 {
-                    taBruta2 = Convert.ToDecimal(txtTotal2.Text);
+                    montoPago2 = Convert.ToDecimal(txtTotal2.Text);
                 }
                 catch (Exception e)
                 {
                     //No es necesario hacer nada aqui, si es null.
                 }
-                try//tabruta3
+                try//montoPago3
                 {
-                    taBruta3 = Convert.ToDecimal(txtTotal3.Text);
+                    montoPago3 = Convert.ToDecimal(txtTotal3.Text);
                 }
                 catch (Exception e)
                 {
                     //No es necesario hacer nada aqui, si es null.
                 }
-                decimal tabruta3Auxiliar = taBruta3;
-                decimal tabruta2Auxiliar = taBruta2;
-                decimal tabrutaAuxiliar = taBruta;
+                decimal montoPago3Restante = montoPago3;
+                decimal montoPago2Restante = montoPago2;
+                decimal montoPago1Restante = montoPago1;
                 string formaPago = tipoCobroComboBox.Text;
                 string formaPago2 = tipoCobro2ComboBox.Text;
                 string formaPago3 = tipoCobro3ComboBox.Text;
                 // Change starts as the total entered across the three methods. Every amount
                 // applied to a document is subtracted from it, so whatever is left over is the
                 // change due.
-                _cambio = taBruta + taBruta2 + taBruta3;
+                _cambio = montoPago1 + montoPago2 + montoPago3;
                 // Documents are visited in ascending FechaCreacion order, so older documents are
                 // paid first. Within each document the methods are applied third, second, then
                 // first. A method's leftover carries over to the next document. Example: documents
@@ -389,25 +389,25 @@ namespace WPF_TorlaVex
                     // A method is used only if it was entered as positive, still has money left
                     // and the document still owes something. An empty or unparsable amount counts
                     // as 0, so that method is skipped.
-                    if (taBruta3 > 0 && tabruta3Auxiliar > 0 && _saldoRestante > 0)
+                    if (montoPago3 > 0 && montoPago3Restante > 0 && _saldoRestante > 0)
                     {
                         efDocumentoPago pago = new efDocumentoPago();
-                        if (_saldoRestante <= tabruta3Auxiliar)
+                        if (_saldoRestante <= montoPago3Restante)
                         {
                             pago.Saldo = _saldoRestante;
-                            tabruta3Auxiliar -= pago.Saldo;
+                            montoPago3Restante -= pago.Saldo;
                             _saldoRestante = 0;
                         }
                         else
                         {
-                            pago.Saldo = tabruta3Auxiliar;
-                            _saldoRestante -= tabruta3Auxiliar;
-                            tabruta3Auxiliar = 0;
+                            pago.Saldo = montoPago3Restante;
+                            _saldoRestante -= montoPago3Restante;
+                            montoPago3Restante = 0;
                         }
                         _cambio -= pago.Saldo;
                         pago.IdVentaCompra = item.Id;
-                        Identidad = item.IdEmpresa;
-                        pago = agregarMultipago(Identidad, pago, codigoFormaPago3, formaPago3);
+                        idProveedor = item.IdEmpresa;
+                        pago = agregarMultipago(idProveedor, pago, codigoFormaPago3, formaPago3);
                         // Same folio rule as the single-document path: the first inserted id
                         // becomes the shared folio for the group.
                         string id = pagoBD.agregar(pago);
@@ -415,49 +415,49 @@ namespace WPF_TorlaVex
                         pago.Folio = folioGrupo;
                         pagoBD.editar(pago);
                     }
-                    if (taBruta2 > 0 && tabruta2Auxiliar > 0 && _saldoRestante > 0)
+                    if (montoPago2 > 0 && montoPago2Restante > 0 && _saldoRestante > 0)
                     {
                         efDocumentoPago pago = new efDocumentoPago();
-                        if (_saldoRestante <= tabruta2Auxiliar)
+                        if (_saldoRestante <= montoPago2Restante)
                         {
                             pago.Saldo = _saldoRestante;
-                            tabruta2Auxiliar -= pago.Saldo;
+                            montoPago2Restante -= pago.Saldo;
                             _saldoRestante = 0;
                         }
                         else
                         {
-                            pago.Saldo = tabruta2Auxiliar;
-                            _saldoRestante -= tabruta2Auxiliar;
-                            tabruta2Auxiliar = 0;
+                            pago.Saldo = montoPago2Restante;
+                            _saldoRestante -= montoPago2Restante;
+                            montoPago2Restante = 0;
                         }
                         _cambio -= pago.Saldo;
                         pago.IdVentaCompra = item.Id;
-                        Identidad = item.IdEmpresa;
-                        pago = agregarMultipago(Identidad, pago, codigoFormaPago2, formaPago2);
+                        idProveedor = item.IdEmpresa;
+                        pago = agregarMultipago(idProveedor, pago, codigoFormaPago2, formaPago2);
                         string id = pagoBD.agregar(pago);
                         if (folioGrupo == "") folioGrupo = id;
                         pago.Folio = folioGrupo;
                         pagoBD.editar(pago);
                     }
-                    if (taBruta > 0 && tabrutaAuxiliar > 0 && _saldoRestante > 0)
+                    if (montoPago1 > 0 && montoPago1Restante > 0 && _saldoRestante > 0)
                     {
                         efDocumentoPago pago = new efDocumentoPago();
-                        if (_saldoRestante <= tabrutaAuxiliar)
+                        if (_saldoRestante <= montoPago1Restante)
                         {
                             pago.Saldo = _saldoRestante;
-                            tabrutaAuxiliar -= pago.Saldo;
+                            montoPago1Restante -= pago.Saldo;
                             _saldoRestante = 0;
                         }
                         else
                         {
-                            pago.Saldo = tabrutaAuxiliar;
-                            _saldoRestante -= tabrutaAuxiliar;
-                            tabrutaAuxiliar = 0;
+                            pago.Saldo = montoPago1Restante;
+                            _saldoRestante -= montoPago1Restante;
+                            montoPago1Restante = 0;
                         }
                         _cambio -= pago.Saldo;
                         pago.IdVentaCompra = item.Id;
-                        Identidad = item.IdEmpresa;
-                        pago = agregarMultipago(Identidad, pago, codigoFormaPago, formaPago);
+                        idProveedor = item.IdEmpresa;
+                        pago = agregarMultipago(idProveedor, pago, codigoFormaPago, formaPago);
                         string id = pagoBD.agregar(pago);
                         if (folioGrupo == "") folioGrupo = id;
                         pago.Folio = folioGrupo;
@@ -471,106 +471,106 @@ namespace WPF_TorlaVex
                 clsDocumentos<efDocumentoRequisicion> docRequisicionBD = new clsDocumentos<efDocumentoRequisicion>(App.SessionConexiones, App.SessionModeloSesion);
                 clsCatalogos<efProveedores> proveedorBD = new clsCatalogos<efProveedores>(App.SessionConexiones, App.SessionModeloSesion);
                 listaDocumentoRequisicion = docRequisicionBD.consultar("DocumentoRequisicion", condicion, "FechaCreacion");
-                decimal taBruta = 0;
-                decimal taBruta2 = 0;
-                decimal taBruta3 = 0;
+                decimal montoPago1 = 0;
+                decimal montoPago2 = 0;
+                decimal montoPago3 = 0;
                 string codigoFormaPago = ((ComboBoxItem)tipoCobroComboBox.SelectedItem).Tag.ToString();
                 string codigoFormaPago2 = ((ComboBoxItem)tipoCobro2ComboBox.SelectedItem).Tag.ToString();
                 string codigoFormaPago3 = ((ComboBoxItem)tipoCobro3ComboBox.SelectedItem).Tag.ToString();
-                try//tabruta
+                try//montoPago1
                 {
-                    taBruta = Convert.ToDecimal(txtTotal.Text);
+                    montoPago1 = Convert.ToDecimal(txtTotal.Text);
                 }
                 catch (Exception e) { /*No es necesario hacer nada aqui si es null. */ }
-                try//tabruta2
+                try//montoPago2
                 {
-                    taBruta2 = Convert.ToDecimal(txtTotal2.Text);
+                    montoPago2 = Convert.ToDecimal(txtTotal2.Text);
                 }
                 catch (Exception e) { /*No es necesario hacer nada aqui, si es null.*/ }
-                try//tabruta3
+                try//montoPago3
                 {
-                    taBruta3 = Convert.ToDecimal(txtTotal3.Text);
+                    montoPago3 = Convert.ToDecimal(txtTotal3.Text);
                 }
                 catch (Exception e) { /*No es necesario hacer nada aqui, si es null.*/}
-                decimal tabruta3Auxiliar = taBruta3;
-                decimal tabruta2Auxiliar = taBruta2;
-                decimal tabrutaAuxiliar = taBruta;
+                decimal montoPago3Restante = montoPago3;
+                decimal montoPago2Restante = montoPago2;
+                decimal montoPago1Restante = montoPago1;
                 string formaPago = tipoCobroComboBox.Text;
                 string formaPago2 = tipoCobro2ComboBox.Text;
                 string formaPago3 = tipoCobro3ComboBox.Text;
                 // Same allocation as the purchase branch, but linked through
                 // IdCotizacionRequisicion instead of IdVentaCompra.
-                _cambio = taBruta + taBruta2 + taBruta3;
+                _cambio = montoPago1 + montoPago2 + montoPago3;
                 foreach (var item in listaDocumentoRequisicion)
                 {
                     decimal _saldoRestante = item.Saldo;
-                    if (taBruta3 > 0 && tabruta3Auxiliar > 0 && _saldoRestante > 0)
+                    if (montoPago3 > 0 && montoPago3Restante > 0 && _saldoRestante > 0)
                     {
                         efDocumentoPago pago = new efDocumentoPago();
-                        if (_saldoRestante <= tabruta3Auxiliar)
+                        if (_saldoRestante <= montoPago3Restante)
                         {
                             pago.Saldo = _saldoRestante;
-                            tabruta3Auxiliar -= pago.Saldo;
+                            montoPago3Restante -= pago.Saldo;
                             _saldoRestante = 0;
                         }
                         else
                         {
-                            pago.Saldo = tabruta3Auxiliar;
-                            _saldoRestante -= tabruta3Auxiliar;
-                            tabruta3Auxiliar = 0;
+                            pago.Saldo = montoPago3Restante;
+                            _saldoRestante -= montoPago3Restante;
+                            montoPago3Restante = 0;
                         }
                         _cambio -= pago.Saldo;
                         pago.IdCotizacionRequisicion = item.Id;
-                        Identidad = item.IdEmpresa;
-                        pago = agregarMultipago(Identidad, pago, codigoFormaPago3, formaPago3);
+                        idProveedor = item.IdEmpresa;
+                        pago = agregarMultipago(idProveedor, pago, codigoFormaPago3, formaPago3);
                         string id = pagoBD.agregar(pago);
                         if (folioGrupo == "") folioGrupo = id;
                         pago.Folio = folioGrupo;
                         pagoBD.editar(pago);
                     }
-                    if (taBruta2 > 0 && tabruta2Auxiliar > 0 && _saldoRestante > 0)
+                    if (montoPago2 > 0 && montoPago2Restante > 0 && _saldoRestante > 0)
                     {
                         efDocumentoPago pago = new efDocumentoPago();
-                        if (_saldoRestante <= tabruta2Auxiliar)
+                        if (_saldoRestante <= montoPago2Restante)
                         {
                             pago.Saldo = _saldoRestante;
-                            tabruta2Auxiliar -= pago.Saldo;
+                            montoPago2Restante -= pago.Saldo;
                             _saldoRestante = 0;
                         }
                         else
                         {
-                            pago.Saldo = tabruta2Auxiliar;
-                            _saldoRestante -= tabruta2Auxiliar;
-                            tabruta2Auxiliar = 0;
+                            pago.Saldo = montoPago2Restante;
+                            _saldoRestante -= montoPago2Restante;
+                            montoPago2Restante = 0;
                         }
                         _cambio -= pago.Saldo;
                         pago.IdCotizacionRequisicion = item.Id;
-                        Identidad = item.IdEmpresa;
-                        pago = agregarMultipago(Identidad, pago, codigoFormaPago2, formaPago2);
+                        idProveedor = item.IdEmpresa;
+                        pago = agregarMultipago(idProveedor, pago, codigoFormaPago2, formaPago2);
                         string id = pagoBD.agregar(pago);
                         if (folioGrupo == "") folioGrupo = id;
                         pago.Folio = folioGrupo;
                         pagoBD.editar(pago);
                     }
-                    if (taBruta > 0 && tabrutaAuxiliar > 0 && _saldoRestante > 0)
+                    if (montoPago1 > 0 && montoPago1Restante > 0 && _saldoRestante > 0)
                     {
                         efDocumentoPago pago = new efDocumentoPago();
-                        if (_saldoRestante <= tabrutaAuxiliar)
+                        if (_saldoRestante <= montoPago1Restante)
                         {
                             pago.Saldo = _saldoRestante;
-                            tabrutaAuxiliar -= pago.Saldo;
+                            montoPago1Restante -= pago.Saldo;
                             _saldoRestante = 0;
                         }
                         else
                         {
-                            pago.Saldo = tabrutaAuxiliar;
-                            _saldoRestante -= tabrutaAuxiliar;
-                            tabrutaAuxiliar = 0;
+                            pago.Saldo = montoPago1Restante;
+                            _saldoRestante -= montoPago1Restante;
+                            montoPago1Restante = 0;
                         }
                         _cambio -= pago.Saldo;
                         pago.IdCotizacionRequisicion = item.Id;
-                        Identidad = item.IdEmpresa;
-                        pago = agregarMultipago(Identidad, pago, codigoFormaPago, formaPago);
+                        idProveedor = item.IdEmpresa;
+                        pago = agregarMultipago(idProveedor, pago, codigoFormaPago, formaPago);
                         string id = pagoBD.agregar(pago);
                         if (folioGrupo == "") folioGrupo = id;
                         pago.Folio = folioGrupo;
@@ -593,10 +593,10 @@ namespace WPF_TorlaVex
         /// </summary>
         efDocumentoPago agregarMultipago(string idEmpresa, efDocumentoPago pago, string codigoFormaPago, string descripcionPago)
         {
-            efProveedores prom = proveedorBD.consultar(idEmpresa);
-            pago.IdEmpresa = prom.Id;
-            pago.NombreEmpresa = prom.NombreEmpresa;
-            pago.Correo = prom.Correo;
+            efProveedores proveedor = proveedorBD.consultar(idEmpresa);
+            pago.IdEmpresa = proveedor.Id;
+            pago.NombreEmpresa = proveedor.NombreEmpresa;
+            pago.Correo = proveedor.Correo;
             pago.NombreValidacion = idValidacionEnviadoPago();
             pago.FormaPago = codigoFormaPago;
             pago.Total = pago.Saldo;

@@ -111,10 +111,10 @@ namespace WPF_TorlaVex.ucPopups
                     cliente = ucDatosClienteFacturacion.cliente;
                     // The new customer's company name is copied from its legal name.
                     cliente.NombreEmpresa = cliente.RazonSocial;
-                    clsCatalogos<efClientes> clsCatalogoClientes = new clsCatalogos<efClientes>(App.SessionConexiones, App.SessionModeloSesion);
+                    clsCatalogos<efClientes> bdClientes = new clsCatalogos<efClientes>(App.SessionConexiones, App.SessionModeloSesion);
                     // agregar returns the new id. The customer is loaded and attached to the
                     // document only when an id comes back.
-                    String idCliente = clsCatalogoClientes.agregar(cliente);
+                    String idCliente = bdClientes.agregar(cliente);
                     if (idCliente != null)
                     {
                         llenarDatosCliente(idCliente, true);
@@ -147,8 +147,8 @@ namespace WPF_TorlaVex.ucPopups
             efClientesProveedores clienteProveedor = new efClientesProveedores();
             if (clsHelpers.esDocumentoCliente(tipoDocumento))
             {
-                clsCatalogos<efClientes> clsEmpresas = new clsCatalogos<efClientes>(App.SessionConexiones, App.SessionModeloSesion);
-                clienteProveedor = clsEmpresas.consultar(idClienteProveedor);
+                clsCatalogos<efClientes> bdClientes = new clsCatalogos<efClientes>(App.SessionConexiones, App.SessionModeloSesion);
+                clienteProveedor = bdClientes.consultar(idClienteProveedor);
 
                 // The text has one line each for id, RFC, name and tax regime, then the address
                 // parts joined by spaces.
@@ -161,8 +161,8 @@ namespace WPF_TorlaVex.ucPopups
             }
             else
             {
-                clsCatalogos<efProveedores> clsEmpresas = new clsCatalogos<efProveedores>(App.SessionConexiones, App.SessionModeloSesion);
-                clienteProveedor = clsEmpresas.consultar(idClienteProveedor);
+                clsCatalogos<efProveedores> bdProveedores = new clsCatalogos<efProveedores>(App.SessionConexiones, App.SessionModeloSesion);
+                clienteProveedor = bdProveedores.consultar(idClienteProveedor);
 
                 this.txtDatosCliente.Text = clienteProveedor.Id + System.Environment.NewLine + clienteProveedor.Rfc + System.Environment.NewLine + clienteProveedor.NombreEmpresa + System.Environment.NewLine + clienteProveedor.RegimenFiscal + System.Environment.NewLine + (clienteProveedor.Calle + " " + clienteProveedor.NumeroExterior + " " + clienteProveedor.NumeroInterior + " " + clienteProveedor.Colonia + " " + clienteProveedor.Municipio + " " + clienteProveedor.Pais);
                 this.cmbPrecioPreferente.SelectedItem = clienteProveedor.PrecioPreferente;
@@ -173,8 +173,8 @@ namespace WPF_TorlaVex.ucPopups
             // initial load only shows it.
             if (asignarClienteProveedor)
             {
-                clsDocumentos<efDocumento> clsTemp = new clsDocumentos<efDocumento>(App.SessionConexiones, App.SessionModeloSesion);
-                clsTemp.empresaSeleccionada(this.modConsultado, clienteProveedor);
+                clsDocumentos<efDocumento> bdDocumentos = new clsDocumentos<efDocumento>(App.SessionConexiones, App.SessionModeloSesion);
+                bdDocumentos.empresaSeleccionada(this.modConsultado, clienteProveedor);
             }
         }
 
