@@ -33,9 +33,9 @@ namespace WPF_TorlaVex
 
             ucPadre.btnAceptar.Click += BtnAceptar_Click;
 
-            isWebView2Insalled = instalarWebView();
+            webView2Instalado = instalarWebView();
             if (tipoFormato == enumFormatosImpresionDocumentos.PAPEL_TICKER) ucPadre.gridCuerpo.Width = 1000;
-            if (isWebView2Insalled)
+            if (webView2Instalado)
             {
                 cargarVista(vistaPreviaImpresion, imprimeDirecto);
             }
@@ -46,7 +46,7 @@ namespace WPF_TorlaVex
             }
         }
 
-        private bool isWebView2Insalled = false;
+        private bool webView2Instalado = false;
         private efLicencias licenciaNueva = new efLicencias();
         private bool imprimirAceptar = true;
 
@@ -61,8 +61,8 @@ namespace WPF_TorlaVex
             navegadorWeb.Width = 600;
             navegadorWeb.VerticalAlignment = VerticalAlignment.Top;
             
-            isWebView2Insalled = instalarWebView();
-            if (isWebView2Insalled)
+            webView2Instalado = instalarWebView();
+            if (webView2Instalado)
             {
                 vistaOpenPay(modCargoOpenPay);
             }
@@ -95,13 +95,13 @@ namespace WPF_TorlaVex
 
         private bool instalarWebView()
         {
-            isWebView2Insalled = dirLibrerias.clsHelpersWpf.IsWebView2Installed();
-            if (!isWebView2Insalled)
+            webView2Instalado = dirLibrerias.clsHelpersWpf.IsWebView2Installed();
+            if (!webView2Instalado)
             {
                 ucPadre.btnAceptar.Visibility = Visibility.Hidden;
                 instalarWebView2.Visibility = Visibility.Visible;
             }
-            return isWebView2Insalled;
+            return webView2Instalado;
         }
 
         private async Task imprimir()
