@@ -112,9 +112,9 @@ namespace WPF_TorlaVex
 
         private void consultarDatos()
         {
-            clsReportes<efReportes> clsSistemaReportes = new clsReportes<efReportes>(App.SessionConexiones, App.SessionModeloSesion);
+            clsReportes<efReportes> bdReportes = new clsReportes<efReportes>(App.SessionConexiones, App.SessionModeloSesion);
 
-            string html = clsSistemaReportes.formatoImpresionHtml(reporte, condiciones,tipoFormato);
+            string html = bdReportes.formatoImpresionHtml(reporte, condiciones,tipoFormato);
             
             navegadorWeb.NavigateToString(html);
         }
