@@ -106,7 +106,6 @@ namespace WPF_TorlaVex
 
         private async Task imprimir()
         {
-            var sds = navegadorWeb.IsEnabled;
             await navegadorWeb.CoreWebView2.ExecuteScriptAsync("window.print();");
         }
 
