@@ -61,13 +61,13 @@ namespace WPF_TorlaVex
             {
                 // The system default printer is only the fallback. It is used when no printer is
                 // configured for this document format.
-                string impresoraPredeterminda = clsHelpersWpf.nombreImpresoraPredeterminada();
+                string impresoraPredeterminada = clsHelpersWpf.nombreImpresoraPredeterminada();
 
                 //Obtengo la impresora que tengo configurda en el sistema
                 clsCatalogos<efConfiguraciones> bd = new clsCatalogos<efConfiguraciones>(App.SessionConexiones, App.SessionModeloSesion);
                 // The setting key is "nombreImpresora" followed by the enum member name, so each
                 // document format can point to its own printer.
-                string configuracionImpresora= bd.consultarConfiguracion("nombreImpresora" + formatoDocumentos, impresoraPredeterminda, false);
+                string configuracionImpresora= bd.consultarConfiguracion("nombreImpresora" + formatoDocumentos, impresoraPredeterminada, false);
 
                 CoreWebView2PrintSettings printSettings = asignarImpresora(configuracionImpresora);
                 // Runs after the page has finished loading, so the printed output holds the fully
