@@ -604,7 +604,7 @@ namespace WPF_TorlaVex
             helper.editarConfiguracion("UltimaMac", mac, false);
         }
         /// <summary>
-        /// Same pattern, for the key read back by obtnerUltimoUsuarioSincronizacionMatriz.
+        /// Same pattern, for the key read back by obtenerUltimoUsuarioSincronizacionMatriz.
         /// </summary>
         public async void guardarUltimoUsuarioSincronizarMatriz(string usuario)
         {
@@ -751,7 +751,7 @@ namespace WPF_TorlaVex
             var empresa = new clsCuentasUsuarioEmpresas<efConfiguraciones>(App.SessionConexiones, App.SessionModeloSesion, true);
             return empresa.consultarConfiguracion("UltimaMac", "", false);
         }
-        public string obtnerUltimoUsuarioSincronizacionMatriz()
+        public string obtenerUltimoUsuarioSincronizacionMatriz()
         {
             clsCuentasUsuarioEmpresas<efConfiguraciones> helper = new clsCuentasUsuarioEmpresas<efConfiguraciones>(App.SessionConexiones, App.SessionModeloSesion, true);
             return helper.consultarConfiguracion("UltimoUsuarioSincronizacionMatriz", "", false);

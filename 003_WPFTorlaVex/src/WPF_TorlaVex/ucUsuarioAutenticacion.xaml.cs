@@ -70,7 +70,7 @@ namespace WPF_TorlaVex
             _sesion = sesion;
             this._datosDescargar = datosDescargar;
             // Prefills the user who last synced with headquarters successfully.
-            txtUsuario.Text = registro.obtnerUltimoUsuarioSincronizacionMatriz();
+            txtUsuario.Text = registro.obtenerUltimoUsuarioSincronizacionMatriz();
         }
 
         private void btnAceptar_Click(object sender, RoutedEventArgs e)
