@@ -54,7 +54,7 @@ namespace ucMDI
             txtTituloVentana.Text = this.tituloVentana;
             this.esFacturaLocal = esFacturaLocal;
             this.seFacturoDesdeVenta = seFacturoDesdeVenta;
-            iniciarlizarValores(nombreDocumento,idDocumento);
+            inicializarValores(nombreDocumento,idDocumento);
         }
 
         private void ventaFacturada()
@@ -1137,7 +1137,7 @@ namespace ucMDI
         /// so code after the constructor returns may run before the loaded document is bound to the
         /// view.
         /// </summary>
-        private async void iniciarlizarValores(libOpravy.enumDocumento nombreDocumento,string idDocumento)
+        private async void inicializarValores(libOpravy.enumDocumento nombreDocumento,string idDocumento)
         {
 
             cmbModoCaptura.ItemsSource = libOpravy.clsHelpers.descripcionesEnum<libOpravy.enumModoCapturaDocumento>();

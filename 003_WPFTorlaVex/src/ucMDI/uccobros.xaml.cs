@@ -36,7 +36,7 @@ namespace ucMDI
         public ucCobros(modDocumento modDocumentoActualCobro, enumDocumento tipoDocumento, winPopUp winPadre)
         {
             InitializeComponent();
-            iniciarlizarValores(modDocumentoActualCobro, tipoDocumento, winPadre);
+            inicializarValores(modDocumentoActualCobro, tipoDocumento, winPadre);
         }
         
         /// <summary>
@@ -131,7 +131,7 @@ namespace ucMDI
             modDocumentoActualCobro = new modDocumento();
             modDocumentoActualCobro.documento.NombreTabla = tipoDocumento.ToString();
         }
-        void iniciarlizarValores(modDocumento modDocumentoActualCobro, enumDocumento tipoDocumento, winPopUp winPadre)
+        void inicializarValores(modDocumento modDocumentoActualCobro, enumDocumento tipoDocumento, winPopUp winPadre)
         {
             this.winPadre = winPadre;
             this.tipoDocumento = tipoDocumento;
