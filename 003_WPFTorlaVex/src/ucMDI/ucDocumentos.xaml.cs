@@ -330,7 +330,7 @@ namespace ucMDI
             }
         }
 
-        private async void mostrarVentanConfiguracionesBasicas() 
+        private async void mostrarVentanaConfiguracionesBasicas() 
         {
             if (!WPF_TorlaVex.App.SessionPermisosUsuarioActual.ConfiguracionesBasicas)
                 if (!await winPadre.verificarPermiso("ConfiguracionesBasicas")) return;
@@ -1819,7 +1819,7 @@ namespace ucMDI
         {
             try
             {
-                mostrarVentanConfiguracionesBasicas();
+                mostrarVentanaConfiguracionesBasicas();
             }
             catch (Exception ex)
             {
