@@ -899,7 +899,7 @@ namespace ucMDI
 
 
 
-            contenido.btnTotal.Click += (sender, e) => btnTotal_ClicEdicionk(contenido, sender, e);
+            contenido.btnTotal.Click += (sender, e) => btnTotal_ClickEdicion(contenido, sender, e);
         }
 
         private void modoVistaDocumento()
@@ -1615,7 +1615,7 @@ namespace ucMDI
             }
         }
 
-        private void btnTotal_ClicEdicionk(ucDetalle contenido, object sender, System.Windows.RoutedEventArgs e)
+        private void btnTotal_ClickEdicion(ucDetalle contenido, object sender, System.Windows.RoutedEventArgs e)
         {
             try
             {
