@@ -1690,7 +1690,7 @@ namespace ucMDI
             {
                 // The stored value is written without waiting; a failure is not caught by this
                 // try/catch.
-                var valorActal =!toggleModoImpresion.IsChecked;
+                var valorActual =!toggleModoImpresion.IsChecked;
                 cambiarConfiguracionImprimirDocumentoDirecto(false);
             }
             catch (Exception ex)
@@ -1703,7 +1703,7 @@ namespace ucMDI
         {
             try
             {
-                var valorActal = !toggleModoImpresion.IsChecked;
+                var valorActual = !toggleModoImpresion.IsChecked;
                 cambiarConfiguracionImprimirDocumentoDirecto(true);
             }
             catch (Exception ex)
