@@ -1494,9 +1494,9 @@ namespace ucMDI
         private void checkboxTodos_Seleccionar(object sender, RoutedEventArgs e)
         {
             var checkHeader = sender as CheckBox;
-            var columnaChecksSeleccionadados = gridListado.Columns.OfType<DataGridColumn>().FirstOrDefault(c => c.DisplayIndex == 0);
+            var columnaChecksSeleccionados = gridListado.Columns.OfType<DataGridColumn>().FirstOrDefault(c => c.DisplayIndex == 0);
 
-            if (checkHeader == null || columnaChecksSeleccionadados == null || gridListado?.Items == null)
+            if (checkHeader == null || columnaChecksSeleccionados == null || gridListado?.Items == null)
                 return;
 
             foreach (var item in gridListado.Items)
@@ -1504,7 +1504,7 @@ namespace ucMDI
                 gridListado.UpdateLayout();  // Asegura que la fila esté cargada
                 gridListado.ScrollIntoView(item);
 
-                if (columnaChecksSeleccionadados.GetCellContent(item) is not CheckBox celdaSeleccionado)
+                if (columnaChecksSeleccionados.GetCellContent(item) is not CheckBox celdaSeleccionado)
                     continue;
 
                 celdaSeleccionado.IsChecked = true;
@@ -1514,9 +1514,9 @@ namespace ucMDI
         private void checkboxTodos_Deseleccionar(object sender, RoutedEventArgs e)
         {
             var checkHeader = sender as CheckBox;
-            var columnaChecksSeleccionadados = gridListado.Columns.OfType<DataGridColumn>().FirstOrDefault(c => c.DisplayIndex == 0);
+            var columnaChecksSeleccionados = gridListado.Columns.OfType<DataGridColumn>().FirstOrDefault(c => c.DisplayIndex == 0);
 
-            if (checkHeader == null || columnaChecksSeleccionadados == null || gridListado?.Items == null)
+            if (checkHeader == null || columnaChecksSeleccionados == null || gridListado?.Items == null)
                 return;
 
             foreach (var item in gridListado.Items)
@@ -1524,7 +1524,7 @@ namespace ucMDI
                 gridListado.UpdateLayout();
                 gridListado.ScrollIntoView(item);
 
-                if (columnaChecksSeleccionadados.GetCellContent(item) is not CheckBox celdaSeleccionado)
+                if (columnaChecksSeleccionados.GetCellContent(item) is not CheckBox celdaSeleccionado)
                     continue;
 
                 celdaSeleccionado.IsChecked = false;
