@@ -1358,7 +1358,7 @@ namespace WPF_TorlaVex
             // Article search never collects clients.
             if (reporte.Id == "ListadoBuscarArticulos")
                 return;
-            List<string> lsitaIdClientes = new List<string>();
+            List<string> listaIdClientes = new List<string>();
             for (int i = 0; i < gridListado.SelectedItems.Count; i++)
             {
                 bool seAgrega = true;
@@ -1375,10 +1375,10 @@ namespace WPF_TorlaVex
                     }
                 }
                 if (seAgrega)
-                    lsitaIdClientes.Add(id);
+                    listaIdClientes.Add(id);
             }
             clsCatalogos<efClientes> bd = new clsCatalogos<efClientes>(App.SessionConexiones, App.SessionModeloSesion);
-            foreach (string id in lsitaIdClientes)
+            foreach (string id in listaIdClientes)
             {
                 // Each new client is loaded from the database by its row Id.
                 efClientes cliente = bd.consultar(id);
