@@ -16,9 +16,9 @@ namespace ucPopups
         private winPopUp winPadre;
         public efReportesCampos campos { get; set; } = new efReportesCampos();
 
-        winPrincipal winPrinicipal;
+        winPrincipal winPrincipal;
 
-        public ucCamposReporte(string idReporte,winPopUp winPadre, winPrincipal winPrinicipal, efReportesCampos campoConsultado = null)
+        public ucCamposReporte(string idReporte,winPopUp winPadre, winPrincipal winPrincipal, efReportesCampos campoConsultado = null)
         {
             InitializeComponent();
             this.winPadre = winPadre;
@@ -27,7 +27,7 @@ namespace ucPopups
             // Otherwise the bindings would point at the default object.
             this.inicializarValores(idReporte, campoConsultado);
             this.DataContext = campos;
-            this.winPrinicipal = winPrinicipal;
+            this.winPrincipal = winPrincipal;
         }
 
         private void editarCampoReporte()
@@ -44,8 +44,8 @@ namespace ucPopups
             // This produces a title such as "Editando Reportes: 12" and reloads the report view in
             // the main window.
             string titulo = string.Format("Editando {0}: {1}", enumCatalogo.Reportes.ToString(), campos.IdReporte);
-            ucDatosReporte actualizarControl = new ucDatosReporte(this.winPrinicipal, campos.IdReporte);
-            this.winPrinicipal.actualizarVentana(titulo, actualizarControl);
+            ucDatosReporte actualizarControl = new ucDatosReporte(this.winPrincipal, campos.IdReporte);
+            this.winPrincipal.actualizarVentana(titulo, actualizarControl);
         }
 
         private void inicializarValores(string idReporte, efReportesCampos campoConsultado = null)
