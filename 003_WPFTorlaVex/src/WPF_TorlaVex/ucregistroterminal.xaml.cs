@@ -122,10 +122,10 @@ namespace WPF_TorlaVex
             bool descargados = await Task.Run(() => documentos.descargaInicial(App.SessionRutasApi, reportarProgreso));
 
             // Abrir ventana principal
-            winPrincipal venPrinicipal = new winPrincipal();
+            winPrincipal ventanaPrincipal = new winPrincipal();
             // The main window is shown before winPadre is closed, so at least one window stays
             // open throughout.
-            venPrinicipal.Show();
+            ventanaPrincipal.Show();
             winPadre.Close();
         }
 

@@ -137,8 +137,8 @@ namespace ucMDI
             clsHelpersWpf.actualizarReportes();
 
             //Mostrar el Formulario de Ventas
-            var venPrinicipal = new WPF_TorlaVex.winPrincipal();
-            venPrinicipal.Show();
+            var ventanaPrincipal = new WPF_TorlaVex.winPrincipal();
+            ventanaPrincipal.Show();
             winPadre.Close();
             // The last user is saved only after a full sign-in, following the main window opening
             // and this window closing, so a failed or unregistered attempt keeps the previous
