@@ -207,14 +207,6 @@ namespace dirLibrerias
         }
 
         /// <summary>
-        /// Los nombres de los valores del enum, el texto con que se selecciona cada uno.
-        /// </summary>
-        public static List<string> ListarValoresEnum2<TEnum>() where TEnum : struct, Enum
-        {
-            return clsHelpers.ListarValoresEnum<TEnum>();
-        }
-
-        /// <summary>
         /// Renglon que se agrega a la descripcion extensa de un articulo por cada modificador.
         /// </summary>
         public static string cadenaModificadores(string descripcion)

@@ -168,7 +168,7 @@ namespace ucPopups
             scrollCartaPorteMercancias.Visibility = Visibility.Visible;
             var x = clsHelpers.enumValor<c_ClaveUnidad>();
             var d = clsHelpers.ListarValoresEnum<c_ClaveUnidad>();
-            var dd = clsHelpersWpf.ListarValoresEnum2<c_ClaveUnidad>();
+            var dd = clsHelpers.ListarValoresEnum<c_ClaveUnidad>();
             cmbClaveUnidad.ItemsSource = dd;
             var tConvert1 = TypeDescriptor.GetConverter(typeof(c_ClaveUnidad));
             cmbClaveUnidad.SelectedItem = tConvert1.ConvertTo(cartaPorteMercanciasMercancia.ClaveUnidad, typeof(string));
