@@ -54,7 +54,7 @@ namespace ucMDI
             txtTituloVentana.Text = this.tituloVentana;
             this.esFacturaLocal = esFacturaLocal;
             this.seFacturoDesdeVenta = seFacturoDesdeVenta;
-            iniciarlizarValores(nombreDocumento,idDocumento);
+            inicializarValores(nombreDocumento,idDocumento);
         }
 
         private void ventaFacturada()
@@ -330,7 +330,7 @@ namespace ucMDI
             }
         }
 
-        private async void mostrarVentanConfiguracionesBasicas() 
+        private async void mostrarVentanaConfiguracionesBasicas() 
         {
             if (!WPF_TorlaVex.App.SessionPermisosUsuarioActual.ConfiguracionesBasicas)
                 if (!await winPadre.verificarPermiso("ConfiguracionesBasicas")) return;
@@ -899,7 +899,7 @@ namespace ucMDI
 
 
 
-            contenido.btnTotal.Click += (sender, e) => btnTotal_ClicEdicionk(contenido, sender, e);
+            contenido.btnTotal.Click += (sender, e) => btnTotal_ClickEdicion(contenido, sender, e);
         }
 
         private void modoVistaDocumento()
@@ -1136,7 +1136,7 @@ namespace ucMDI
         /// so code after the constructor returns may run before the loaded document is bound to the
         /// view.
         /// </summary>
-        private async void iniciarlizarValores(libOpravy.enumDocumento nombreDocumento,string idDocumento)
+        private async void inicializarValores(libOpravy.enumDocumento nombreDocumento,string idDocumento)
         {
 
             cmbModoCaptura.ItemsSource = libOpravy.clsHelpers.descripcionesEnum<libOpravy.enumModoCapturaDocumento>();
@@ -1614,7 +1614,7 @@ namespace ucMDI
             }
         }
 
-        private void btnTotal_ClicEdicionk(ucDetalle contenido, object sender, System.Windows.RoutedEventArgs e)
+        private void btnTotal_ClickEdicion(ucDetalle contenido, object sender, System.Windows.RoutedEventArgs e)
         {
             try
             {
@@ -1689,7 +1689,7 @@ namespace ucMDI
             {
                 // The stored value is written without waiting; a failure is not caught by this
                 // try/catch.
-                var valorActal =!toggleModoImpresion.IsChecked;
+                var valorActual =!toggleModoImpresion.IsChecked;
                 cambiarConfiguracionImprimirDocumentoDirecto(false);
             }
             catch (Exception ex)
@@ -1702,7 +1702,7 @@ namespace ucMDI
         {
             try
             {
-                var valorActal = !toggleModoImpresion.IsChecked;
+                var valorActual = !toggleModoImpresion.IsChecked;
                 cambiarConfiguracionImprimirDocumentoDirecto(true);
             }
             catch (Exception ex)
@@ -1818,7 +1818,7 @@ namespace ucMDI
         {
             try
             {
-                mostrarVentanConfiguracionesBasicas();
+                mostrarVentanaConfiguracionesBasicas();
             }
             catch (Exception ex)
             {

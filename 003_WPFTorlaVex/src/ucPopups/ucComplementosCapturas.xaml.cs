@@ -166,7 +166,7 @@ namespace ucPopups
         private void inicializarValores(CartaPorteMercanciasMercancia cartaPorteMercanciasMercancia)
         {
             scrollCartaPorteMercancias.Visibility = Visibility.Visible;
-            var dd = clsHelpersWpf.ListarValoresEnum2<c_ClaveUnidad>();
+            var dd = clsHelpers.ListarValoresEnum<c_ClaveUnidad>();
             cmbClaveUnidad.ItemsSource = dd;
             var tConvert1 = TypeDescriptor.GetConverter(typeof(c_ClaveUnidad));
             cmbClaveUnidad.SelectedItem = tConvert1.ConvertTo(cartaPorteMercanciasMercancia.ClaveUnidad, typeof(string));
