@@ -247,6 +247,23 @@ namespace dirLibrerias
             }
         }
 
+        /// <summary>
+        /// Tarea que termina cuando el navegador acaba la siguiente navegacion; se pide antes de
+        /// navegar para no perder el evento.
+        /// </summary>
+        public static Task esperarNavegacion(Microsoft.Web.WebView2.Wpf.WebView2 navegador)
+        {
+            TaskCompletionSource<bool> navegacion = new TaskCompletionSource<bool>();
+            EventHandler<CoreWebView2NavigationCompletedEventArgs> alCompletar = null;
+            alCompletar = (s, e) =>
+            {
+                navegador.NavigationCompleted -= alCompletar;
+                navegacion.TrySetResult(e.IsSuccess);
+            };
+            navegador.NavigationCompleted += alCompletar;
+            return navegacion.Task;
+        }
+
         public static void sonidoBeep()
         {
             SystemSounds.Beep.Play();

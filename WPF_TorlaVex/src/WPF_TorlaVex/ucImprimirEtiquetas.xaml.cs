@@ -261,16 +261,9 @@ namespace WPF_TorlaVex
             // This uses the reporte field loaded in the constructor, not the per-user report that
             // aceptar() fetches into its own local.
             string resultado = bd.formatoImpresionHtml(reporte, condiciones, enumFormatosImpresionDocumentos.tabla, datosDesglose);
-            var navegacion = new TaskCompletionSource<bool>();
-            EventHandler<CoreWebView2NavigationCompletedEventArgs> alCompletar = null;
-            alCompletar = (s, a) =>
-            {
-                navegadorWeb.CoreWebView2.NavigationCompleted -= alCompletar;
-                navegacion.TrySetResult(true);
-            };
-            navegadorWeb.CoreWebView2.NavigationCompleted += alCompletar;
+            var navegacion = dirLibrerias.clsHelpersWpf.esperarNavegacion(navegadorWeb);
             navegadorWeb.NavigateToString(resultado);
-            await navegacion.Task;
+            await navegacion;
             await navegadorWeb.CoreWebView2.ExecuteScriptAsync("window.print();");
             impresionConfigurada = true;
         }

@@ -84,15 +84,6 @@ namespace WPF_TorlaVex
             }
         }
 
-        private Task esperarNavegacion()
-        {
-            var tcs = new TaskCompletionSource<bool>();
-            EventHandler<CoreWebView2NavigationCompletedEventArgs> manejador = null;
-            manejador = (s, e) => { navegadorWeb.NavigationCompleted -= manejador; tcs.TrySetResult(e.IsSuccess); };
-            navegadorWeb.NavigationCompleted += manejador;
-            return tcs.Task;
-        }
-
         private bool instalarWebView()
         {
             webView2Instalado = dirLibrerias.clsHelpersWpf.IsWebView2Installed();
@@ -121,7 +112,7 @@ namespace WPF_TorlaVex
         private async Task inicializarValores()
         {
             await navegadorWeb.EnsureCoreWebView2Async();
-            var navegacion = esperarNavegacion();
+            var navegacion = dirLibrerias.clsHelpersWpf.esperarNavegacion(navegadorWeb);
             consultarDatos();
             await navegacion;
         }
@@ -139,7 +130,7 @@ namespace WPF_TorlaVex
             };
             var env = await CoreWebView2Environment.CreateAsync("", "", opts);
             await navegadorWeb.EnsureCoreWebView2Async(env);
-            var navegacion = esperarNavegacion();
+            var navegacion = dirLibrerias.clsHelpersWpf.esperarNavegacion(navegadorWeb);
             consultarDatos();
             await navegacion;
             await navegadorWeb.CoreWebView2.ExecuteScriptAsync("window.print();");

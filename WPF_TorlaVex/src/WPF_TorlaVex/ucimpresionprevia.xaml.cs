@@ -178,16 +178,9 @@ namespace WPF_TorlaVex
             {
                 var bdReportes = new libOpravy.clsReportes<libOpravy.efReportes>(App.SessionConexiones, App.SessionModeloSesion);
                 string datosFormato = bdReportes.formatoImpresionHtml(reporte, condicionesReportes, libOpravy.enumFormatosImpresionDocumentos.Etiqueta, null, null, false);
-                var navegacion = new TaskCompletionSource<bool>();
-                EventHandler<Microsoft.Web.WebView2.Core.CoreWebView2NavigationCompletedEventArgs> alCompletar = null;
-                alCompletar = (s, a) =>
-                {
-                    navegadorWeb.NavigationCompleted -= alCompletar;
-                    navegacion.TrySetResult(true);
-                };
-                navegadorWeb.NavigationCompleted += alCompletar;
+                var navegacion = dirLibrerias.clsHelpersWpf.esperarNavegacion(navegadorWeb);
                 navegadorWeb.NavigateToString(datosFormato);//Vista previa de impresion
-                await navegacion.Task;
+                await navegacion;
                 // CoreWebView2 is only available once the browser has been initialized; before
                 // then this line throws and the catch skips the print.
                 await navegadorWeb.CoreWebView2.ExecuteScriptAsync("window.print();");

@@ -91,16 +91,9 @@ namespace WPF_TorlaVex.ucPopups
                 resultado = bd.formatoImpresionHtml(reporte, condiciones, enumFormatosImpresionDocumentos.None, datosDesglose);
             else
                 resultado = bd.formatoImpresionHtml(reporte2, condiciones, enumFormatosImpresionDocumentos.Impresion_2, datosDesglose);
-            var navegacion = new TaskCompletionSource<bool>();
-            EventHandler<Microsoft.Web.WebView2.Core.CoreWebView2NavigationCompletedEventArgs> alCompletar = null;
-            alCompletar = (s, a) =>
-            {
-                navegadorWeb.CoreWebView2.NavigationCompleted -= alCompletar;
-                navegacion.TrySetResult(true);
-            };
-            navegadorWeb.CoreWebView2.NavigationCompleted += alCompletar;
+            var navegacion = dirLibrerias.clsHelpersWpf.esperarNavegacion(navegadorWeb);
             navegadorWeb.NavigateToString(resultado);
-            await navegacion.Task;
+            await navegacion;
             await navegadorWeb.CoreWebView2.ExecuteScriptAsync("window.print();");
         }
         async Task aceptar(string idReporte)
