@@ -75,16 +75,7 @@ namespace WPF_TorlaVex
         {
             // One token is shared by every type in this method. Its value comes from
             // obtenerUltimoToken.
-            string ultimoToken;
-            try
-            {
-                ultimoToken = obtenerUltimoToken();
-            }
-            catch (Exception e)
-            {
-                logger.Error("Error al obtener token de documentos\t" + e.Message);
-                return;
-            }
+            if (!obtenerTokenDescarga("documentos", out string ultimoToken)) return;
             if (App.SessionPermisosUsuarioActual.SalidasDescargar)
             {
                 try
@@ -142,16 +133,7 @@ namespace WPF_TorlaVex
         /// </summary>
         public void actualizarDesgloses()
         {
-            string ultimoToken;
-            try
-            {
-                ultimoToken = obtenerUltimoToken();
-            }
-            catch (Exception e)
-            {
-                logger.Error("Error al obtener token de desgloses\t" + e.Message);
-                return;
-            }
+            if (!obtenerTokenDescarga("desgloses", out string ultimoToken)) return;
             if (App.SessionPermisosUsuarioActual.InventariosDescargar)
             {
                 try
@@ -497,16 +479,7 @@ namespace WPF_TorlaVex
         /// </summary>
         public void descargarUltimosIds()
         {
-            string ultimoToken;
-            try
-            {
-                ultimoToken = obtenerUltimoToken();
-            }
-            catch (Exception e)
-            {
-                logger.Error("Error al obtener token de ultimos registros\t" + e.Message);
-                return;
-            }
+            if (!obtenerTokenDescarga("ultimos registros", out string ultimoToken)) return;
             try
             {
                 clsDocumentos<efDocumento> helper = new clsDocumentos<efDocumento>(App.SessionConexiones, App.SessionModeloSesion);
@@ -720,6 +693,24 @@ namespace WPF_TorlaVex
                 token = clienteApi.obtenerToken(usuario, contrasena,numeroLicencia);
             });
             return token;
+        }
+        /// <summary>
+        /// The token for a download. When getting it fails, the error is logged and false is
+        /// returned, so the caller skips its download instead of passing the error on.
+        /// </summary>
+        private bool obtenerTokenDescarga(string datos, out string ultimoToken)
+        {
+            try
+            {
+                ultimoToken = obtenerUltimoToken();
+                return true;
+            }
+            catch (Exception e)
+            {
+                logger.Error("Error al obtener token de " + datos + "\t" + e.Message);
+                ultimoToken = null;
+                return false;
+            }
         }
         /// <summary>
         /// Fills an empty session user or password from the current login before asking for a
