@@ -617,8 +617,8 @@ namespace WPF_TorlaVex
 
             clsReportes<efReportesCampos> bd = new clsReportes<efReportesCampos>(App.SessionConexiones, App.SessionModeloSesion);
 
-            if (filtro.Contains("UPDATE ") ||
-                 filtro.Contains("DELETE "))
+            if ((filtro.Contains("UPDATE ") ||
+                 filtro.Contains("DELETE ")) && App.SessionPermisosUsuarioActual.ConfiguracionesAvanzadas)
             {
                 bd.escribir(filtro);
                 filtro = "";

@@ -1104,7 +1104,7 @@ namespace ucMDI
                 filtro = "";
             }
             clsReportes<efReportesCampos> bd = new(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
-            if (filtro.Contains("UPDATE ") || filtro.Contains("DELETE ") || filtro.Contains("INSERT INTO ") || filtro.Contains("ALTER TABLE "))
+            if ((filtro.Contains("UPDATE ") || filtro.Contains("DELETE ") || filtro.Contains("INSERT INTO ") || filtro.Contains("ALTER TABLE ")) && WPF_TorlaVex.App.SessionPermisosUsuarioActual.ConfiguracionesAvanzadas)
             {
                 bd.escribir(filtro);
                 filtro = "";
