@@ -385,7 +385,7 @@ namespace ucMDI
             esReporte = true;
             await inicializarValores(idReporte, true);
         }
-        private async void eliminarDocumentos(string id)
+        private async Task eliminarDocumentos(string id)
         {
             if (nombreDocumentoConsultado == enumDocumento.Venta)
             {
@@ -439,9 +439,8 @@ namespace ucMDI
 
 
         }
-        private async void eliminarCatalogos(string id)
+        private async Task eliminarCatalogos(string id)
         {
-            seleccionIds.Add(id);
             if (nombreCatalogoConsultado == enumCatalogo.Articulo)
             {
                 if (!WPF_TorlaVex.App.SessionPermisosUsuarioActual.ArticulosEliminar)
@@ -485,6 +484,7 @@ namespace ucMDI
                 }
             }
 
+            seleccionIds.Add(id);
             clsCatalogos<efArticulos> bd = new(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
             bd.eliminarElementosDeCatalogo(seleccionIds, nombreCatalogoConsultado.Value);
 
@@ -492,7 +492,7 @@ namespace ucMDI
             seleccionIds.Clear();
             winPadre.mostrarSnackBar("Catalogo Eliminado");
         }
-        private void eliminarElemento()
+        private async Task eliminarElemento()
         {
             var filaSeleccionada = (DbDataRecord)gridListado.CurrentItem;
             string? id;
@@ -502,11 +502,11 @@ namespace ucMDI
 
             if (nombreCatalogoConsultado != null)
             {
-                eliminarCatalogos(id);
+                await eliminarCatalogos(id);
             }
             if (nombreDocumentoConsultado != null)
             {
-                eliminarDocumentos(id);
+                await eliminarDocumentos(id);
             }
         }
 
@@ -1451,7 +1451,7 @@ namespace ucMDI
             {
                 if (desdeListado)
                 {
-                    eliminarElemento();
+                    await eliminarElemento();
                 }
             }
             catch (Exception ex)
