@@ -863,10 +863,7 @@ namespace ucMDI
             if (nombreConfiguracion == "nombreImpresora" + tipoFormatoImpresion.ToString()) bd.editarConfiguracion(nombreConfiguracion, nombreImpresora, false);
         }
 
-        /// <summary>
-        /// async void: errors from the refresh at the end never reach the caller's try/catch.
-        /// </summary>
-        private async void eliminarDesglose(string id = null)
+        private async Task eliminarDesglose(string id = null)
         {
             libOpravy.clsDocumentos<libOpravy.efDesglose> bd = new libOpravy.clsDocumentos<libOpravy.efDesglose>(WPF_TorlaVex.App.SessionConexiones, WPF_TorlaVex.App.SessionModeloSesion);
             if (id == null) id = consultarElemento();
@@ -1286,7 +1283,7 @@ namespace ucMDI
             }
         }
 
-        private void dataGridDocumentos_PreviewKeyDown(object sender, System.Windows.Input.KeyEventArgs e)
+        private async void dataGridDocumentos_PreviewKeyDown(object sender, System.Windows.Input.KeyEventArgs e)
         {
             try
             {
@@ -1296,7 +1293,7 @@ namespace ucMDI
                 }
                 if (e.Key == System.Windows.Input.Key.Delete)
                 {
-                    eliminarDesglose();
+                    await eliminarDesglose();
                 }
             }
             catch (Exception ex)
@@ -1481,7 +1478,7 @@ namespace ucMDI
             }
         }
 
-        private void btnEliminarDesgloseTarjeta_Click(object sender, RoutedEventArgs e)
+        private async void btnEliminarDesgloseTarjeta_Click(object sender, RoutedEventArgs e)
         {
             try
             {
@@ -1489,7 +1486,7 @@ namespace ucMDI
                 if (button != null)
                 {
                     var aceptadoVariable = button.CommandParameter.ToString();
-                    eliminarDesglose(aceptadoVariable);
+                    await eliminarDesglose(aceptadoVariable);
                 }
             }
             catch (Exception ex)
@@ -1777,11 +1774,11 @@ namespace ucMDI
             }
         }
 
-        private void btnEliminarDesglose_Click(object sender, RoutedEventArgs e)
+        private async void btnEliminarDesglose_Click(object sender, RoutedEventArgs e)
         {
             try
             {
-                eliminarDesglose();
+                await eliminarDesglose();
             } 
             catch (Exception ex)
             {
