@@ -27,16 +27,17 @@ namespace WPF_TorlaVex
             btnAceptar.IsEnabled = false;
             btnCancelar.IsEnabled = false;
             await cambiarContrasena();
+            App.SessionBotonDialogo = "Exito";
+            MaterialDesignThemes.Wpf.DialogHost.CloseDialogCommand.Execute(this, this);
          } catch (Exception ex){
             logger.Error(ex, "btnAceptar_Click, ucCambioContrasena");
+            MessageBox.Show("No se pudo cambiar la contraseña: " + ex.Message, "Cambiar contraseña", MessageBoxButton.OK, MessageBoxImage.Error);
          }
-         // Runs after success and after a logged exception alike, so the buttons are always
-         // restored before the dialog closes.
+         // Runs after success and after an error alike, so the buttons are always restored; after
+         // an error the dialog stays open.
          MaterialDesignThemes.Wpf.ButtonProgressAssist.SetIsIndeterminate(btnAceptar, false);
          btnAceptar.IsEnabled = true;
          btnCancelar.IsEnabled = true;
-         App.SessionBotonDialogo = "Exito";
-         MaterialDesignThemes.Wpf.DialogHost.CloseDialogCommand.Execute(this, this);
       }
       /// <summary>
       /// The local user refresh runs only if the password change call did not throw.
