@@ -174,8 +174,8 @@ namespace WPF_TorlaVex
         }
 
         /// <summary>
-        /// Any exception is only logged, by message. Payment records already inserted before the
-        /// failure are not rolled back here.
+        /// Any exception is logged and shown, and the dialog result is cleared. Payment records
+        /// already inserted before the failure are not rolled back here.
         /// </summary>
         private void btnAceptar_Click(object sender, RoutedEventArgs e)
         {
@@ -186,7 +186,9 @@ namespace WPF_TorlaVex
             }
             catch (Exception ex)
             {
+                App.SessionBotonDialogo = string.Empty;
                 logger.Error(ex.Message);
+                MessageBox.Show("No se pudo registrar el cobro: " + ex.Message, "Cobro", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -208,8 +210,8 @@ namespace WPF_TorlaVex
 
         void abonar()
         {
-            // This is set before any record is written, so the caller sees "Aceptar" even if a
-            // later step throws.
+            // This is set before any record is written; btnAceptar_Click clears it again if a later
+            // step throws.
             App.SessionBotonDialogo = "Aceptar";
             decimal montoPago1 = 0;
             decimal montoPago2 = 0;
