@@ -186,6 +186,9 @@ namespace WPF_TorlaVex.ucPopups
             // Aceptar writes the box back to the document, so it starts with its observations.
             this.TxtObservaciones.Text = this.modConsultado.documento.Observaciones;
             this.llenarCombos();
+            // The combo had no items when llenarDatosCliente ran, so the document's price level is
+            // selected now.
+            this.cmbPrecioPreferente.SelectedItem = this.modConsultado.documento.PrecioPreferente;
             if (this.tipoDocumento == enumDocumento.Factura)
             {
                 this.btnNuevoCliente.Visibility = System.Windows.Visibility.Visible;
