@@ -163,7 +163,7 @@ namespace WPF_TorlaVex
                 "TRANSAC\tSERIE\tREFERENCIA\tF_MOVIM\tId\tCAJERO\tIdArticulo\tART_PRO\tDescripcion\tTIPO\tAGENTE\tCLI_PRO\tNOMBRE\tDESC_MOV\tC_UDEM_C\tCantidadCapturada\tFACTOR\tPCIO_COM\tPCIO_PRO\tPrecioCapturado\tPCIO_DES\tPG_GLOBAL\tREGLA\tCAMBIO\tNPRECIO\tDOLAR\tEXENTO\tIEPS_\tIVA_\tPORCENT\tANTEXIS\tULTEXIS\tIMP_P_COM\tIMP_P_PRO\tIMP_P_VTA\tIMP_VTA\tIMP_DESC\tIMP_IEPS\tIMP_IVA\tISR_RET\tIVA_RET\tTERMINAL\tVENBSC\tFP_EF\tFP_DL\tFP_TJ\tFP_CH\tFP_VL\tFP_NT\tFP_PY\tFP_NI\tFP_CR\tFPAGO\tREGS\tFACTURAR\tTAGTERM\tFLAG\tEXPORTAR\tEXPTERM\tF_FACEMI\tF_ULT_ACT\tU_ULT_ACT\tH_ULT_ACT", true);
             encabezadosArchivoImportadoArt = bdConfiguraciones.consultarConfiguracion(
                 "EncabezadosArchivoImportadoArt",
-                "Id\tALTERNA\tDescripcion\tUDEM_C\tUDEM\tTIPO\tFACTOR\tDECIMALES\tIMAGEN\tEXENTO\tIeps\tIva\tGrupo\tClasificacion\tInventarioMaximo\tInventarioMaximo\tPorcentaje1\tVIGENCIA\tCaducidadMasReciente", true);
+                "Id\tALTERNA\tDescripcion\tUDEM_C\tUDEM\tTIPO\tFACTOR\tDECIMALES\tIMAGEN\tEXENTO\tIeps\tIva\tGrupo\tClasificacion\tInventarioMinimo\tInventarioMaximo\tPorcentaje1\tVIGENCIA\tCaducidadMasReciente", true);
             encabezadosArchivoImportadoPre = bdConfiguraciones.consultarConfiguracion("EncabezadosArchivoImportadoPre",
                 "Id\tDOLARES\tUltimoCosto\tPrecio0\tPrecio1\tPCIO_VTA2\tPCIO_VTA3\tPCIO_VTA4\tVOLUMEN\tVOLUMEN1\tVOLUMEN2\tVOLUMEN3\tVOLUMEN4\tLIBRE\tLIBRE_NUM\tLIBRE_FAC\tLIBRE_DIV", true);
             encabezadosArchivoImportadoSat = bdConfiguraciones.consultarConfiguracion("EncabezadosArchivoImportadoSat", "Id\tUnidadMedida\tClaveProductosServicios", true);
@@ -295,8 +295,8 @@ namespace WPF_TorlaVex
             // The database work runs off the UI thread. Only UI-free values are captured here: the
             // text, the mode and the ids.
             await Task.Run(() => { 
-                // Importar documentos
-                if (nombreCatalogoConsultado != null)
+                // Importar a la tabla: un catalogo o la tabla que paso el constructor
+                if (nombreDocumentoConsultado == null)
                 {
                     var bdDocumentos = new clsDocumentos<efDocumento>(App.SessionConexiones, App.SessionModeloSesion);
                     idsImportados = bdDocumentos.importarTexto(textoCopiado, nombreTabla, idDocumento, 
@@ -326,7 +326,7 @@ namespace WPF_TorlaVex
             });
 
             // Runs back on the UI thread. A non-empty id opens that document; an empty id returns
-            // to the previous window.
+            // to the previous window, or closes the dialog when there is no main window.
             regresar("", idDocumentoImportado);
         }
 
@@ -339,7 +339,7 @@ namespace WPF_TorlaVex
             }
             catch (Exception ex)
             {
-                winPadre.manejoError(ex, sender, e);
+                if (winPadre != null) winPadre.manejoError(ex, sender, e); else MessageBox.Show(ex.Message);
             }
             finally
             {
@@ -388,7 +388,7 @@ namespace WPF_TorlaVex
             }
             catch (Exception ex)
             {
-                winPadre.manejoError(ex, sender, e);
+                if (winPadre != null) winPadre.manejoError(ex, sender, e); else MessageBox.Show(ex.Message);
             }
             finally
             {
@@ -438,7 +438,7 @@ namespace WPF_TorlaVex
             }
             catch (Exception ex)
             {
-                winPadre.manejoError(ex, sender, e);
+                if (winPadre != null) winPadre.manejoError(ex, sender, e); else MessageBox.Show(ex.Message);
             }
             finally
             {
@@ -519,6 +519,11 @@ namespace WPF_TorlaVex
 
         private void regresar(string nombreVentana = "", string id = "")
         {
+            if (winPadre == null)
+            {
+                DialogHost.CloseDialogCommand.Execute(this, this);
+                return;
+            }
             // A non-empty id builds a document view. The existeVentana result chooses between
             // actualizarVentana and crearVentana for the document name.
             if (id != "")
