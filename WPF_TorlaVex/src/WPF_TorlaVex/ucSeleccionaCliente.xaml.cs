@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
@@ -229,11 +230,10 @@ namespace WPF_TorlaVex
             // Example: listado "clientes" with search "ana" gives SELECT Id,Codigo, NombreEmpresa
             // FROM Tabla.clientes WHERE NombreEmpresa LIKE '%ana%'.
             string instruccionSQL = String.Format("SELECT Id,Codigo, NombreEmpresa FROM {0}{1} {2}", prefijo, listado, filtro);
-            System.Data.Common.DbDataReader datos = conexion.lectura(instruccionSQL);
+            using System.Data.Common.DbDataReader datos = conexion.lectura(instruccionSQL);
             
-            // The reader is bound as the source without being copied, so rows are read from it
-            // while the grid enumerates them.
-            lstListaClientes.ItemsSource = datos;
+            // The rows are copied before the reader, and with it its connection, is closed.
+            lstListaClientes.ItemsSource = datos.Cast<System.Data.Common.DbDataRecord>().ToList();
             lstListaClientes.Visibility = Visibility.Visible;
         }
        
